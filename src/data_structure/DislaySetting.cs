@@ -1,0 +1,29 @@
+namespace OBDATEC
+{
+    public class DislaySetting
+    {
+        private CurveStyleItem[] _curveStyleItems;
+        private int _curveStyleItemCount = 1;
+        
+        public DislaySetting()
+        {
+            InitilizedCurveStyle();            
+        }
+
+        private void InitilizedCurveStyle()
+        {
+            _curveStyleItems = new CurveStyleItem[]{new CurveStyleItem(){sLabelContent="X-Y曲线"}};
+            _curveStyleItemCount = 1;
+        }
+
+        public CurveStyleItem[] CurveStyleItems
+        {
+            get { return _curveStyleItems; }
+        }
+
+        public int CurveStyleItemCount
+        {
+            get { return _curveStyleItemCount; }
+        }
+    }
+}
