@@ -456,7 +456,7 @@ namespace OBDATEC
         /// <param name="iETDataManage">数据管理对象</param>
         public void GetValue(IETDataManage iETDataManage)
         {
-            if (iETDataManage.EInfoType == InfoType.Metal)
+            if (iETDataManage.EInfoType == InfoType.Crack)
             {
                 CCrackAnalyseSaveResult.GetValue(iETDataManage);
             }else if (iETDataManage.EInfoType == InfoType.Double)

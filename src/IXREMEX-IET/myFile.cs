@@ -254,7 +254,7 @@ namespace OBDATEC
         /// <returns></returns>
         public bool OpenFile(string filePath)
         {
-            if (App.GIETDataManage.BIsDeal && IsOpen && App.MGDCurrentEWindowDefine == EWindowDefine.analyseWMainWindow)
+            if (App.GIETDataManage.BIsDeal && IsOpen && App.MGDCurrentEWindowDefine == EWindowDefine.Main)
             {
                 App.GIETDataManage.SwitchOpenFile();
                 App.GIETDataManage.BIsDeal = false;
@@ -377,7 +377,7 @@ namespace OBDATEC
             //获取分析结果
             analyseSaveResult.GetValue(iETDataManage);
             int brink = 0;
-            if (iETDataManage.EInfoType == InfoType.Metal)
+            if (iETDataManage.EInfoType == InfoType.Crack)
             {
                 brink = 0;
             }else if (iETDataManage.EInfoType == InfoType.Single)

@@ -314,7 +314,7 @@ namespace OBDATEC
                 index >= 0 && index < App.GExportIETWordManage.LData.Count)
             {
                 IETDataManage IETdata = App.GExportIETWordManage.LData[index];
-                if (IETdata.EInfoType == InfoType.None)
+                if (IETdata.EInfoType == InfoType.Crack)
                 {
                     this.SingleModel.Visibility = Visibility.Collapsed;
                     this.DoubleModel.Visibility = Visibility.Collapsed;

@@ -4,7 +4,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using System.Drawing;
 using OBDATEC.Tools;
-using OBDATEC.UserControls;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 

@@ -230,7 +230,7 @@ namespace OBDATEC
                 return;
             }
 
-            GeneralView mainWindow = Application.Current.MainWindow as GeneralView;
+            MainWindow mainWindow = Application.Current.MainWindow as MainWindow;
 
             int nWidthSpan = (int)this._FactualWidth;
             int nHeightSpan = (int)this._FactualHeight;

@@ -7,19 +7,9 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 
-using Aspose.Words;
-using Aspose.Words.Drawing;
 
-using OBDATEC.Common;
-using OBDATEC.Controls;
-using OBDATEC.Model;
-using OBDATEC.Solution;
-using OBDATEC.View;
 using OBDATEC.Tools;
-using OBDATEC.IO;
 
-using UtilityTool = OBDATEC.Tools.Utility;
-using OBDATEC.ViewModel;
 
 namespace OBDATEC
 {

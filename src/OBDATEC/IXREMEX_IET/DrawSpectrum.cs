@@ -753,7 +753,7 @@ namespace OBDATEC
                 int StartNum = -1;
                 int EndNum = -1;
                 SolidBrush nbush = new SolidBrush(Color.DeepSkyBlue);
-                if (_EfillMode == FillMode.Forefill || _EfillMode == FillMode.TwoWayfill)
+                if (_EfillMode == FillMode.Forwardfill || _EfillMode == FillMode.TwoWayfill)
                 {
                     for (int ncount = 0; ncount < pointFs.Count; ncount++)
                     {

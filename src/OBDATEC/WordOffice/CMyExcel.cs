@@ -1,7 +1,6 @@
 using Aspose.Cells;
 
 
-using OBDATEC.SQLite;
 using System;
 using System.Linq;
 

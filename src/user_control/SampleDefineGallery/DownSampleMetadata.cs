@@ -3,6 +3,7 @@ using System.Windows;
 
 namespace OBDATEC
 {
+    public delegate void SampleOptionChangedDelegate();
     public class SampleMetadata : FrameworkPropertyMetadata
     {
         private SampleMetadataOptions _options;

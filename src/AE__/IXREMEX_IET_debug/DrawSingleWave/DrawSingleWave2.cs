@@ -13,7 +13,6 @@ using System.Windows.Input;
 
 namespace OBDATEC
 {
-    public delegate void SampleOptionChangedDelegate();
     public class DrawSingleWave : FrameworkElement
     {
         #region 变量定义
@@ -336,7 +335,7 @@ namespace OBDATEC
             _EfillMode = App.GIETDataManage.Fill;
 
             IETDataManage ietDataManage = null;
-            if (App.MGDCurrentEWindowDefine == EWindowDefine.IETResultWindow)
+            if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
             {
                 ietDataManage=App.GIETDataManage;
             }

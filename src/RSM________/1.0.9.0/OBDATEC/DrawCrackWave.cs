@@ -1,7 +1,3 @@
-using Aspose.Cells.Charts;
-using IETSystemDataApi;
-using IETV7._1Api;
-using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -16,7 +12,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
-using Xceed.Wpf.AvalonDock.Controls;
 
 //波形绘制类(通用、测试页面和分析页面波形绘制)
 namespace OBDATEC
@@ -317,7 +312,7 @@ namespace OBDATEC
 
             //处理不同类型的数据集(交互，显示)
             IETDataManage iETDataManage = null;
-            if (App.MGDCurrentEWindowDefine == WindowDefine.General)
+            if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
             {
                 iETDataManage = App.GIETDataManage;       //主业面数据集
             }
@@ -326,7 +321,7 @@ namespace OBDATEC
                 iETDataManage = App.GExportIETWordManage.LData[App.GExportIETWordManage.CurrentSelectIndex];
             }
 
-            if (iETDataManage.EInfoType != InfoType.Wave) return;
+            if (iETDataManage.EInfoType != InfoType.Crack) return;
             _FSampleInterval = iETDataManage.CDataOperate.Inteval;
             _Int32SampleNumber = iETDataManage.CDataOperate.SampleLen;
             _TimeExpend = _FSampleInterval * _Int32SampleNumber;
@@ -1180,7 +1175,7 @@ namespace OBDATEC
             else
             {
                 rect.Width = 54;
-                if (BisSelect && App.MGDCurrentEWindowDefine == WindowDefine.General)
+                if (BisSelect && App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                 {
                     backBufferGraphics.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.Red), rect);//矩形框
                 }

@@ -18,7 +18,7 @@ namespace OBDATEC
                 if (value != _StrStructID)
                 {
                     _StrStructID = value;
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }
@@ -35,7 +35,7 @@ namespace OBDATEC
                 if (value != _StrTestAreaID)
                 {
                     _StrTestAreaID = value;
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }
@@ -52,7 +52,7 @@ namespace OBDATEC
                 if (value != _StrCrackID)
                 {
                     _StrCrackID = value;
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }
@@ -74,7 +74,7 @@ namespace OBDATEC
                 if (value != _I32SurSpeed)
                 {
                     _I32SurSpeed = value;
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }
@@ -98,7 +98,7 @@ namespace OBDATEC
                 if (value != _I32L1)
                 {
                     _I32L1 = value;
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }
@@ -122,7 +122,7 @@ namespace OBDATEC
                 if (value != _I32L2)
                 {
                     _I32L2 = value;
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }
@@ -144,7 +144,7 @@ namespace OBDATEC
                 if (value != _I32L3)
                 {
                     _I32L3 = value;
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }
@@ -168,7 +168,7 @@ namespace OBDATEC
                 if (value != _FT1)
                 {
                     _FT1 = value;
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }
@@ -189,7 +189,7 @@ namespace OBDATEC
                 if (value != _FT2)
                 {
                     _FT2 = value;
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }
@@ -210,7 +210,7 @@ namespace OBDATEC
                 if (value != _I32D)
                 {
                     _I32D = value;
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }
@@ -231,7 +231,7 @@ namespace OBDATEC
                 if (value != _StrMeMo)
                 {
                     _StrMeMo = value;
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }

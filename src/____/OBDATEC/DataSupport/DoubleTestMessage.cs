@@ -19,7 +19,7 @@ namespace OBDATEC
                 if (value != _StrStructID)
                 {
                     _StrStructID = value;
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }
@@ -36,7 +36,7 @@ namespace OBDATEC
                 if (value != _StrTestAreaID)
                 {
                     _StrTestAreaID = value;
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }
@@ -53,7 +53,7 @@ namespace OBDATEC
                 if (value != _StrTestDotID)
                 {
                     _StrTestDotID = value;
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }
@@ -76,7 +76,7 @@ namespace OBDATEC
                 {
                     _I32DeltaL = value;
                     App.GIETDataManage.SetdeltaL(_I32DeltaL);
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }
@@ -97,7 +97,7 @@ namespace OBDATEC
                 if (value != _FT1)
                 {
                     _FT1 = value;
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }
@@ -118,7 +118,7 @@ namespace OBDATEC
                 if (value != _FT2)
                 {
                     _FT2 = value;
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }
@@ -140,7 +140,7 @@ namespace OBDATEC
                 {
                     _FSectionFactor = value;
                     App.GIETDataManage.SetSection(_FSectionFactor);
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }
@@ -162,7 +162,7 @@ namespace OBDATEC
                 {
                     _I32ConcreteStrength = value;
                     App.GIETDataManage.CDataOperate.I32ConcectRank = value;
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }
@@ -183,7 +183,7 @@ namespace OBDATEC
                 if (value != _FPoissonRatio)
                 {
                     _FPoissonRatio = value;
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }
@@ -205,7 +205,7 @@ namespace OBDATEC
                 if (value != _I32SurSpeed)
                 {
                     _I32SurSpeed = value;
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }
@@ -226,7 +226,7 @@ namespace OBDATEC
                 if (value != _StrMeMo)
                 {
                     _StrMeMo = value;
-                    if (App.MGDCurrentEWindowDefine == WindowStatus.Analyse)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
                     }

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using DataOperateCenter;
 
 namespace OBDATEC
 {
@@ -67,7 +66,7 @@ namespace OBDATEC
         /// </summary>
         private void UpdateDisplayView()
         {
-            if (App.GIETDataManage.EViewType == ViewType.File)//文件视图
+            if (App.GIETDataManage.EViewType == ViewType.MainView)//文件视图
             {
                 this.GridSlider.Visibility =Visibility.Collapsed;
                 if (App.GIETDataManage.EInfoType == InfoType.Crack)//裂缝

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
-using OBDATEC.Meg3DDrawGraph;
 using OBDATEC.Tools;
 using System.Windows.Threading;
 

@@ -364,7 +364,7 @@ namespace OBDATEC
             
             _EfillMode = App.GIETDataManage.Fill;
             IETDataManage iETDataManage = null;
-            if (App.MGDCurrentEWindowDefine == WINDOW_DEFINE.MAIN_DEFINE)
+            if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
             {
                 iETDataManage = App.GIETDataManage;
             }
@@ -1092,7 +1092,7 @@ namespace OBDATEC
             else
             {
                 rect.Width = 54;
-                if (BisSelect && App.MGDCurrentEWindowDefine == WINDOW_DEFINE.MAIN_DEFINE)
+                if (BisSelect && App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     backBufferGraphics.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.Red), rect);
                 backBufferGraphics.DrawRectangle(pen, rect);
                 string strWave = string.Empty;
@@ -1316,7 +1316,7 @@ namespace OBDATEC
                     int another = -1, out_another = -1;
                     System.Drawing.SolidBrush SolidBrush11 = new System.Drawing.SolidBrush(System.Drawing.Color.DeepSkyBlue);
 
-                    if (_EfillMode == FillMode.FrontFill || _EfillMode == FillMode.TwoWayfill)
+                    if (_EfillMode == FillMode.Forwardfill || _EfillMode == FillMode.TwoWayfill)
                     {
                         //计算封闭图形
                         for (int i = 0; i < pointlist.Count; ++i)
