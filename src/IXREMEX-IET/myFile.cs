@@ -391,14 +391,14 @@ namespace OBDATEC
             analyseSaveResult.GetValue(iETDataManage);
             filedata = new byte[orgLen + analyseSaveResult.GetLength(brink)];
             Buffer.BlockCopy(orgBuff, 0, filedata, 0, orgLen);
-            filedata[8] = 53;
+            filedata[12] = 53;
             analyseSaveResult.Write(ref filedata, orgLen, brink);
 
             return saveFile(filePath, filedata);
         }
         public bool SaveAsFile(string filePath = "")
         {
-            orgBuff[8] = 50;
+            orgBuff[12] = 50;
             saveFile(filePath, orgBuff);
             return false;
         }

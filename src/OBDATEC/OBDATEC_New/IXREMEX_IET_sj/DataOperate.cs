@@ -89,8 +89,8 @@ namespace OBDATEC
                     {
                         tempData.CCrackData.I32CrackDeep = cAppFile.crackAnaly.I32CrackDepth;
                         tempData.CCrackData.L1 = cAppFile.crackAnaly.I32L1;
-                        tempData.CCrackData.L2 = cAppFile.crackAnaly.I32L1;
-                        tempData.CCrackData.L3 = cAppFile.crackAnaly.I32L1;
+                        tempData.CCrackData.L2 = cAppFile.crackAnaly.I32L2;
+                        tempData.CCrackData.L3 = cAppFile.crackAnaly.I32L3;
                         tempData.CCrackData.Index1 = cAppFile.crackAnaly.I32IndexOne;
                         tempData.CCrackData.Index2 = cAppFile.crackAnaly.I32IndexTwo;
                         tempData.CCrackData.A1 = cAppFile.crackAnaly.FA1Extend;
@@ -342,9 +342,9 @@ namespace OBDATEC
                             tempData.DataRet[0][i] = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.LFWaveData[hammerIndex][i];
                         }
                         tempData.CSingleData.CopyValue(cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.LSingleDatas[hammerIndex]);
-                        tempData.HighPass[0] = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.I32LHighPass[0];
-                        tempData.LowPass[0] = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.I32LLowPass[0];
-                        tempData.TimeExpend = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.FLTimeExpend[0];
+                        tempData.HighPass[0] = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.I32LHighPass[hammerIndex];
+                        tempData.LowPass[0] = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.I32LLowPass[hammerIndex];
+                        tempData.TimeExpend = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.FLTimeExpend[hammerIndex];
                         tempData.Speed = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.I32LSurSpeed[hammerIndex];
                         //自动选择波形为之前保存波形
                         CurIndex = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.I32SelectWave;
@@ -606,16 +606,16 @@ namespace OBDATEC
                     {
                         datas[i].CCrackData.I32CrackDeep = cAppFile.crackAnaly.I32CrackDepth;
                         datas[i].CCrackData.L1 = cAppFile.crackAnaly.I32L1;
-                        datas[i].CCrackData.L2 = cAppFile.crackAnaly.I32L1;
-                        datas[i].CCrackData.L3 = cAppFile.crackAnaly.I32L1;
+                        datas[i].CCrackData.L2 = cAppFile.crackAnaly.I32L2;
+                        datas[i].CCrackData.L3 = cAppFile.crackAnaly.I32L3;
                         datas[i].CCrackData.Index1 = cAppFile.crackAnaly.I32IndexOne;
                         datas[i].CCrackData.Index2 = cAppFile.crackAnaly.I32IndexTwo;
                         datas[i].CCrackData.A1 = cAppFile.crackAnaly.FA1Extend;
                         datas[i].CCrackData.A2 = cAppFile.crackAnaly.FA2Extend;
-                        datas[i].HighPass.Add(cAppFile.crackAnaly.I32HighPass);
-                        datas[i].HighPass.Add(cAppFile.crackAnaly.I32HighPass);
-                        datas[i].LowPass.Add(cAppFile.crackAnaly.I32LowPass);
-                        datas[i].LowPass.Add(cAppFile.crackAnaly.I32LowPass);
+                        datas[i].HighPass[0] = cAppFile.crackAnaly.I32HighPass;
+                        datas[i].HighPass[1] = cAppFile.crackAnaly.I32HighPass;
+                        datas[i].LowPass[0] = cAppFile.crackAnaly.I32LowPass;
+                        datas[i].LowPass[1] = cAppFile.crackAnaly.I32LowPass;
                         datas[i].TimeExpend = cAppFile.crackAnaly.FTimeExpendP;
                         datas[i].Speed = cAppFile.crackAnaly.I32SurSpeed;
                     }
@@ -655,10 +655,10 @@ namespace OBDATEC
                         datas[i].CSingleData.SpecturmExpend = 80000;
                         datas[i].CSingleData.IndexSpecturm = cAppFile.singleChannelAnaly.I32SpectumIndex;
                         datas[i].CSingleData.Thickness = cAppFile.singleChannelAnaly.I32Thickness;
-                        datas[i].HighPass.Add(cAppFile.singleChannelAnaly.I32HighPass);
-                        datas[i].LowPass.Add(cAppFile.singleChannelAnaly.I32LowPass);
-                        datas[i].MoveH.Add(0);
-                        datas[i].MoveV.Add(0);
+                        datas[i].HighPass[0] = cAppFile.singleChannelAnaly.I32HighPass;
+                        datas[i].LowPass[0] = cAppFile.singleChannelAnaly.I32LowPass;
+                        datas[i].MoveH[0] = 0;
+                        datas[i].MoveV[0] = 0;
                         datas[i].TimeExpend = Inteval * SampleLen;
                         datas[i].Speed = cAppFile.singleChannelAnaly.I32SurSpeed;
                         CurIndex = cAppFile.singleChannelAnaly.I32HammerNo;
@@ -670,10 +670,10 @@ namespace OBDATEC
                         datas[i].CSingleData.SpecturmExpend = 80000;
                         datas[i].CSingleData.IndexSpecturm = 0;
                         datas[i].CSingleData.Thickness = cAppFile.samplePara.Thickness;
-                        datas[i].HighPass.Add(cAppFile.samplePara.HighPass);
-                        datas[i].LowPass.Add(cAppFile.samplePara.LowPass);
-                        datas[i].MoveH.Add(0);
-                        datas[i].MoveV.Add(0);
+                        datas[i].HighPass[0] = cAppFile.samplePara.HighPass;
+                        datas[i].LowPass[0] = cAppFile.samplePara.LowPass;
+                        datas[i].MoveH[0] = 0;
+                        datas[i].MoveV[0] = 0;
                         datas[i].TimeExpend = Inteval * SampleLen;
                         datas[i].Speed = cAppFile.samplePara.Speed;
                         hasBct = true;
@@ -708,14 +708,14 @@ namespace OBDATEC
                         datas[i].CDoubleData.Index2 = cAppFile.doubleChannelAnaly.I32IndexTwo;
                         datas[i].CDoubleData.A1 = cAppFile.doubleChannelAnaly.FA1Extend;
                         datas[i].CDoubleData.A2 = cAppFile.doubleChannelAnaly.FA2Extend;
-                        datas[i].HighPass.Add(cAppFile.doubleChannelAnaly.I32HighPass);
-                        datas[i].HighPass.Add(cAppFile.doubleChannelAnaly.I32HighPass);
-                        datas[i].LowPass.Add(cAppFile.doubleChannelAnaly.I32LowPass);
-                        datas[i].LowPass.Add(cAppFile.doubleChannelAnaly.I32LowPass);
-                        datas[i].MoveH.Add(0);
-                        datas[i].MoveH.Add(0);
-                        datas[i].MoveV.Add(0);
-                        datas[i].MoveV.Add(0);
+                        datas[i].HighPass[0] = cAppFile.doubleChannelAnaly.I32HighPass;
+                        datas[i].HighPass[1] = cAppFile.doubleChannelAnaly.I32HighPass;
+                        datas[i].LowPass[0] = cAppFile.doubleChannelAnaly.I32LowPass;
+                        datas[i].LowPass[1] = cAppFile.doubleChannelAnaly.I32LowPass;
+                        datas[i].MoveH[0] = 0;
+                        datas[i].MoveH[1] = 0;
+                        datas[i].MoveV[0] = 0;
+                        datas[i].MoveV[1] = 0;
                         datas[i].TimeExpend = cAppFile.doubleChannelAnaly.FTimeExpendP;
                         datas[i].Speed = cAppFile.doubleChannelAnaly.I32SurSpeed;
                         CurIndex = cAppFile.doubleChannelAnaly.I32HammerNo;
@@ -727,14 +727,14 @@ namespace OBDATEC
                         datas[i].CDoubleData.Index2 = 0;
                         datas[i].CDoubleData.A1 = datas[i].GetAMax(0);
                         datas[i].CDoubleData.A2 = datas[i].GetAMax(1);
-                        datas[i].HighPass.Add(cAppFile.samplePara.HighPass);
-                        datas[i].HighPass.Add(cAppFile.samplePara.HighPass);
-                        datas[i].LowPass.Add(cAppFile.samplePara.LowPass);
-                        datas[i].LowPass.Add(cAppFile.samplePara.LowPass);
-                        datas[i].MoveH.Add(0);
-                        datas[i].MoveH.Add(0);
-                        datas[i].MoveV.Add(0);
-                        datas[i].MoveV.Add(0);
+                        datas[i].HighPass[0] = cAppFile.samplePara.HighPass;
+                        datas[i].HighPass[1] = cAppFile.samplePara.HighPass;
+                        datas[i].LowPass[0] = cAppFile.samplePara.LowPass;
+                        datas[i].LowPass[1] = cAppFile.samplePara.LowPass;
+                        datas[i].MoveH[0] = 0;
+                        datas[i].MoveH[1] = 0;
+                        datas[i].MoveV[0] = 0;
+                        datas[i].MoveV[1] = 0;
                         datas[i].TimeExpend = Inteval * SampleLen;
                         datas[i].Speed = cAppFile.samplePara.Speed;
                     }
@@ -772,9 +772,9 @@ namespace OBDATEC
             int offSet = (255 * dataLen) / 1024;
             int nCutOffFrequency = datas[CurIndex - 1].LowPass[chn];
             int nHighPass = datas[CurIndex - 1].HighPass[chn];
-            if (bLowFilter && (nCutOffFrequency <= 0) && (nCutOffFrequency >= 100000))
+            if (bLowFilter && ((nCutOffFrequency <= 0) || (nCutOffFrequency >= 100000)))
                 return;
-            if (!bLowFilter && (nHighPass <= 0) && (nHighPass >= 50000))
+            if (!bLowFilter && ((nHighPass <= 0) || (nHighPass >= 50000)))
                 return;
 
             float[] Source1Data = new float[dataLen * 2];
