@@ -7,24 +7,8 @@ using Xunit;
 
 namespace OBDATEC.Tests
 {
-    /// <summary>
-    /// 要调用 CAppFile 的测试：CAppFile 随 App 一起加入编译，在此之前跳过
-    /// </summary>
-    public sealed class AppFileFactAttribute : FactAttribute
-    {
-        public AppFileFactAttribute()
-        {
-            if (FileIETTests.AppFileType == null)
-            {
-                Skip = "CAppFile 尚未编译（等待 App 加入）";
-            }
-        }
-    }
-
     public class FileIETTests
     {
-        internal static readonly Type AppFileType = typeof(FileHeader).Assembly.GetType("OBDATEC.CAppFile");
-
         static FileIETTests()
         {
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
@@ -196,11 +180,11 @@ namespace OBDATEC.Tests
             Assert.ThrowsAny<ArgumentException>(() => Open(shortFile));
         }
 
-        [AppFileFact]
+        [Fact]
         public void Header_NotIXREMEXIET_IsRejected()
         {
-            object appFile = Activator.CreateInstance(AppFileType);
-            MethodInfo isFileRight = AppFileType.GetMethod("IsFileRight", BindingFlags.Instance | BindingFlags.NonPublic);
+            object appFile = new CAppFile();
+            MethodInfo isFileRight = typeof(CAppFile).GetMethod("IsFileRight", BindingFlags.Instance | BindingFlags.NonPublic);
             byte[] file = CrackFile();
             byte[] analysed = (byte[])file.Clone();
             analysed[12] = 53;
@@ -212,11 +196,11 @@ namespace OBDATEC.Tests
             Assert.False((bool)isFileRight.Invoke(appFile, new object[] { other }));
         }
 
-        [AppFileFact]
+        [Fact]
         public void RawDataLength_EndsAtTheDeviceAnalysisRecord()
         {
-            object appFile = Activator.CreateInstance(AppFileType);
-            MethodInfo getRawDataLength = AppFileType.GetMethod("GetRawDataLength", BindingFlags.Instance | BindingFlags.NonPublic);
+            object appFile = new CAppFile();
+            MethodInfo getRawDataLength = typeof(CAppFile).GetMethod("GetRawDataLength", BindingFlags.Instance | BindingFlags.NonPublic);
             SoftType softType = myAppVersionInfo.softType;
             try
             {

@@ -135,6 +135,7 @@ namespace OBDATEC
             else if (App.GIETDataManage.EInfoType == InfoType.Single)
             {
                 Spectum.Visibility = Visibility.Visible;
+                SpectumRefinement.Visibility = Visibility.Visible;
                 Frequencyxihua.Visibility = Visibility.Visible;
             }
         }
@@ -213,6 +214,7 @@ namespace OBDATEC
                 xmlroot.SetAttribute("Date", ShareElement.DateTimeToStr(DateTime.Now, 2));
                 xmldoc.AppendChild(xmlroot);
                 App.FileProject.Save(xmldoc, xmlroot);
+                App.GDisplaySet.Save(xmldoc, xmlroot.LastChild as XmlElement);
                 xmldoc.Save(xmlFilePath);
             }
             catch
@@ -234,6 +236,7 @@ namespace OBDATEC
                     if (list.Count > 0)
                     {
                         App.FileProject.Read(list);
+                        App.GDisplaySet.Read(config.GetElementsByTagName("FileProject"));
                     }
                 }
             }
@@ -330,17 +333,17 @@ namespace OBDATEC
         {
             UpdateStatusInfo("正在打开历史工程文件");
             {
-                App.FileProject.OpenFile = filepath;
-                App.FileProject.GetPath();
-                myMainView.paraBar.InitialTreeNode(App.FileProject.FileDocumentPath, App.FileProject.FilePath,
-                    App.FileProject.IsFileAnalyse);
-                App.FileProject.strCurPath = filepath;
                 if (!App.AppFile.OpenFile(filepath))
                 {
                     RecentFileList.RemoveFile(filepath);
                     UpdateStatusInfo("打开历史工程文件失败");
                     return false; 
                 }
+                App.FileProject.OpenFile = filepath;
+                App.FileProject.GetPath();
+                myMainView.paraBar.InitialTreeNode(App.FileProject.FileDocumentPath, App.FileProject.FilePath,
+                    App.FileProject.IsFileAnalyse);
+                App.FileProject.strCurPath = filepath;
                 RefrashView();
                 UpdateStatusInfo("打开历史工程文件成功");
                 return true;
@@ -401,14 +404,14 @@ namespace OBDATEC
             if (result == true)
             {
                 string filePath = dlg.FileName;
-                App.FileProject.strCurPath = filePath;
-                App.FileProject.OpenFile = filePath;
-                App.FileProject.GetPath();
-                myMainView.paraBar.InitialTreeNode(App.FileProject.FileDocumentPath, App.FileProject.FilePath,
-                    App.FileProject.IsFileAnalyse);
                 UpdateStatusInfo("正在打开工程文件");
                 if (OpenFile(filePath))
                 {
+                    App.FileProject.strCurPath = filePath;
+                    App.FileProject.OpenFile = filePath;
+                    App.FileProject.GetPath();
+                    myMainView.paraBar.InitialTreeNode(App.FileProject.FileDocumentPath, App.FileProject.FilePath,
+                        App.FileProject.IsFileAnalyse);
                     UpdateStatusInfo("工程文件打开成功");
                     RefrashView();
                 }
@@ -458,7 +461,7 @@ namespace OBDATEC
 
             string fileName = App.FileProject.OpenFile.Remove(0, App.FileProject.OpenFile.LastIndexOf('\\') + 1);
             fileName = fileName.Remove(fileName.LastIndexOf('.'));
-            fileName = fileName + "_copy" + App.AppFile.fileSuffixName;
+            fileName = fileName + "_copy." + App.AppFile.fileSuffixName;
             dlg.FileName = fileName;
 
             string strFiter = App.AppFile.fileSuffixName + "文件(*." + App.AppFile.fileSuffixName + ")|*." +
@@ -1347,6 +1350,7 @@ namespace OBDATEC
 
         private void CanExecute_PrintSettings(object sender, CanExecuteRoutedEventArgs e)
         {
+            e.CanExecute = true;
         }
 
         #endregion
@@ -1355,6 +1359,14 @@ namespace OBDATEC
 
         private void CanExecute_Print(object sender, CanExecuteRoutedEventArgs e)
         {
+            if (App.AppFile.IsOpen && App.MGDCurrentEWindowDefine == EWindowDefine.Export)
+            {
+                e.CanExecute = true;
+            }
+            else
+            {
+                e.CanExecute = false;
+            }
         }
 
         #endregion

@@ -498,8 +498,8 @@ namespace OBDATEC
                     }
                     FAYData.Add(FYData);
                 }
-                _I32IndexOne = iETDataManage.CDataOperate.datas[CurIndex - 1].CCrackData.Index1;
-                _I32IndexTwo = iETDataManage.CDataOperate.datas[CurIndex - 1].CCrackData.Index2;
+                _I32IndexOne = iETDataManage.CDataOperate.datas[CurIndex - 1].CDoubleData.Index1;
+                _I32IndexTwo = iETDataManage.CDataOperate.datas[CurIndex - 1].CDoubleData.Index2;
 
                 for (int i = 0; i < iETDataManage.CDataOperate.datas[CurIndex - 1].FMaxValue.Count; i++)
                 {
