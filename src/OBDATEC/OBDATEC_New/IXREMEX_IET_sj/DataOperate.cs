@@ -959,7 +959,7 @@ namespace OBDATEC
                 }
                 else
                 {
-                    datas[CurIndex - 1].CCrackData.I32CrackDeep = (int)(Math.Sqrt(middle - middle2) * 1000);
+                    datas[CurIndex - 1].CCrackData.I32CrackDeep = (int)Math.Round(Math.Sqrt(middle - middle2) * 1000);
                 }
             }
         }
