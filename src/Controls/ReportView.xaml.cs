@@ -53,6 +53,7 @@ namespace OBDATEC
             {
                 return;
             }
+            App.GExportIETWordManage.SaveProMessage();
             App.GExportIETWordManage.CurrentSelectIndex = node.DataIndex;
             App.GExportIETWordManage.SwithcProMessage();
             this.exportMessageInfo.UpdateModel();

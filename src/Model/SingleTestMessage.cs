@@ -87,7 +87,7 @@ namespace OBDATEC
                     _I32TestAreaThick = value;
                     //厚度改变后重新计算当前锤击的波速
                     DataOperate dataOperate = App.GIETDataManage.CDataOperate;
-                    if (App.AppFile.IsOpen && dataOperate.CurIndex <= dataOperate.datas.Count)
+                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main && App.AppFile.IsOpen && dataOperate.CurIndex <= dataOperate.datas.Count)
                     {
                         dataOperate.datas[dataOperate.CurIndex - 1].CSingleData.Thickness = _I32TestAreaThick;
                         dataOperate.CaculateSpeed();
@@ -114,9 +114,9 @@ namespace OBDATEC
                 if (value != _FSectionFactor)
                 {
                     _FSectionFactor = value;
-                    App.GIETDataManage.SetSection(_FSectionFactor);
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
+                        App.GIETDataManage.SetSection(_FSectionFactor);
                         App.GIETDataManage.BIsDeal = true;
                     }
                     OnPropertyChanged("FSectionFactor");
@@ -136,9 +136,9 @@ namespace OBDATEC
                 if (value != _I32ConcreteStrength)
                 {
                     _I32ConcreteStrength = value;
-                    App.GIETDataManage.CDataOperate.I32ConcectRank = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
+                        App.GIETDataManage.CDataOperate.I32ConcectRank = value;
                         App.GIETDataManage.BIsDeal = true;
                     }
                     OnPropertyChanged("I32ConcreteStrength");
@@ -158,9 +158,9 @@ namespace OBDATEC
                 if (value != _FPoissonRatio)
                 {
                     _FPoissonRatio = value;
-                    App.GIETDataManage.CDataOperate.FPoissonRatio = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
+                        App.GIETDataManage.CDataOperate.FPoissonRatio = value;
                         App.GIETDataManage.BIsDeal = true;
                     }
                     OnPropertyChanged("FPoissonRatio");

@@ -109,14 +109,14 @@ namespace OBDATEC
             Binding SingleThikneessBinging = new Binding("I32TestAreaThick");
             SingleThikneessBinging.Source = App.GExportIETWordManage.CSingleTestMessage;
             SingleThikneessBinging.Mode = BindingMode.TwoWay;
-            SingleThikneessBinging.UpdateSourceTrigger = UpdateSourceTrigger.Explicit;
+            SingleThikneessBinging.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             SingleThikneessBinging.Converter = int32ToStringConverter;
             this.Thikneess.SetBinding(TextBox.TextProperty, SingleThikneessBinging);
 
             Binding SingleSectionValueBinging = new Binding("FSectionFactor");
             SingleSectionValueBinging.Source = App.GExportIETWordManage.CSingleTestMessage;
             SingleSectionValueBinging.Mode = BindingMode.TwoWay;
-            SingleSectionValueBinging.UpdateSourceTrigger = UpdateSourceTrigger.Explicit;
+            SingleSectionValueBinging.UpdateSourceTrigger = UpdateSourceTrigger.LostFocus;
             SingleSectionValueBinging.Converter = floatToStringConverter;
             this.SectionValue.SetBinding(TextBox.TextProperty, SingleSectionValueBinging);
 
@@ -129,21 +129,21 @@ namespace OBDATEC
             Binding FPoissonRatioBinging = new Binding("FPoissonRatio");
             FPoissonRatioBinging.Source = App.GExportIETWordManage.CSingleTestMessage;
             FPoissonRatioBinging.Mode = BindingMode.TwoWay;
-            FPoissonRatioBinging.UpdateSourceTrigger = UpdateSourceTrigger.Explicit;
+            FPoissonRatioBinging.UpdateSourceTrigger = UpdateSourceTrigger.LostFocus;
             FPoissonRatioBinging.Converter = floatToStringConverter;
             this.Radio.SetBinding(TextBox.TextProperty, FPoissonRatioBinging);
 
             Binding FAnalyseFrequencyBinging = new Binding("FAnalyseFrequency");
             FAnalyseFrequencyBinging.Source = App.GExportIETWordManage.CSingleTestMessage;
             FAnalyseFrequencyBinging.Mode = BindingMode.TwoWay;
-            FAnalyseFrequencyBinging.UpdateSourceTrigger = UpdateSourceTrigger.Explicit;
+            FAnalyseFrequencyBinging.UpdateSourceTrigger = UpdateSourceTrigger.LostFocus;
             FAnalyseFrequencyBinging.Converter = floatToStringConverter;
             this.Frequence.SetBinding(TextBox.TextProperty, FAnalyseFrequencyBinging);
 
             Binding I32SurSpeedBinging = new Binding("I32SurSpeed");
             I32SurSpeedBinging.Source = App.GExportIETWordManage.CSingleTestMessage;
             I32SurSpeedBinging.Mode = BindingMode.TwoWay;
-            I32SurSpeedBinging.UpdateSourceTrigger = UpdateSourceTrigger.Explicit;
+            I32SurSpeedBinging.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             I32SurSpeedBinging.Converter = int32ToStringConverter;
             this.Speed.SetBinding(TextBox.TextProperty, I32SurSpeedBinging);
 
@@ -176,7 +176,7 @@ namespace OBDATEC
             this.DSpeedNo.SetBinding(TextBox.TextProperty, StrTestDotIDBinging);
 
             Binding I32DeltaLBinging = new Binding("I32DeltaL");
-            I32DeltaLBinging.Source = App.GIETDataManage.CDoubleTestMessage;
+            I32DeltaLBinging.Source = App.GExportIETWordManage.CDoubleTestMessage;
             I32DeltaLBinging.Mode = BindingMode.TwoWay;
             I32DeltaLBinging.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             this.DDistance.SetBinding(TextBox.TextProperty,I32DeltaLBinging);
@@ -184,21 +184,21 @@ namespace OBDATEC
             Binding DoubleT1VBinging = new Binding("FT1");
             DoubleT1VBinging.Source = App.GExportIETWordManage.CDoubleTestMessage;
             DoubleT1VBinging.Mode = BindingMode.TwoWay;
-            DoubleT1VBinging.UpdateSourceTrigger = UpdateSourceTrigger.Explicit;
+            DoubleT1VBinging.UpdateSourceTrigger = UpdateSourceTrigger.LostFocus;
             DoubleT1VBinging.Converter = floatToStringConverter;
             this.DT1.SetBinding(TextBox.TextProperty, DoubleT1VBinging);
 
             Binding DoubleT2VBinging = new Binding("FT2");
             DoubleT2VBinging.Source = App.GExportIETWordManage.CDoubleTestMessage;
             DoubleT2VBinging.Mode = BindingMode.TwoWay;
-            DoubleT2VBinging.UpdateSourceTrigger = UpdateSourceTrigger.Explicit;
+            DoubleT2VBinging.UpdateSourceTrigger = UpdateSourceTrigger.LostFocus;
             DoubleT2VBinging.Converter = floatToStringConverter;
             this.DT2.SetBinding(TextBox.TextProperty, DoubleT2VBinging);
 
             Binding SectionValueBinging = new Binding("FSectionFactor");
             SectionValueBinging.Source = App.GExportIETWordManage.CDoubleTestMessage;
             SectionValueBinging.Mode = BindingMode.TwoWay;
-            SectionValueBinging.UpdateSourceTrigger = UpdateSourceTrigger.Explicit;
+            SectionValueBinging.UpdateSourceTrigger = UpdateSourceTrigger.LostFocus;
             SectionValueBinging.Converter = floatToStringConverter;
             this.DSectionValue.SetBinding(TextBox.TextProperty, SectionValueBinging);
 
@@ -211,7 +211,7 @@ namespace OBDATEC
             Binding FPoissonRatioBinging = new Binding("FPoissonRatio");
             FPoissonRatioBinging.Source = App.GExportIETWordManage.CDoubleTestMessage;
             FPoissonRatioBinging.Mode = BindingMode.TwoWay;
-            FPoissonRatioBinging.UpdateSourceTrigger = UpdateSourceTrigger.Explicit;
+            FPoissonRatioBinging.UpdateSourceTrigger = UpdateSourceTrigger.LostFocus;
             FPoissonRatioBinging.Converter = floatToStringConverter;
             this.DRadio.SetBinding(TextBox.TextProperty, FPoissonRatioBinging);
 
@@ -253,49 +253,49 @@ namespace OBDATEC
             Binding CrackI32SurSpeedBinging = new Binding("I32SurSpeed");
             CrackI32SurSpeedBinging.Source = App.GExportIETWordManage.CCrackTestMessage;
             CrackI32SurSpeedBinging.Mode = BindingMode.TwoWay;
-            CrackI32SurSpeedBinging.UpdateSourceTrigger = UpdateSourceTrigger.Explicit;
+            CrackI32SurSpeedBinging.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             CrackI32SurSpeedBinging.Converter = int32ToStringConverter;
             this.Cspeed.SetBinding(TextBox.TextProperty, CrackI32SurSpeedBinging);
 
             Binding I32L1VBinging = new Binding("I32L1");
             I32L1VBinging.Source = App.GExportIETWordManage.CCrackTestMessage;
             I32L1VBinging.Mode = BindingMode.TwoWay;
-            I32L1VBinging.UpdateSourceTrigger = UpdateSourceTrigger.Explicit;
+            I32L1VBinging.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             I32L1VBinging.Converter = int32ToStringConverter;
             this.CL1.SetBinding(TextBox.TextProperty, I32L1VBinging);
 
             Binding I32L2VBinging = new Binding("I32L2");
             I32L2VBinging.Source = App.GExportIETWordManage.CCrackTestMessage;
             I32L2VBinging.Mode = BindingMode.TwoWay;
-            I32L2VBinging.UpdateSourceTrigger = UpdateSourceTrigger.Explicit;
+            I32L2VBinging.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             I32L2VBinging.Converter = int32ToStringConverter ;
             this.CL2.SetBinding(TextBox.TextProperty, I32L2VBinging);
 
             Binding I32L3VBinging = new Binding("I32L3");
             I32L3VBinging.Source = App.GExportIETWordManage.CCrackTestMessage;
             I32L3VBinging.Mode = BindingMode.TwoWay;
-            I32L3VBinging.UpdateSourceTrigger = UpdateSourceTrigger.Explicit;
+            I32L3VBinging.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             I32L3VBinging.Converter = int32ToStringConverter;
             this.CL3.SetBinding(TextBox.TextProperty, I32L3VBinging);
 
             Binding CrackT1VBinging = new Binding("FT1");
             CrackT1VBinging.Source = App.GExportIETWordManage.CCrackTestMessage;
             CrackT1VBinging.Mode = BindingMode.TwoWay;
-            CrackT1VBinging.UpdateSourceTrigger = UpdateSourceTrigger.Explicit;
+            CrackT1VBinging.UpdateSourceTrigger = UpdateSourceTrigger.LostFocus;
             CrackT1VBinging.Converter = floatToStringConverter;
             this.CT1.SetBinding(TextBox.TextProperty, CrackT1VBinging);
 
             Binding CrackT2VBinging = new Binding("FT2");
             CrackT2VBinging.Source = App.GExportIETWordManage.CCrackTestMessage;
             CrackT2VBinging.Mode = BindingMode.TwoWay;
-            CrackT2VBinging.UpdateSourceTrigger = UpdateSourceTrigger.Explicit;
+            CrackT2VBinging.UpdateSourceTrigger = UpdateSourceTrigger.LostFocus;
             CrackT2VBinging.Converter = floatToStringConverter;
             this.CT2.SetBinding(TextBox.TextProperty, CrackT2VBinging);
 
             Binding I32DVBinging = new Binding("I32D");
             I32DVBinging.Source = App.GExportIETWordManage.CCrackTestMessage;
             I32DVBinging.Mode = BindingMode.TwoWay;
-            I32DVBinging.UpdateSourceTrigger = UpdateSourceTrigger.Explicit;
+            I32DVBinging.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             I32DVBinging.Converter = int32ToStringConverter;
             this.CD.SetBinding(TextBox.TextProperty, I32DVBinging);
 

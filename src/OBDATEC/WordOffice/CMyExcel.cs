@@ -125,7 +125,7 @@ namespace OBDATEC.WordOffice
                     for (int chanId = 0; chanId < App.AppFile.sampleData.ChannelDatas.Count; chanId++)
                     {  //获取通道ID chanNo得到通道ID
                         if (App.AppFile.sampleData.ChannelDatas[chanId].HammerStr.Contains(chanNo))
-                            cell[cellLine, 2 + hamId].PutValue(0);
+                            cell[cellLine, 2 + hamId].PutValue(App.AppFile.crackAnaly.I32CrackDepth);
                     }
                 }
                 cellLine++;
@@ -200,7 +200,7 @@ namespace OBDATEC.WordOffice
                 {
                     for (int chanId = 0; chanId < App.AppFile.sampleData.ChannelDatas.Count; chanId++)
                     {  //获取通道ID chanNo得到通道ID
-                        if (App.AppFile.sampleData.ChannelDatas[chanId].HammerStr.Contains(chanNo))
+                        if (App.AppFile.sampleData.ChannelDatas[chanId].HammerStr == chanNo + "0000" + hamId)
                             cell[cellLine + cnt, 2 + hamId].PutValue((double)App.AppFile.sampleData.ChannelDatas[chanId].Data[cnt]);
                     }
                 }

@@ -150,7 +150,7 @@ namespace OBDATEC.WordOffice
                 case InfoType.Crack:
                     for (var i = 0; i < exportIETWordManage.LData.Count; i++)
                     {
-                        if (exportIETWordManage.LDataNode[i].IsCheckOrNot || orignalPath==null)
+                        if (exportIETWordManage.LDataNode[i].IsCheckOrNot)
                         {
                             var crackApplication = CrackWord(checkBase, exportIETWordManage.LData[i], exportIETWordManage.LAppFile[i]);
                             doc.Sections.Add(crackApplication);
@@ -161,7 +161,7 @@ namespace OBDATEC.WordOffice
                 default:
                     for (var i = 0; i < exportIETWordManage.LData.Count; i++)
                     {
-                        if (exportIETWordManage.LDataNode[i].IsCheckOrNot || orignalPath == null)
+                        if (exportIETWordManage.LDataNode[i].IsCheckOrNot)
                         {
                             var speedApplication = SpeedWord(infoType,checkBase, exportIETWordManage.LData[i], exportIETWordManage.LAppFile[i]);
                             doc.Sections.Add(speedApplication);
@@ -243,7 +243,7 @@ namespace OBDATEC.WordOffice
             }
             try
             {
-                var opts = new DocSaveOptions(SaveFormat.Doc);
+                SaveOptions opts = m_strDocFilePath.ToLower().EndsWith(".xps") ? (SaveOptions)new XpsSaveOptions(SaveFormat.Xps) : new DocSaveOptions(SaveFormat.Doc);
                 (doc as Document).Save(m_strDocFilePath, opts);
             }
             catch (Exception)
@@ -277,7 +277,7 @@ namespace OBDATEC.WordOffice
         {
             if (LocalMachineOfficeInfo.IsInstallOffice())
             {
-                System.Diagnostics.Process proc1 = new System.Diagnostics.Process { StartInfo = { FileName = wordPath, WindowStyle = ProcessWindowStyle.Maximized } };
+                System.Diagnostics.Process proc1 = new System.Diagnostics.Process { StartInfo = { FileName = wordPath, UseShellExecute = true, WindowStyle = ProcessWindowStyle.Maximized } };
                 proc1.Start();
             }
         }
@@ -287,7 +287,7 @@ namespace OBDATEC.WordOffice
         /// </summary>
         /// <param name="checkBase"></param>
         /// <returns></returns>
-        private string GetCheckBase(int checkBase)
+        public static string GetCheckBase(int checkBase)
         {
             string result = string.Empty;
             //检测依据

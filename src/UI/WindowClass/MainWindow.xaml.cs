@@ -648,12 +648,13 @@ namespace OBDATEC
             {
                 CustomWait.Start();
                 CustomWait.Stop();
-                FlowDocument doc = PrintPreviewWindow.LoadDocumentAndRender("ReportDocument.xaml", null, new ReportDocument1Renderer());
+                App.GExportIETWordManage.SaveProMessage();
+                FlowDocument doc = PrintPreviewWindow.LoadDocumentAndRender("ReportDocument.xaml", App.GExportIETWordManage.LData[App.GExportIETWordManage.CurrentSelectIndex], new ReportDocument1Renderer());
                 // Print the document
                 Dispatcher.BeginInvoke(DispatcherPriority.ApplicationIdle,
                     new DoPrintMethod(DoPrint),
                     pdlg,
-                    ((IDocumentPaginatorSource) doc).DocumentPaginator);
+                    PrintPreviewWindow.GetPaginator(doc));
             }
         }
 
@@ -1067,7 +1068,8 @@ namespace OBDATEC
             {
                 CustomWait.Start();
                 UpdateStatusInfo(strContent);
-                myWord.GenerateWord(App.GIETDataManage.EInfoType, App.GIETDataManage.CProjectMessage.CheckBase, App.GExportIETWordManage, null);
+                App.GExportIETWordManage.SaveProMessage();
+                myWord.GenerateWord(App.GIETDataManage.EInfoType, App.GExportIETWordManage.CProjectMessage.CheckBase, App.GExportIETWordManage, null);
                 CustomWait.Stop();
                 UpdateStatusInfo("导出报告完成");
             }
@@ -1086,6 +1088,7 @@ namespace OBDATEC
                 strTitle = "导出表观波速图片";
             }
             IETDataManage mgdNew = null;
+            App.GExportIETWordManage.SaveProMessage();
             mgdNew = App.GExportIETWordManage.LData[App.GExportIETWordManage.CurrentSelectIndex];
 
             Microsoft.Win32.SaveFileDialog dlg = new Microsoft.Win32.SaveFileDialog();
@@ -1231,6 +1234,8 @@ namespace OBDATEC
 
             myMainView.Visibility = Visibility.Visible;
             myReportView.Visibility = Visibility.Hidden;
+            docViewer.Visibility = Visibility.Hidden;
+            mainDockPanel.Visibility = Visibility.Visible;
         }
 
         private void CanExecute_WaveChanged(object sender, CanExecuteRoutedEventArgs e)
@@ -1270,7 +1275,8 @@ namespace OBDATEC
             CMyWord myword = new CMyWord();
             MemoryStream printStream = new MemoryStream();
             System.DateTime time1 = System.DateTime.Now;
-            myword.GenerateXps(ref printStream, App.GIETDataManage.EInfoType, App.GIETDataManage.CProjectMessage.CheckBase, App.GExportIETWordManage);
+            App.GExportIETWordManage.SaveProMessage();
+            myword.GenerateXps(ref printStream, App.GIETDataManage.EInfoType, App.GExportIETWordManage.CProjectMessage.CheckBase, App.GExportIETWordManage);
             System.DateTime time2 = System.DateTime.Now;
             TimeSpan ts2 = time2.Subtract(time1);
             string mytime2 = ts2.ToString();

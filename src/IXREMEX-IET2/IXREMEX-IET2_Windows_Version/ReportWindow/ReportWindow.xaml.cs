@@ -33,7 +33,7 @@ namespace OBDATEC
             {
                 using (FileStream fsprj = new FileStream(App.ReportProjectFileTxtPath, FileMode.Open, FileAccess.Read))
                 {
-                    using (StreamReader srprj = new StreamReader(fsprj, Encoding.Default, true))
+                    using (StreamReader srprj = new StreamReader(fsprj, Encoding.GetEncoding("GB2312"), true))
                     {
                         srprj.BaseStream.Seek(0, SeekOrigin.Begin);
                         string prjMessage = srprj.ReadLine();
@@ -81,7 +81,7 @@ namespace OBDATEC
                 string path = projectPath[i].Remove(0, projectPath[i].LastIndexOf('\\') + 1);
                 path = path.Remove(path.LastIndexOf('.'));
                 myword.m_strDocFilePath = App.ReportModeFilePath + "\\" + path + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".doc";
-                myword.GenerateWord(App.GIETDataManage.EInfoType, App.GIETDataManage.CProjectMessage.CheckBase, App.GExportIETWordManage, projectPath[i]);
+                myword.GenerateWord(App.GIETDataManage.EInfoType, App.GExportIETWordManage.CProjectMessage.CheckBase, App.GExportIETWordManage, projectPath[i]);
             }
             
 

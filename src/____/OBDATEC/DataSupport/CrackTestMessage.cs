@@ -77,10 +77,10 @@ namespace OBDATEC
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.SetSpeed(_I32SurSpeed);
+                        //计算裂缝深度
+                        App.GIETDataManage.CalCrackDeep();
                     }
-                    App.GIETDataManage.SetSpeed(_I32SurSpeed);
-                    //计算裂缝深度
-                    App.GIETDataManage.CalCrackDeep();
                     OnPropertyChanged("I32SurSpeed");
                 }
             }
@@ -101,10 +101,10 @@ namespace OBDATEC
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.SetCrackL1(_I32L1);
+                        //计算裂缝深度
+                        App.GIETDataManage.CalCrackDeep();
                     }
-                    App.GIETDataManage.SetCrackL1(_I32L1);
-                    //计算裂缝深度
-                    App.GIETDataManage.CalCrackDeep();
                     OnPropertyChanged("I32L1");
                 }
             }
@@ -125,8 +125,8 @@ namespace OBDATEC
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.SetCrackL2(_I32L2);
                     }
-                    App.GIETDataManage.SetCrackL2(_I32L2);
                     OnPropertyChanged("I32L2");
                 }
             }
@@ -147,10 +147,10 @@ namespace OBDATEC
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.SetCrackL3(_I32L3);
+                        //计算裂缝深度
+                        App.GIETDataManage.CalCrackDeep();
                     }
-                    App.GIETDataManage.SetCrackL3(_I32L3);
-                    //计算裂缝深度
-                    App.GIETDataManage.CalCrackDeep();
                     OnPropertyChanged("I32L3");
                 }
             }

@@ -75,9 +75,9 @@ namespace OBDATEC
                 if (value != _I32DeltaL)
                 {
                     _I32DeltaL = value;
-                    App.GIETDataManage.SetdeltaL(_I32DeltaL);
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
+                        App.GIETDataManage.SetdeltaL(_I32DeltaL);
                         App.GIETDataManage.BIsDeal = true;
                     }
                     OnPropertyChanged("I32DeltaL");
@@ -139,9 +139,9 @@ namespace OBDATEC
                 if (value != _FSectionFactor)
                 {
                     _FSectionFactor = value;
-                    App.GIETDataManage.SetSection(_FSectionFactor);
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
+                        App.GIETDataManage.SetSection(_FSectionFactor);
                         App.GIETDataManage.BIsDeal = true;
                     }
                     OnPropertyChanged("FSectionFactor");
@@ -161,9 +161,9 @@ namespace OBDATEC
                 if (value != _I32ConcreteStrength)
                 {
                     _I32ConcreteStrength = value;
-                    App.GIETDataManage.CDataOperate.I32ConcectRank = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
+                        App.GIETDataManage.CDataOperate.I32ConcectRank = value;
                         App.GIETDataManage.BIsDeal = true;
                     }
                     OnPropertyChanged("I32ConcreteStrength");
@@ -186,8 +186,8 @@ namespace OBDATEC
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.CDataOperate.FPoissonRatio = value;
                     }
-                    App.GIETDataManage.CDataOperate.FPoissonRatio = value;
                     OnPropertyChanged("FPoissonRatio");
                 }
             }

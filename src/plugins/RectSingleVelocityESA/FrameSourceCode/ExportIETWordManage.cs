@@ -242,6 +242,8 @@ namespace OBDATEC
             ListPath.Add(strPath);
             //2、LData、LAppFile
             GetFilePathAnalyse(ListPath);          
+            CurrentSelectIndex = 0;
+            SwithcProMessage();
             //3、设置LDataNode
             SetFilePathLDataNode(ListPath);
         }
@@ -257,6 +259,17 @@ namespace OBDATEC
             CCrackTestMessage.CopyValue(LData[CurrentSelectIndex].CCrackTestMessage);
             CDoubleTestMessage.CopyValue(LData[CurrentSelectIndex].CDoubleTestMessage);
             CSingleTestMessage.CopyValue(LData[CurrentSelectIndex].CSingleTestMessage);
+        }
+
+        /// <summary>
+        /// 将报告界面编辑的信息写回CurrentSelectIndex对应的文件（SwithcProMessage的逆操作）
+        /// </summary>
+        public void SaveProMessage()
+        {
+            LData[CurrentSelectIndex].CProjectMessage.CopyValue(CProjectMessage);
+            LData[CurrentSelectIndex].CCrackTestMessage.CopyValue(CCrackTestMessage);
+            LData[CurrentSelectIndex].CDoubleTestMessage.CopyValue(CDoubleTestMessage);
+            LData[CurrentSelectIndex].CSingleTestMessage.CopyValue(CSingleTestMessage);
         }
 
         /// <summary>

@@ -1,8 +1,10 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Controls;
+using OBDATEC.WordOffice;
 
 namespace OBDATEC
 {
@@ -37,6 +39,71 @@ namespace OBDATEC
             _headerTableW = App.PrintPageInfo.UsedPageWidth - 4;
             _graphWidth = _headerTableW;
             _graphHeight = (int)(App.PrintPageInfo.UsedPageHeight - _headerTableH + 0.5);
+
+            //所选文件的报告信息：名称与值交替
+            IETDataManage iETDataManage = (IETDataManage)data;
+            ProjectMessage proMessage = iETDataManage.CProjectMessage;
+            string strTitle = "表观波速检测报告";
+            string[] strTestItems;
+            if (iETDataManage.EInfoType == InfoType.Crack)
+            {
+                CrackTestMessage crackMessage = iETDataManage.CCrackTestMessage;
+                strTitle = "裂缝垂直深度检测报告";
+                strTestItems = new string[]
+                {
+                    "构建编号", crackMessage.StrStructID, "测区编号", crackMessage.StrTestAreaID, "裂缝编号", crackMessage.StrCrackID,
+                    "L1(mm)", crackMessage.I32L1.ToString(), "L2(mm)", crackMessage.I32L2.ToString(), "L3(mm)", crackMessage.I32L3.ToString(),
+                    "T1(us)", crackMessage.FT1.ToString("F2"), "T2(us)", crackMessage.FT2.ToString("F2"),
+                    "C(m/s)", crackMessage.I32SurSpeed.ToString(), "D(mm)", crackMessage.I32D.ToString(),
+                    "检测结论", "裂缝垂直深度为" + crackMessage.I32D + "毫米"
+                };
+            }
+            else if (iETDataManage.EInfoType == InfoType.Double)
+            {
+                DoubleTestMessage doubleMessage = iETDataManage.CDoubleTestMessage;
+                strTestItems = new string[]
+                {
+                    "构建编号", doubleMessage.StrStructID, "测区编号", doubleMessage.StrTestAreaID, "测点编号", doubleMessage.StrTestDotID,
+                    "截面系数", doubleMessage.FSectionFactor.ToString("F2"), "ΔL(mm)", doubleMessage.I32DeltaL.ToString(),
+                    "T1(us)", doubleMessage.FT1.ToString("F2"), "T2(us)", doubleMessage.FT2.ToString("F2"),
+                    "C(m/s)", doubleMessage.I32SurSpeed.ToString(), "检测结论", "表观波速为" + doubleMessage.I32SurSpeed + "m/s"
+                };
+            }
+            else
+            {
+                SingleTestMessage singleMessage = iETDataManage.CSingleTestMessage;
+                strTestItems = new string[]
+                {
+                    "构建编号", singleMessage.StrStructID, "测区编号", singleMessage.StrTestAreaID, "测点编号", singleMessage.StrTestDotID,
+                    "H(mm)", singleMessage.I32TestAreaThick.ToString(), "f(Hz)", singleMessage.FAnalyseFrequency.ToString("F2"),
+                    "C(m/s)", singleMessage.I32SurSpeed.ToString(), "检测结论", "表观波速为" + singleMessage.I32SurSpeed + "m/s"
+                };
+            }
+            string[] strItems = new string[]
+            {
+                "工程名称", proMessage.StrProName, "项目名称", proMessage.ItemName, "施工单位", proMessage.Builder,
+                "检测单位", proMessage.CheckCompany, "检测依据", CMyWord.GetCheckBase(proMessage.CheckBase), "仪器型号", "IXREMEX-IET(C)",
+                "施工日期", proMessage.BuildDay, "检测日期", proMessage.CheckDay
+            }.Concat(strTestItems).ToArray();
+
+            //信息表：名称列定宽，值列占余下宽度
+            int i32Rows = strItems.Length / 2;
+            Table infoTable = NewTable(i32Rows, 2, _headerTableStyle);
+            SetCellWidth(infoTable, 0, 120);
+            for (int i = 0; i < i32Rows; i++)
+            {
+                SetCellText(infoTable.RowGroups[0].Rows[i].Cells[0], strItems[2 * i]);
+                SetCellText(infoTable.RowGroups[0].Rows[i].Cells[1], strItems[2 * i + 1].Trim('\0'), true);
+            }
+
+            //整页表格：标题行与信息表，宽度为页面设置的可用宽度
+            Table pageTable = NewPageTable();
+            pageTable.Columns.Add(new TableColumn() { Width = new GridLength(_headerTableW, GridUnitType.Pixel) });
+            TableRowGroup rowGroup = new TableRowGroup();
+            rowGroup.Rows.Add(TableTitleRow(strTitle));
+            rowGroup.Rows.Add(InsertTableToTable(infoTable));
+            pageTable.RowGroups.Add(rowGroup);
+            doc.Blocks.Add(pageTable);
         }
 
         private Table NewPageTable()
