@@ -85,16 +85,9 @@ namespace OBDATEC
                 if (value != _I32TestAreaThick)
                 {
                     _I32TestAreaThick = value;
-                    //厚度改变后重新计算当前锤击的波速
-                    DataOperate dataOperate = App.GIETDataManage.CDataOperate;
-                    if (App.MGDCurrentEWindowDefine == EWindowDefine.Main && App.AppFile.IsOpen && dataOperate.CurIndex <= dataOperate.datas.Count)
-                    {
-                        dataOperate.datas[dataOperate.CurIndex - 1].CSingleData.Thickness = _I32TestAreaThick;
-                        dataOperate.CaculateSpeed();
-                        App.GIETDataManage.SwitchSingleMessage(false);
-                    }
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
+                        App.GIETDataManage.SetThickness(_I32TestAreaThick);
                         App.GIETDataManage.BIsDeal = true;
                     }
                     OnPropertyChanged("I32TestAreaThick");

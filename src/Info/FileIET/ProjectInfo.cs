@@ -87,7 +87,7 @@ namespace OBDATEC.Info.FileIET
         /// <summary>
         /// 读取定长GB2312文本，到第一个'\0'为止
         /// </summary>
-        static string ReadText(byte[] buffer, int offset, int length)
+        internal static string ReadText(byte[] buffer, int offset, int length)
         {
             return Encoding.GetEncoding("GB2312").GetString(buffer, offset, length).Split('\0')[0];
         }

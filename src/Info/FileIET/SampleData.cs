@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace OBDATEC.Info.FileIET
 {
@@ -33,7 +32,7 @@ namespace OBDATEC.Info.FileIET
             for (int i = 0; i < Hammers * channels; i++)
             {
                 ChannelData channelData = new ChannelData();
-                channelData.HammerStr = Encoding.GetEncoding("GB2312").GetString(buffer, offset, 8).Split('\0')[0];
+                channelData.HammerStr = ProjectInfo.ReadText(buffer, offset, 8);
                 offset += 8;
                 channelData.Data = new float[sampleLen];
                 for (int j = 0; j < sampleLen; j++)

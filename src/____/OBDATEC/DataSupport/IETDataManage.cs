@@ -331,6 +331,20 @@ namespace OBDATEC
             }
         }
         /// <summary>
+        /// 设置单通道厚度，重新计算当前锤击的波速
+        /// </summary>
+        /// <param name="thickness"></param>
+        public void SetThickness(int thickness)
+        {
+            int curIndex = CDataOperate.CurIndex;
+            if (App.AppFile.IsOpen && curIndex <= CDataOperate.datas.Count)
+            {
+                CDataOperate.datas[curIndex - 1].CSingleData.Thickness = thickness;
+                CDataOperate.CaculateSpeed();
+                SwitchSingleMessage(false);
+            }
+        }
+        /// <summary>
         /// 设置裂缝L1
         /// </summary>
         /// <param name="L1"></param>
