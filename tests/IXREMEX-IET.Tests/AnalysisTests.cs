@@ -18,29 +18,6 @@ namespace OBDATEC.Tests
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
         }
 
-        /// <summary>
-        /// 按 CAppFile.OpenFile 的顺序读入各段（OpenFile 开头用到 App，不能直接调用）
-        /// </summary>
-        private static CAppFile Open(byte[] filedata)
-        {
-            CAppFile f = new CAppFile();
-            f.fileHeader.Read(filedata);
-            f.ParaPos.Read(filedata, 40);
-            f.projectInfo.Read(filedata, f.ParaPos.ProInfoPos);
-            f.samplePara.Read(filedata, f.ParaPos.SampleParaPos);
-            f.chanPara.Read(filedata, f.ParaPos.ChannelParaPos);
-            f.sampleData.Read(filedata, f.ParaPos.SampleDataPos, f.chanPara.Channels, f.samplePara.SampleLen);
-            if (f.samplePara.TestType == 4)
-            {
-                f.crackAnaly.Read(filedata, f.ParaPos.AnalyResultPos);
-            }
-            else
-            {
-                f.doubleChannelAnaly.Read(filedata, f.ParaPos.AnalyResultPos);
-            }
-            return f;
-        }
-
         private static byte[] CrackFile(bool analysed)
         {
             return W.Device(W.Header, 4, 1, 1, 2, 3, 16, w => w.Text("SYLF", 4).Bool(analysed)
@@ -103,7 +80,7 @@ namespace OBDATEC.Tests
         {
             DataOperate op = new DataOperate();
 
-            op.SetValue(Open(CrackFile(true)), InfoType.Crack);
+            op.SetValue(W.Open(CrackFile(true)), InfoType.Crack);
 
             Assert.Equal(3, op.datas.Count);
             for (int h = 0; h < 3; h++)
@@ -125,9 +102,9 @@ namespace OBDATEC.Tests
         public void SetValue_CrackFileNotAnalysed_ReplacesThePreviousFileWithTheSampleParameters()
         {
             DataOperate op = new DataOperate();
-            op.SetValue(Open(CrackFile(true)), InfoType.Crack);
+            op.SetValue(W.Open(CrackFile(true)), InfoType.Crack);
 
-            op.SetValue(Open(CrackFile(false)), InfoType.Crack);
+            op.SetValue(W.Open(CrackFile(false)), InfoType.Crack);
 
             Assert.Equal(3, op.datas.Count);
             Assert.Equal(1, op.CurIndex);
@@ -152,7 +129,7 @@ namespace OBDATEC.Tests
                 .Int(1).Int(320).Int(9).Int(30).Float(0.5f).Float(0.75f).Int(700).Int(16000).Float(1024f)
                 .Float(0.9f).Int(4100).Zeros(128));
             file[12] = 53;
-            CAppFile f = Open(file);
+            CAppFile f = W.Open(file);
             f.analyseSaveResult = SavedResult();
             DataOperate op = new DataOperate();
 

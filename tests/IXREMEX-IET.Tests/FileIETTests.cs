@@ -14,49 +14,6 @@ namespace OBDATEC.Tests
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
         }
 
-        /// <summary>
-        /// 按 CAppFile.OpenFile 的顺序读出的各段
-        /// </summary>
-        private sealed class OpenedFile
-        {
-            public FileHeader fileHeader = new FileHeader();
-            public ParaPos ParaPos = new ParaPos();
-            public ProjectInfo projectInfo = new ProjectInfo();
-            public SamplePara samplePara = new SamplePara();
-            public ChanPara chanPara = new ChanPara();
-            public SampleData sampleData = new SampleData();
-            public CrackAnaly crackAnaly = new CrackAnaly();
-            public SingleChannelAnaly singleChannelAnaly = new SingleChannelAnaly();
-            public DoubleChannelAnaly doubleChannelAnaly = new DoubleChannelAnaly();
-        }
-
-        private static OpenedFile Open(byte[] filedata)
-        {
-            OpenedFile f = new OpenedFile();
-            f.fileHeader.Read(filedata);
-            f.ParaPos.Read(filedata, 40);
-            f.projectInfo.Read(filedata, f.ParaPos.ProInfoPos);
-            f.samplePara.Read(filedata, f.ParaPos.SampleParaPos);
-            f.chanPara.Read(filedata, f.ParaPos.ChannelParaPos);
-            f.sampleData.Read(filedata, f.ParaPos.SampleDataPos, f.chanPara.Channels, f.samplePara.SampleLen);
-            if (f.samplePara.TestType == 4)
-            {
-                f.crackAnaly.Read(filedata, f.ParaPos.AnalyResultPos);
-            }
-            else if (f.samplePara.TestType == 5)
-            {
-                if (f.samplePara.SampleModel == 0)
-                {
-                    f.singleChannelAnaly.Read(filedata, f.ParaPos.AnalyResultPos);
-                }
-                else if (f.samplePara.SampleModel == 1)
-                {
-                    f.doubleChannelAnaly.Read(filedata, f.ParaPos.AnalyResultPos);
-                }
-            }
-            return f;
-        }
-
         private static byte[] CrackFile()
         {
             return IETFileWriter.Device(IETFileWriter.Header, 4, 1, 1, 2, 3, 16, w => w.Text("SYLF", 4).Bool(true)
@@ -77,7 +34,7 @@ namespace OBDATEC.Tests
                 .Float(0.9f).Int(4100).Zeros(128));
         }
 
-        private static void AssertDeviceParts(OpenedFile f, int testType, int sampleModel, int sensorNo, int channels, int hammers)
+        private static void AssertDeviceParts(CAppFile f, int testType, int sampleModel, int sensorNo, int channels, int hammers)
         {
             Assert.Equal(IETFileWriter.ProjectTexts, new[]
             {
@@ -116,7 +73,7 @@ namespace OBDATEC.Tests
         {
             byte[] file = CrackFile();
 
-            OpenedFile f = Open(file);
+            CAppFile f = IETFileWriter.Open(file);
 
             Assert.False(f.fileHeader.IsFileAnalyseByPc);
             AssertDeviceParts(f, 4, 1, 1, 2, 3);
@@ -133,7 +90,7 @@ namespace OBDATEC.Tests
         {
             byte[] file = SingleFile();
 
-            OpenedFile f = Open(file);
+            CAppFile f = IETFileWriter.Open(file);
 
             Assert.False(f.fileHeader.IsFileAnalyseByPc);
             AssertDeviceParts(f, 5, 0, 2, 1, 3);
@@ -157,7 +114,7 @@ namespace OBDATEC.Tests
                 file[i] = 0xFF;
             }
 
-            OpenedFile f = Open(file);
+            CAppFile f = IETFileWriter.Open(file);
 
             Assert.True(f.fileHeader.IsFileAnalyseByPc);
             AssertDeviceParts(f, 5, 1, 1, 2, 2);
@@ -177,7 +134,7 @@ namespace OBDATEC.Tests
             Buffer.BlockCopy(file, 0, shortFile, 0, shortFile.Length);
 
             // OpenFile 捕获异常并返回 false
-            Assert.ThrowsAny<ArgumentException>(() => Open(shortFile));
+            Assert.ThrowsAny<ArgumentException>(() => IETFileWriter.Open(shortFile));
         }
 
         [Fact]

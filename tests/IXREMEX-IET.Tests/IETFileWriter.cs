@@ -122,5 +122,35 @@ namespace OBDATEC.Tests
             analy(w);
             return w.ToArray();
         }
+
+        /// <summary>
+        /// 按 CAppFile.OpenFile 的顺序读入各段（OpenFile 开头用到 App，测试中不能直接调用）
+        /// </summary>
+        public static CAppFile Open(byte[] filedata)
+        {
+            CAppFile f = new CAppFile();
+            f.fileHeader.Read(filedata);
+            f.ParaPos.Read(filedata, 40);
+            f.projectInfo.Read(filedata, f.ParaPos.ProInfoPos);
+            f.samplePara.Read(filedata, f.ParaPos.SampleParaPos);
+            f.chanPara.Read(filedata, f.ParaPos.ChannelParaPos);
+            f.sampleData.Read(filedata, f.ParaPos.SampleDataPos, f.chanPara.Channels, f.samplePara.SampleLen);
+            if (f.samplePara.TestType == 4)
+            {
+                f.crackAnaly.Read(filedata, f.ParaPos.AnalyResultPos);
+            }
+            else if (f.samplePara.TestType == 5)
+            {
+                if (f.samplePara.SampleModel == 0)
+                {
+                    f.singleChannelAnaly.Read(filedata, f.ParaPos.AnalyResultPos);
+                }
+                else if (f.samplePara.SampleModel == 1)
+                {
+                    f.doubleChannelAnaly.Read(filedata, f.ParaPos.AnalyResultPos);
+                }
+            }
+            return f;
+        }
     }
 }
