@@ -14,20 +14,32 @@ namespace OBDATEC
         /// </summary>
         public static float GetSuitableFontSize(Graphics g, string fontFamily, string text, Rectangle rect)
         {
-            float size = Math.Max(1f, rect.Height * 72f / g.DpiY);
-            while (size > 1f)
+            float start = Math.Max(1f, rect.Height * 72f / g.DpiY);
+            //字号从 start 起每次减 0.5，二分查找第一个放得下的字号（字号越小越容易放下）
+            int low = 0;
+            int high = (int)Math.Ceiling((start - 1f) / 0.5f);
+            while (low < high)
             {
-                using (Font font = new Font(fontFamily, size))
+                int mid = (low + high) / 2;
+                if (IsTextFit(g, fontFamily, text, rect, start - 0.5f * mid))
                 {
-                    SizeF textSize = g.MeasureString(text, font);
-                    if (textSize.Width <= rect.Width && textSize.Height <= rect.Height)
-                    {
-                        break;
-                    }
+                    high = mid;
                 }
-                size -= 0.5f;
+                else
+                {
+                    low = mid + 1;
+                }
             }
-            return Math.Max(1f, size);
+            return Math.Max(1f, start - 0.5f * low);
+        }
+
+        private static bool IsTextFit(Graphics g, string fontFamily, string text, Rectangle rect, float size)
+        {
+            using (Font font = new Font(fontFamily, size))
+            {
+                SizeF textSize = g.MeasureString(text, font);
+                return textSize.Width <= rect.Width && textSize.Height <= rect.Height;
+            }
         }
 
         /// <summary>

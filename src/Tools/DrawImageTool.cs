@@ -22,10 +22,7 @@ namespace OBDATEC
             WriteableBitmap bitmap = new WriteableBitmap(width, height, dpiX, dpiY, PixelFormats.Bgr24, null);
             int stride = bitmap.BackBufferStride;
             byte[] white = new byte[stride * height];
-            for (int i = 0; i < white.Length; i++)
-            {
-                white[i] = 0xFF;
-            }
+            Array.Fill(white, (byte)0xFF);
             bitmap.WritePixels(new Int32Rect(0, 0, width, height), white, stride, 0);
             return bitmap;
         }
