@@ -62,6 +62,8 @@ namespace OBDATEC.Tests
             d.I32SampleLen = 16;
             d.I32SelectWave = 3;
             d.I32ConcrectRank = 6;
+            d.FSection = 0.85f;
+            d.FPoissonRatio = 0.25f;
             for (int h = 0; h < 3; h++)
             {
                 d.LFWaveData.Add(Enumerable.Repeat(-(10f * h + 1), 16).ToArray());
@@ -147,6 +149,48 @@ namespace OBDATEC.Tests
                 Assert.Equal(500f + h, d.TimeExpend);
             }
             Assert.Equal(3, op.CurIndex);
+            Assert.Equal(new[] { 0.85f, 0.25f, 6f }, new[] { op.Section, op.FPoissonRatio, op.I32ConcectRank });
+        }
+
+        /// <summary>
+        /// 仪器未分析、PC 分析过的单通道文件：重新打开时恢复 PC 保存的波形、频谱与参数，不再自动选峰
+        /// </summary>
+        [Fact]
+        public void SetValue_SingleFileAnalysedOnlyOnPc_TakesTheSavedWavesAndResults()
+        {
+            byte[] file = W.Device(W.Header, 5, 0, 1, 1, 3, 16, w => w.Text("SYSS", 4).Bool(false).Zeros(152));
+            file[12] = 53;
+            CAppFile f = W.Open(file);
+            SingleAnalyseSaveReuslt s = f.analyseSaveResult.CSingleAnalyseSaveReuslt;
+            s.I32SelectWave = 2;
+            s.FSection = 0.85f;
+            s.FPoissonRatio = 0.25f;
+            s.I32ConcrectRank = 4;
+            for (int h = 0; h < 3; h++)
+            {
+                s.LFWaveData.Add(Enumerable.Repeat(-(h + 1f), 16).ToArray());
+                s.LSingleDatas.Add(new SingleData { SpecturmData = Enumerable.Repeat(h + 0.5f, 16).ToArray(), IndexSpecturm = h + 3, Thickness = 200 + h });
+                s.I32LHighPass.Add(600 + h);
+                s.I32LLowPass.Add(18000 + h);
+                s.FLTimeExpend.Add(20f + h);
+                s.I32LSurSpeed.Add(3500 + h);
+            }
+            DataOperate op = new DataOperate();
+
+            op.SetValue(f, InfoType.Single);
+
+            for (int h = 0; h < 3; h++)
+            {
+                Data d = op.datas[h];
+                Assert.Equal(s.LFWaveData[h], d.DataRet[0]);
+                Assert.Equal(DeviceWave(h, 0), d.WaveData[0]);
+                Assert.Equal(s.LSingleDatas[h].SpecturmData, d.CSingleData.SpecturmData);
+                Assert.Equal(new[] { h + 3, 200 + h, 600 + h, 18000 + h, 3500 + h },
+                    new[] { d.CSingleData.IndexSpecturm, d.CSingleData.Thickness, d.HighPass[0], d.LowPass[0], d.Speed });
+                Assert.Equal(20f + h, d.TimeExpend);
+            }
+            Assert.Equal(2, op.CurIndex);
+            Assert.Equal(new[] { 0.85f, 0.25f, 4f }, new[] { op.Section, op.FPoissonRatio, op.I32ConcectRank });
         }
 
         /// <summary>

@@ -687,7 +687,12 @@ namespace OBDATEC
         }
 
         private void OnRecoverChannels(object sender, ExecutedRoutedEventArgs e)
-        {            
+        {
+            if (MessageBox.Show(this, "是否恢复所有通道", "警告",
+                    MessageBoxButton.OKCancel, MessageBoxImage.Warning) != MessageBoxResult.OK)
+            {
+                return;
+            }
             App.AppFile.SaveAsFile(App.FileProject.OpenFile);
             App.GIETDataManage.BIsDeal = false;
             if (App.FileProject.SetCurrentOpenFileNotAnalyse())

@@ -265,6 +265,9 @@ namespace OBDATEC
                         tempData.TimeExpend = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.FLTimeExpend[hammerIndex];
                         tempData.Speed = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.I32LSurSpeed[hammerIndex];
                         CurIndex = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.I32SelectWave;
+                        Section = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.FSection;
+                        FPoissonRatio = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.FPoissonRatio;
+                        I32ConcectRank = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.I32ConcrectRank;
                     }
                 }
                 else if (infoType == InfoType.Single)//单通道
@@ -335,7 +338,7 @@ namespace OBDATEC
                         isSingle = true;
                     }
                     //是否经过PC分析过
-                    if (cAppFile.fileHeader.IsFileAnalyseByPc && cAppFile.singleChannelAnaly.BIsAnaly)
+                    if (cAppFile.fileHeader.IsFileAnalyseByPc)
                     {
                         for (int i = 0; i < SampleLen; i++)
                         {
@@ -372,7 +375,7 @@ namespace OBDATEC
                 for (int hammerIndex = 0; hammerIndex < datas.Count; hammerIndex++)
                 {
                     CurIndex = hammerIndex + 1;
-                    for (int i = 0; i < datas[CurIndex - 1].CSingleData.SpecturmData.Length; i++)
+                    for (int i = 0; i < datas[CurIndex - 1].CSingleData.SpecturmData.Length / 2; i++)
                     {
                         if (datas[CurIndex - 1].CSingleData.SpecturmData[tempMaxIndex] < datas[CurIndex - 1].CSingleData.SpecturmData[i])
                         {
@@ -683,7 +686,7 @@ namespace OBDATEC
                     if (hasBct)
                     {
                         int maxIndex = 0;
-                        for (int j = 1; j < datas[i].CSingleData.SpecturmData.Length; j++)
+                        for (int j = 1; j < datas[i].CSingleData.SpecturmData.Length / 2; j++)
                         {
                             if (datas[i].CSingleData.SpecturmData[maxIndex] < datas[i].CSingleData.SpecturmData[j])
                                 maxIndex = j;

@@ -253,7 +253,18 @@ namespace OBDATEC
             StrStructID = cAppFile.projectInfo.StructureNo;
             StrTestAreaID = cAppFile.projectInfo.CheckRangeNo;
             StrCrackID = cAppFile.projectInfo.CrackNo;
-            if (cAppFile.crackAnaly.BIsAnalyse)
+            if (cAppFile.fileHeader.IsFileAnalyseByPc)
+            {
+                int index = dataOperate.CurIndex;
+                I32SurSpeed = dataOperate.datas[index - 1].Speed;
+                I32L1 = dataOperate.datas[index - 1].CCrackData.L1;
+                I32L2 = dataOperate.datas[index - 1].CCrackData.L2;
+                I32L3 = dataOperate.datas[index - 1].CCrackData.L3;
+                FT1 = dataOperate.datas[index - 1].CCrackData.Index1 * dataOperate.Inteval;
+                FT2 = dataOperate.datas[index - 1].CCrackData.Index2 * dataOperate.Inteval;
+                I32D = dataOperate.datas[index - 1].CCrackData.I32CrackDeep;
+            }
+            else if (cAppFile.crackAnaly.BIsAnalyse)
             {
                 I32SurSpeed = cAppFile.crackAnaly.I32SurSpeed;
                 I32L1 = cAppFile.crackAnaly.I32L1;

@@ -289,6 +289,7 @@ namespace OBDATEC
                 else
                 {
                     I32DeltaL = cAppFile.samplePara.DsFabs;
+                    FSectionFactor = cAppFile.samplePara.Section;
                     FT1 = 0;
                     FT2 = 0;
                     I32SurSpeed = cAppFile.samplePara.Speed;

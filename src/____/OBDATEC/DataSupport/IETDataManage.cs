@@ -401,6 +401,10 @@ namespace OBDATEC
             if (App.AppFile.IsOpen && curIndex <= CDataOperate.datas.Count)
             {
                 CDataOperate.RecoverCurWave();
+                if (EInfoType == InfoType.Single)
+                {
+                    CDataOperate.CalSpectrumData(curIndex - 1);
+                }
             }
         }
         /// <summary>
@@ -408,27 +412,24 @@ namespace OBDATEC
         /// </summary>
         public void RecoverAllChn(CAppFile cAppFile)
         {
-            if (MessageBox.Show(Application.Current.MainWindow as MainWindow, "是否恢复所有通道", "警告",
-                    MessageBoxButton.OKCancel, MessageBoxImage.Warning) == MessageBoxResult.OK)
+            CDataOperate.RecoverAllWave(cAppFile);
+            if (EInfoType == InfoType.Crack)
             {
-                CDataOperate.RecoverAllWave(cAppFile);
-                if (EInfoType == InfoType.Crack)
-                {
-                    CCrackTestMessage.SetValue(cAppFile, CDataOperate);
-                    SwitchCrackMessage();
-                }
-                if (EInfoType == InfoType.Double)
-                {
-                    CDoubleTestMessage.SetValue(cAppFile, CDataOperate);
-                }
-                if (EInfoType == InfoType.Single)
-                {
-                    CSingleTestMessage.SetValue(cAppFile, CDataOperate);
-                }
-                CProjectMessage.SetValue(cAppFile, true);
-                BIsDeal = false;
+                CCrackTestMessage.SetValue(cAppFile, CDataOperate);
+                SwitchCrackMessage();
             }
-
+            if (EInfoType == InfoType.Double)
+            {
+                CDoubleTestMessage.SetValue(cAppFile, CDataOperate);
+                SwitchDoubleMessage();
+            }
+            if (EInfoType == InfoType.Single)
+            {
+                CSingleTestMessage.SetValue(cAppFile, CDataOperate);
+                SwitchSingleMessage(true);
+            }
+            CProjectMessage.SetValue(cAppFile, true);
+            BIsDeal = false;
         }
 
         /// <summary>
