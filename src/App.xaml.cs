@@ -10,9 +10,9 @@ namespace OBDATEC
     public partial class App : Application
     {
         /// <summary>
-        /// 程序集名称（注册表中本程序的子项）
+        /// 程序集名称加产品类型（注册表中本程序的子项：两个产品程序集同名，最近文件等各存一处）
         /// </summary>
-        public static string CurrentAssemblyName { get; set; } = Assembly.GetExecutingAssembly().GetName().Name;
+        public static string CurrentAssemblyName { get; set; } = Assembly.GetExecutingAssembly().GetName().Name + "-" + myAppVersionInfo.softType;
 
         /// <summary>
         /// 当前打开的数据文件

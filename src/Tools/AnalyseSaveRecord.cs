@@ -4,7 +4,7 @@ using System.IO;
 namespace OBDATEC
 {
     /// <summary>
-    /// 保存与报告记录：每次保存分析结果或生成报告都记入程序目录下的记录文件
+    /// 保存与报告记录：每次保存分析结果或生成报告都记入程序目录下的记录文件（能写时）
     /// </summary>
     public static class AnalyseSaveRecord
     {
@@ -17,7 +17,14 @@ namespace OBDATEC
         {
             string line = string.Join("\t", ShareElement.DateTimeToStr(DateTime.Now, 2), senderApp, projectName, itemName,
                 sourceFile, targetFile, kind.ToString());
-            File.AppendAllText(RecordFilePath, line + Environment.NewLine);
+            //程序目录不可写时不记录，不影响保存与报告
+            try
+            {
+                File.AppendAllText(RecordFilePath, line + Environment.NewLine);
+            }
+            catch
+            {
+            }
         }
     }
 }

@@ -132,5 +132,31 @@ namespace OBDATEC.Tests
 
             Assert.Equal(904.44, info.UsedPageHeight, 2);
         }
+
+        /// <summary>
+        /// 保存与报告的记录：能写时追加一行；记录文件写不了（如安装目录不可写）时不抛出，保存、报告与批量报告照常完成
+        /// </summary>
+        [Fact]
+        public void SaveRecord_IsAppendedWhenWritable_AndAnUnwritableRecordDoesNotStopTheJob()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ReportTests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string strRecordPath = AnalyseSaveRecord.RecordFilePath;
+            try
+            {
+                AnalyseSaveRecord.RecordFilePath = Path.Combine(folder, "AnalyseSaveRecord.txt");
+                AnalyseSaveRecord.SaveRecord("RSM表观波速", "工程", "项目", "a.IETS", "a.doc", 1);
+                AnalyseSaveRecord.RecordFilePath = Path.Combine(folder, "无此目录", "AnalyseSaveRecord.txt");
+                AnalyseSaveRecord.SaveRecord("RSM表观波速", "工程", "项目", "b.IETS", "b.doc", 1);
+
+                string[] lines = File.ReadAllLines(Path.Combine(folder, "AnalyseSaveRecord.txt"));
+                Assert.EndsWith("\tRSM表观波速\t工程\t项目\ta.IETS\ta.doc\t1", Assert.Single(lines));
+            }
+            finally
+            {
+                AnalyseSaveRecord.RecordFilePath = strRecordPath;
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }

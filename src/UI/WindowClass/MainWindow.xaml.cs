@@ -45,6 +45,20 @@ namespace OBDATEC
             timer.Elapsed += new ElapsedEventHandler(theout);
             timer.AutoReset = true; //每到指定时间Elapsed事件自动触发
             timer.Enabled = true; //是否执行System.Timers.Timer.Elapsed事件
+
+            CommandManager.AddPreviewExecutedHandler(this, OnPreviewCommand);
+        }
+
+        /// <summary>
+        /// 命令执行前提交有焦点的文本框的绑定：工具栏、菜单为焦点范围，文本框不失去焦点，其值不会写入
+        /// </summary>
+        private void OnPreviewCommand(object sender, ExecutedRoutedEventArgs e)
+        {
+            TextBox textBox = FocusManager.GetFocusedElement(this) as TextBox;
+            if (textBox != null)
+            {
+                textBox.GetBindingExpression(TextBox.TextProperty)?.UpdateSource();
+            }
         }
 
         public void theout(object source, ElapsedEventArgs e)
@@ -65,9 +79,9 @@ namespace OBDATEC
             string commandLine = Environment.CommandLine;
             string FileName = GetStartFile(App.AppFile.fileSuffixName);
             string strStartUpFileName = "";
+            ReadConfig();
             if (FileName == "")
             {
-                ReadConfig(); 
                 if (App.FileProject.strCurPath.Trim() != "")
                 {
                     if (App.FileProject.strCurPath.Substring(App.FileProject.strCurPath.Length - 4, 4) ==
@@ -152,7 +166,7 @@ namespace OBDATEC
                     bool exists = File.Exists(tmp);
                     if (exists)
                     {
-                        FileName = tmp;
+                        FileName = Path.GetFullPath(tmp);
                         break;
                     }
                 }
@@ -1130,97 +1144,17 @@ namespace OBDATEC
                 UpdateStatusInfo("正在导出bmp");
                 try
                 {
-                    if (mgdNew.EInfoType == InfoType.Crack)
-                    {
-                        WriteableBitmap bmpsourceEN = null;
-                        WriteableBitmap bmpsourceES = null;
-                        DrawCrackWave drawcrackwaveen = new DrawCrackWave();
-                        drawcrackwaveen.I32CurrentChn = 1;
-                        drawcrackwaveen.CurIndex = mgdNew.CDataOperate.CurIndex;
-                        drawcrackwaveen.ECrackWaveType = CrackWaveType.Analyse;
-                        drawcrackwaveen.BisSelect = false;
-                        DrawCrackWave drawcrackwaveec = new DrawCrackWave();
-                        drawcrackwaveec.I32CurrentChn = 2;
-                        drawcrackwaveec.CurIndex = mgdNew.CDataOperate.CurIndex;
-                        drawcrackwaveec.ECrackWaveType = CrackWaveType.Analyse;
-                        drawcrackwaveec.BisSelect = false;
-                        drawcrackwaveen.ExportCrackWave(ref bmpsourceEN, mgdNew, 490, 130);
-                        drawcrackwaveec.ExportCrackWave(ref bmpsourceES, mgdNew, 490, 130); //检波器2  BMP  
-
-                        WriteableBitmap bmpsourceNew = null;
-                        bmpsourceNew = DrawImageTool.CreateWriteableBitmap(980, 520, 96, 96);
-                        DrawImageTool.PasteToBitmap(bmpsourceEN, bmpsourceNew, 0, 0);
-                        DrawImageTool.PasteToBitmap(bmpsourceES, bmpsourceNew, 0, 260);
-                        BmpBitmapEncoder encoder = new BmpBitmapEncoder(); //创建一个BMP编码器
-                        encoder.Frames.Add(BitmapFrame.Create(bmpsourceNew)); //添加图片信息
-                        MemoryStream memoryStream = new MemoryStream();
-                        FileStream fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write);
-                        encoder.Save(memoryStream); //把文件存到流
-                        fileStream.Write(memoryStream.ToArray(), 0, (int) memoryStream.Length);
-                        fileStream.Flush();
-                        fileStream.Close();
-                        UpdateStatusInfo("导出bmp成功");
-                        CustomWait.Stop();
-                    }
-                    else if (mgdNew.EInfoType == InfoType.Single)
-                    {
-                        WriteableBitmap bmpsourceEW = null;
-                        WriteableBitmap bmpsourceESP = null;
-                        DrawSingleWave drawsinglewave = new DrawSingleWave();
-                        drawsinglewave.CurIndex = mgdNew.CDataOperate.CurIndex;
-                        drawsinglewave.BisSelect = false;
-                        DrawSpectrum drawspectrum = new DrawSpectrum();
-                        drawspectrum.INT32CurveIndex = mgdNew.CDataOperate.CurIndex;
-                        drawsinglewave.ExportSingleWave(ref bmpsourceEW, mgdNew, 490, 130);
-                        drawspectrum.ExportSpectrumWave(ref bmpsourceESP, mgdNew, 490, 130);
-
-                        WriteableBitmap bmpsourceNew = null;
-                        bmpsourceNew = DrawImageTool.CreateWriteableBitmap(980, 520, 96, 96);
-                        DrawImageTool.PasteToBitmap(bmpsourceEW, bmpsourceNew, 0, 0);
-                        DrawImageTool.PasteToBitmap(bmpsourceESP, bmpsourceNew, 0, 260);
-                        BmpBitmapEncoder encoder = new BmpBitmapEncoder(); //创建一个BMP编码器
-                        encoder.Frames.Add(BitmapFrame.Create(bmpsourceNew)); //添加图片信息
-                        MemoryStream memoryStream = new MemoryStream();
-                        FileStream fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write);
-                        encoder.Save(memoryStream); //把文件存到流
-                        fileStream.Write(memoryStream.ToArray(), 0, (int) memoryStream.Length);
-                        fileStream.Flush();
-                        fileStream.Close();
-                        UpdateStatusInfo("导出bmp成功");
-                        CustomWait.Stop();
-                    }
-                    else if (mgdNew.EInfoType == InfoType.Double)
-                    {
-                        WriteableBitmap bmpsourceEN = null;
-                        WriteableBitmap bmpsourceES = null;
-                        DrawDoubleWave drawcrackwaveen = new DrawDoubleWave();
-                        drawcrackwaveen.I32CurrentChn = 1;
-                        drawcrackwaveen.CurIndex = mgdNew.CDataOperate.CurIndex;
-                        drawcrackwaveen.EDoubleWaveType = DoubleWaveType.Analyse;
-                        drawcrackwaveen.BisSelect = false;
-                        DrawDoubleWave drawcrackwaveec = new DrawDoubleWave();
-                        drawcrackwaveec.I32CurrentChn = 2;
-                        drawcrackwaveec.CurIndex = mgdNew.CDataOperate.CurIndex;
-                        drawcrackwaveec.EDoubleWaveType = DoubleWaveType.Analyse;
-                        drawcrackwaveec.BisSelect = false;
-                        drawcrackwaveen.ExportDoubleWave(ref bmpsourceEN, mgdNew, 490, 130);
-                        drawcrackwaveec.ExportDoubleWave(ref bmpsourceES, mgdNew, 490, 130);
-
-                        WriteableBitmap bmpsourceNew = null;
-                        bmpsourceNew = DrawImageTool.CreateWriteableBitmap(980, 520, 96, 96);
-                        DrawImageTool.PasteToBitmap(bmpsourceEN, bmpsourceNew, 0, 0);
-                        DrawImageTool.PasteToBitmap(bmpsourceES, bmpsourceNew, 0, 260);
-                        BmpBitmapEncoder encoder = new BmpBitmapEncoder(); //创建一个BMP编码器
-                        encoder.Frames.Add(BitmapFrame.Create(bmpsourceNew)); //添加图片信息
-                        MemoryStream memoryStream = new MemoryStream();
-                        FileStream fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write);
-                        encoder.Save(memoryStream); //把文件存到流
-                        fileStream.Write(memoryStream.ToArray(), 0, (int) memoryStream.Length);
-                        fileStream.Flush();
-                        fileStream.Close();
-                        UpdateStatusInfo("导出bmp成功");
-                        CustomWait.Stop();
-                    }
+                    WriteableBitmap bmpsourceNew = GetFilePicture(mgdNew);
+                    BmpBitmapEncoder encoder = new BmpBitmapEncoder(); //创建一个BMP编码器
+                    encoder.Frames.Add(BitmapFrame.Create(bmpsourceNew)); //添加图片信息
+                    MemoryStream memoryStream = new MemoryStream();
+                    FileStream fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write);
+                    encoder.Save(memoryStream); //把文件存到流
+                    fileStream.Write(memoryStream.ToArray(), 0, (int) memoryStream.Length);
+                    fileStream.Flush();
+                    fileStream.Close();
+                    UpdateStatusInfo("导出bmp成功");
+                    CustomWait.Stop();
                 }
                 catch
                 {
@@ -1229,6 +1163,75 @@ namespace OBDATEC
                 }
             }
 
+        }
+
+        /// <summary>
+        /// 所选文件的测试曲线图片（导出BMP与打印共用）：上下两幅，各490×130绘制
+        /// </summary>
+        /// <param name="mgdNew">所选文件的数据</param>
+        /// <returns>980×520的图片</returns>
+        public static WriteableBitmap GetFilePicture(IETDataManage mgdNew)
+        {
+            WriteableBitmap bmpsourceNew = null;
+            if (mgdNew.EInfoType == InfoType.Crack)
+            {
+                WriteableBitmap bmpsourceEN = null;
+                WriteableBitmap bmpsourceES = null;
+                DrawCrackWave drawcrackwaveen = new DrawCrackWave();
+                drawcrackwaveen.I32CurrentChn = 1;
+                drawcrackwaveen.CurIndex = mgdNew.CDataOperate.CurIndex;
+                drawcrackwaveen.ECrackWaveType = CrackWaveType.Analyse;
+                drawcrackwaveen.BisSelect = false;
+                DrawCrackWave drawcrackwaveec = new DrawCrackWave();
+                drawcrackwaveec.I32CurrentChn = 2;
+                drawcrackwaveec.CurIndex = mgdNew.CDataOperate.CurIndex;
+                drawcrackwaveec.ECrackWaveType = CrackWaveType.Analyse;
+                drawcrackwaveec.BisSelect = false;
+                drawcrackwaveen.ExportCrackWave(ref bmpsourceEN, mgdNew, 490, 130);
+                drawcrackwaveec.ExportCrackWave(ref bmpsourceES, mgdNew, 490, 130); //检波器2  BMP  
+
+                bmpsourceNew = DrawImageTool.CreateWriteableBitmap(980, 520, 96, 96);
+                DrawImageTool.PasteToBitmap(bmpsourceEN, bmpsourceNew, 0, 0);
+                DrawImageTool.PasteToBitmap(bmpsourceES, bmpsourceNew, 0, 260);
+            }
+            else if (mgdNew.EInfoType == InfoType.Single)
+            {
+                WriteableBitmap bmpsourceEW = null;
+                WriteableBitmap bmpsourceESP = null;
+                DrawSingleWave drawsinglewave = new DrawSingleWave();
+                drawsinglewave.CurIndex = mgdNew.CDataOperate.CurIndex;
+                drawsinglewave.BisSelect = false;
+                DrawSpectrum drawspectrum = new DrawSpectrum();
+                drawspectrum.INT32CurveIndex = mgdNew.CDataOperate.CurIndex;
+                drawsinglewave.ExportSingleWave(ref bmpsourceEW, mgdNew, 490, 130);
+                drawspectrum.ExportSpectrumWave(ref bmpsourceESP, mgdNew, 490, 130);
+
+                bmpsourceNew = DrawImageTool.CreateWriteableBitmap(980, 520, 96, 96);
+                DrawImageTool.PasteToBitmap(bmpsourceEW, bmpsourceNew, 0, 0);
+                DrawImageTool.PasteToBitmap(bmpsourceESP, bmpsourceNew, 0, 260);
+            }
+            else if (mgdNew.EInfoType == InfoType.Double)
+            {
+                WriteableBitmap bmpsourceEN = null;
+                WriteableBitmap bmpsourceES = null;
+                DrawDoubleWave drawcrackwaveen = new DrawDoubleWave();
+                drawcrackwaveen.I32CurrentChn = 1;
+                drawcrackwaveen.CurIndex = mgdNew.CDataOperate.CurIndex;
+                drawcrackwaveen.EDoubleWaveType = DoubleWaveType.Analyse;
+                drawcrackwaveen.BisSelect = false;
+                DrawDoubleWave drawcrackwaveec = new DrawDoubleWave();
+                drawcrackwaveec.I32CurrentChn = 2;
+                drawcrackwaveec.CurIndex = mgdNew.CDataOperate.CurIndex;
+                drawcrackwaveec.EDoubleWaveType = DoubleWaveType.Analyse;
+                drawcrackwaveec.BisSelect = false;
+                drawcrackwaveen.ExportDoubleWave(ref bmpsourceEN, mgdNew, 490, 130);
+                drawcrackwaveec.ExportDoubleWave(ref bmpsourceES, mgdNew, 490, 130);
+
+                bmpsourceNew = DrawImageTool.CreateWriteableBitmap(980, 520, 96, 96);
+                DrawImageTool.PasteToBitmap(bmpsourceEN, bmpsourceNew, 0, 0);
+                DrawImageTool.PasteToBitmap(bmpsourceES, bmpsourceNew, 0, 260);
+            }
+            return bmpsourceNew;
         }
 
         private void OnExitReport(object sender, ExecutedRoutedEventArgs e)
@@ -1294,7 +1297,7 @@ namespace OBDATEC
         private void LoadXps(MemoryStream ms)
         {
             //流信息以XPS的方式加载
-            Package package = Package.Open(ms, FileMode.Open, FileAccess.ReadWrite);
+            Package package = Package.Open(ms, FileMode.Open, FileAccess.Read);
             //设置XPS包信息唯一的Uri路径
             Uri uri = new Uri("E://bin");
             //容错操作->如果当前Uri路径下有包存在则先进行清除

@@ -96,12 +96,19 @@ namespace OBDATEC
                 SetCellText(infoTable.RowGroups[0].Rows[i].Cells[1], strItems[2 * i + 1].Trim('\0'), true);
             }
 
-            //整页表格：标题行与信息表，宽度为页面设置的可用宽度
+            //测试曲线：与导出BMP相同的图片，保持比例，限于信息表下余下的高度
+            System.Windows.Media.Imaging.WriteableBitmap bitmap = MainWindow.GetFilePicture(iETDataManage);
+            double fRemainHeight = _graphHeight - i32Rows * (_docLineHeight + 1.3);
+            _graphHeight = (int)Math.Min(fRemainHeight, _graphWidth * bitmap.PixelHeight / (double)bitmap.PixelWidth);
+            _graphWidth = (int)(_graphHeight * bitmap.PixelWidth / (double)bitmap.PixelHeight);
+
+            //整页表格：标题行、信息表与测试曲线，宽度为页面设置的可用宽度
             Table pageTable = NewPageTable();
             pageTable.Columns.Add(new TableColumn() { Width = new GridLength(_headerTableW, GridUnitType.Pixel) });
             TableRowGroup rowGroup = new TableRowGroup();
             rowGroup.Rows.Add(TableTitleRow(strTitle));
             rowGroup.Rows.Add(InsertTableToTable(infoTable));
+            rowGroup.Rows.Add(InsertPictureToTable(bitmap));
             pageTable.RowGroups.Add(rowGroup);
             doc.Blocks.Add(pageTable);
         }
