@@ -729,24 +729,7 @@ namespace OBDATEC.WordOffice
                             {
                                 case 0:      //
                                     SetCellFormat(cell, 100, TextOrientation.Horizontal, CellVerticalAlignment.Center, CellMerge.First, CellMerge.None, true, true);
-                                    WriteableBitmap writeableBitmap0 = null;
-                                    WriteableBitmap writeableBitmap1 = null;
-                                    DrawCrackWave drawCrackWave0 = new DrawCrackWave();
-                                    drawCrackWave0.I32CurrentChn = 1;
-                                    drawCrackWave0.CurIndex = iETDataManage.CDataOperate.CurIndex;
-                                    drawCrackWave0.ECrackWaveType = CrackWaveType.Analyse;
-                                    drawCrackWave0.BisSelect = false;
-                                    DrawCrackWave drawCrackWave1 = new DrawCrackWave();
-                                    drawCrackWave1.I32CurrentChn = 2;
-                                    drawCrackWave1.CurIndex = iETDataManage.CDataOperate.CurIndex;
-                                    drawCrackWave1.ECrackWaveType = CrackWaveType.Analyse;
-                                    drawCrackWave1.BisSelect = false;
-                                    drawCrackWave0.ExportCrackWave(ref writeableBitmap0, iETDataManage, 490, 130);
-                                    drawCrackWave1.ExportCrackWave(ref writeableBitmap1, iETDataManage, 490, 130);
-                                    WriteableBitmap writeableBitmap = null;
-                                    writeableBitmap = DrawImageTool.CreateWriteableBitmap(980, 520, 96, 96);
-                                    DrawImageTool.PasteToBitmap(writeableBitmap0, writeableBitmap, 0, 0);//发1
-                                    DrawImageTool.PasteToBitmap(writeableBitmap1, writeableBitmap, 0, 260);//发2
+                                    WriteableBitmap writeableBitmap = DrawImageTool.GetFilePicture(iETDataManage);
                                     PngBitmapEncoder encoder = new PngBitmapEncoder();
                                     encoder.Frames.Add(BitmapFrame.Create(writeableBitmap));
                                     MemoryStream pngMemoryStream = new MemoryStream();
@@ -1198,24 +1181,7 @@ namespace OBDATEC.WordOffice
                                 {
                                     case 0:      //
                                         SetCellFormat(cell, 100, TextOrientation.Horizontal, CellVerticalAlignment.Center, CellMerge.First, CellMerge.None, false);
-                                        WriteableBitmap writeableBitmap0 = null;
-                                        WriteableBitmap writeableBitmap1 = null;
-                                        DrawDoubleWave drawDoubleWave0 = new DrawDoubleWave();
-                                        drawDoubleWave0.I32CurrentChn = 1;
-                                        drawDoubleWave0.CurIndex = iETDataManage.CDataOperate.CurIndex;
-                                        drawDoubleWave0.EDoubleWaveType = DoubleWaveType.Analyse;
-                                        drawDoubleWave0.BisSelect = false;
-                                        DrawDoubleWave drawDoubleWave1 = new DrawDoubleWave();
-                                        drawDoubleWave1.I32CurrentChn = 2;
-                                        drawDoubleWave1.CurIndex = iETDataManage.CDataOperate.CurIndex;
-                                        drawDoubleWave1.EDoubleWaveType = DoubleWaveType.Analyse;
-                                        drawDoubleWave1.BisSelect = false;
-                                        drawDoubleWave0.ExportDoubleWave(ref writeableBitmap0, iETDataManage, 490, 130);
-                                        drawDoubleWave1.ExportDoubleWave(ref writeableBitmap1, iETDataManage, 490, 130);
-                                        WriteableBitmap writeableBitmap = null;
-                                        writeableBitmap = DrawImageTool.CreateWriteableBitmap(980, 520, 96, 96);
-                                        DrawImageTool.PasteToBitmap(writeableBitmap0, writeableBitmap, 0, 0);//发1
-                                        DrawImageTool.PasteToBitmap(writeableBitmap1, writeableBitmap, 0, 260);//发2
+                                        WriteableBitmap writeableBitmap = DrawImageTool.GetFilePicture(iETDataManage);
                                         PngBitmapEncoder encoder = new PngBitmapEncoder();
                                         encoder.Frames.Add(BitmapFrame.Create(writeableBitmap));
                                         MemoryStream pngMemoryStream = new MemoryStream();
@@ -1586,19 +1552,7 @@ namespace OBDATEC.WordOffice
                                 {
                                     case 0:      //
                                         SetCellFormat(cell, 100, TextOrientation.Horizontal, CellVerticalAlignment.Center, CellMerge.First, CellMerge.None, false);
-                                        WriteableBitmap writeableBitmap0 = null;
-                                        WriteableBitmap writeableBitmap1 = null;
-                                        DrawSingleWave drawSingleWave = new DrawSingleWave();
-                                        drawSingleWave.CurIndex = iETDataManage.CDataOperate.CurIndex;
-                                        drawSingleWave.BisSelect = false;
-                                        DrawSpectrum drawSpectrum = new DrawSpectrum();
-                                        drawSpectrum.INT32CurveIndex = iETDataManage.CDataOperate.CurIndex;
-                                        drawSingleWave.ExportSingleWave(ref writeableBitmap0, iETDataManage, 490, 130);
-                                        drawSpectrum.ExportSpectrumWave(ref writeableBitmap1, iETDataManage, 490, 130);
-                                        WriteableBitmap writeableBitmap = null;
-                                        writeableBitmap = DrawImageTool.CreateWriteableBitmap(980, 520, 96, 96);
-                                        DrawImageTool.PasteToBitmap(writeableBitmap0, writeableBitmap, 0, 0);
-                                        DrawImageTool.PasteToBitmap(writeableBitmap1, writeableBitmap, 0, 260);
+                                        WriteableBitmap writeableBitmap = DrawImageTool.GetFilePicture(iETDataManage);
                                         PngBitmapEncoder encoder = new PngBitmapEncoder();
                                         encoder.Frames.Add(BitmapFrame.Create(writeableBitmap));
                                         MemoryStream pngMemoryStream = new MemoryStream();

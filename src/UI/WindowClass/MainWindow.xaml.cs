@@ -1144,7 +1144,7 @@ namespace OBDATEC
                 UpdateStatusInfo("正在导出bmp");
                 try
                 {
-                    WriteableBitmap bmpsourceNew = GetFilePicture(mgdNew);
+                    WriteableBitmap bmpsourceNew = DrawImageTool.GetFilePicture(mgdNew);
                     BmpBitmapEncoder encoder = new BmpBitmapEncoder(); //创建一个BMP编码器
                     encoder.Frames.Add(BitmapFrame.Create(bmpsourceNew)); //添加图片信息
                     MemoryStream memoryStream = new MemoryStream();
@@ -1163,75 +1163,6 @@ namespace OBDATEC
                 }
             }
 
-        }
-
-        /// <summary>
-        /// 所选文件的测试曲线图片（导出BMP与打印共用）：上下两幅，各490×130绘制
-        /// </summary>
-        /// <param name="mgdNew">所选文件的数据</param>
-        /// <returns>980×520的图片</returns>
-        public static WriteableBitmap GetFilePicture(IETDataManage mgdNew)
-        {
-            WriteableBitmap bmpsourceNew = null;
-            if (mgdNew.EInfoType == InfoType.Crack)
-            {
-                WriteableBitmap bmpsourceEN = null;
-                WriteableBitmap bmpsourceES = null;
-                DrawCrackWave drawcrackwaveen = new DrawCrackWave();
-                drawcrackwaveen.I32CurrentChn = 1;
-                drawcrackwaveen.CurIndex = mgdNew.CDataOperate.CurIndex;
-                drawcrackwaveen.ECrackWaveType = CrackWaveType.Analyse;
-                drawcrackwaveen.BisSelect = false;
-                DrawCrackWave drawcrackwaveec = new DrawCrackWave();
-                drawcrackwaveec.I32CurrentChn = 2;
-                drawcrackwaveec.CurIndex = mgdNew.CDataOperate.CurIndex;
-                drawcrackwaveec.ECrackWaveType = CrackWaveType.Analyse;
-                drawcrackwaveec.BisSelect = false;
-                drawcrackwaveen.ExportCrackWave(ref bmpsourceEN, mgdNew, 490, 130);
-                drawcrackwaveec.ExportCrackWave(ref bmpsourceES, mgdNew, 490, 130); //检波器2  BMP  
-
-                bmpsourceNew = DrawImageTool.CreateWriteableBitmap(980, 520, 96, 96);
-                DrawImageTool.PasteToBitmap(bmpsourceEN, bmpsourceNew, 0, 0);
-                DrawImageTool.PasteToBitmap(bmpsourceES, bmpsourceNew, 0, 260);
-            }
-            else if (mgdNew.EInfoType == InfoType.Single)
-            {
-                WriteableBitmap bmpsourceEW = null;
-                WriteableBitmap bmpsourceESP = null;
-                DrawSingleWave drawsinglewave = new DrawSingleWave();
-                drawsinglewave.CurIndex = mgdNew.CDataOperate.CurIndex;
-                drawsinglewave.BisSelect = false;
-                DrawSpectrum drawspectrum = new DrawSpectrum();
-                drawspectrum.INT32CurveIndex = mgdNew.CDataOperate.CurIndex;
-                drawsinglewave.ExportSingleWave(ref bmpsourceEW, mgdNew, 490, 130);
-                drawspectrum.ExportSpectrumWave(ref bmpsourceESP, mgdNew, 490, 130);
-
-                bmpsourceNew = DrawImageTool.CreateWriteableBitmap(980, 520, 96, 96);
-                DrawImageTool.PasteToBitmap(bmpsourceEW, bmpsourceNew, 0, 0);
-                DrawImageTool.PasteToBitmap(bmpsourceESP, bmpsourceNew, 0, 260);
-            }
-            else if (mgdNew.EInfoType == InfoType.Double)
-            {
-                WriteableBitmap bmpsourceEN = null;
-                WriteableBitmap bmpsourceES = null;
-                DrawDoubleWave drawcrackwaveen = new DrawDoubleWave();
-                drawcrackwaveen.I32CurrentChn = 1;
-                drawcrackwaveen.CurIndex = mgdNew.CDataOperate.CurIndex;
-                drawcrackwaveen.EDoubleWaveType = DoubleWaveType.Analyse;
-                drawcrackwaveen.BisSelect = false;
-                DrawDoubleWave drawcrackwaveec = new DrawDoubleWave();
-                drawcrackwaveec.I32CurrentChn = 2;
-                drawcrackwaveec.CurIndex = mgdNew.CDataOperate.CurIndex;
-                drawcrackwaveec.EDoubleWaveType = DoubleWaveType.Analyse;
-                drawcrackwaveec.BisSelect = false;
-                drawcrackwaveen.ExportDoubleWave(ref bmpsourceEN, mgdNew, 490, 130);
-                drawcrackwaveec.ExportDoubleWave(ref bmpsourceES, mgdNew, 490, 130);
-
-                bmpsourceNew = DrawImageTool.CreateWriteableBitmap(980, 520, 96, 96);
-                DrawImageTool.PasteToBitmap(bmpsourceEN, bmpsourceNew, 0, 0);
-                DrawImageTool.PasteToBitmap(bmpsourceES, bmpsourceNew, 0, 260);
-            }
-            return bmpsourceNew;
         }
 
         private void OnExitReport(object sender, ExecutedRoutedEventArgs e)

@@ -97,7 +97,7 @@ namespace OBDATEC
             }
 
             //测试曲线：与导出BMP相同的图片，保持比例，限于信息表下余下的高度
-            System.Windows.Media.Imaging.WriteableBitmap bitmap = MainWindow.GetFilePicture(iETDataManage);
+            System.Windows.Media.Imaging.WriteableBitmap bitmap = DrawImageTool.GetFilePicture(iETDataManage);
             double fRemainHeight = _graphHeight - i32Rows * (_docLineHeight + 1.3);
             _graphHeight = (int)Math.Min(fRemainHeight, _graphWidth * bitmap.PixelHeight / (double)bitmap.PixelWidth);
             _graphWidth = (int)(_graphHeight * bitmap.PixelWidth / (double)bitmap.PixelHeight);
