@@ -106,6 +106,17 @@ namespace OBDATEC
             EViewType = ViewType.MainView;
             SetInfoType(cAppFile);
             CDataOperate.SetValue(cAppFile, EInfoType);
+            SetTestMessage(cAppFile);
+            CProjectMessage.SetValue(cAppFile, false);
+            BIsDeal = false;
+        }
+
+        /// <summary>
+        /// 按当前类型由文件与分析数据设置测试信息，并切换到当前锤击的值
+        /// </summary>
+        /// <param name="cAppFile"></param>
+        void SetTestMessage(CAppFile cAppFile)
+        {
             if (EInfoType == InfoType.Crack)
             {
                 CCrackTestMessage.SetValue(cAppFile, CDataOperate);
@@ -121,8 +132,6 @@ namespace OBDATEC
                 CSingleTestMessage.SetValue(cAppFile, CDataOperate);
                 SwitchSingleMessage(true);
             }
-            CProjectMessage.SetValue(cAppFile, false);
-            BIsDeal = false;
         }
 
         /// <summary>
@@ -413,21 +422,7 @@ namespace OBDATEC
         public void RecoverAllChn(CAppFile cAppFile)
         {
             CDataOperate.RecoverAllWave(cAppFile);
-            if (EInfoType == InfoType.Crack)
-            {
-                CCrackTestMessage.SetValue(cAppFile, CDataOperate);
-                SwitchCrackMessage();
-            }
-            if (EInfoType == InfoType.Double)
-            {
-                CDoubleTestMessage.SetValue(cAppFile, CDataOperate);
-                SwitchDoubleMessage();
-            }
-            if (EInfoType == InfoType.Single)
-            {
-                CSingleTestMessage.SetValue(cAppFile, CDataOperate);
-                SwitchSingleMessage(true);
-            }
+            SetTestMessage(cAppFile);
             CProjectMessage.SetValue(cAppFile, true);
             BIsDeal = false;
         }
