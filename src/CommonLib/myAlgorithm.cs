@@ -58,6 +58,9 @@ namespace OBDATEC
                     float TmpV = xinRe[p];
                     xinRe[p] = xinRe[ia];
                     xinRe[ia] = TmpV;
+                    TmpV = xinIm[p];
+                    xinIm[p] = xinIm[ia];
+                    xinIm[ia] = TmpV;
                 }
                 i = L;
                 while (p >= i)
@@ -125,7 +128,7 @@ namespace OBDATEC
             {
                 fixed (float* datapIm = &pxIm[0])
                 {
-                    int datanum = Math.Min(number_of_samples, sample_rate);
+                    int datanum = Math.Min(Math.Min(number_of_samples, sample_rate), (int)nFFTapplyNum);
                     float[] datares = new float[nFFTapplyNum]; ShareElement.memset(datares, 0, (int)nFFTapplyNum * 4);
                     if (nRefineIndex == 1)//normal index.
                     {
@@ -186,7 +189,7 @@ namespace OBDATEC
             pDataResReal = new float[ulSampleRate];
             ShareElement.memset(pDataResReal, 0, ulSampleRate * 4);
             Buffer.BlockCopy(pdataReal, 0, pDataResReal, 0, ulSampleRate * 4);
-            IFFT(pDataResReal, pdataImg, ulSampleRate);
+            IFFT(pDataResReal, (float[])pdataImg.Clone(), ulSampleRate);
         }
         //高通滤波 滤波算法
         //v0.2.36 数据全部后移50%
@@ -200,7 +203,7 @@ namespace OBDATEC
             }
 
             int fPoints = 0;
-            int endpoints = 255 * nPoint;
+            int endpoints = Math.Min(255 * nPoint, _dataLen);
 
             float[] buffer = new float[_dataLen * 2];//复制已有数据 然后为新数据做镜像
             float[] outdata = new float[_dataLen * 2];
@@ -222,7 +225,7 @@ namespace OBDATEC
             {
                 buffer[i] = _pdatas[0];
             }
-            for (int i = _dataLen / 2; i < _dataLen * 1.5; i++)
+            for (int i = _dataLen / 2; i < _dataLen * 3 / 2; i++)
             {
                 buffer[i] = _pdatas[i - _dataLen / 2];
             }
@@ -826,7 +829,7 @@ namespace OBDATEC
             for (i = 1; i < len; i++)
             {
                 ssj = d1[i];
-                d2[i] = d2[i - 1] + (d1[i] + ssj) * cycle / 2 - average;
+                d2[i] = d2[i - 1] + (d1[i - 1] + ssj) * cycle / 2 - average;
             }
         }
 

@@ -315,13 +315,13 @@ namespace OBDATEC
         public void Write(ref byte[] buffer, int offset)
         {
             //检测信息
-            Encoding.GetEncoding("GB2312").GetBytes(StructID,0,StructID.Length,buffer,offset);
+            MyBitConvert.StringInBytes(StructID, buffer, offset, 100);
             offset += 100;
-            Encoding.GetEncoding("GB2312").GetBytes(StrTestID,0,StrTestID.Length,buffer,offset);
+            MyBitConvert.StringInBytes(StrTestID, buffer, offset, 100);
             offset += 100;
-            Encoding.GetEncoding("GB2312").GetBytes(StrSpeedID,0,StrSpeedID.Length,buffer,offset);
+            MyBitConvert.StringInBytes(StrSpeedID, buffer, offset, 100);
             offset += 100;
-            Encoding.GetEncoding("GB2312").GetBytes(StrMemo,0,StrMemo.Length,buffer,offset);
+            MyBitConvert.StringInBytes(StrMemo, buffer, offset, 100);
             offset += 100;
             //波形数据信息
             MyBitConvert.Int32InBytes(this.I32WaveNumber, buffer, offset);
@@ -390,21 +390,21 @@ namespace OBDATEC
                 offset += 4;
             }
             //保存工程信息
-            Encoding.GetEncoding("GB2312").GetBytes(CProjectMessage.StrProName, 0, CProjectMessage.StrProName.Length, buffer, offset);
+            MyBitConvert.StringInBytes(CProjectMessage.StrProName, buffer, offset, 100);
             offset += 100;
-            Encoding.GetEncoding("GB2312").GetBytes(CProjectMessage.ItemName, 0, CProjectMessage.ItemName.Length, buffer, offset);
+            MyBitConvert.StringInBytes(CProjectMessage.ItemName, buffer, offset, 100);
             offset += 100;
-            Encoding.GetEncoding("GB2312").GetBytes(CProjectMessage.Builder, 0, CProjectMessage.Builder.Length, buffer, offset);
+            MyBitConvert.StringInBytes(CProjectMessage.Builder, buffer, offset, 100);
             offset += 100;
-            Encoding.GetEncoding("GB2312").GetBytes(CProjectMessage.CheckCompany, 0, CProjectMessage.CheckCompany.Length, buffer, offset);
+            MyBitConvert.StringInBytes(CProjectMessage.CheckCompany, buffer, offset, 100);
             offset += 100;
             MyBitConvert.Int32InBytes(CProjectMessage.CheckBase, buffer, offset);
             offset += 4;
             MyBitConvert.Int32InBytes(CProjectMessage.InstrumentType, buffer, offset);
             offset += 4;
-            Encoding.GetEncoding("GB2312").GetBytes(CProjectMessage.BuildDay, 0, CProjectMessage.BuildDay.Length, buffer, offset);
+            MyBitConvert.StringInBytes(CProjectMessage.BuildDay, buffer, offset, 20);
             offset += 20;
-            Encoding.GetEncoding("GB2312").GetBytes(CProjectMessage.CheckDay, 0, CProjectMessage.CheckDay.Length, buffer, offset);
+            MyBitConvert.StringInBytes(CProjectMessage.CheckDay, buffer, offset, 20);
             offset += 20;
             //截面尺寸等
             MyBitConvert.SingleInBytes(FSection, buffer, offset);

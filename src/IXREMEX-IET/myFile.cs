@@ -217,7 +217,7 @@ namespace OBDATEC
             {
                 if (filedata != null)
                 {
-                    FileStream file = new FileStream(path, FileMode.Create, FileAccess.Write);
+                    using FileStream file = new FileStream(path, FileMode.Create, FileAccess.Write);
                     Window mainW = Application.Current.MainWindow;
                     file.Write(filedata, 0, filedata.Length);
                     file.Flush();
@@ -245,6 +245,10 @@ namespace OBDATEC
             {
                 MessageBox.Show(ioe.Message, "保存文件错误", MessageBoxButton.OK, MessageBoxImage.Error);
             }
+            catch (UnauthorizedAccessException uae)
+            {
+                MessageBox.Show(uae.Message, "保存文件错误", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
             return succeed;
         }
         /// <summary>
@@ -262,7 +266,7 @@ namespace OBDATEC
             IsOpen = false;
             try
             {
-                FileStream file = new FileStream(filePath, FileMode.Open, FileAccess.Read);
+                using FileStream file = new FileStream(filePath, FileMode.Open, FileAccess.Read);
                 long filelength = file.Length;
 
                 byte[] filedata = new byte[filelength];
@@ -349,7 +353,7 @@ namespace OBDATEC
         /// <returns></returns>
         public bool IsFileAnalyse(string filepath)
         {
-            FileStream file = new FileStream(filepath, FileMode.Open, FileAccess.Read);
+            using FileStream file = new FileStream(filepath, FileMode.Open, FileAccess.Read);
             long filelength = file.Length;
             byte[] filedata=new byte[filelength];
             file.Read(filedata,0,(int)filelength);
@@ -399,8 +403,7 @@ namespace OBDATEC
         public bool SaveAsFile(string filePath = "")
         {
             orgBuff[12] = 50;
-            saveFile(filePath, orgBuff);
-            return false;
+            return saveFile(filePath, orgBuff);
         }
         /// <summary>
         /// 返回文件类型，金属扶裂，单通道。双通道

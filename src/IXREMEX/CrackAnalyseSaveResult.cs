@@ -226,10 +226,10 @@ namespace OBDATEC
         }
         public void Write(ref byte[] buffer, int offset)
         {
-            Encoding.GetEncoding("GB2312").GetBytes(StructID, 0, StructID.Length, buffer, offset); offset += 100;
-            Encoding.GetEncoding("GB2312").GetBytes(StrTestID, 0, StrTestID.Length, buffer, offset); offset += 100;
-            Encoding.GetEncoding("GB2312").GetBytes(StrCrackID, 0, StrCrackID.Length, buffer, offset); offset += 100;
-            Encoding.GetEncoding("GB2312").GetBytes(StrMemo, 0, StrMemo.Length, buffer, offset); offset += 100;
+            MyBitConvert.StringInBytes(StructID, buffer, offset, 100); offset += 100;
+            MyBitConvert.StringInBytes(StrTestID, buffer, offset, 100); offset += 100;
+            MyBitConvert.StringInBytes(StrCrackID, buffer, offset, 100); offset += 100;
+            MyBitConvert.StringInBytes(StrMemo, buffer, offset, 100); offset += 100;
 			MyBitConvert.Int32InBytes (I32WaveNumber, buffer, offset); offset += 4;
 			MyBitConvert.Int32InBytes (I32SelectWave, buffer, offset); offset += 4;
 			MyBitConvert.Int32InBytes (I32SampleLen, buffer, offset); offset += 4;
@@ -281,14 +281,14 @@ namespace OBDATEC
                 MyBitConvert.Int32InBytes(I32LSurSpeed[i], buffer, offset); offset += 4;
             }
 
-            Encoding.GetEncoding("GB2312").GetBytes(CProjectMessage.StrProName, 0, CProjectMessage.StrProName.Length, buffer, offset); offset += 100;
-            Encoding.GetEncoding("GB2312").GetBytes(CProjectMessage.ItemName, 0, CProjectMessage.ItemName.Length, buffer, offset); offset += 100;
-            Encoding.GetEncoding("GB2312").GetBytes(CProjectMessage.Builder, 0, CProjectMessage.Builder.Length, buffer, offset); offset += 100;
-            Encoding.GetEncoding("GB2312").GetBytes(CProjectMessage.CheckCompany, 0, CProjectMessage.CheckCompany.Length, buffer, offset); offset += 100;
+            MyBitConvert.StringInBytes(CProjectMessage.StrProName, buffer, offset, 100); offset += 100;
+            MyBitConvert.StringInBytes(CProjectMessage.ItemName, buffer, offset, 100); offset += 100;
+            MyBitConvert.StringInBytes(CProjectMessage.Builder, buffer, offset, 100); offset += 100;
+            MyBitConvert.StringInBytes(CProjectMessage.CheckCompany, buffer, offset, 100); offset += 100;
             MyBitConvert.Int32InBytes(CProjectMessage.CheckBase, buffer, offset); offset += 4;
             MyBitConvert.Int32InBytes(CProjectMessage.InstrumentType, buffer, offset); offset += 4;
-            Encoding.GetEncoding("GB2312").GetBytes(CProjectMessage.BuildDay, 0, CProjectMessage.BuildDay.Length, buffer, offset); offset += 20;
-            Encoding.GetEncoding("GB2312").GetBytes(CProjectMessage.CheckDay, 0, CProjectMessage.CheckDay.Length, buffer, offset); offset += 20;
+            MyBitConvert.StringInBytes(CProjectMessage.BuildDay, buffer, offset, 20); offset += 20;
+            MyBitConvert.StringInBytes(CProjectMessage.CheckDay, buffer, offset, 20); offset += 20;
         }
     }
 

@@ -83,10 +83,11 @@ namespace OBDATEC
                node.AnalysizeFlag == AnalysizeFlag &&
                node.Children.Count == Children.Count)
             {
+                b = true;
                 for (int i = 0; i < node.Children.Count; i++)
                 {
-                    if ((object)node.Children[i] == (object)Children[i] && i == node.Children.Count - 1)
-                        b = true;
+                    if ((object)node.Children[i] != (object)Children[i])
+                        b = false;
                 }
             }
 
@@ -94,7 +95,7 @@ namespace OBDATEC
         }
         ~FileTreeNode()
         {
-            if (Children.Count > 0)
+            if (Children != null && Children.Count > 0)
                 Children.Clear();
             Children = null;
         }

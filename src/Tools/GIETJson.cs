@@ -31,8 +31,9 @@ namespace OBDATEC
             {
                 File.WriteAllText(StrFilePath, JsonSerializer.Serialize(App.GIETSystemSet, _options));
             }
-            catch
+            catch (Exception ex)
             {
+                System.Windows.MessageBox.Show(ex.Message, "保存文件错误", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
             }
         }
 

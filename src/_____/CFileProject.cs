@@ -91,7 +91,7 @@ namespace OBDATEC
         public Boolean SetCurrentOpenFileAnalyse()
         {
              Boolean flag = false;
-             if (!IsFileAnalyse[FileOpenDocumentIndex-1][FileOpenIndex-1])
+             if (FileOpenIndex > 0 && !IsFileAnalyse[FileOpenDocumentIndex-1][FileOpenIndex-1])
              {
                  IsFileAnalyse[FileOpenDocumentIndex - 1][FileOpenIndex - 1] = true;
                  flag = true;
@@ -106,7 +106,7 @@ namespace OBDATEC
         public Boolean SetCurrentOpenFileNotAnalyse()
         {
             Boolean flag = false;
-            if (IsFileAnalyse[FileOpenDocumentIndex - 1][FileOpenIndex - 1])
+            if (FileOpenIndex > 0 && IsFileAnalyse[FileOpenDocumentIndex - 1][FileOpenIndex - 1])
             {
                 IsFileAnalyse[FileOpenDocumentIndex - 1][FileOpenIndex - 1] = false;
                 flag = true;
@@ -122,9 +122,10 @@ namespace OBDATEC
             string strDocumentPath = OpenFile.Remove(OpenFile.LastIndexOf('\\'));
             string strFileName = OpenFile.Remove(0,OpenFile.LastIndexOf('\\')+1);
             FileOpenDocumentIndex = FileDocumentPath.IndexOf(strDocumentPath) + 1;
+            FileOpenIndex = 0;
             for (int i = 0; i < FilePath[FileOpenDocumentIndex - 1].Length; i++)
             {
-                if (strFileName == FilePath[FileOpenDocumentIndex - 1][i])
+                if (string.Equals(strFileName, FilePath[FileOpenDocumentIndex - 1][i], StringComparison.OrdinalIgnoreCase))
                 {
                     FileOpenIndex = i + 1;
                 }
@@ -386,7 +387,7 @@ namespace OBDATEC
                 int iIndex = pString[i].LastIndexOf("\\");
                 strFile = pString[i].Remove(0, iIndex + 1);
                 strExt = strFile.Remove(0, strFile.LastIndexOf('.') + 1);
-                if (strExt == App.AppFile.fileSuffixName||strExt == App.AppFile.fileSuffixName.ToLower())
+                if (string.Equals(strExt, App.AppFile.fileSuffixName, StringComparison.OrdinalIgnoreCase))
                 {
                     pString[i] = strFile;
                     iNum++;

@@ -61,6 +61,64 @@ namespace OBDATEC.Tests
                 }
             }
             Assert.Equal(16, peak);
+
+            // 复数输入：e^(i2π·5n/N) 只落在第 5 个频点，虚部同实部一起按位反转
+            for (int i = 0; i < n; i++)
+            {
+                re[i] = (float)Math.Cos(2 * Math.PI * 5 * i / n);
+                im[i] = (float)Math.Sin(2 * Math.PI * 5 * i / n);
+            }
+            myAlgorithm.FFTS(ref re, ref im, n);
+            for (int i = 0; i < n; i++)
+            {
+                Assert.Equal(i == 5 ? n : 0, Math.Sqrt(re[i] * re[i] + im[i] * im[i]), 2);
+            }
+        }
+
+        /// <summary>
+        /// ComplexFFT 的长度取采样率最接近的2的幂，可能小于样本数（2500 -> 2048）；ComplexIFFT 不改调用者的虚部
+        /// </summary>
+        [Fact]
+        public void ComplexFFT_RateRoundedDownToAPowerOfTwo_AndComplexIFFT_KeepsTheCallersImaginaryPart()
+        {
+            float[] spectrum;
+            Assert.Equal(2048, myAlgorithm.ComplexFFT(Tones(2500, 1, 16000), 2500, 2500, 1, out spectrum));
+            Assert.Equal(2048, spectrum.Length);
+
+            float[] real = { 1f, 2f, 3f, 4f };
+            float[] imag = { 4f, 3f, 2f, 1f };
+            float[] result = null;
+            myAlgorithm.ComplexIFFT(real, imag, 4, ref result);
+            Assert.Equal(new[] { 4f, 3f, 2f, 1f }, imag);
+            Assert.Equal(2.5f, result[0], 4);
+        }
+
+        /// <summary>
+        /// FilterAmend：少于255点、奇数点的数据也能滤波
+        /// </summary>
+        [Theory]
+        [InlineData(100)]
+        [InlineData(301)]
+        public void FilterAmend_ShortOrOddData_IsFiltered(int len)
+        {
+            float[] data = Tones(len, 10, 1000);
+
+            new myAlgorithm().FilterAmend(data, len, 10, true, 5000);
+
+            Assert.All(data, v => Assert.True(float.IsFinite(v)));
+        }
+
+        /// <summary>
+        /// 梯形积分：每步加上前一点与当前点的平均值（再减去均值），0、2 交替的数据积分后处处为 0
+        /// </summary>
+        [Fact]
+        public void DigitalIntegrate_AddsTheTrapezoidOfThePreviousAndCurrentSample()
+        {
+            float[] result = new float[4];
+
+            myAlgorithm.DigitalIntegrate(new[] { 0f, 2f, 0f, 2f }, ref result, 4, 1f);
+
+            Assert.Equal(new[] { 0f, 0f, 0f, 0f }, result);
         }
 
         [Fact]

@@ -275,6 +275,38 @@ namespace OBDATEC.Tests
         }
 
         /// <summary>
+        /// 编号超过 100 字节（50 个汉字以上）时只写入放得下的整字，不占用其后的测试编号字段
+        /// </summary>
+        [Theory]
+        [InlineData(0)]
+        [InlineData(1)]
+        [InlineData(2)]
+        public void AnalyseSaveResult_Write_TextLongerThanItsFieldStopsAtTheField(int type)
+        {
+            AnalyseSaveResult r = SavedResult();
+            string id = "LF-" + new string('梁', 60);
+            r.CCrackAnalyseSaveResult.StructID = r.CSingleAnalyseSaveReuslt.StructID = r.CDoubleAnalyseSaveReuslt.StructID = id;
+            r.CCrackAnalyseSaveResult.StrTestID = r.CSingleAnalyseSaveReuslt.StrTestID = r.CDoubleAnalyseSaveReuslt.StrTestID = "T-01";
+            byte[] file = new byte[r.GetLength(type)];
+
+            r.Write(ref file, 0, type);
+
+            Encoding gb2312 = Encoding.GetEncoding("GB2312");
+            Assert.Equal(id.Substring(0, 3 + 48), gb2312.GetString(file, 0, 100).TrimEnd('\0'));
+            Assert.Equal("T-01", gb2312.GetString(file, 100, 100).TrimEnd('\0'));
+        }
+
+        [Fact]
+        public void MyBitConvert_BooleanInBytes_FitsInTheLastByte()
+        {
+            byte[] bytes = new byte[4];
+
+            Assert.Equal(1, MyBitConvert.BooleanInBytes(true, bytes, 3));
+            Assert.Equal(1, bytes[3]);
+            Assert.Equal(0, MyBitConvert.BooleanInBytes(true, bytes, 4));
+        }
+
+        /// <summary>
         /// 按 MainWindow.SaveConfig / ReadConfig 的做法写出配置文件再读回，返回 IXREMEX_IET 节点
         /// </summary>
         private static XmlNodeList SaveAndLoadConfig(Action<XmlDocument, XmlElement> save)
@@ -317,6 +349,48 @@ namespace OBDATEC.Tests
             read.Read(SaveAndLoadConfig((doc, root) => root.AppendChild(doc.CreateElement("DisplaySet"))));
 
             Assert.Equal("a.IETL", read.strCurPath);
+        }
+
+        /// <summary>
+        /// 打开文件的下标：文件名大小写不同也找得到（Windows 的文件名不分大小写）；目录中没有时为 0，不留上一个文件的下标
+        /// </summary>
+        [Fact]
+        public void CFileProject_UpdateOpenIndex_FindsTheFileWhateverItsCase_AndNoStaleIndex()
+        {
+            CFileProject p = new CFileProject();
+            p.FileDocumentPath.Add(@"D:\检测数据");
+            p.FilePath.Add(new[] { "a.IETL", "B.IETL" });
+            p.IsFileAnalyse.Add(new[] { false, false });
+            p.OpenFile = @"D:\检测数据\b.ietl";
+
+            p.UpdateOpenIndex();
+            Assert.Equal(2, p.FileOpenIndex);
+
+            p.OpenFile = @"D:\检测数据\c.IETL";
+            p.UpdateOpenIndex();
+            Assert.Equal(0, p.FileOpenIndex);
+            Assert.False(p.SetCurrentOpenFileAnalyse());
+            Assert.Equal(new[] { false, false }, p.IsFileAnalyse[0]);
+        }
+
+        /// <summary>
+        /// 文件树节点相等：字段相同且每个子节点相同；叶节点与自身、与同字段的叶节点相等
+        /// </summary>
+        [Fact]
+        public void FileTreeNode_Equals_ComparesTheFieldsAndEveryChild()
+        {
+            FileTreeNode leaf = new FileTreeNode { Name = "a.IETL", DispayName = "a" };
+            Assert.True(leaf.Equals(leaf));
+            Assert.True(leaf.Equals(new FileTreeNode { Name = "a.IETL", DispayName = "a" }));
+
+            FileTreeNode last = new FileTreeNode { Name = "z.IETL" };
+            FileTreeNode one = new FileTreeNode { Name = "目录" };
+            FileTreeNode other = new FileTreeNode { Name = "目录" };
+            one.Children.AddRange(new[] { leaf, last });
+            other.Children.AddRange(new[] { new FileTreeNode { Name = "b.IETL" }, last });
+            Assert.False(one.Equals(other));
+            other.Children[0] = leaf;
+            Assert.True(one.Equals(other));
         }
 
         /// <summary>

@@ -99,8 +99,8 @@ namespace OBDATEC
 
         public DisplaySet(DisplaySet other)
         {
-            _waveClr = other.WaveClr;
-            _waveThin = other.WaveThin;
+            _waveClr = new List<System.Windows.Media.Color>(other.WaveClr);
+            _waveThin = new List<int>(other.WaveThin);
             _midLineClr = other.MidLineClr;
             _midLineThin = other.MidLineThin;
             _decimal = other.Decimal;
@@ -108,8 +108,8 @@ namespace OBDATEC
 
         public void Copy(DisplaySet other)
         {
-            _waveClr = other.WaveClr;
-            _waveThin = other.WaveThin;
+            _waveClr = new List<System.Windows.Media.Color>(other.WaveClr);
+            _waveThin = new List<int>(other.WaveThin);
             _midLineClr = other.MidLineClr;
             _midLineThin = other.MidLineThin;
             _decimal = other.Decimal;

@@ -418,10 +418,12 @@ namespace OBDATEC
         public void WaveMoveLeftOrRight(int type, int points, int chn = 0)
         {
             if (CurIndex <= datas.Count)
-                datas[CurIndex - 1].MoveH[chn] += type * points;
-            if (App.GIETDataManage.EInfoType == InfoType.Single)
             {
-                CalSpectrumData(CurIndex - 1);
+                datas[CurIndex - 1].MoveH[chn] += type * points;
+                if (App.GIETDataManage.EInfoType == InfoType.Single)
+                {
+                    CalSpectrumData(CurIndex - 1);
+                }
             }
         }
 
@@ -799,7 +801,7 @@ namespace OBDATEC
                 nCutOffFrequency = 1;
             for (int i = 0; i < dataLen / 2; i++)
                 Source1Data[i] = tempSourceData[0];
-            for (int i = dataLen / 2; i < dataLen * 1.5; i++)
+            for (int i = dataLen / 2; i < dataLen * 3 / 2; i++)
                 Source1Data[i] = tempSourceData[i - dataLen / 2];
             for (int i = dataLen * 3 / 2; i < dataLen * 2; i++)
                 Source1Data[i] = 0.0f;
