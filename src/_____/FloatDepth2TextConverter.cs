@@ -18,7 +18,7 @@ namespace OBDATEC
             {
                 return flag;
             }
-            return 0;
+            return 0f;
         }
     }
 }

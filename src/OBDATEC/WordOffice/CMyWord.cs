@@ -170,7 +170,10 @@ namespace OBDATEC.WordOffice
                     doc.Sections.RemoveAt(0);
                     break;
             }
-            Save(orignalPath == null);
+            if (!Save(orignalPath == null))
+            {
+                return false;
+            }
             //报吿记录
             string senderName = "IXREMEX-IET(C)";
             string projectName = exportIETWordManage.LData.First().CProjectMessage.StrProName;
@@ -233,13 +236,14 @@ namespace OBDATEC.WordOffice
         /// 保存报告
         /// </summary>
         /// <param name="bOpen"></param>
-        private void Save(bool bOpen = false)
+        /// <returns>是否保存成功</returns>
+        private bool Save(bool bOpen = false)
         {
             var app = System.Windows.Application.Current.MainWindow as MainWindow;
 
             if (string.IsNullOrEmpty(m_strDocFilePath))
             {
-                return;
+                return false;
             }
             try
             {
@@ -260,6 +264,7 @@ namespace OBDATEC.WordOffice
                 {
                     System.Windows.MessageBox.Show(app, warningMessage, null, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
                 }
+                return false;
             }
 
             //根据选择确定是否打开报吿
@@ -267,7 +272,7 @@ namespace OBDATEC.WordOffice
             {
                 OpenCurWord(m_strDocFilePath);
             }
-
+            return true;
         }
 
         /// <summary>
@@ -644,7 +649,7 @@ namespace OBDATEC.WordOffice
                                     AddRunToParagraph(paragraph, "T2(us)", "宋体", 12, false, false);
                                     break;
                                 case 1:      //
-                                    string strT2 = iETDataManage.CCrackTestMessage.FT2.ToString();
+                                    string strT2 = iETDataManage.CCrackTestMessage.FT2.ToString("F2");
                                     SetCellFormat(cell, 155, TextOrientation.Horizontal, CellVerticalAlignment.Center, CellMerge.None, CellMerge.None, true, true);
                                     AddRunToParagraph(paragraph, strT2, "宋体", 12, false, false);
                                     break;

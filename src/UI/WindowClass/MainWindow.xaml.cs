@@ -447,7 +447,10 @@ namespace OBDATEC
 
         private void OnSaveFile(object sender, ExecutedRoutedEventArgs e)
         {
-            App.AppFile.SaveFile(App.FileProject.OpenFile, App.GIETDataManage);
+            if (!App.AppFile.SaveFile(App.FileProject.OpenFile, App.GIETDataManage))
+            {
+                return;
+            }
             App.FileProject.SetCurrentOpenFileAnalyse();
             myMainView.paraBar.InitialTreeNode(App.FileProject.FileDocumentPath, App.FileProject.FilePath,
                 App.FileProject.IsFileAnalyse);
@@ -489,7 +492,11 @@ namespace OBDATEC
             {
                 UpdateStatusInfo("正在保存工程文件");
                 string filePath = dlg.FileName;
-                App.AppFile.SaveAsFile(filePath);
+                if (!App.AppFile.SaveAsFile(filePath))
+                {
+                    UpdateStatusInfo("保存工程文件失败");
+                    return;
+                }
                 UpdateStatusInfo("保存工程文件完毕");
                 //保存界面中的记录
                 string appName = "IXREMEX-IET(C)";
@@ -541,11 +548,12 @@ namespace OBDATEC
                 {
                     myExcel.CreateExcel(filePath);
                     myExcel.SaveExcel();
+                    UpdateStatusInfo("输出为Excel成功");
                 }
                 catch
                 {
+                    UpdateStatusInfo("输出为Excel失败");
                 }
-                UpdateStatusInfo("输出为Excel成功");
                 CustomWait.Stop();
             }
         }
@@ -1088,9 +1096,9 @@ namespace OBDATEC
                 CustomWait.Start();
                 UpdateStatusInfo(strContent);
                 App.GExportIETWordManage.SaveProMessage();
-                myWord.GenerateWord(App.GIETDataManage.EInfoType, App.GExportIETWordManage.CProjectMessage.CheckBase, App.GExportIETWordManage, null);
+                bool bSaved = myWord.GenerateWord(App.GIETDataManage.EInfoType, App.GExportIETWordManage.CProjectMessage.CheckBase, App.GExportIETWordManage, null);
                 CustomWait.Stop();
-                UpdateStatusInfo("导出报告完成");
+                UpdateStatusInfo(bSaved ? "导出报告完成" : "导出报告失败");
             }
 
         }
@@ -1148,7 +1156,7 @@ namespace OBDATEC
                     BmpBitmapEncoder encoder = new BmpBitmapEncoder(); //创建一个BMP编码器
                     encoder.Frames.Add(BitmapFrame.Create(bmpsourceNew)); //添加图片信息
                     MemoryStream memoryStream = new MemoryStream();
-                    FileStream fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write);
+                    using FileStream fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write);
                     encoder.Save(memoryStream); //把文件存到流
                     fileStream.Write(memoryStream.ToArray(), 0, (int) memoryStream.Length);
                     fileStream.Flush();
@@ -1234,7 +1242,7 @@ namespace OBDATEC
             //容错操作->如果当前Uri路径下有包存在则先进行清除
             PackageStore.RemovePackage(uri);
             //获取系统缓存路径
-            string path = Path.GetTempFileName();
+            string path = Path.GetTempPath();
             //添加Package-参数1：定位xps的uri;参数2：从流中加载的package
             PackageStore.AddPackage(uri, package);
             //创建一个xps documnet：参数1->包的信息，压缩方案，包的路径

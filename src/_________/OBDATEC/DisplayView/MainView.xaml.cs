@@ -134,7 +134,7 @@ namespace OBDATEC
                 }
                 else if (App.GIETDataManage.EInfoType == InfoType.Single)//单孔单发
                 {
-
+                    this.GridSlider.Visibility = Visibility.Collapsed;
                     DrawCrackAnalyseWave.Visibility = Visibility.Collapsed;
                     DrawSingleAnalyseWave.Visibility = Visibility.Visible;
                     DrawDoubleAnalyseWave.Visibility = Visibility.Collapsed;

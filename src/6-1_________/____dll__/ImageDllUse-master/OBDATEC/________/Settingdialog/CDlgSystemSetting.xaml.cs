@@ -186,7 +186,7 @@ namespace OBDATEC
             {
                 nArrayPoints= Convert.ToInt32(T1.Text);
             }
-            catch (FormatException)
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
             {
                 bIsArrayPoints = false;
             }
@@ -194,7 +194,7 @@ namespace OBDATEC
             {
                 nProportion = Convert.ToInt32(T2.Text);
             }
-            catch (FormatException)
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
             {
                 bIsProportion = false;
             }
@@ -202,7 +202,7 @@ namespace OBDATEC
             {
                 nExpend = Convert.ToInt32(T3.Text);
             }
-            catch (FormatException)
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
             {
                 bIsExpend = false;
             }
@@ -210,7 +210,7 @@ namespace OBDATEC
             {
                 nOld = Convert.ToInt32(T4.Text);
             }
-            catch (FormatException)
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
             {
                 bIsOld = false;
             }
