@@ -122,29 +122,30 @@ namespace OBDATEC
         /// </summary>
         public void ExportModelCrack(ref WriteableBitmap waveBitmap, double width, double height)
         {
-            _FactualWidth = width * 1.5;
-            _FactualHeight =  height * 1.5;
+            //导出尺寸只用局部变量，不改动屏幕绘制所用的_FactualWidth/_FactualHeight
+            double exportWidth = width * 1.5;
+            double exportHeight =  height * 1.5;
 
-            if ((int)(_FactualHeight - 1) < 1 || (int)(_FactualWidth - 1) < 3)
+            if ((int)(exportHeight - 1) < 1 || (int)(exportWidth - 1) < 3)
                 return;
 
             waveBitmap = null;
-            waveBitmap = DrawImageTool.CreateWriteableBitmap((int)_FactualWidth, (int)_FactualHeight, 96, 96);
+            waveBitmap = DrawImageTool.CreateWriteableBitmap((int)exportWidth, (int)exportHeight, 96, 96);
             if (waveBitmap == null)
                 return;
-            int width1 = (int)_FactualWidth;
-            int height1 = (int)_FactualHeight;
+            int width1 = (int)exportWidth;
+            int height1 = (int)exportHeight;
 
 
-            Pen _waveRightPen = new Pen(System.Drawing.Color.Black, 2.0F);
-            SolidBrush solidBrush = new SolidBrush(System.Drawing.Color.Black);
+            using Pen _waveRightPen = new Pen(System.Drawing.Color.Black, 2.0F);
+            using SolidBrush solidBrush = new SolidBrush(System.Drawing.Color.Black);
             waveBitmap.Lock();
             using (System.Drawing.Bitmap modelCrackBitmap = new System.Drawing.Bitmap(width1, height1, waveBitmap.BackBufferStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, waveBitmap.BackBuffer))
             {
                 using (Graphics graphic = Graphics.FromImage(modelCrackBitmap))
                 {
                     graphic.SmoothingMode = SmoothingMode.AntiAlias;
-                    Pen pen = new Pen(System.Drawing.Color.Black);
+                    using Pen pen = new Pen(System.Drawing.Color.Black);
 
                     System.Drawing.Rectangle fullRect = new System.Drawing.Rectangle(0, 0, width1, height1);
                     System.Drawing.Rectangle frameRect = new System.Drawing.Rectangle(2, 0, width1 - 4, height1 - 5);
@@ -165,9 +166,11 @@ namespace OBDATEC
                     SizeF sizeF = graphic.MeasureString("L1", gdiFont);
                     while (true)
                     {
-                        if (sizeF.Height <= rect.Bottom - yWordDisplay)
+                        //字号最小停在正数，否则字体构造异常
+                        if (sizeF.Height <= rect.Bottom - yWordDisplay || fontSize <= 0.5f)
                             break;
                         fontSize -= 0.5f;
+                        gdiFont.Dispose();
                         gdiFont = new Font("宋体", fontSize);
                         sizeF = graphic.MeasureString("L1", gdiFont);
                     }
@@ -197,7 +200,7 @@ namespace OBDATEC
                     double x4DReal = Math.Sqrt(((CurSpeed * (T2 - T1) + L1) / 2) * ((CurSpeed * (T2 - T1) + L1) / 2) - L3 * L3);
                     //绘制传感器
 
-                    SolidBrush sensorBrush = new SolidBrush(System.Drawing.Color.SpringGreen);
+                    using SolidBrush sensorBrush = new SolidBrush(System.Drawing.Color.SpringGreen);
                     System.Drawing.Rectangle sensorRect = new System.Drawing.Rectangle(x4L1L2Incur - rect.Height / 24, up - rect.Height / 6,
                         rect.Height / 12, rect.Height / 6);
                     graphic.DrawRectangle(pen, sensorRect);
@@ -209,14 +212,14 @@ namespace OBDATEC
 
                     //绘制HammerRadius
                     HammerRadius = rect.Height / 12;
-                    SolidBrush hammerBrush = new SolidBrush(System.Drawing.Color.PaleVioletRed);
+                    using SolidBrush hammerBrush = new SolidBrush(System.Drawing.Color.PaleVioletRed);
                     graphic.DrawEllipse(pen, x4L2Incur - HammerRadius / 2, rect.Top - HammerRadius - 1,
                         HammerRadius, HammerRadius);
                     graphic.FillEllipse(hammerBrush, x4L2Incur - HammerRadius / 2, rect.Top - HammerRadius - 1,
                         HammerRadius, HammerRadius);
 
                     //绘制标记线
-                    Pen linepen = new Pen(System.Drawing.Color.Black);
+                    using Pen linepen = new Pen(System.Drawing.Color.Black);
                     linepen.DashStyle = DashStyle.Custom;
                     linepen.DashPattern = new float[] { 3, 3 };
                     graphic.DrawLine(linepen, x4L1L2Incur, up, x4L1L2Incur, down);  //T1
@@ -225,7 +228,7 @@ namespace OBDATEC
                     graphic.DrawLine(linepen, x4L2, up, x4L2, down);  //L2
                     //线宽为0 用GDI+绘图要考虑：1.例如画笔的宽度为1，起始和终止点坐标都为整数，则执行画线命令后线的宽度会为2个像素
                     //2.例如画笔的宽度为1，起始和终止点坐标都为的反常规的小数，则执行画线命令后不会划线。
-                    Pen widthPen = new Pen(System.Drawing.Color.Black);
+                    using Pen widthPen = new Pen(System.Drawing.Color.Black);
                     widthPen.SetLineCap(LineCap.ArrowAnchor, LineCap.ArrowAnchor, DashCap.Triangle);
                     graphic.DrawLine(widthPen, x4L1L2Incur, yWordDisplay, x4L2Incur, yWordDisplay);
                     graphic.DrawLine(widthPen, x4L2Incur, yWordDisplay, x4L1_2L3, yWordDisplay);
@@ -247,12 +250,13 @@ namespace OBDATEC
                         paintRect.Right - x4D, sizeF.Height);
                     graphic.DrawString("D", gdiFont, solidBrush, r4DText);
 
-                    Pen tipsPen = new Pen(System.Drawing.Color.DodgerBlue);
+                    using Pen tipsPen = new Pen(System.Drawing.Color.DodgerBlue);
                     tipsPen.StartCap = LineCap.NoAnchor;
                     tipsPen.EndCap = LineCap.ArrowAnchor;
                     graphic.DrawLine(tipsPen, x4L2Incur, rect.Top + 10, x4L1L2Incur, rect.Top + 10);
                     graphic.DrawLine(tipsPen, x4L2Incur, rect.Top, x4L1_2L3, rect.Top + rect.Height * 3 / 4);
                     graphic.DrawLine(tipsPen, x4L1_2L3, rect.Top + rect.Height * 3 / 4, x4L2, rect.Top);
+                    gdiFont.Dispose();
                     graphic.Flush();
                     graphic.Dispose();
 
@@ -312,6 +316,7 @@ namespace OBDATEC
         #region Private Method
         private void RefreshStaff()
         {
+            _bsampleStatusDirty = false;
             _FactualHeight = this.ActualHeight;
             _FactualWidth = this.ActualWidth;
 
@@ -335,8 +340,8 @@ namespace OBDATEC
             Window mainWindow = App.Current.MainWindow;
             int width = (int)_FactualWidth;
             int height = (int)_FactualHeight;
-            Pen _waveRightPen = new Pen(System.Drawing.Color.Black, 2.0F);
-            SolidBrush solidBrush = new SolidBrush(System.Drawing.Color.Black);
+            using Pen _waveRightPen = new Pen(System.Drawing.Color.Black, 2.0F);
+            using SolidBrush solidBrush = new SolidBrush(System.Drawing.Color.Black);
             _waveBitmap.Lock();
             using (System.Drawing.Bitmap modelCrackBitmap = new System.Drawing.Bitmap(width, height, _waveBitmap.BackBufferStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, _waveBitmap.BackBuffer))
             {
@@ -344,7 +349,7 @@ namespace OBDATEC
                 {
                     graphic.SmoothingMode = SmoothingMode.AntiAlias;
 
-                    Pen pen = new Pen(System.Drawing.Color.Black);
+                    using Pen pen = new Pen(System.Drawing.Color.Black);
 
                     System.Drawing.Rectangle fullRect = new System.Drawing.Rectangle(0, 0, width, height);
                     System.Drawing.Rectangle frameRect = new System.Drawing.Rectangle(2, 0, width - 4, height - 5);
@@ -366,9 +371,11 @@ namespace OBDATEC
                     SizeF sizeF = graphic.MeasureString("L1", gdiFont);
                     while (true)
                     {
-                        if (sizeF.Height <= rect.Bottom - yWordDisplay)
+                        //字号最小停在正数，否则字体构造异常
+                        if (sizeF.Height <= rect.Bottom - yWordDisplay || fontSize <= 0.5f)
                             break;
                         fontSize -= 0.5f;
+                        gdiFont.Dispose();
                         gdiFont = new Font("宋体", fontSize);
                         sizeF = graphic.MeasureString("L1", gdiFont);
                     }
@@ -398,7 +405,7 @@ namespace OBDATEC
                     double x4DReal = Math.Sqrt(((CurSpeed * (T2 - T1) + L1) / 2) * ((CurSpeed * (T2 - T1) + L1) / 2) - L3 * L3);
 
                     //绘制传感器
-                    SolidBrush sensorBrush = new SolidBrush(System.Drawing.Color.SpringGreen);
+                    using SolidBrush sensorBrush = new SolidBrush(System.Drawing.Color.SpringGreen);
                     System.Drawing.Rectangle sensorRect = new System.Drawing.Rectangle(x4L1L2Incur - rect.Height / 24, up - rect.Height / 6,
                         rect.Height / 12, rect.Height / 6);
                     graphic.DrawRectangle(pen, sensorRect);
@@ -410,14 +417,14 @@ namespace OBDATEC
 
                     //绘制HammerRadius
                     HammerRadius = rect.Height / 12;
-                    SolidBrush hammerBrush = new SolidBrush(System.Drawing.Color.PaleVioletRed);
+                    using SolidBrush hammerBrush = new SolidBrush(System.Drawing.Color.PaleVioletRed);
                     graphic.DrawEllipse(pen, x4L2Incur - HammerRadius / 2, rect.Top - HammerRadius - 1,
                         HammerRadius, HammerRadius);
                     graphic.FillEllipse(hammerBrush, x4L2Incur - HammerRadius / 2, rect.Top - HammerRadius - 1, 
                         HammerRadius, HammerRadius);
 
                     //绘制标记线
-                    Pen linepen = new Pen(System.Drawing.Color.Black);
+                    using Pen linepen = new Pen(System.Drawing.Color.Black);
                     linepen.DashStyle = DashStyle.Custom;
                     linepen.DashPattern = new float[] { 3, 3 };
                     graphic.DrawLine(linepen, x4L1L2Incur, up, x4L1L2Incur, down);  //T1
@@ -426,7 +433,7 @@ namespace OBDATEC
                     graphic.DrawLine(linepen, x4L2, up, x4L2, down);  //L2
                     //线宽为0 用GDI+绘图要考虑：1.例如画笔的宽度为1，起始和终止点坐标都为整数，则执行画线命令后线的宽度会为2个像素
                     //2.例如画笔的宽度为1，起始和终止点坐标都为的反常规的小数，则执行画线命令后不会划线。
-                    Pen widthPen = new Pen(System.Drawing.Color.Black);
+                    using Pen widthPen = new Pen(System.Drawing.Color.Black);
                     widthPen.SetLineCap(LineCap.ArrowAnchor, LineCap.ArrowAnchor, DashCap.Triangle);
                     graphic.DrawLine(widthPen, x4L1L2Incur, yWordDisplay, x4L2Incur, yWordDisplay);
                     graphic.DrawLine(widthPen, x4L2Incur, yWordDisplay, x4L1_2L3, yWordDisplay);
@@ -446,12 +453,13 @@ namespace OBDATEC
                         paintRect.Right - x4D, sizeF.Height);
                     graphic.DrawString("D", gdiFont, solidBrush, r4DText);
 
-                    Pen tipsPen = new Pen(System.Drawing.Color.DodgerBlue);
+                    using Pen tipsPen = new Pen(System.Drawing.Color.DodgerBlue);
                     tipsPen.StartCap = LineCap.NoAnchor;
                     tipsPen.EndCap = LineCap.ArrowAnchor;
                     graphic.DrawLine(tipsPen, x4L2Incur, rect.Top + 10, x4L1L2Incur, rect.Top + 10);
                     graphic.DrawLine(tipsPen, x4L2Incur, rect.Top, x4L1_2L3, rect.Top + rect.Height * 3 / 4);
                     graphic.DrawLine(tipsPen, x4L1_2L3, rect.Top + rect.Height * 3 / 4, x4L2, rect.Top);
+                    gdiFont.Dispose();
                 }
             }
             _waveBitmap.AddDirtyRect(new Int32Rect(0, 0, width, height));

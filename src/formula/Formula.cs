@@ -56,11 +56,12 @@ namespace OBDATEC
         public void ExportAnalyseWave(ref WriteableBitmap waveBitmap, AnalyseWaveType analyseWaveType,
                                     double width, double height, int Int32LeftMargin, int Int32RightMargin, int Int32BottomMargin, int Int32UpMargin)
         {
-            this._FactualWidth = width;
-            this._FactualHeight = height;
+            //导出尺寸只用局部变量，不改动屏幕绘制所用的_FactualWidth/_FactualHeight
+            double exportWidth = width;
+            double exportHeight = height;
 
-            if (((int)(this._FactualHeight - 1.0) < 1) ||
-                                       ((int)(this._FactualWidth - 1.0) < 3))
+            if (((int)(exportHeight - 1.0) < 1) ||
+                                       ((int)(exportWidth - 1.0) < 3))
             {
                 return;
             }
@@ -68,18 +69,18 @@ namespace OBDATEC
             #region
 
             waveBitmap = null;
-            waveBitmap = DrawImageTool.CreateWriteableBitmap((int)this._FactualWidth, (int)this._FactualHeight, 96, 96);
+            waveBitmap = DrawImageTool.CreateWriteableBitmap((int)exportWidth, (int)exportHeight, 96, 96);
             if (waveBitmap == null)
             {
                 return;
             }
 
-            int nWidthSpan = (int)this._FactualWidth;
-            int nHeightSpan = (int)this._FactualHeight;
+            int nWidthSpan = (int)exportWidth;
+            int nHeightSpan = (int)exportHeight;
 
-            System.Drawing.Pen blackPen = new System.Drawing.Pen(Color.Black, 2);
+            using System.Drawing.Pen blackPen = new System.Drawing.Pen(Color.Black, 2);
 
-            System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(Color.Black);
+            using System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(Color.Black);
 
             waveBitmap.Lock();
             using (Bitmap bmp = new Bitmap(nWidthSpan, nHeightSpan, waveBitmap.BackBufferStride,
@@ -90,12 +91,13 @@ namespace OBDATEC
                 {
                     g.SmoothingMode = SmoothingMode.HighQuality;
 
-                    System.Drawing.Pen blackPen2 = new Pen(Color.Black);
+                    using System.Drawing.Pen blackPen2 = new Pen(Color.Black);
                     blackPen2.Width = 0.5f;
 
                     Rectangle rectBitmap = new Rectangle(0, 0, nWidthSpan, nHeightSpan);
 
-                    System.Drawing.Font font = new Font("宋体", fFontSize);
+                    //未在屏幕上绘制过时fFontSize为0，取屏幕绘制的起始字号
+                    using System.Drawing.Font font = new Font("宋体", fFontSize > 0 ? fFontSize : 14.0f);
 
                     SizeF fLetterCSize = g.MeasureString("C", font);
 
@@ -111,21 +113,109 @@ namespace OBDATEC
                                                                         (int)fLetterCSize.Height);
 
                     g.DrawString(strWave, font, brush, rectFormula);
-                    g.DrawLine(blackPen2,
-                               new PointF(rectFormula.Right + 1.5f * fLetterCSize.Width, fRectV),
-                               new PointF(rectFormula.Right + 1.5f * fLetterCSize.Width + 12f * fLetterCSize.Width, fRectV));
+
+                    float fPenLen = 8.0f;
+
+                    if (fPenLen > 0.5 * fLetterCSize.Width)
+                    {
+                        fPenLen = 0.5f * fLetterCSize.Width;
+                    }
+
+                    g.DrawLine(
+                               blackPen2,
+                               new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width, fRectV),
+                               new PointF(rectFormula.Right + 0.6f * fLetterCSize.Width, fRectV + 3.0f * fLetterCSize.Height));
+
+                    g.DrawLine(
+                               blackPen2,
+                               new PointF(rectFormula.Right + 0.6f * fLetterCSize.Width, fRectV + 3.0f * fLetterCSize.Height),
+                               new PointF(rectFormula.Right + 0.1f * fLetterCSize.Width, fRectV + 2.0f * fLetterCSize.Height));
+
+                    g.DrawLine(
+                               blackPen2,
+                               new PointF(rectFormula.Right, fRectV + 2.1f * fLetterCSize.Height),
+                               new PointF(rectFormula.Right + 0.1f * fLetterCSize.Width, fRectV + 2.0f * fLetterCSize.Height));
+
+                    g.DrawLine(blackPen2, 
+                            new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width+2, fRectV + 0.2f * fLetterCSize.Height),
+                            new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2+fPenLen, fRectV + 0.2f * fLetterCSize.Height));
 
                     g.DrawLine(blackPen2,
-                               new PointF(rectFormula.Right + 1.5f * fLetterCSize.Width, fRectV),
-                               new PointF(rectFormula.Right + 1.0f * fLetterCSize.Width, fRectV + 3.0f * fLetterCSize.Height));
+                            new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2, fRectV + 0.2f * fLetterCSize.Height),
+                            new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2, fRectV + 2.6f * fLetterCSize.Height));
 
                     g.DrawLine(blackPen2,
-                               new PointF(rectFormula.Right + 1.0f * fLetterCSize.Width, fRectV + 3.0f * fLetterCSize.Height),
-                               new PointF(rectFormula.Right + 0.5f * fLetterCSize.Width, fRectV + 2.0f * fLetterCSize.Height));
+                            new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2, fRectV + 2.6f * fLetterCSize.Height),
+                            new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2+fPenLen, fRectV + 2.6f * fLetterCSize.Height));
+
+                    
+                    strWave = "C(t₂-t₁)+L₁";
+                    SizeF szTem = new SizeF();
+                    szTem = g.MeasureString(strWave, font);
+
+                    System.Drawing.RectangleF rectFormula1 = new RectangleF(
+                                                        rectFormula.Right+ 1.1f * fLetterCSize.Width+fPenLen+2, 
+                                                        fRectV + 0.2f * fLetterCSize.Height,
+                                                        szTem.Width,
+                                                        fLetterCSize.Height);
+
+                    g.DrawString(strWave, font, brush, rectFormula1);
+
+                    g.DrawLine(
+                                blackPen2,
+                                new PointF(rectFormula1.Left, fRectV + 1.5f*fLetterCSize.Height),
+                                new PointF(rectFormula1.Right, fRectV + 1.5f*fLetterCSize.Height));
+
+                    strWave = "2";
+                    System.Drawing.RectangleF rectFormula1_22 = new RectangleF(
+                                                       (rectFormula1.Width)/2+ rectFormula1.Left - 0.5f * (fLetterCSize.Width),
+                                                       fRectV + 1.6f * fLetterCSize.Height,
+                                                       fLetterCSize.Width,
+                                                       fLetterCSize.Height);
+                    g.DrawString(strWave, font, brush, rectFormula1_22);
 
                     g.DrawLine(blackPen2,
-                               new PointF(rectFormula.Right + 0.5f * fLetterCSize.Width, fRectV + 2.0f * fLetterCSize.Height),
-                               new PointF(rectFormula.Right + 0.4f * fLetterCSize.Width, fRectV + 2.1f * fLetterCSize.Height));
+                           new PointF(rectFormula1.Right + fPenLen + 2, rectFormula1.Top),
+                           new PointF(rectFormula1.Right + 2, rectFormula1.Top));
+
+                    g.DrawLine(blackPen2,
+                         new PointF(rectFormula1.Right + fPenLen + 2, rectFormula1.Top),
+                        new PointF(rectFormula1.Right + fPenLen + 2, rectFormula1_22.Bottom));
+
+                    g.DrawLine(blackPen2,
+                        new PointF(rectFormula1.Right + fPenLen + 2, rectFormula1_22.Bottom),
+                        new PointF(rectFormula1.Right + 2, rectFormula1_22.Bottom));
+
+                    strWave = "²";
+
+                    System.Drawing.RectangleF rectFormula1_2 = new RectangleF(
+                                                        rectFormula1.Right + fPenLen + 2,
+                                                        rectFormula1.Top,
+                                                        fLetterCSize.Width,
+                                                        fLetterCSize.Height);
+                    g.DrawString(strWave, font, brush, rectFormula1_2);
+                    strWave = "-L₃²";
+                    szTem = g.MeasureString(strWave, font);
+                    System.Drawing.RectangleF rectFormula1_3 = new RectangleF(rectFormula1_2.Right,
+                                                                          fRectV + fLetterCSize.Height,
+                                                                          szTem.Width,
+                                                                          fLetterCSize.Height);
+
+                    g.DrawString(strWave, font, brush, rectFormula1_3);
+
+                    g.DrawLine(blackPen2,
+                               new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width, fRectV),
+                               new PointF(rectFormula1_3.Right, fRectV));
+
+                    //Append 
+                    strWave = string.Format("={0:F3}(mm)", this.fResult);
+                    szTem = g.MeasureString(strWave, font);
+                    System.Drawing.RectangleF rectFormula_a = new RectangleF(rectFormula1_3.Right,
+                                                                          fRectV + fLetterCSize.Height,
+                                                                          szTem.Width,
+                                                                          fLetterCSize.Height);
+
+                    g.DrawString(strWave, font, brush, rectFormula_a);
 
                     g.Flush();
                     g.Dispose();
@@ -235,9 +325,9 @@ namespace OBDATEC
             int nWidthSpan = (int)this._FactualWidth;
             int nHeightSpan = (int)this._FactualHeight;
 
-            System.Drawing.Pen blackPen = new System.Drawing.Pen(Color.Black, 2);
+            using System.Drawing.Pen blackPen = new System.Drawing.Pen(Color.Black, 2);
 
-            System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(Color.Black);
+            using System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(Color.Black);
 
             this._waveBitmap.Lock();
             using (Bitmap bmp = new Bitmap(nWidthSpan, nHeightSpan, _waveBitmap.BackBufferStride,
@@ -249,7 +339,7 @@ namespace OBDATEC
                 {
                     g.SmoothingMode = SmoothingMode.AntiAlias;
 
-                    System.Drawing.Pen blackPen2 = new Pen(Color.Black);
+                    using System.Drawing.Pen blackPen2 = new Pen(Color.Black);
 
                     Rectangle rectBitmap = new Rectangle(0, 0, nWidthSpan, nHeightSpan);
 
@@ -262,9 +352,11 @@ namespace OBDATEC
 
                     while (true)
                     {
-                        if(fLetterCSize.Height*(2 + 1)>nHeightSpan)
+                        //字号最小停在正数，否则字体构造异常
+                        if(fLetterCSize.Height*(2 + 1)>nHeightSpan && fFontSize > 0.5f)
                         {
                             fFontSize -= 0.5f;
+                            font.Dispose();
                             font = new Font("宋体", fFontSize);
                             fLetterCSize = g.MeasureString("C", font);
                         }
@@ -276,9 +368,10 @@ namespace OBDATEC
 
                     while (true)
                     {
-                        if (fLetterCSize.Width * 25 > nWidthSpan)
+                        if (fLetterCSize.Width * 25 > nWidthSpan && fFontSize > 0.5f)
                         {
                             fFontSize -= 0.5f;
+                            font.Dispose();
                             font = new Font("宋体", fFontSize);
                             fLetterCSize = g.MeasureString("C", font);
                         }
@@ -403,6 +496,7 @@ namespace OBDATEC
                                                                           fLetterCSize.Height);
 
                     g.DrawString(strWave, font, brush, rectFormula_a);
+                    font.Dispose();
                 }
             }
 

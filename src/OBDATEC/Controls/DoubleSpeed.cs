@@ -75,24 +75,25 @@ namespace OBDATEC
 
         public void ExportDoubleSpeedModel(ref WriteableBitmap waveBitmap, double width, double height)
         {
-            _FactualWidth = width*3;
-            _FactualHeight = height*3;
+            //导出尺寸只用局部变量，不改动屏幕绘制所用的_FactualWidth/_FactualHeight
+            double exportWidth = width*3;
+            double exportHeight = height*3;
 
-            if ((int)(this._FactualHeight - 1) < 1 || (int)(this._FactualWidth - 1) < 3)
+            if ((int)(exportHeight - 1) < 1 || (int)(exportWidth - 1) < 3)
             {
                 return;
             }
 
             waveBitmap = null;
 
-            waveBitmap = DrawImageTool.CreateWriteableBitmap((int)this._FactualWidth, (int)this._FactualHeight, 96, 96);
+            waveBitmap = DrawImageTool.CreateWriteableBitmap((int)exportWidth, (int)exportHeight, 96, 96);
             if (waveBitmap == null) return;
-            int width1 = (int)_FactualWidth;
-            int height1 = (int)_FactualHeight;
+            int width1 = (int)exportWidth;
+            int height1 = (int)exportHeight;
 
-            System.Drawing.Pen blackLine = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
+            using System.Drawing.Pen blackLine = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
 
-            System.Drawing.SolidBrush blackBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
+            using System.Drawing.SolidBrush blackBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
 
             waveBitmap.Lock();
             using (System.Drawing.Bitmap btemp = new System.Drawing.Bitmap(width1, height1, waveBitmap.BackBufferStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, waveBitmap.BackBuffer))
@@ -101,7 +102,7 @@ namespace OBDATEC
                 {
                     g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 
-                    System.Drawing.Pen blackpen = new System.Drawing.Pen(System.Drawing.Color.Black);
+                    using System.Drawing.Pen blackpen = new System.Drawing.Pen(System.Drawing.Color.Black);
 
                     System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, width1, height1);
                     //边框矩形
@@ -114,16 +115,18 @@ namespace OBDATEC
                     int y2 = rect_1.Height / 8 + rect_1.Height * 3 / 4;
                     System.Drawing.Rectangle rect1 = new System.Drawing.Rectangle(x, y1, (x2 - x), y2 - y1);
                     g.DrawRectangle(blackLine, rect1);
-                    System.Drawing.SolidBrush graySolidBrush = new System.Drawing.SolidBrush(System.Drawing.Color.DarkGray);
+                    using System.Drawing.SolidBrush graySolidBrush = new System.Drawing.SolidBrush(System.Drawing.Color.DarkGray);
                     g.FillRectangle(graySolidBrush, rect1);
 
                     int y3 = rect1.Top + rect1.Height * 5 / 6;
                     float fontsize22 = (float)(rect1.Bottom - y3) / PrimaryScreen.ScaleX;
                     System.Drawing.Font font2 = new System.Drawing.Font("宋体", fontsize22);
                     System.Drawing.SizeF fsize2 = g.MeasureString("L1", font2);
-                    while (fsize2.Height > (float)(rect1.Bottom - y3))
+                    //字号最小停在正数，否则字体构造异常
+                    while (fsize2.Height > (float)(rect1.Bottom - y3) && fontsize22 > 0.5f)
                     {
                         fontsize22 = fontsize22 - 0.5f;
+                        font2.Dispose();
                         font2 = new System.Drawing.Font("宋体", fontsize22);
                         fsize2 = g.MeasureString("L1", font2);
                     }
@@ -144,7 +147,7 @@ namespace OBDATEC
                     //终止掌桩点
                     int xend = rect1.Left + rect1.Width / 2 + yend;
 
-                    System.Drawing.SolidBrush greenSolidBrush = new System.Drawing.SolidBrush(System.Drawing.Color.SpringGreen);
+                    using System.Drawing.SolidBrush greenSolidBrush = new System.Drawing.SolidBrush(System.Drawing.Color.SpringGreen);
                     System.Drawing.Rectangle rect_2 = new System.Drawing.Rectangle(xmid - hammerwidth / 2, y1 - rect1.Height / 3, hammerwidth, rect1.Height / 3);
                     g.DrawRectangle(blackpen, rect_2);
                     g.FillRectangle(greenSolidBrush, rect_2);
@@ -157,7 +160,7 @@ namespace OBDATEC
                     g.DrawLine(blackpen, xend, y1 - rect1.Height / 3, xend, y1 - rect1.Height / 3 - ystart / 2);
                     g.DrawLine(blackpen, xmid, y1 - rect1.Height / 3 - ystart / 2, xend, y1 - rect1.Height / 3 - ystart / 2);
 
-                    System.Drawing.SolidBrush VioletRedSolidBrush = new System.Drawing.SolidBrush(System.Drawing.Color.PaleVioletRed);
+                    using System.Drawing.SolidBrush VioletRedSolidBrush = new System.Drawing.SolidBrush(System.Drawing.Color.PaleVioletRed);
                     g.DrawEllipse(blackpen, x0 - ystart, rect1.Top - ystart, ystart, ystart);
                     g.FillEllipse(VioletRedSolidBrush, x0 - ystart, rect1.Top - ystart, ystart, ystart);
 
@@ -168,7 +171,7 @@ namespace OBDATEC
                     g.DrawLine(blackpen, xmid, y1 + 1, xmid, y1 + 1 + ystart);
                     g.DrawLine(blackpen, xend, y1 + 1, xend, y1 + 1 + ystart);
 
-                    System.Drawing.Pen linePentmp = new System.Drawing.Pen(System.Drawing.Color.Black);
+                    using System.Drawing.Pen linePentmp = new System.Drawing.Pen(System.Drawing.Color.Black);
                     linePentmp.SetLineCap(System.Drawing.Drawing2D.LineCap.ArrowAnchor, System.Drawing.Drawing2D.LineCap.ArrowAnchor, System.Drawing.Drawing2D.DashCap.Triangle);
 
                     g.DrawLine(linePentmp, xmid, rect1.Top + ystart / 2, xend, rect1.Top + ystart / 2);
@@ -176,6 +179,7 @@ namespace OBDATEC
                     fsize2 = g.MeasureString("ΔL", font2);
                     System.Drawing.RectangleF fR22 = new System.Drawing.RectangleF((xmid + xend) / 2 - fsize2.Width / 2, rect1.Top + ystart / 2 + 1, fsize2.Width, fsize2.Height);
                     g.DrawString("ΔL", font2, blackBrush, fR22);
+                    font2.Dispose();
 
                     g.Flush();
                     g.Dispose();
@@ -237,6 +241,7 @@ namespace OBDATEC
 
         private void RefreshStaff()
         {
+            _bsampleStatusDirty = false;
             _FactualHeight = this.ActualHeight;
             _FactualWidth = this.ActualWidth;
 
@@ -263,9 +268,9 @@ namespace OBDATEC
             int width1 = (int)_FactualWidth;
             int height1 = (int)_FactualHeight;
 
-            System.Drawing.Pen blackLine = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
+            using System.Drawing.Pen blackLine = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
 
-            System.Drawing.SolidBrush blackBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
+            using System.Drawing.SolidBrush blackBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
 
             _waveBitmap.Lock();
             using (System.Drawing.Bitmap btemp = new System.Drawing.Bitmap(width1, height1, _waveBitmap.BackBufferStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, _waveBitmap.BackBuffer))
@@ -274,7 +279,7 @@ namespace OBDATEC
                 {
                     g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 
-                    System.Drawing.Pen blackpen = new System.Drawing.Pen(System.Drawing.Color.Black);
+                    using System.Drawing.Pen blackpen = new System.Drawing.Pen(System.Drawing.Color.Black);
 
                     System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, width1, height1);
                     //边框矩形
@@ -288,16 +293,18 @@ namespace OBDATEC
                     int y2 = rect_1.Height / 8 + rect_1.Height * 3 / 4;
                     System.Drawing.Rectangle rect1 = new System.Drawing.Rectangle(x, y1, (x2 - x), y2 - y1);
                     g.DrawRectangle(blackLine, rect1);
-                    System.Drawing.SolidBrush graySolidBrush = new System.Drawing.SolidBrush(System.Drawing.Color.DarkGray);
+                    using System.Drawing.SolidBrush graySolidBrush = new System.Drawing.SolidBrush(System.Drawing.Color.DarkGray);
                     g.FillRectangle(graySolidBrush, rect1);
 
                     int y3 = rect1.Top + rect1.Height * 5 / 6;
                     float fontsize22 = (float)(rect1.Bottom - y3) / PrimaryScreen.ScaleX;
                     System.Drawing.Font font2 = new System.Drawing.Font("宋体", fontsize22);
                     System.Drawing.SizeF fsize2 = g.MeasureString("L1", font2);
-                    while (fsize2.Height > (float)(rect1.Bottom - y3))
+                    //字号最小停在正数，否则字体构造异常
+                    while (fsize2.Height > (float)(rect1.Bottom - y3) && fontsize22 > 0.5f)
                     {
                         fontsize22 = fontsize22 - 0.5f;
+                        font2.Dispose();
                         font2 = new System.Drawing.Font("宋体", fontsize22);
                         fsize2 = g.MeasureString("L1", font2);
                     }
@@ -318,7 +325,7 @@ namespace OBDATEC
                     //终止掌桩点
                     int xend = rect1.Left + rect1.Width / 2 + yend;
 
-                    System.Drawing.SolidBrush greenSolidBrush = new System.Drawing.SolidBrush(System.Drawing.Color.SpringGreen);
+                    using System.Drawing.SolidBrush greenSolidBrush = new System.Drawing.SolidBrush(System.Drawing.Color.SpringGreen);
                     System.Drawing.Rectangle rect_2 = new System.Drawing.Rectangle(xmid - hammerwidth / 2, y1 - rect1.Height / 3, hammerwidth, rect1.Height / 3);
                     g.DrawRectangle(blackpen, rect_2);
                     g.FillRectangle(greenSolidBrush, rect_2);
@@ -331,7 +338,7 @@ namespace OBDATEC
                     g.DrawLine(blackpen, xend, y1 - rect1.Height / 3, xend, y1 - rect1.Height / 3 - ystart / 2);
                     g.DrawLine(blackpen, xmid, y1 - rect1.Height / 3 - ystart / 2, xend, y1 - rect1.Height / 3 - ystart / 2);
 
-                    System.Drawing.SolidBrush VioletRedSolidBrush = new System.Drawing.SolidBrush(System.Drawing.Color.PaleVioletRed);
+                    using System.Drawing.SolidBrush VioletRedSolidBrush = new System.Drawing.SolidBrush(System.Drawing.Color.PaleVioletRed);
                     g.DrawEllipse(blackpen, x0 - ystart, rect1.Top - ystart, ystart, ystart);
                     g.FillEllipse(VioletRedSolidBrush, x0 - ystart, rect1.Top - ystart, ystart, ystart);
 
@@ -342,7 +349,7 @@ namespace OBDATEC
                     g.DrawLine(blackpen, xmid, y1 + 1, xmid, y1 + 1 + ystart);
                     g.DrawLine(blackpen, xend, y1 + 1, xend, y1 + 1 + ystart);
 
-                    System.Drawing.Pen linePentmp = new System.Drawing.Pen(System.Drawing.Color.Black);
+                    using System.Drawing.Pen linePentmp = new System.Drawing.Pen(System.Drawing.Color.Black);
                     linePentmp.SetLineCap(System.Drawing.Drawing2D.LineCap.ArrowAnchor, System.Drawing.Drawing2D.LineCap.ArrowAnchor, System.Drawing.Drawing2D.DashCap.Triangle);
 
                     g.DrawLine(linePentmp, xmid, rect1.Top + ystart / 2, xend, rect1.Top + ystart / 2);
@@ -350,6 +357,7 @@ namespace OBDATEC
                     fsize2 = g.MeasureString("ΔL", font2);
                     System.Drawing.RectangleF fR22 = new System.Drawing.RectangleF((xmid + xend) / 2 - fsize2.Width / 2, rect1.Top + ystart / 2 + 1, fsize2.Width, fsize2.Height);
                     g.DrawString("ΔL", font2, blackBrush, fR22);
+                    font2.Dispose();
                 }
             }
             _waveBitmap.AddDirtyRect(new Int32Rect(0, 0, width1, height1));

@@ -71,15 +71,14 @@ namespace OBDATEC
        /// <param name="height"></param>
        public void ExportSingleSpeedModel(ref WriteableBitmap waveBitmap, double width, double height)
        {
-           _FactualWidth = width * 3;
-           _FactualHeight = height * 3;
-           int nwidth = (int)(_FactualWidth);
-           int nheight = (int)(_FactualHeight);
+           //导出尺寸只用局部变量，不改动屏幕绘制所用的_FactualWidth/_FactualHeight
+           int nwidth = (int)(width * 3);
+           int nheight = (int)(height * 3);
            if ((nheight - 1 < 1) || (nwidth - 1 < 3))
            { //界面未就绪        
                return;
            }
-           System.Drawing.Pen blkPen = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
+           using System.Drawing.Pen blkPen = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
            waveBitmap = null;
            waveBitmap = DrawImageTool.CreateWriteableBitmap(nwidth, nheight, 96, 96);
            if (waveBitmap == null)//不存在，或打开失败
@@ -87,7 +86,7 @@ namespace OBDATEC
                return;
            }
            //bd画刷
-           System.Drawing.SolidBrush bd = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
+           using System.Drawing.SolidBrush bd = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
            waveBitmap.Lock();
            using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(nwidth, nheight, waveBitmap.BackBufferStride,
                System.Drawing.Imaging.PixelFormat.Format24bppRgb, waveBitmap.BackBuffer))
@@ -95,7 +94,7 @@ namespace OBDATEC
                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bmp))
                {
                    g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-                   System.Drawing.Pen blkPenTmp = new System.Drawing.Pen(System.Drawing.Color.Black);
+                   using System.Drawing.Pen blkPenTmp = new System.Drawing.Pen(System.Drawing.Color.Black);
 
                    System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, nwidth, nheight);
                    System.Drawing.Rectangle borderRect = new System.Drawing.Rectangle(2, 0, nwidth - 4, nheight - 5);
@@ -112,7 +111,7 @@ namespace OBDATEC
                    System.Drawing.Rectangle graphRect = new System.Drawing.Rectangle(left, top1, right - left, bottom - top1);
                    g.DrawRectangle(blkPen, graphRect);
 
-                   System.Drawing.SolidBrush dgBrush = new System.Drawing.SolidBrush(System.Drawing.Color.DarkGray);
+                   using System.Drawing.SolidBrush dgBrush = new System.Drawing.SolidBrush(System.Drawing.Color.DarkGray);
                    g.FillRectangle(dgBrush, graphRect);
 
                    //计算字符大小 矩形是一半高度
@@ -121,9 +120,11 @@ namespace OBDATEC
                    System.Drawing.Font drawFont = new System.Drawing.Font("宋体", size);
                    System.Drawing.SizeF sizeF = g.MeasureString("L1", drawFont);
 
-                   while (sizeF.Height > (graphRect.Bottom - textHeight))
+                   //字号最小停在正数，否则字体构造异常
+                   while (sizeF.Height > (graphRect.Bottom - textHeight) && size > 0.5f)
                    {
                        size -= 0.5f;
+                       drawFont.Dispose();
                        drawFont = new System.Drawing.Font("宋体", size);
                        sizeF = g.MeasureString("L1", drawFont);
                    }
@@ -140,13 +141,13 @@ namespace OBDATEC
                    int helmetLeftDotX2 = graphRect.Left + graphRect.Width / 2 - helmetHeight / 2 - helmetPileHeight / 2;
 
                    //绘制冲击锤吊线  
-                   System.Drawing.SolidBrush clipBrush = new System.Drawing.SolidBrush(System.Drawing.Color.SpringGreen);
+                   using System.Drawing.SolidBrush clipBrush = new System.Drawing.SolidBrush(System.Drawing.Color.SpringGreen);
                    System.Drawing.Rectangle clipRect = new System.Drawing.Rectangle(helmetLeftDotX1 - clibleWidth / 2, top1 - graphRect.Height / 3, clibleWidth, graphRect.Height / 3);
                    g.DrawRectangle(blkPenTmp, clipRect);
                    g.FillRectangle(clipBrush, clipRect);
 
                    //绘制冲击锤头部  
-                   System.Drawing.SolidBrush helmetBrush = new System.Drawing.SolidBrush(System.Drawing.Color.PaleVioletRed);
+                   using System.Drawing.SolidBrush helmetBrush = new System.Drawing.SolidBrush(System.Drawing.Color.PaleVioletRed);
                    g.DrawEllipse(blkPenTmp, helmetLeftDotX2 - helmetPileHeight, graphRect.Top - helmetPileHeight, helmetPileHeight, helmetPileHeight);
                    g.FillEllipse(helmetBrush, helmetLeftDotX2 - helmetPileHeight, graphRect.Top - helmetPileHeight, helmetPileHeight, helmetPileHeight);
 
@@ -157,7 +158,7 @@ namespace OBDATEC
 
                    //绘制冲击锤H提示线 及提示文字
 
-                   System.Drawing.Pen H = new System.Drawing.Pen(System.Drawing.Color.Black);
+                   using System.Drawing.Pen H = new System.Drawing.Pen(System.Drawing.Color.Black);
                    H.SetLineCap(System.Drawing.Drawing2D.LineCap.ArrowAnchor, System.Drawing.Drawing2D.LineCap.ArrowAnchor, System.Drawing.Drawing2D.DashCap.Triangle);
                    g.DrawLine(H, helmeRodRect.Left - helmetPileHeight, graphRect.Top + 1, helmeRodRect.Left - helmetPileHeight, graphRect.Bottom - 1);
                    //文字显示
@@ -165,11 +166,12 @@ namespace OBDATEC
                    g.DrawString("H", drawFont, bd, rectfTmp);
 
                    //绘制波形
-                   System.Drawing.Pen mycolor = new System.Drawing.Pen(System.Drawing.Color.Black);
+                   using System.Drawing.Pen mycolor = new System.Drawing.Pen(System.Drawing.Color.Black);
                    mycolor.StartCap = System.Drawing.Drawing2D.LineCap.NoAnchor;
                    mycolor.EndCap = System.Drawing.Drawing2D.LineCap.ArrowAnchor;
                    g.DrawLine(mycolor, helmetLeftDotX2, graphRect.Top + 1, graphRect.Left + graphRect.Width / 2, graphRect.Bottom - 1);
                    g.DrawLine(mycolor, graphRect.Left + graphRect.Width / 2, graphRect.Bottom - 1, helmetLeftDotX1, graphRect.Top + 1);
+                   drawFont.Dispose();
 
                
                    #endregion
@@ -247,6 +249,7 @@ namespace OBDATEC
        #region 绘制波形
        private void RefreshStaff()
        {
+           _bsampleStatusDirty = false;
            _FactualHeight = ActualHeight;
            _FactualWidth = ActualWidth;
            //修改新对象 双缓冲区 不传参类型
@@ -271,9 +274,9 @@ namespace OBDATEC
            }
            int nwidth = (int)(_FactualWidth);
            int nheight = (int)(_FactualHeight);
-           System.Drawing.Pen blkPen = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
+           using System.Drawing.Pen blkPen = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
            //bd画刷
-           System.Drawing.SolidBrush bd = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
+           using System.Drawing.SolidBrush bd = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
            _waveBitmap.Lock();
            using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(nwidth, nheight, _waveBitmap.BackBufferStride,
                System.Drawing.Imaging.PixelFormat.Format24bppRgb, _waveBitmap.BackBuffer))
@@ -281,7 +284,7 @@ namespace OBDATEC
                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bmp))
                {
                    g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-                   System.Drawing.Pen blkPenTmp = new System.Drawing.Pen(System.Drawing.Color.Black);
+                   using System.Drawing.Pen blkPenTmp = new System.Drawing.Pen(System.Drawing.Color.Black);
                    
                    System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, nwidth, nheight);
                    System.Drawing.Rectangle borderRect = new System.Drawing.Rectangle(2, 0, nwidth - 4, nheight - 5);
@@ -299,7 +302,7 @@ namespace OBDATEC
                    System.Drawing.Rectangle graphRect = new System.Drawing.Rectangle(left, top1, right - left, bottom - top1);
                    g.DrawRectangle(blkPen, graphRect);
 
-                   System.Drawing.SolidBrush dgBrush = new System.Drawing.SolidBrush(System.Drawing.Color.DarkGray);
+                   using System.Drawing.SolidBrush dgBrush = new System.Drawing.SolidBrush(System.Drawing.Color.DarkGray);
                    g.FillRectangle(dgBrush, graphRect);
 
                    //计算字符大小 矩形是一半高度
@@ -308,9 +311,11 @@ namespace OBDATEC
                    System.Drawing.Font drawFont = new System.Drawing.Font("宋体", size);
                    System.Drawing.SizeF sizeF = g.MeasureString("L1", drawFont);
 
-                   while (sizeF.Height > (graphRect.Bottom - textHeight))
+                   //字号最小停在正数，否则字体构造异常
+                   while (sizeF.Height > (graphRect.Bottom - textHeight) && size > 0.5f)
                    {
                        size -= 0.5f;
+                       drawFont.Dispose();
                        drawFont = new System.Drawing.Font("宋体", size);
                        sizeF = g.MeasureString("L1", drawFont);
                    }
@@ -327,13 +332,13 @@ namespace OBDATEC
                    int helmetLeftDotX2 = graphRect.Left + graphRect.Width / 2 - helmetHeight / 2 - helmetPileHeight / 2;
 
                    //绘制冲击锤吊线  
-                   System.Drawing.SolidBrush clipBrush = new System.Drawing.SolidBrush(System.Drawing.Color.SpringGreen);
+                   using System.Drawing.SolidBrush clipBrush = new System.Drawing.SolidBrush(System.Drawing.Color.SpringGreen);
                    System.Drawing.Rectangle clipRect = new System.Drawing.Rectangle(helmetLeftDotX1 - clibleWidth / 2, top1 - graphRect.Height / 3, clibleWidth, graphRect.Height / 3);
                    g.DrawRectangle(blkPenTmp, clipRect);
                    g.FillRectangle(clipBrush, clipRect);
 
                    //绘制冲击锤头部  
-                   System.Drawing.SolidBrush helmetBrush = new System.Drawing.SolidBrush(System.Drawing.Color.PaleVioletRed);
+                   using System.Drawing.SolidBrush helmetBrush = new System.Drawing.SolidBrush(System.Drawing.Color.PaleVioletRed);
                    g.DrawEllipse(blkPenTmp, helmetLeftDotX2 - helmetPileHeight, graphRect.Top - helmetPileHeight, helmetPileHeight, helmetPileHeight);
                    g.FillEllipse(helmetBrush, helmetLeftDotX2 - helmetPileHeight, graphRect.Top - helmetPileHeight, helmetPileHeight, helmetPileHeight);
 
@@ -344,7 +349,7 @@ namespace OBDATEC
 
                    //绘制冲击锤H提示线 及提示文字
 
-                   System.Drawing.Pen H = new System.Drawing.Pen(System.Drawing.Color.Black);
+                   using System.Drawing.Pen H = new System.Drawing.Pen(System.Drawing.Color.Black);
                    H.SetLineCap(System.Drawing.Drawing2D.LineCap.ArrowAnchor, System.Drawing.Drawing2D.LineCap.ArrowAnchor, System.Drawing.Drawing2D.DashCap.Triangle);
                    g.DrawLine(H, helmeRodRect.Left - helmetPileHeight, graphRect.Top + 1, helmeRodRect.Left - helmetPileHeight, graphRect.Bottom - 1);
                    //文字显示
@@ -352,11 +357,12 @@ namespace OBDATEC
                    g.DrawString("H", drawFont, bd, rectfTmp);
 
                    //绘制波形
-                   System.Drawing.Pen mycolor = new System.Drawing.Pen(System.Drawing.Color.Black);
+                   using System.Drawing.Pen mycolor = new System.Drawing.Pen(System.Drawing.Color.Black);
                    mycolor.StartCap = System.Drawing.Drawing2D.LineCap.NoAnchor;
                    mycolor.EndCap = System.Drawing.Drawing2D.LineCap.ArrowAnchor;
                    g.DrawLine(mycolor, helmetLeftDotX2, graphRect.Top + 1, graphRect.Left + graphRect.Width / 2, graphRect.Bottom - 1);
                    g.DrawLine(mycolor, graphRect.Left + graphRect.Width / 2, graphRect.Bottom - 1, helmetLeftDotX1, graphRect.Top + 1);
+                   drawFont.Dispose();
 
                    #endregion
 
