@@ -190,8 +190,8 @@ namespace OBDATEC
             System.Drawing.Size windowSize = new System.Drawing.Size((int)_FactualWidth, (int)_FactualHeight);
             int stride = windowSize.Width;
             int iHeight = windowSize.Height;
-            Pen blackPen = new Pen(Color.Black, 2);
-            SolidBrush blackbBrush = new SolidBrush(Color.Black);
+            using Pen blackPen = new Pen(Color.Black, 2);
+            using SolidBrush blackbBrush = new SolidBrush(Color.Black);
             _ExportBitmap.Lock();
             using (Bitmap bitmap = new Bitmap(stride, iHeight, _ExportBitmap.BackBufferStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, _ExportBitmap.BackBuffer))
             {
@@ -199,7 +199,7 @@ namespace OBDATEC
                 {
                     backBufferGraphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
                     //绘制框架
-                    Pen framePen = new Pen(Color.Black);
+                    using Pen framePen = new Pen(Color.Black);
                     framePen.Width = 0.5f;
 
                     Rectangle ImageFrameRect = new Rectangle(1, 1, windowSize.Width - 3, windowSize.Height - 3);
@@ -231,7 +231,7 @@ namespace OBDATEC
                     //绘制选点线
                     if (_SpectrumIndex > 0)
                     {
-                        Pen blackdashPen = new Pen(Color.Black);
+                        using Pen blackdashPen = new Pen(Color.Black);
                         blackdashPen.Width = 1.5f;
                         float index = (float)(RectspectrumAxis.X + _SpectrumIndex * _LFpixelRadioX);
                         PointF pt0 = new PointF((float)index, RectspectrumAxis.Y);
@@ -363,8 +363,8 @@ namespace OBDATEC
             System.Drawing.Size windowSize = new System.Drawing.Size((int) _FactualWidth, (int) _FactualHeight);
             int stride = windowSize.Width;
             int iHeight = windowSize.Height;
-            Pen blackPen = new Pen(Color.Black, 2);
-            SolidBrush blackbBrush = new SolidBrush(Color.Black);
+            using Pen blackPen = new Pen(Color.Black, 2);
+            using SolidBrush blackbBrush = new SolidBrush(Color.Black);
             _waveBitmap.Lock();
             using (Bitmap bitmap = new Bitmap(stride, iHeight, _waveBitmap.BackBufferStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, _waveBitmap.BackBuffer))
             {
@@ -372,7 +372,7 @@ namespace OBDATEC
                 {
                     backBufferGraphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
                     //绘制框架
-                    Pen framePen = new Pen(Color.Black);
+                    using Pen framePen = new Pen(Color.Black);
                     framePen.Width = 0.5f;
                     Rectangle ClientRect = new Rectangle(1, 1, windowSize.Width - 3, windowSize.Height - 3);
 
@@ -409,7 +409,7 @@ namespace OBDATEC
 
                     if (_DFMouseMoveX >= RectspectrumAxis.X)
                     {
-                        Pen pinkPen = new Pen(Color.Red);
+                        using Pen pinkPen = new Pen(Color.Red);
                         pinkPen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                         pinkPen.Width = 1.8f;
                         PointF pt0;
@@ -433,7 +433,7 @@ namespace OBDATEC
                             }
                             string ytext = ((int)(float)(1e6 * dataIndex / (_FSampleInterval * _Int32SampleNumber))).ToString();
                             ytext += "Hz";
-                            StringFormat sf1 = new StringFormat(StringFormatFlags.NoWrap);
+                            using StringFormat sf1 = new StringFormat(StringFormatFlags.NoWrap);
                             sf1.LineAlignment = StringAlignment.Near;
                             sf1.Alignment = StringAlignment.Near;
                             if (RectspectrumAxis.X + RectspectrumAxis.Width - _DFMouseMoveX < 80) 
@@ -444,15 +444,16 @@ namespace OBDATEC
                             }
                             float fsize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑",
                                                                            ytext, new Rectangle((int)rect.X, (int)rect.Y, (int)rect.Width, (int)rect.Height));
+                            using Font font = new Font("微软雅黑", fsize, FontStyle.Bold | FontStyle.Underline);
                             backBufferGraphics.DrawString(ytext,
-                                                          new Font("微软雅黑", fsize, FontStyle.Bold | FontStyle.Underline),
-                                                          new SolidBrush(Color.Red), rect, sf1);
+                                                          font,
+                                                          Brushes.Red, rect, sf1);
                         }
                     }
                     //绘制选点线
                     if (_SpectrumIndex > 0)
                     {
-                        Pen blackdashPen = new Pen(Color.Black);
+                        using Pen blackdashPen = new Pen(Color.Black);
                         blackdashPen.Width = 1.5f;
                         float index = (float)(RectspectrumAxis.X + _SpectrumIndex * _LFpixelRadioX);
                         PointF pt0 = new PointF((float)index,RectspectrumAxis.Y);
@@ -518,7 +519,7 @@ namespace OBDATEC
                 {
                     pointFs.Add(point1);
                 }
-                Pen blackPen = new Pen(App.GIETSystemSet.WaveColorOne);
+                using Pen blackPen = new Pen(App.GIETSystemSet.WaveColorOne);
                 if (App.GIETSystemSet.LineTypeOne == 0)
                 {
                     blackPen.Width = 1;
@@ -538,7 +539,7 @@ namespace OBDATEC
                     list.Add(pointFs[i]);
                 }
                 list.Add(new PointF(pointFs[pointFs.Count - 1].X, RectAxis.Y + RectAxis.Height));
-                SolidBrush solidBrush = new SolidBrush(Color.DeepSkyBlue);
+                using SolidBrush solidBrush = new SolidBrush(Color.DeepSkyBlue);
                 backBufferGraphics.FillPolygon(solidBrush, list.ToArray());
             }
         }
@@ -616,14 +617,15 @@ namespace OBDATEC
         private void DrawSpectrumCoordinate(System.Drawing.Graphics backBufferGraphics, System.Drawing.Pen pen, Rectangle RectAxis)
         {
             backBufferGraphics.DrawRectangle(pen, RectAxis);
-            StringFormat sf = new StringFormat(StringFormatFlags.NoWrap);
+            using StringFormat sf = new StringFormat(StringFormatFlags.NoWrap);
             sf.LineAlignment = StringAlignment.Center;
             sf.Alignment = StringAlignment.Far;
             
             Rectangle rectShow = new Rectangle(RectAxis.X + RectAxis.Width, RectAxis.Y + RectAxis.Height + 4, 30, 20);
             float fsize1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑",
                                                                            _SpectrumUnit, rectShow);
-            backBufferGraphics.DrawString(_SpectrumUnit, new System.Drawing.Font("微软雅黑", fsize1), new SolidBrush(Color.Black), rectShow, sf);
+            using System.Drawing.Font unitFont = new System.Drawing.Font("微软雅黑", fsize1);
+            backBufferGraphics.DrawString(_SpectrumUnit, unitFont, Brushes.Black, rectShow, sf);
             float fx = (float)(RectAxis.Width / 10.0);
             float fx5 = fx / 5.0f;
             float x_num = _SpectrumMaxX / 10;
@@ -642,13 +644,14 @@ namespace OBDATEC
                     }
                 }
                 string temp = string.Empty;
-                temp = ((int)(x_num * i / fenmu)).ToString("f2");
+                temp = (x_num * i / fenmu).ToString("f2");
                 Rectangle rect = new Rectangle((int)(RectAxis.X + fx * i - 20), RectAxis.Bottom + 5, 40, 20);
                 if(i!=10)
                 {
                     float fsize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑",
                                                                            temp, rect);
-                    backBufferGraphics.DrawString(temp, new System.Drawing.Font("微软雅黑", fsize), new SolidBrush(Color.Black), rect, sf);
+                    using System.Drawing.Font font = new System.Drawing.Font("微软雅黑", fsize);
+                    backBufferGraphics.DrawString(temp, font, Brushes.Black, rect, sf);
                 }
             }
 
@@ -687,7 +690,8 @@ namespace OBDATEC
                 }
                 float fsize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑",
                                                                            temp, rectShow1);
-                backBufferGraphics.DrawString(temp, new System.Drawing.Font("微软雅黑", fsize), new SolidBrush(Color.Black), rectShow1, sf);
+                using System.Drawing.Font font = new System.Drawing.Font("微软雅黑", fsize);
+                backBufferGraphics.DrawString(temp, font, Brushes.Black, rectShow1, sf);
             }
         }
 
@@ -696,7 +700,7 @@ namespace OBDATEC
         /// </summary>
         private void DrawDisplayMsg(System.Drawing.Graphics backBufferGraphics, System.Drawing.Pen pen, Rectangle rectDisplayMsg)
         {
-            StringFormat sf = new StringFormat(StringFormatFlags.NoWrap);
+            using StringFormat sf = new StringFormat(StringFormatFlags.NoWrap);
             sf.LineAlignment = StringAlignment.Far;
             sf.Alignment = StringAlignment.Near;
             Rectangle rectShow = new Rectangle();
@@ -708,25 +712,28 @@ namespace OBDATEC
             string str = "MaxF:" + _FMaxF.ToString("f2") + "Hz";
             fsize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑",
                                                                            str, rectShow);
-            backBufferGraphics.DrawString(str, new System.Drawing.Font("微软雅黑", fsize), new SolidBrush(Color.Black), rectShow, sf);
+            using System.Drawing.Font fontMaxF = new System.Drawing.Font("微软雅黑", fsize);
+            backBufferGraphics.DrawString(str, fontMaxF, Brushes.Black, rectShow, sf);
             rectShow.X = rectDisplayMsg.X + rectDisplayMsg.Width / 3;
             float fSelectF = (float)(1e6 * _SpectrumIndex / (_FSampleInterval * _Int32SampleNumber));
             str = "F:" + fSelectF.ToString("f2") + "Hz";
             fsize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑",
                                                                            str, rectShow);
-            backBufferGraphics.DrawString(str, new System.Drawing.Font("微软雅黑", fsize), new SolidBrush(Color.Black), rectShow, sf);
+            using System.Drawing.Font fontF = new System.Drawing.Font("微软雅黑", fsize);
+            backBufferGraphics.DrawString(str, fontF, Brushes.Black, rectShow, sf);
             rectShow.X = rectDisplayMsg.X + rectDisplayMsg.Width / 3 * 2;
             str = "C:" + _I32SurfaceSpeed.ToString("") + "m/s";
             fsize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑",
                                                                            str, rectShow);
-            backBufferGraphics.DrawString(str, new System.Drawing.Font("微软雅黑", fsize), new SolidBrush(Color.Black), rectShow, sf);
+            using System.Drawing.Font fontC = new System.Drawing.Font("微软雅黑", fsize);
+            backBufferGraphics.DrawString(str, fontC, Brushes.Black, rectShow, sf);
         }
 
         //获取最大值坐标
         private int GetMaxSpectrumPoint() 
         {
             float value = 0;
-            int ycoord = -1;
+            int ycoord = 0;
             for (int i = 0; i < _I32DrawNumber;i++ )
             {
                 if (FAYData[i] > value) 
@@ -752,7 +759,7 @@ namespace OBDATEC
             {
                 int StartNum = -1;
                 int EndNum = -1;
-                SolidBrush nbush = new SolidBrush(Color.DeepSkyBlue);
+                using SolidBrush nbush = new SolidBrush(Color.DeepSkyBlue);
                 if (_EfillMode == FillMode.Forwardfill || _EfillMode == FillMode.TwoWayfill)
                 {
                     for (int ncount = 0; ncount < pointFs.Count; ncount++)

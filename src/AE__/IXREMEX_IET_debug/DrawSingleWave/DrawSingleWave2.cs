@@ -144,7 +144,11 @@ namespace OBDATEC
                 Dispatcher.BeginInvoke(new SampleOptionChangedDelegate(this.RefreshStaff)); //使用UI调度器，对重绘界面操作进行调度处理
                 return;
             }
-            SampleMetadata metadata = e.Property.GetMetadata(typeof(DrawWaveBase)) as SampleMetadata;
+            if (propName == "IsReDraw")     //绘制完成复位为false时不再重绘
+            {
+                return;
+            }
+            SampleMetadata metadata = e.Property.GetMetadata(typeof(DrawSingleWave)) as SampleMetadata;
             if (metadata != null)
             {
                 if (metadata.Options.HasFlag(SampleMetadataOptions.SampleOption))
@@ -173,7 +177,7 @@ namespace OBDATEC
             }
             if (temp >= _Int32SampleNumber)
             {
-                temp = _Int32SampleNumber;
+                temp = _Int32SampleNumber - 1;
             }
             return temp;
 
@@ -591,8 +595,8 @@ namespace OBDATEC
             MainWindow MainWindow = System.Windows.Application.Current.MainWindow as MainWindow;
             int nWidth = (int)_FactualWidth;
             int nHeight = (int)_FactualHeight;
-            Pen pen = new Pen(Color.Black, 2f);
-            SolidBrush brush = new SolidBrush(Color.Black);
+            using Pen pen = new Pen(Color.Black, 2f);
+            using SolidBrush brush = new SolidBrush(Color.Black);
             _ExportBitmap.Lock();
             using (Bitmap bmp = new Bitmap(nWidth, nHeight,
                 _ExportBitmap.BackBufferStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb,
@@ -601,7 +605,7 @@ namespace OBDATEC
                 using (Graphics backBufferGraphics = Graphics.FromImage(bmp))
                 {
                     backBufferGraphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
-                    Pen _Pen = new Pen(Color.Black);
+                    using Pen _Pen = new Pen(Color.Black);
                     _Pen.Width = 0.5f;
                     System.Drawing.Rectangle MainWindowRect = new System.Drawing.Rectangle(1, 1, nWidth - 3, nHeight - 3);
                     System.Drawing.Rectangle RectAxisAndRectMsg = new System.Drawing.Rectangle(
@@ -656,8 +660,8 @@ namespace OBDATEC
             MainWindow MainWindow = System.Windows.Application.Current.MainWindow as MainWindow;
             int nWidth = (int)_FactualWidth;
             int nHeight = (int)_FactualHeight;
-            Pen pen = new Pen(Color.Black, 2f);
-            SolidBrush brush = new SolidBrush(Color.Black);
+            using Pen pen = new Pen(Color.Black, 2f);
+            using SolidBrush brush = new SolidBrush(Color.Black);
             _waveBitmap.Lock();
             using (Bitmap bmp = new Bitmap(nWidth, nHeight,
                 _waveBitmap.BackBufferStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb,
@@ -666,7 +670,7 @@ namespace OBDATEC
                 using (Graphics backBufferGraphics = Graphics.FromImage(bmp))
                 {
                     backBufferGraphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
-                    Pen _Pen = new Pen(Color.Black);
+                    using Pen _Pen = new Pen(Color.Black);
                     _Pen.Width = 0.5f;
 
                     //绘制矩形边框
@@ -692,7 +696,7 @@ namespace OBDATEC
                                                                                             _Int32UpMessageHeight);
                     if (CurIndex % 2 == 0)
                     {
-                        SolidBrush mBrush = new SolidBrush(System.Drawing.Color.FromArgb(222, 222, 222));
+                        using SolidBrush mBrush = new SolidBrush(System.Drawing.Color.FromArgb(222, 222, 222));
                         backBufferGraphics.FillRectangle(mBrush, MainWindowRect);
                     }
 
@@ -713,7 +717,7 @@ namespace OBDATEC
                     if (CheckParaOK() && ESingleWaveType == SingleWaveType.Analyse)
                     {                
                         float X = (float)(_I32IndexLeftDown * _LFpixelRadioX);
-                        Pen mPen1 = new Pen(Color.Black);
+                        using Pen mPen1 = new Pen(Color.Black);
                         mPen1.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                         mPen1.Width = 1.4f;
                         backBufferGraphics.DrawLine(mPen1, new PointF(RectAxis.Left + X, RectAxis.Y), new PointF(RectAxis.Left + X, RectAxis.Y + RectAxis.Height));
@@ -739,7 +743,7 @@ namespace OBDATEC
             backBufferGraphics.DrawRectangle(pen, RectAxis);
 
             //绘制中值轴
-            Pen penMidLine = new Pen(App.GIETSystemSet.MidLineColor);
+            using Pen penMidLine = new Pen(App.GIETSystemSet.MidLineColor);
             if (App.GIETSystemSet.MidLineType == 0)
             {
                 penMidLine.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
@@ -757,7 +761,7 @@ namespace OBDATEC
             //绘制纵坐标
             float vFpixelHeight = (float)((RectAxis.Height - _Int32AxisArowLength) / 6.0);
 
-            StringFormat stringFormat = new StringFormat(StringFormatFlags.NoWrap);
+            using StringFormat stringFormat = new StringFormat(StringFormatFlags.NoWrap);
             stringFormat.LineAlignment = StringAlignment.Center;
             stringFormat.Alignment = StringAlignment.Far;
 
@@ -838,8 +842,9 @@ namespace OBDATEC
                     }
                     float fSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", mString, new Rectangle((int)RectTemp.X, (int)RectTemp.Y, (int)RectTemp.Width, (int)RectTemp.Height));
                     
-                    backBufferGraphics.DrawString(sVpixelMV, new System.Drawing.Font("微软雅黑", fSize),
-                                     new SolidBrush(Color.Black),
+                    using System.Drawing.Font font = new System.Drawing.Font("微软雅黑", fSize);
+                    backBufferGraphics.DrawString(mString, font,
+                                     Brushes.Black,
                                      RectTemp, stringFormat);
                 }
                 
@@ -850,19 +855,20 @@ namespace OBDATEC
                                      _Int32LeftMargin - 40,
                                      22);
 
-            StringFormat stringFormatUnit= new StringFormat(StringFormatFlags.NoWrap);
+            using StringFormat stringFormatUnit= new StringFormat(StringFormatFlags.NoWrap);
             stringFormatUnit.LineAlignment = StringAlignment.Center;
             stringFormatUnit.Alignment = StringAlignment.Near;
             float iFontSizeUnit= ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", unit, new Rectangle((int)RectTempUnit.X, (int)RectTempUnit.Y, (int)RectTempUnit.Width, (int)RectTempUnit.Height));
 
-            backBufferGraphics.DrawString(unit, new System.Drawing.Font("微软雅黑", iFontSizeUnit),
-                                 new SolidBrush(Color.Black),
+            using System.Drawing.Font valueUnitFont = new System.Drawing.Font("微软雅黑", iFontSizeUnit);
+            backBufferGraphics.DrawString(unit, valueUnitFont,
+                                 Brushes.Black,
                                  RectTempUnit, stringFormatUnit);
 
 
 
             //绘制横坐标
-            StringFormat mStringFormat = new StringFormat(StringFormatFlags.NoWrap);
+            using StringFormat mStringFormat = new StringFormat(StringFormatFlags.NoWrap);
             mStringFormat.LineAlignment = StringAlignment.Center;
             mStringFormat.Alignment = StringAlignment.Near;
 
@@ -874,7 +880,7 @@ namespace OBDATEC
             float _FStep = 0.1f;
             int _nStep = 1;
 
-            if (!double.IsNaN(_FmaxX))
+            if (_FmaxX > 0)     //时长为0时步长无法收敛，不再搜索
             {
                 _nStep = (int)(_FmaxX / _FStep);
                 while (_nStep > 10 || _nStep < 5)
@@ -893,6 +899,10 @@ namespace OBDATEC
             }
 
             float FunitX = (float)(_FStep / _FmaxX * RectAxis.Width);
+            if (FunitX <= 0)    //坐标区过窄，刻度间距不为正，不再绘制X轴刻度
+            {
+                return;
+            }
             backBufferGraphics.DrawLine(pen,
                                         new PointF(RectAxis.X + _FStart, RectAxis.Y + RectAxis.Height),
                                         new PointF(RectAxis.X + _FStart, RectAxis.Y + RectAxis.Height + _Int32AxisScaleLength));
@@ -903,8 +913,9 @@ namespace OBDATEC
 
             iFontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", "0", new Rectangle((int)RectTempZero.X, (int)RectTempZero.Y, (int)RectTempZero.Width, (int)RectTempZero.Height));
 
-            backBufferGraphics.DrawString("0", new System.Drawing.Font("微软雅黑", iFontSize),
-                                              new SolidBrush(Color.Black),
+            using System.Drawing.Font zeroFont = new System.Drawing.Font("微软雅黑", iFontSize);
+            backBufferGraphics.DrawString("0", zeroFont,
+                                              Brushes.Black,
                                               RectTempZero, stringFormat);
             float Fuse = _FStart - FunitX;
             int n = 1;
@@ -923,8 +934,9 @@ namespace OBDATEC
                 string s = _FData.ToString("f2");
                 iFontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", s, new Rectangle((int)RectTemp1.X, (int)RectTemp1.Y, (int)RectTemp1.Width, (int)RectTemp1.Height));
 
-                backBufferGraphics.DrawString(s, new System.Drawing.Font("微软雅黑", iFontSize),
-                                                  new SolidBrush(Color.Black),
+                using System.Drawing.Font font = new System.Drawing.Font("微软雅黑", iFontSize);
+                backBufferGraphics.DrawString(s, font,
+                                                  Brushes.Black,
                                                   RectTemp1, stringFormat);
 
                 for (int i = 0; i < 5; i++)
@@ -973,8 +985,9 @@ namespace OBDATEC
                 string mString = _FData.ToString("f2");
                 iFontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", mString, new Rectangle((int)RectTemp1.X, (int)RectTemp1.Y, (int)RectTemp1.Width, (int)RectTemp1.Height));
 
-                backBufferGraphics.DrawString(mString, new System.Drawing.Font("微软雅黑", iFontSize),
-                                                  new SolidBrush(Color.Black),
+                using System.Drawing.Font font = new System.Drawing.Font("微软雅黑", iFontSize);
+                backBufferGraphics.DrawString(mString, font,
+                                                  Brushes.Black,
                                                   RectTemp1, stringFormat);
                 for (int i = 0; i < 5; i++)
                 {
@@ -1007,8 +1020,9 @@ namespace OBDATEC
 
             iFontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", Unit, new Rectangle((int)RectTempUnitX.X, (int)RectTempUnitX.Y, (int)RectTempUnitX.Width, (int)RectTempUnitX.Height));
 
-            backBufferGraphics.DrawString(Unit, new System.Drawing.Font("微软雅黑", iFontSize),
-                                              new SolidBrush(Color.Black),
+            using System.Drawing.Font timeUnitFont = new System.Drawing.Font("微软雅黑", iFontSize);
+            backBufferGraphics.DrawString(Unit, timeUnitFont,
+                                              Brushes.Black,
                                               RectTempUnitX, mStringFormat);
 
         }
@@ -1051,7 +1065,7 @@ namespace OBDATEC
             System.Drawing.Rectangle RectBiaoShi = new System.Drawing.Rectangle(3, 3, 27, 20);
             if (BisSelect)
             {
-                backBufferGraphics.FillRectangle(new SolidBrush(Color.Red), RectBiaoShi);
+                backBufferGraphics.FillRectangle(Brushes.Red, RectBiaoShi);
             }
             backBufferGraphics.DrawRectangle(pen, RectBiaoShi);
 
@@ -1064,19 +1078,20 @@ namespace OBDATEC
             {
                 s = CurIndex.ToString() + "/" + I32WaveTotalNumber.ToString();
             }
-            StringFormat mStringFormat = new StringFormat(StringFormatFlags.DirectionRightToLeft);
+            using StringFormat mStringFormat = new StringFormat(StringFormatFlags.DirectionRightToLeft);
             mStringFormat.LineAlignment = StringAlignment.Center;
             mStringFormat.Alignment = StringAlignment.Center;
             float iFontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "黑体", s, RectBiaoShi);
 
-            backBufferGraphics.DrawString(s, new System.Drawing.Font("黑体", iFontSize),
-                                              new SolidBrush(Color.Black),    
+            using System.Drawing.Font font = new System.Drawing.Font("黑体", iFontSize);
+            backBufferGraphics.DrawString(s, font,
+                                              Brushes.Black,
                                               RectBiaoShi, mStringFormat);
         }
 
         private void DrawDisplayMsg(System.Drawing.Graphics backBufferGraphics, System.Drawing.Pen pen, System.Drawing.Rectangle rectDisplayMsg)
         {
-            StringFormat mStringFormat = new StringFormat(StringFormatFlags.NoWrap);
+            using StringFormat mStringFormat = new StringFormat(StringFormatFlags.NoWrap);
             mStringFormat.LineAlignment = StringAlignment.Far;
             mStringFormat.Alignment = StringAlignment.Near;
 
@@ -1095,8 +1110,9 @@ namespace OBDATEC
 
 
 
-            backBufferGraphics.DrawString(s, new System.Drawing.Font("微软雅黑", iFontSizeUnit),
-                                                  new SolidBrush(Color.Black),
+            using System.Drawing.Font fontT = new System.Drawing.Font("微软雅黑", iFontSizeUnit);
+            backBufferGraphics.DrawString(s, fontT,
+                                                  Brushes.Black,
                                                   RectTemp, mStringFormat);
 
             RectTemp.X = rectDisplayMsg.X + rectDisplayMsg.Width / 3;
@@ -1110,16 +1126,18 @@ namespace OBDATEC
             }
             iFontSizeUnit = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", s, RectTemp);
 
-            backBufferGraphics.DrawString(s, new System.Drawing.Font("微软雅黑", iFontSizeUnit),
-                                                  new SolidBrush(Color.Black),
+            using System.Drawing.Font fontA = new System.Drawing.Font("微软雅黑", iFontSizeUnit);
+            backBufferGraphics.DrawString(s, fontA,
+                                                  Brushes.Black,
                                                   RectTemp, mStringFormat);
 
             RectTemp.X = rectDisplayMsg.X + rectDisplayMsg.Width / 3 * 2;
             s = "Max:" + (_FMaxA).ToString("f2");
             iFontSizeUnit = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", s, RectTemp);
 
-            backBufferGraphics.DrawString(s, new System.Drawing.Font("微软雅黑", iFontSizeUnit),
-                                                  new SolidBrush(Color.Black),
+            using System.Drawing.Font fontMax = new System.Drawing.Font("微软雅黑", iFontSizeUnit);
+            backBufferGraphics.DrawString(s, fontMax,
+                                                  Brushes.Black,
                                                   RectTemp, mStringFormat);
         }
 
@@ -1158,7 +1176,7 @@ namespace OBDATEC
                     {
                         pointF.Add(pt2);
                     }
-                    Pen mPen = new Pen(App.GIETSystemSet.WaveColorOne);
+                    using Pen mPen = new Pen(App.GIETSystemSet.WaveColorOne);
                     if (App.GIETSystemSet.LineTypeOne == 0)
                     {
                         mPen.Width = 1;
@@ -1174,7 +1192,7 @@ namespace OBDATEC
                 {
                     int temp = -1;
                     int temp1 = -1;
-                    SolidBrush sb = new SolidBrush(Color.DeepSkyBlue);
+                    using SolidBrush sb = new SolidBrush(Color.DeepSkyBlue);
 
                     if (_EfillMode == FillMode.Forwardfill || _EfillMode == FillMode.TwoWayfill)
                     {

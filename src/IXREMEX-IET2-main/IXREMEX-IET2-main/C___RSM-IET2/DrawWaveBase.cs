@@ -349,8 +349,8 @@ namespace OBDATEC
 
             int widthx = (int)_FactualWidth;
             int heightx = (int)_FactualHeight;
-            System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
-            System.Drawing.SolidBrush solidbrush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
+            using System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
+            using System.Drawing.SolidBrush solidbrush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
 
             _ExportBitmap.Lock();
             using (var image = new System.Drawing.Bitmap(widthx,
@@ -363,7 +363,7 @@ namespace OBDATEC
                 {
                     graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
 
-                    System.Drawing.Pen Pen = new System.Drawing.Pen(System.Drawing.Color.Black);
+                    using System.Drawing.Pen Pen = new System.Drawing.Pen(System.Drawing.Color.Black);
                     Pen.Width = 0.5f;
                     System.Drawing.Rectangle RectRect = new System.Drawing.Rectangle(3 - 2, 3 - 2, widthx - 3, heightx - 3);
                     graphics.DrawRectangle(Pen, RectRect);
@@ -401,8 +401,8 @@ namespace OBDATEC
 
             int widthx = (int)_FactualWidth;
             int heightx = (int)_FactualHeight;
-            System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
-            System.Drawing.SolidBrush solidbrush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
+            using System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
+            using System.Drawing.SolidBrush solidbrush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
 
             _waveBitmap.Lock();
             using (var image = new System.Drawing.Bitmap(widthx,
@@ -415,7 +415,7 @@ namespace OBDATEC
                 {
                     graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
 
-                    System.Drawing.Pen Pen = new System.Drawing.Pen(System.Drawing.Color.Black);
+                    using System.Drawing.Pen Pen = new System.Drawing.Pen(System.Drawing.Color.Black);
                     Pen.Width = 0.5f;
                     System.Drawing.Rectangle RectRect = new System.Drawing.Rectangle(3 - 2, 3 - 2, widthx - 3, heightx - 3);
                     graphics.DrawLine(Pen, new System.Drawing.PointF(RectRect.X, RectRect.Y), new System.Drawing.PointF(RectRect.X + RectRect.Width, RectRect.Y));
@@ -427,7 +427,7 @@ namespace OBDATEC
                     System.Drawing.Rectangle RectDisplayMsg = new System.Drawing.Rectangle(RectAxis.X + RectAxis.Width, RectAxis.Y, _Int32RightMargin, _Int32DisplayMsgLength);
                     if (CurIndex % 2 == 0)
                     {
-                        System.Drawing.SolidBrush solidBrush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(222, 222, 222));
+                        using System.Drawing.SolidBrush solidBrush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(222, 222, 222));
                         graphics.FillRectangle(solidBrush, RectRect);
                     }
 
@@ -456,7 +456,7 @@ namespace OBDATEC
             backBufferGraphics.DrawLine(pen, new System.Drawing.PointF(RectAxis.X, RectAxis.Y + RectAxis.Height), new System.Drawing.PointF(RectAxis.X + RectAxis.Width, RectAxis.Y + RectAxis.Height));
 
 
-            System.Drawing.Pen pen2 = new System.Drawing.Pen(System.Drawing.Color.AliceBlue);
+            using System.Drawing.Pen pen2 = new System.Drawing.Pen(System.Drawing.Color.AliceBlue);
             pen2.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
             pen2.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
             pen2.DashOffset = 8.0f;
@@ -470,7 +470,7 @@ namespace OBDATEC
 
             float Radioy = (float)((RectAxis.Height - _Int32AxisArowLength) / 6.0);
 
-            System.Drawing.StringFormat strFormatY = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
+            using System.Drawing.StringFormat strFormatY = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
             strFormatY.LineAlignment = System.Drawing.StringAlignment.Center;
             strFormatY.Alignment = System.Drawing.StringAlignment.Far;
             float show_value = _FmaxY;
@@ -542,7 +542,8 @@ namespace OBDATEC
                         szd = String.Format("{0}", sz1);
                     }
                     float fontsizeaxisY = ShareElement.GetSuitableFontSize(backBufferGraphics, ("微软雅黑"), szd, new System.Drawing.Rectangle((int)rect.X, (int)rect.Y, (int)rect.Width, (int)rect.Height));
-                    backBufferGraphics.DrawString(sz1, new System.Drawing.Font("微软雅黑", fontsizeaxisY), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect, strFormatY);
+                    using System.Drawing.Font font = new System.Drawing.Font("微软雅黑", fontsizeaxisY);
+                    backBufferGraphics.DrawString(szd, font, System.Drawing.Brushes.Black, rect, strFormatY);
                 }
             }
 
@@ -550,13 +551,14 @@ namespace OBDATEC
                 string szitem = "m";
 
                 System.Drawing.RectangleF rect = new System.Drawing.RectangleF(40, RectAxis.Height / 2 - 10, _Int32LeftMargin - 40, 22);
-                System.Drawing.StringFormat strFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
+                using System.Drawing.StringFormat strFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
                 strFormat.LineAlignment = System.Drawing.StringAlignment.Center;
                 strFormat.Alignment = System.Drawing.StringAlignment.Near;
                 float fontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, ("微软雅黑"), szitem, new System.Drawing.Rectangle((int)rect.X, (int)rect.Y, (int)rect.Width, (int)rect.Height));
-                backBufferGraphics.DrawString(szitem, new System.Drawing.Font("微软雅黑", fontSize), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect, strFormat);
+                using System.Drawing.Font font = new System.Drawing.Font("微软雅黑", fontSize);
+                backBufferGraphics.DrawString(szitem, font, System.Drawing.Brushes.Black, rect, strFormat);
             }
-            System.Drawing.StringFormat strFormatX = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
+            using System.Drawing.StringFormat strFormatX = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
             strFormatX.LineAlignment = System.Drawing.StringAlignment.Center;
             strFormatX.Alignment = System.Drawing.StringAlignment.Near;
 
@@ -565,11 +567,16 @@ namespace OBDATEC
             _FmaxX = _FmaxX / m_ndividedby;
             float px = (float)(0 * _LFpixelRadioX);
             float peixelRange = (float)((RectAxis.Width - 5) / 10.0f);
-            float devalue = (float)((int)_FmaxX / 10.0f);
+            float devalue = (float)(_FmaxX / 10.0f);
+            if (peixelRange <= 0)   //坐标区过窄，刻度间距不为正，不再绘制X轴刻度
+            {
+                return;
+            }
             backBufferGraphics.DrawLine(pen, new System.Drawing.PointF(RectAxis.X + px, RectAxis.Y + RectAxis.Height), new System.Drawing.PointF(RectAxis.X + px, RectAxis.Y + RectAxis.Height + _Int32AxisScaleLength));
             System.Drawing.RectangleF rectLeft = new System.Drawing.RectangleF(RectAxis.X + px - 32, RectAxis.Y + RectAxis.Height + _Int32AxisScaleLength - 2, 40, 18);
             fontSizeaxisX = ShareElement.GetSuitableFontSize(backBufferGraphics, ("微软雅黑"), "0", new System.Drawing.Rectangle((int)rectLeft.X, (int)rectLeft.Y, (int)rectLeft.Width, (int)rectLeft.Height));
-            backBufferGraphics.DrawString("0", new System.Drawing.Font("微软雅黑", fontSizeaxisX), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rectLeft, strFormatY);
+            using System.Drawing.Font zeroFont = new System.Drawing.Font("微软雅黑", fontSizeaxisX);
+            backBufferGraphics.DrawString("0", zeroFont, System.Drawing.Brushes.Black, rectLeft, strFormatY);
 
             float valuex = (float)px - peixelRange;
             int index = 1;
@@ -579,7 +586,8 @@ namespace OBDATEC
                 System.Drawing.RectangleF rect = new System.Drawing.RectangleF(RectAxis.X + valuex - 20, RectAxis.Y + RectAxis.Height + _Int32AxisScaleLength - 2, 40, 18);
                 string sz1 = (0 - devalue * index).ToString("f2");
                 fontSizeaxisX = ShareElement.GetSuitableFontSize(backBufferGraphics, ("微软雅黑"), sz1, new System.Drawing.Rectangle((int)rect.X, (int)rect.Y, (int)rect.Width, (int)rect.Height));
-                backBufferGraphics.DrawString(sz1, new System.Drawing.Font("微软雅黑", fontSizeaxisX), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect, strFormatY);
+                using System.Drawing.Font font = new System.Drawing.Font("微软雅黑", fontSizeaxisX);
+                backBufferGraphics.DrawString(sz1, font, System.Drawing.Brushes.Black, rect, strFormatY);
                 for (int j = 0; j < 5; j++)
                 {
                     backBufferGraphics.DrawLine(pen, new System.Drawing.PointF(RectAxis.X + valuex + peixelRange / 5.0f * j, RectAxis.Y + RectAxis.Height), new System.Drawing.PointF(RectAxis.X + valuex + peixelRange / 5.0f * j, RectAxis.Y + RectAxis.Height + _Int32AxisScaleLength - 2));
@@ -610,7 +618,8 @@ namespace OBDATEC
                 }
                 string sz1 = ((devalue * index)).ToString("f2");
                 fontSizeaxisX = ShareElement.GetSuitableFontSize(backBufferGraphics, ("微软雅黑"), sz1, new System.Drawing.Rectangle((int)rect.X, (int)rect.Y, (int)rect.Width, (int)rect.Height));
-                backBufferGraphics.DrawString(sz1, new System.Drawing.Font("微软雅黑", fontSizeaxisX), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect, strFormatY);
+                using System.Drawing.Font font = new System.Drawing.Font("微软雅黑", fontSizeaxisX);
+                backBufferGraphics.DrawString(sz1, font, System.Drawing.Brushes.Black, rect, strFormatY);
 
                 for (int j = 0; j < 5; j++)
                 {
@@ -631,7 +640,8 @@ namespace OBDATEC
             }
             System.Drawing.RectangleF rectlast = new System.Drawing.RectangleF(RectAxis.X + RectAxis.Width, RectAxis.Y + RectAxis.Height - 5, 30, 20);
             fontSizeaxisX = ShareElement.GetSuitableFontSize(backBufferGraphics, ("微软雅黑"), Unit, new System.Drawing.Rectangle((int)rectlast.X, (int)rectlast.Y, (int)rectlast.Width, (int)rectlast.Height));
-            backBufferGraphics.DrawString(Unit, new System.Drawing.Font("微软雅黑", fontSizeaxisX), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rectlast, strFormatX);
+            using System.Drawing.Font unitFont = new System.Drawing.Font("微软雅黑", fontSizeaxisX);
+            backBufferGraphics.DrawString(Unit, unitFont, System.Drawing.Brushes.Black, rectlast, strFormatX);
         }
         private void ComputeUnit()
         {
@@ -666,7 +676,7 @@ namespace OBDATEC
             System.Drawing.Rectangle RectDisplayMsg = new System.Drawing.Rectangle(3, 3, 27, 20);
             if (BisSelect)
             {
-                backBufferGraphics.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.Red), RectDisplayMsg);
+                backBufferGraphics.FillRectangle(System.Drawing.Brushes.Red, RectDisplayMsg);
             }
             backBufferGraphics.DrawRectangle(pen, RectDisplayMsg);
             string sz1 = string.Empty;
@@ -679,16 +689,17 @@ namespace OBDATEC
                 sz1 = CurIndex.ToString() + "/" + I32WaveTotalNumber.ToString();
             }
 
-            System.Drawing.StringFormat strFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.DirectionRightToLeft);
+            using System.Drawing.StringFormat strFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.DirectionRightToLeft);
             strFormat.LineAlignment = System.Drawing.StringAlignment.Center;
             strFormat.Alignment = System.Drawing.StringAlignment.Center;
             float fontsize = ShareElement.GetSuitableFontSize(backBufferGraphics, ("黑体"), sz1, RectDisplayMsg);
-            backBufferGraphics.DrawString(sz1, new System.Drawing.Font("黑体", fontsize), new System.Drawing.SolidBrush(System.Drawing.Color.Black), RectDisplayMsg, strFormat);
+            using System.Drawing.Font font = new System.Drawing.Font("黑体", fontsize);
+            backBufferGraphics.DrawString(sz1, font, System.Drawing.Brushes.Black, RectDisplayMsg, strFormat);
         }
 
         private void DrawDisplayMsg(System.Drawing.Graphics backBufferGraphics, System.Drawing.Pen pen, System.Drawing.Rectangle rectDisplayMsg)
         {
-            System.Drawing.StringFormat strFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
+            using System.Drawing.StringFormat strFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
             strFormat.LineAlignment = System.Drawing.StringAlignment.Far;
             strFormat.Alignment = System.Drawing.StringAlignment.Near;
         }

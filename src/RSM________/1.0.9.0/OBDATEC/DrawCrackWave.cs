@@ -102,8 +102,9 @@ namespace OBDATEC
                     this.Dispatcher.BeginInvoke(new SampleOptionChangedDelegate(RefreshStaff));
                     return;
                 }
+                return;     //绘制完成复位为false时不再重绘
             }
-            SampleMetadata metadata = e.Property.GetMetadata(typeof(DrawWaveBase)) as SampleMetadata;
+            SampleMetadata metadata = e.Property.GetMetadata(typeof(DrawCrackWave)) as SampleMetadata;
             if (metadata == null) return;
             if (metadata.Options.HasFlag(SampleMetadataOptions.SampleOption))
             {
@@ -738,8 +739,8 @@ namespace OBDATEC
             var frmWindow = Application.Current.MainWindow;
             int bitmapWidth = (int)_FactualWidth;
             int bitmapHeight = (int)_FactualHeight;
-            System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
-            System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
+            using System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
+            using System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
 
 
             _ExportBitmap.Lock();
@@ -749,7 +750,7 @@ namespace OBDATEC
                 using (var backBufferGraphics = System.Drawing.Graphics.FromImage(tempbackBitmap))
                 {
                     backBufferGraphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
-                    System.Drawing.Pen pen2 = new System.Drawing.Pen(System.Drawing.Color.Black);
+                    using System.Drawing.Pen pen2 = new System.Drawing.Pen(System.Drawing.Color.Black);
                     pen2.Width = 0.5f;
                     System.Drawing.Rectangle RectTolRegion = new System.Drawing.Rectangle(1, 1, bitmapWidth - 3, bitmapHeight - 3);
                     System.Drawing.Rectangle RectAxis = new System.Drawing.Rectangle(_Int32LeftMargin, _Int32UpMargin, bitmapWidth - 3 - _Int32RightMargin - _Int32LeftMargin, bitmapHeight - 3 - _Int32UpMargin - _Int32BottomMargin);
@@ -779,7 +780,7 @@ namespace OBDATEC
                     this._I32Index = _I32Index;
                     float _FDHeight1 = (float)(_I32Index * _LFpixelRadioX);
 
-                    System.Drawing.Pen penIndex = new System.Drawing.Pen(System.Drawing.Color.Black);
+                    using System.Drawing.Pen penIndex = new System.Drawing.Pen(System.Drawing.Color.Black);
                     penIndex.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                     penIndex.Width = 1.4F;
 
@@ -814,8 +815,8 @@ namespace OBDATEC
             var frmWindow = Application.Current.MainWindow;
             int bitmapWidth = (int)_FactualWidth; ;
             int bitmapHeight = (int)_FactualHeight;
-            System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
-            System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
+            using System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
+            using System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
 
             //图像绘制
             _waveBitmap.Lock();
@@ -824,7 +825,7 @@ namespace OBDATEC
                 using (var backBufferGraphics = System.Drawing.Graphics.FromImage(tempbackBitmap))
                 {
                     backBufferGraphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
-                    System.Drawing.Pen penLine = new System.Drawing.Pen(System.Drawing.Color.Black);
+                    using System.Drawing.Pen penLine = new System.Drawing.Pen(System.Drawing.Color.Black);
                     penLine.Width = 0.5f;
                     System.Drawing.Rectangle ToltalRec = new System.Drawing.Rectangle(1, 1, bitmapWidth - 3, bitmapHeight - 3);
 
@@ -849,7 +850,7 @@ namespace OBDATEC
                     //设置背景色
                     if (CurIndex % 2 == 0)
                     {
-                        System.Drawing.SolidBrush blackbrush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(222, 222, 222));
+                        using System.Drawing.SolidBrush blackbrush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(222, 222, 222));
                         backBufferGraphics.FillRectangle(blackbrush, ToltalRec);
                     }
 
@@ -872,7 +873,7 @@ namespace OBDATEC
                             i32IndexLine = _I32IndexTwo;
                         }
                         float _FDHeight1 = (float)(i32IndexLine * _LFpixelRadioX);
-                        System.Drawing.Pen penIndex = new System.Drawing.Pen(System.Drawing.Color.Black);
+                        using System.Drawing.Pen penIndex = new System.Drawing.Pen(System.Drawing.Color.Black);
                         penIndex.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                         penIndex.Width = 1.4F;
                         backBufferGraphics.DrawLine(penIndex, new System.Drawing.PointF(RectAxisTmp.Left + _FDHeight1, RectAxisTmp.Y), new System.Drawing.PointF(RectAxisTmp.Left + _FDHeight1, RectAxisTmp.Y + RectAxisTmp.Height));
@@ -897,7 +898,7 @@ namespace OBDATEC
             //000：绘制波形显示区域
             backBufferGraphics.DrawRectangle(pen, RectAxis);
             //绘制分界线--横线
-            System.Drawing.Pen penMidLin = new System.Drawing.Pen(App.GIETSystemSet.MidLineColor); //画中线
+            using System.Drawing.Pen penMidLin = new System.Drawing.Pen(App.GIETSystemSet.MidLineColor); //画中线
             if (App.GIETSystemSet.MidLineType == 0)
             {
                 penMidLin.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
@@ -914,7 +915,7 @@ namespace OBDATEC
             //绘制坐标刻度和标注
             float fDpace = (float)((RectAxis.Height - _Int32AxisArowLength) / 6.0);
 
-            System.Drawing.StringFormat FormatRight = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
+            using System.Drawing.StringFormat FormatRight = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
             FormatRight.LineAlignment = System.Drawing.StringAlignment.Center;//SamplesNumber
             FormatRight.Alignment = System.Drawing.StringAlignment.Far;
 
@@ -984,8 +985,9 @@ namespace OBDATEC
                     }
                     float fontSize1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strMax, new System.Drawing.Rectangle((int)rect.X, (int)rect.Y, (int)rect.Width, (int)rect.Height));
 
-                    backBufferGraphics.DrawString(strTmp, new System.Drawing.Font("微软雅黑", fontSize1),
-                       new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect, FormatRight);
+                    using System.Drawing.Font font = new System.Drawing.Font("微软雅黑", fontSize1);
+                    backBufferGraphics.DrawString(strMax, font,
+                       System.Drawing.Brushes.Black, rect, FormatRight);
                 }
 
 
@@ -995,18 +997,19 @@ namespace OBDATEC
             string strDValue;
             strDValue = "m/s²";
             RectangleF rectMaxValue = new RectangleF(40, RectAxis.Height / 2 + 20, _Int32LeftMargin - 40, 22);
-            StringFormat formatMaxValue = new StringFormat(StringFormatFlags.NoWrap);
+            using StringFormat formatMaxValue = new StringFormat(StringFormatFlags.NoWrap);
             formatMaxValue.LineAlignment = StringAlignment.Center;
             formatMaxValue.Alignment = StringAlignment.Near;
 
             float fSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strDValue,
                 new System.Drawing.Rectangle((int)rectMaxValue.X, (int)rectMaxValue.Y, (int)rectMaxValue.Width, (int)rectMaxValue.Height));
-            backBufferGraphics.DrawString(strDValue, new System.Drawing.Font("微软雅黑", fSize),
-                new System.Drawing.SolidBrush(System.Drawing.Color.Black), rectMaxValue, formatMaxValue);
+            using System.Drawing.Font valueUnitFont = new System.Drawing.Font("微软雅黑", fSize);
+            backBufferGraphics.DrawString(strDValue, valueUnitFont,
+                System.Drawing.Brushes.Black, rectMaxValue, formatMaxValue);
 
             #region //绘制X轴刻度，共五个分割点，包含坐标起始原点和终点
             RectangleF rectTime;
-            StringFormat formatTime = new StringFormat(StringFormatFlags.NoWrap);
+            using StringFormat formatTime = new StringFormat(StringFormatFlags.NoWrap);
             formatTime.LineAlignment = StringAlignment.Center;//SamplesNumber
             formatTime.Alignment = StringAlignment.Near;
             float XAxysStep2;
@@ -1017,7 +1020,11 @@ namespace OBDATEC
 
             float XBegin = (float)((0) * _LFpixelRadioX);
             float XYStep1 = (float)((RectAxis.Width - 5) / 10.0);
-            float XYStep2 = (float)((int)_FmaxX / 10f);
+            float XYStep2 = (float)(_FmaxX / 10f);
+            if (XYStep1 <= 0)       //坐标区过窄，刻度间距不为正，不再绘制X轴刻度
+            {
+                return;
+            }
 
             //绘制X轴第一个点
             backBufferGraphics.DrawLine(pen, new System.Drawing.PointF(RectAxis.X + XBegin, RectAxis.Y + RectAxis.Height),
@@ -1026,7 +1033,8 @@ namespace OBDATEC
             rectTime = new RectangleF(RectAxis.X + XBegin - 32, RectAxis.Y + RectAxis.Height + _Int32AxisScaleLength - 2, 40, 18); //分割点时间显示格式
             XAxysStep2 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", "0",
                 new System.Drawing.Rectangle((int)rectTime.X, (int)rectTime.Y, (int)rectTime.Width, (int)rectTime.Height));
-            backBufferGraphics.DrawString("0", new System.Drawing.Font("微软雅黑", XAxysStep2), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rectTime, FormatRight);
+            using System.Drawing.Font zeroFont = new System.Drawing.Font("微软雅黑", XAxysStep2);
+            backBufferGraphics.DrawString("0", zeroFont, System.Drawing.Brushes.Black, rectTime, FormatRight);
 
             //绘制起始点左边
             float XBegin1 = XBegin - XYStep1;
@@ -1044,7 +1052,8 @@ namespace OBDATEC
                 XAxysStep2 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strFxdivff,
                     new System.Drawing.Rectangle((int)rectTime.X, (int)rectTime.Y, (int)rectTime.Width, (int)rectTime.Height));
 
-                backBufferGraphics.DrawString(strFxdivff, new System.Drawing.Font("微软雅黑", XAxysStep2), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rectTime, FormatRight);
+                using System.Drawing.Font font = new System.Drawing.Font("微软雅黑", XAxysStep2);
+                backBufferGraphics.DrawString(strFxdivff, font, System.Drawing.Brushes.Black, rectTime, FormatRight);
 
                 #region //绘制每个刻度的细分
                 for (int iFxdiv = 0; iFxdiv < 5; iFxdiv++)
@@ -1092,7 +1101,8 @@ namespace OBDATEC
                 XAxysStep2 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strFxdivff,
                     new System.Drawing.Rectangle((int)rectTime.X, (int)rectTime.Y, (int)rectTime.Width, (int)rectTime.Height));
 
-                backBufferGraphics.DrawString(strFxdivff, new System.Drawing.Font("微软雅黑", XAxysStep2), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rectTime, FormatRight);
+                using System.Drawing.Font font = new System.Drawing.Font("微软雅黑", XAxysStep2);
+                backBufferGraphics.DrawString(strFxdivff, font, System.Drawing.Brushes.Black, rectTime, FormatRight);
 
                 #region //绘制每个刻度的细分
                 for (int iFxdiv = 0; iFxdiv < 5; iFxdiv++)
@@ -1121,7 +1131,8 @@ namespace OBDATEC
             RectangleF rectTimeUnit = new RectangleF(RectAxis.X + RectAxis.Width, RectAxis.Y + RectAxis.Height - 5, 30, 20);
             XAxysStep2 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", Unit,
                 new System.Drawing.Rectangle((int)rectTimeUnit.X, (int)rectTimeUnit.Y, (int)rectTimeUnit.Width, (int)rectTimeUnit.Height));
-            backBufferGraphics.DrawString(Unit, new System.Drawing.Font("微软雅黑", XAxysStep2), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rectTimeUnit, formatTime);
+            using System.Drawing.Font timeUnitFont = new System.Drawing.Font("微软雅黑", XAxysStep2);
+            backBufferGraphics.DrawString(Unit, timeUnitFont, System.Drawing.Brushes.Black, rectTimeUnit, formatTime);
             #endregion
         }
 
@@ -1159,25 +1170,26 @@ namespace OBDATEC
                 if (BisSelect)
                 {
                     //选中后变成红色
-                    backBufferGraphics.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.Red), rect);//矩形框
+                    backBufferGraphics.FillRectangle(System.Drawing.Brushes.Red, rect);//矩形框
                 }
                 backBufferGraphics.DrawRectangle(pen, rect);
                 string _str = string.Empty;
 
                 _str = I32WaveTotalNumber == 0 ? (CurIndex.ToString() + "/" + 3.ToString()) : (CurIndex.ToString() + "/" + I32WaveTotalNumber.ToString());
-                System.Drawing.StringFormat _format = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.DirectionRightToLeft);
+                using System.Drawing.StringFormat _format = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.DirectionRightToLeft);
 
                 _format.LineAlignment = System.Drawing.StringAlignment.Center;
                 _format.Alignment = System.Drawing.StringAlignment.Center;
                 float fontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "黑体", _str, rect);
-                backBufferGraphics.DrawString(_str, new System.Drawing.Font("黑体", fontSize), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect, _format);
+                using System.Drawing.Font font = new System.Drawing.Font("黑体", fontSize);
+                backBufferGraphics.DrawString(_str, font, System.Drawing.Brushes.Black, rect, _format);
             }
             else
             {
                 rect.Width = 54;
                 if (BisSelect && App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                 {
-                    backBufferGraphics.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.Red), rect);//矩形框
+                    backBufferGraphics.FillRectangle(System.Drawing.Brushes.Red, rect);//矩形框
                 }
                 backBufferGraphics.DrawRectangle(pen, rect);
 
@@ -1185,12 +1197,13 @@ namespace OBDATEC
 
                 _str = CurIndex.ToString() + "-CH" + I32CurrentChn.ToString();
 
-                System.Drawing.StringFormat _format = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.DisplayFormatControl);
+                using System.Drawing.StringFormat _format = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.DisplayFormatControl);
                 _format.LineAlignment = System.Drawing.StringAlignment.Center;
                 _format.Alignment = System.Drawing.StringAlignment.Center;
 
                 float fontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "黑体", _str, rect);
-                backBufferGraphics.DrawString(_str, new System.Drawing.Font("黑体", fontSize), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect, _format);
+                using System.Drawing.Font font = new System.Drawing.Font("黑体", fontSize);
+                backBufferGraphics.DrawString(_str, font, System.Drawing.Brushes.Black, rect, _format);
             }
 
         }
@@ -1200,7 +1213,7 @@ namespace OBDATEC
         private void DrawDisplayMsg(System.Drawing.Graphics backBufferGraphics,
             System.Drawing.Pen pen, System.Drawing.Rectangle rectDisplayMsg)
         {
-            StringFormat format = new StringFormat(StringFormatFlags.NoWrap);
+            using StringFormat format = new StringFormat(StringFormatFlags.NoWrap);
             format.LineAlignment = StringAlignment.Far;
             format.Alignment = StringAlignment.Near;
 
@@ -1219,7 +1232,8 @@ namespace OBDATEC
                 string strTmp = "t:" + (_I32Index * _FSampleInterval).ToString("f2") + "us";
 
                 _FDHeight1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
-                backBufferGraphics.DrawString(strTmp, new System.Drawing.Font("微软雅黑", _FDHeight1), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rtTmp, format);
+                using System.Drawing.Font fontT = new System.Drawing.Font("微软雅黑", _FDHeight1);
+                backBufferGraphics.DrawString(strTmp, fontT, System.Drawing.Brushes.Black, rtTmp, format);
 
                 rtTmp.X = rectDisplayMsg.X + rectDisplayMsg.Width / 5;
                 //显示数据
@@ -1232,7 +1246,8 @@ namespace OBDATEC
                     strTmp = "A₁:" + 0.ToString("f2");
                 }
                 _FDHeight1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
-                backBufferGraphics.DrawString(strTmp, new System.Drawing.Font("微软雅黑", _FDHeight1), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rtTmp, format);
+                using System.Drawing.Font fontA1 = new System.Drawing.Font("微软雅黑", _FDHeight1);
+                backBufferGraphics.DrawString(strTmp, fontA1, System.Drawing.Brushes.Black, rtTmp, format);
 
                 rtTmp.X = rectDisplayMsg.X + rectDisplayMsg.Width / 5 * 2;
                 if (FAYData.Count > 1)
@@ -1244,17 +1259,20 @@ namespace OBDATEC
                     strTmp = "A₂:" + 0.ToString("f2");
                 }
                 _FDHeight1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
-                backBufferGraphics.DrawString(strTmp, new System.Drawing.Font("微软雅黑", _FDHeight1), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rtTmp, format);
+                using System.Drawing.Font fontA2 = new System.Drawing.Font("微软雅黑", _FDHeight1);
+                backBufferGraphics.DrawString(strTmp, fontA2, System.Drawing.Brushes.Black, rtTmp, format);
 
                 rtTmp.X = rectDisplayMsg.X + rectDisplayMsg.Width / 5 * 3;
                 strTmp = "Max₁:" + _FMaxA1.ToString("f2");
                 _FDHeight1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
-                backBufferGraphics.DrawString(strTmp, new System.Drawing.Font("微软雅黑", _FDHeight1), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rtTmp, format);
+                using System.Drawing.Font fontMax1 = new System.Drawing.Font("微软雅黑", _FDHeight1);
+                backBufferGraphics.DrawString(strTmp, fontMax1, System.Drawing.Brushes.Black, rtTmp, format);
 
                 rtTmp.X = rectDisplayMsg.X + rectDisplayMsg.Width / 5 * 4;
                 strTmp = "Max₂:" + _FMaxA2.ToString("f2");
                 _FDHeight1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
-                backBufferGraphics.DrawString(strTmp, new System.Drawing.Font("微软雅黑", _FDHeight1), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rtTmp, format);
+                using System.Drawing.Font fontMax2 = new System.Drawing.Font("微软雅黑", _FDHeight1);
+                backBufferGraphics.DrawString(strTmp, fontMax2, System.Drawing.Brushes.Black, rtTmp, format);
             }
             else
             {
@@ -1269,7 +1287,8 @@ namespace OBDATEC
                 string strTmp = "t:" + (_I32Index * _FSampleInterval).ToString("f2") + "us";
 
                 _FDHeight1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
-                backBufferGraphics.DrawString(strTmp, new System.Drawing.Font("微软雅黑", _FDHeight1), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rtTmp, format);
+                using System.Drawing.Font fontT = new System.Drawing.Font("微软雅黑", _FDHeight1);
+                backBufferGraphics.DrawString(strTmp, fontT, System.Drawing.Brushes.Black, rtTmp, format);
                
                 if (I32CurrentChn == 1)
                 {
@@ -1284,12 +1303,14 @@ namespace OBDATEC
                     }
 
                     _FDHeight1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
-                    backBufferGraphics.DrawString(strTmp, new System.Drawing.Font("微软雅黑", _FDHeight1), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rtTmp, format);
+                    using System.Drawing.Font fontA = new System.Drawing.Font("微软雅黑", _FDHeight1);
+                    backBufferGraphics.DrawString(strTmp, fontA, System.Drawing.Brushes.Black, rtTmp, format);
                     
                     rtTmp.X = rectDisplayMsg.X + rectDisplayMsg.Width / 3 * 2;
                     strTmp = "Max₁:" + _FMaxA1.ToString("f2");
                     _FDHeight1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
-                    backBufferGraphics.DrawString(strTmp, new System.Drawing.Font("微软雅黑", _FDHeight1), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rtTmp, format);
+                    using System.Drawing.Font fontMax = new System.Drawing.Font("微软雅黑", _FDHeight1);
+                    backBufferGraphics.DrawString(strTmp, fontMax, System.Drawing.Brushes.Black, rtTmp, format);
                 }
                 if (I32CurrentChn == 2)
                 {
@@ -1303,13 +1324,15 @@ namespace OBDATEC
                         strTmp = "A₂:" + 0.ToString("f2");
                     }
                     _FDHeight1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
-                    backBufferGraphics.DrawString(strTmp, new System.Drawing.Font("微软雅黑", _FDHeight1), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rtTmp, format);
+                    using System.Drawing.Font fontA = new System.Drawing.Font("微软雅黑", _FDHeight1);
+                    backBufferGraphics.DrawString(strTmp, fontA, System.Drawing.Brushes.Black, rtTmp, format);
 
                    
                     rtTmp.X = rectDisplayMsg.X + rectDisplayMsg.Width / 3 * 2;
                     strTmp = "Max₂:" + _FMaxA2.ToString("f2");
                     _FDHeight1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
-                    backBufferGraphics.DrawString(strTmp, new System.Drawing.Font("微软雅黑", _FDHeight1), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rtTmp, format);
+                    using System.Drawing.Font fontMax = new System.Drawing.Font("微软雅黑", _FDHeight1);
+                    backBufferGraphics.DrawString(strTmp, fontMax, System.Drawing.Brushes.Black, rtTmp, format);
                 }
             }           
         }
@@ -1369,7 +1392,7 @@ namespace OBDATEC
                         {
                             lsPtVoltageY.Add(pt2);
                         }
-                        System.Drawing.Pen penV = new System.Drawing.Pen(App.GIETSystemSet.WaveColorOne);
+                        using System.Drawing.Pen penV = new System.Drawing.Pen(App.GIETSystemSet.WaveColorOne);
                         if (App.GIETSystemSet.LineTypeOne == 0)
                         {
                             penV.Width = 1;
@@ -1418,7 +1441,7 @@ namespace OBDATEC
                             lsPtVoltageY.Add(pt2);
                         }
 
-                        System.Drawing.Pen penV = new System.Drawing.Pen(App.GIETSystemSet.WaveColorTwo);
+                        using System.Drawing.Pen penV = new System.Drawing.Pen(App.GIETSystemSet.WaveColorTwo);
                         if (App.GIETSystemSet.LineTypeTwo == 0)
                         {
                             penV.Width = 1;
@@ -1437,7 +1460,7 @@ namespace OBDATEC
                     int nIndexBegin = -1;
                     int nIndexEnd = -1;
 
-                    System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(System.Drawing.Color.DeepSkyBlue);
+                    using System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(System.Drawing.Color.DeepSkyBlue);
                     if (_EfillMode == FillMode.Forwardfill || _EfillMode == FillMode.TwoWayfill)
                     {
                         for (int i = 0; i < lsPtVoltageY.Count; i++)

@@ -173,9 +173,9 @@ namespace OBDATEC
                 _bsampleStatusDirty = true;
                 this.Dispatcher.BeginInvoke(new SampleOptionChangedDelegate(RefreshStaff));
             }
-            else
+            else if (string.Compare(strPropertyName, "IsReDraw") != 0)     //绘制完成复位为false时不再重绘
             {
-                SampleMetadata sampleMetadata = e.Property.GetMetadata(typeof(DrawWaveBase)) as SampleMetadata;
+                SampleMetadata sampleMetadata = e.Property.GetMetadata(typeof(DrawDoubleWave)) as SampleMetadata;
                 if (sampleMetadata != null && sampleMetadata.Options.HasFlag(SampleMetadataOptions.SampleOption)
                     && !_bsampleStatusDirty)
                 {
@@ -672,15 +672,15 @@ namespace OBDATEC
 
             int Width = (int)_FactualWidth;
             int Height = (int)_FactualHeight;
-            System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
-            System.Drawing.SolidBrush SolidBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
+            using System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
+            using System.Drawing.SolidBrush SolidBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
             _ExportBitmap.Lock();
             using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(Width, Height, _ExportBitmap.BackBufferStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, _ExportBitmap.BackBuffer))
             {
                 using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap))
                 {
                     g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
-                    System.Drawing.Pen backBufferPen = new System.Drawing.Pen(System.Drawing.Color.Black);
+                    using System.Drawing.Pen backBufferPen = new System.Drawing.Pen(System.Drawing.Color.Black);
                     backBufferPen.Width = 0.5f;
 
 
@@ -713,7 +713,7 @@ namespace OBDATEC
                     _I32Index = I32Temp;
 
                     float ddw = (float)(I32Temp * _LFpixelRadioX);
-                    System.Drawing.Pen pen1 = new System.Drawing.Pen(System.Drawing.Color.Black);
+                    using System.Drawing.Pen pen1 = new System.Drawing.Pen(System.Drawing.Color.Black);
                     pen1.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                     pen1.Width = 1.4f;
                     g.DrawLine(pen1, new System.Drawing.PointF(RectAxisTwo.Left + ddw, RectAxisTwo.Y), new System.Drawing.PointF(RectAxisTwo.Left + ddw, RectAxisTwo.Y + RectAxisTwo.Height));
@@ -746,15 +746,15 @@ namespace OBDATEC
 
             int Width = (int)_FactualWidth;
             int Height = (int)_FactualHeight;
-            System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
-            System.Drawing.SolidBrush SolidBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
+            using System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
+            using System.Drawing.SolidBrush SolidBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
             _waveBitmap.Lock();
             using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(Width, Height, _waveBitmap.BackBufferStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, _waveBitmap.BackBuffer))
             {
                 using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap))
                 {
                     g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
-                    System.Drawing.Pen backBufferPen = new System.Drawing.Pen(System.Drawing.Color.Black);
+                    using System.Drawing.Pen backBufferPen = new System.Drawing.Pen(System.Drawing.Color.Black);
 
                     backBufferPen.Width = 0.5f;
                     
@@ -779,7 +779,7 @@ namespace OBDATEC
 
                     if ((CurIndex % 2) == 0) //奇偶行区分背景颜色
                     {
-                        System.Drawing.SolidBrush SolidBrushTemp = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(222, 222, 222));
+                        using System.Drawing.SolidBrush SolidBrushTemp = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(222, 222, 222));
                         g.FillRectangle(SolidBrushTemp, rect);
                     }
 
@@ -803,7 +803,7 @@ namespace OBDATEC
                         if (I32CurrentChn == 2)
                             I32Temp = _I32IndexTwo;
                         float ddw= (float)(I32Temp * _LFpixelRadioX);
-                        System.Drawing.Pen pen1 = new System.Drawing.Pen(System.Drawing.Color.Black);
+                        using System.Drawing.Pen pen1 = new System.Drawing.Pen(System.Drawing.Color.Black);
                         pen1.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                         pen1.Width = 1.4f;
                         g.DrawLine(pen1, new System.Drawing.PointF(RectAxisTwo.Left+ ddw, RectAxisTwo.Y), new System.Drawing.PointF(RectAxisTwo.Left + ddw, RectAxisTwo.Y + RectAxisTwo.Height));
@@ -826,7 +826,7 @@ namespace OBDATEC
         {
             //画矩形框
             backBufferGraphics.DrawRectangle(pen, RectAxis);
-            System.Drawing.Pen pen1 = new System.Drawing.Pen(App.GIETSystemSet.MidLineColor);
+            using System.Drawing.Pen pen1 = new System.Drawing.Pen(App.GIETSystemSet.MidLineColor);
             if (App.GIETSystemSet.MidLineType == 0)
             {
                 pen1.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
@@ -840,7 +840,7 @@ namespace OBDATEC
             //画坐标轴
             float YStep = (float)((RectAxis.Height - _Int32AxisArowLength) / 6.0);
 
-            System.Drawing.StringFormat stringFormatRight = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap)
+            using System.Drawing.StringFormat stringFormatRight = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap)
             {
                 LineAlignment = System.Drawing.StringAlignment.Center,// 垂直对齐
                 Alignment = System.Drawing.StringAlignment.Far//水平对齐
@@ -912,7 +912,8 @@ namespace OBDATEC
                     }
                     float FontSize1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strtemp,
                    new System.Drawing.Rectangle((int)RectAxisStringTemp.X, (int)RectAxisStringTemp.Y, (int)RectAxisStringTemp.Width, (int)RectAxisStringTemp.Height));
-                    backBufferGraphics.DrawString(strTemp, new System.Drawing.Font("微软雅黑", FontSize1), new System.Drawing.SolidBrush(System.Drawing.Color.Black), RectAxisStringTemp, stringFormatRight);
+                    using System.Drawing.Font font = new System.Drawing.Font("微软雅黑", FontSize1);
+                    backBufferGraphics.DrawString(strtemp, font, System.Drawing.Brushes.Black, RectAxisStringTemp, stringFormatRight);
 
                 }
             }
@@ -920,17 +921,18 @@ namespace OBDATEC
             string Y_Name = "m/s²";
             float FontSize;
             System.Drawing.RectangleF RectAxisString = new System.Drawing.RectangleF(40.0f, RectAxis.Height / 2 +20, _Int32LeftMargin-40, 22);
-            System.Drawing.StringFormat stringFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap)
+            using System.Drawing.StringFormat stringFormat = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap)
             {
                 LineAlignment = System.Drawing.StringAlignment.Center,
                 Alignment = System.Drawing.StringAlignment.Near
             };
             FontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", Y_Name,
             new System.Drawing.Rectangle((int)RectAxisString.X, (int)RectAxisString.Y, (int)RectAxisString.Width, (int)RectAxisString.Height));
-            backBufferGraphics.DrawString(Y_Name, new System.Drawing.Font("微软雅黑", FontSize), new System.Drawing.SolidBrush(System.Drawing.Color.Black), RectAxisString, stringFormat);
+            using System.Drawing.Font valueUnitFont = new System.Drawing.Font("微软雅黑", FontSize);
+            backBufferGraphics.DrawString(Y_Name, valueUnitFont, System.Drawing.Brushes.Black, RectAxisString, stringFormat);
 
 
-            System.Drawing.StringFormat stringFormat1 = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap)
+            using System.Drawing.StringFormat stringFormat1 = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap)
             {
                 LineAlignment = System.Drawing.StringAlignment.Center,// 垂直对齐
                 Alignment = System.Drawing.StringAlignment.Near//水平对齐,朝左
@@ -943,7 +945,7 @@ namespace OBDATEC
             float xStart = (float)(_Int32Start * _LFpixelRadioX);
             float xStep = 1;
             int XNum = 1;
-            if (!Double.IsNaN(_FmaxX))
+            if (_FmaxX > 0)     //时长为0时步长无法收敛，不再搜索
             {
                 XNum = (int)(_FmaxX / xStep);
                 while (XNum > 10 || XNum < 5)
@@ -964,11 +966,16 @@ namespace OBDATEC
 
 
             float Scalex = (float)((xStep / _FmaxX) * RectAxis.Width);
+            if (Scalex <= 0)    //坐标区过窄，刻度间距不为正，不再绘制X轴刻度
+            {
+                return;
+            }
             backBufferGraphics.DrawLine(pen, new System.Drawing.PointF((float)(RectAxis.X + xStart), (float)(RectAxis.Y + RectAxis.Height)), new System.Drawing.PointF((float)(RectAxis.X + xStart), (float)(RectAxis.Y + RectAxis.Height + _Int32AxisScaleLength)));
             System.Drawing.RectangleF xaxisStringTemp = new System.Drawing.RectangleF((float)(RectAxis.X + xStart - 32), (float)(RectAxis.Y + RectAxis.Height + _Int32AxisScaleLength - 2), 40, 18);
             FontSize2 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", "0",
            new System.Drawing.Rectangle((int)xaxisStringTemp.X, (int)xaxisStringTemp.Y, (int)xaxisStringTemp.Width, (int)xaxisStringTemp.Height));
-            backBufferGraphics.DrawString("0", new System.Drawing.Font("微软雅黑", FontSize2), new System.Drawing.SolidBrush(System.Drawing.Color.Black), xaxisStringTemp, stringFormatRight);
+            using System.Drawing.Font zeroFont = new System.Drawing.Font("微软雅黑", FontSize2);
+            backBufferGraphics.DrawString("0", zeroFont, System.Drawing.Brushes.Black, xaxisStringTemp, stringFormatRight);
 
             float IFront = xStart - Scalex;
             int i_1;
@@ -980,7 +987,8 @@ namespace OBDATEC
                 FontSize2 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", i_1Str,
                new System.Drawing.Rectangle((int)xaxisStringTemp1.X, (int)xaxisStringTemp1.Y, (int)xaxisStringTemp1.Width, (int)xaxisStringTemp1.Height));
 
-                backBufferGraphics.DrawString(i_1Str, new System.Drawing.Font("微软雅黑", FontSize2), new System.Drawing.SolidBrush(System.Drawing.Color.Black), xaxisStringTemp1, stringFormatRight); //X左侧文字
+                using System.Drawing.Font font = new System.Drawing.Font("微软雅黑", FontSize2);
+                backBufferGraphics.DrawString(i_1Str, font, System.Drawing.Brushes.Black, xaxisStringTemp1, stringFormatRight); //X左侧文字
                
                 for (int i = 0; i < 5; i++)
                 {
@@ -1011,7 +1019,8 @@ namespace OBDATEC
                 string i_1Str = (xStep * i_1).ToString("f2");
                 FontSize2 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", i_1Str,
               new System.Drawing.Rectangle((int)xaxisStringTemp1.X, (int)xaxisStringTemp1.Y, (int)xaxisStringTemp1.Width, (int)xaxisStringTemp1.Height));
-                backBufferGraphics.DrawString(i_1Str, new System.Drawing.Font("微软雅黑", FontSize2), new System.Drawing.SolidBrush(System.Drawing.Color.Black), xaxisStringTemp1, stringFormatRight);//X右侧文字
+                using System.Drawing.Font font = new System.Drawing.Font("微软雅黑", FontSize2);
+                backBufferGraphics.DrawString(i_1Str, font, System.Drawing.Brushes.Black, xaxisStringTemp1, stringFormatRight);//X右侧文字
                 for (int i = 0; i < 5; i++)
                 {
                     backBufferGraphics.DrawLine(pen, new System.Drawing.PointF((float)(RectAxis.X + IFront - (Scalex / 5) * i), (float)(RectAxis.Y + RectAxis.Height)), new System.Drawing.PointF((float)(RectAxis.X + IFront - (Scalex / 5) * i), (float)(RectAxis.Y + RectAxis.Height + _Int32AxisScaleLength - 2)));
@@ -1037,7 +1046,8 @@ namespace OBDATEC
             System.Drawing.RectangleF RectAxisStringMsg = new System.Drawing.RectangleF(RectAxis.X + RectAxis.Width, RectAxis.Y + RectAxis.Height - 5, 30, 20);
             FontSize2 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", Unit,
              new System.Drawing.Rectangle((int)RectAxisStringMsg.X, (int)RectAxisStringMsg.Y, (int)RectAxisStringMsg.Width, (int)RectAxisStringMsg.Height));
-            backBufferGraphics.DrawString(Unit, new System.Drawing.Font("微软雅黑", FontSize2), new System.Drawing.SolidBrush(System.Drawing.Color.Black), RectAxisStringMsg, stringFormat1);
+            using System.Drawing.Font timeUnitFont = new System.Drawing.Font("微软雅黑", FontSize2);
+            backBufferGraphics.DrawString(Unit, timeUnitFont, System.Drawing.Brushes.Black, RectAxisStringMsg, stringFormat1);
 
         }
 
@@ -1073,44 +1083,46 @@ namespace OBDATEC
             if (EDoubleWaveType == DoubleWaveType.Total)
             {
                 if (BisSelect)
-                    backBufferGraphics.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.Red), rect);
+                    backBufferGraphics.FillRectangle(System.Drawing.Brushes.Red, rect);
                 backBufferGraphics.DrawRectangle(pen, rect);
                 string strWave = string.Empty;
                 if (I32WaveTotalNumber == 0)
                     strWave = CurIndex.ToString() + "/3";
                 else
                     strWave = CurIndex.ToString() + "/" + I32WaveTotalNumber.ToString();
-                System.Drawing.StringFormat stringFormat1 = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.DirectionRightToLeft)
+                using System.Drawing.StringFormat stringFormat1 = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.DirectionRightToLeft)
                 {
                     LineAlignment = System.Drawing.StringAlignment.Center,// 垂直对齐
                     Alignment = System.Drawing.StringAlignment.Center//水平对齐
                 };
                 float FontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "黑体", strWave, rect);
 
-                backBufferGraphics.DrawString(strWave, new System.Drawing.Font("黑体", FontSize), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect, stringFormat1);
+                using System.Drawing.Font font = new System.Drawing.Font("黑体", FontSize);
+                backBufferGraphics.DrawString(strWave, font, System.Drawing.Brushes.Black, rect, stringFormat1);
             }
             else
             {
                 rect.Width = 54;
                 if (BisSelect && App.MGDCurrentEWindowDefine == EWindowDefine.Main)
-                    backBufferGraphics.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.Red), rect);
+                    backBufferGraphics.FillRectangle(System.Drawing.Brushes.Red, rect);
                 backBufferGraphics.DrawRectangle(pen, rect);
                 string strWave = string.Empty;
                 strWave = CurIndex.ToString() + "-CH" + I32CurrentChn.ToString();
-                System.Drawing.StringFormat stringFormat1 = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.DisplayFormatControl)
+                using System.Drawing.StringFormat stringFormat1 = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.DisplayFormatControl)
                 {
                     LineAlignment = System.Drawing.StringAlignment.Center,// 垂直对齐
                     Alignment = System.Drawing.StringAlignment.Center//水平对齐
                 };
                 float FontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "黑体", strWave, rect);
-                backBufferGraphics.DrawString(strWave, new System.Drawing.Font("黑体", FontSize), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect, stringFormat1);
+                using System.Drawing.Font font = new System.Drawing.Font("黑体", FontSize);
+                backBufferGraphics.DrawString(strWave, font, System.Drawing.Brushes.Black, rect, stringFormat1);
             }
         }
 
         private void DrawDisplayMsg(System.Drawing.Graphics backBufferGraphics, System.Drawing.Pen pen, System.Drawing.Rectangle rectDisplayMsg)
         {
 
-            System.Drawing.StringFormat stringFormatRight = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap)
+            using System.Drawing.StringFormat stringFormatRight = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap)
             {
                 LineAlignment = System.Drawing.StringAlignment.Far,// 底部，文字底部处于矩形低部偏上一点
                 Alignment = System.Drawing.StringAlignment.Near
@@ -1127,7 +1139,8 @@ namespace OBDATEC
                 float FontSize = 0;
                 string strTemp = "t:" + ((float)(_I32Index * _FSampleInterval)).ToString("f2") + "us";
                 FontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTemp, rect1);
-                backBufferGraphics.DrawString(strTemp, new System.Drawing.Font("微软雅黑", FontSize), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect1, stringFormatRight);
+                using System.Drawing.Font fontT = new System.Drawing.Font("微软雅黑", FontSize);
+                backBufferGraphics.DrawString(strTemp, fontT, System.Drawing.Brushes.Black, rect1, stringFormatRight);
 
                 rect1.X = rectDisplayMsg.X + rectDisplayMsg.Width / 5;
                 if (FAYData.Count > 0)
@@ -1135,7 +1148,8 @@ namespace OBDATEC
                 else
                     strTemp = "A₁:" + 0.ToString("f2");
                 FontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTemp, rect1);
-                backBufferGraphics.DrawString(strTemp, new System.Drawing.Font("微软雅黑", FontSize), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect1, stringFormatRight);
+                using System.Drawing.Font fontA1 = new System.Drawing.Font("微软雅黑", FontSize);
+                backBufferGraphics.DrawString(strTemp, fontA1, System.Drawing.Brushes.Black, rect1, stringFormatRight);
 
                 rect1.X = rectDisplayMsg.X + rectDisplayMsg.Width / 5 * 2;
                 if (FAYData.Count > 1)
@@ -1143,17 +1157,20 @@ namespace OBDATEC
                 else
                     strTemp = "A₂:" + 0.ToString("f2");
                 FontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTemp, rect1);
-                backBufferGraphics.DrawString(strTemp, new System.Drawing.Font("微软雅黑", FontSize), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect1, stringFormatRight);
+                using System.Drawing.Font fontA2 = new System.Drawing.Font("微软雅黑", FontSize);
+                backBufferGraphics.DrawString(strTemp, fontA2, System.Drawing.Brushes.Black, rect1, stringFormatRight);
 
                 rect1.X = rectDisplayMsg.X + rectDisplayMsg.Width / 5 * 3;
                 strTemp = "Max₁:" + _FMaxA1.ToString("f2");
                 FontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTemp, rect1);
-                backBufferGraphics.DrawString(strTemp, new System.Drawing.Font("微软雅黑", FontSize), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect1, stringFormatRight);
+                using System.Drawing.Font fontMax1 = new System.Drawing.Font("微软雅黑", FontSize);
+                backBufferGraphics.DrawString(strTemp, fontMax1, System.Drawing.Brushes.Black, rect1, stringFormatRight);
 
                 rect1.X = rectDisplayMsg.X + rectDisplayMsg.Width / 5 * 4;
                 strTemp = "Max₂:" + _FMaxA2.ToString("f2");
                 FontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTemp, rect1);
-                backBufferGraphics.DrawString(strTemp, new System.Drawing.Font("微软雅黑", FontSize), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect1, stringFormatRight);
+                using System.Drawing.Font fontMax2 = new System.Drawing.Font("微软雅黑", FontSize);
+                backBufferGraphics.DrawString(strTemp, fontMax2, System.Drawing.Brushes.Black, rect1, stringFormatRight);
             }
             else
             {
@@ -1166,7 +1183,8 @@ namespace OBDATEC
                 float FontSize = 0;
                 string strTemp = "t:" + ((float)(_I32Index * _FSampleInterval)).ToString("f2") + "us";
                 FontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTemp, rect1);
-                backBufferGraphics.DrawString(strTemp, new System.Drawing.Font("微软雅黑", FontSize), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect1, stringFormatRight);
+                using System.Drawing.Font fontT = new System.Drawing.Font("微软雅黑", FontSize);
+                backBufferGraphics.DrawString(strTemp, fontT, System.Drawing.Brushes.Black, rect1, stringFormatRight);
 
                 if (I32CurrentChn == 1)
                 {
@@ -1176,12 +1194,14 @@ namespace OBDATEC
                     else
                         strTemp = "A₁:" + 0.ToString("f2");
                     FontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTemp, rect1);
-                    backBufferGraphics.DrawString(strTemp, new System.Drawing.Font("微软雅黑", FontSize), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect1, stringFormatRight);
+                    using System.Drawing.Font fontA = new System.Drawing.Font("微软雅黑", FontSize);
+                    backBufferGraphics.DrawString(strTemp, fontA, System.Drawing.Brushes.Black, rect1, stringFormatRight);
 
                     rect1.X = rectDisplayMsg.X + rectDisplayMsg.Width / 3 * 2;
                     strTemp = "Max₁:" + _FMaxA1.ToString("f2");
                     FontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTemp, rect1);
-                    backBufferGraphics.DrawString(strTemp, new System.Drawing.Font("微软雅黑", FontSize), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect1, stringFormatRight);
+                    using System.Drawing.Font fontMax = new System.Drawing.Font("微软雅黑", FontSize);
+                    backBufferGraphics.DrawString(strTemp, fontMax, System.Drawing.Brushes.Black, rect1, stringFormatRight);
                 }
                 if (I32CurrentChn == 2)
                 {
@@ -1191,12 +1211,14 @@ namespace OBDATEC
                     else
                         strTemp = "A₂:" + 0.ToString("f2");
                     FontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTemp, rect1);
-                    backBufferGraphics.DrawString(strTemp, new System.Drawing.Font("微软雅黑", FontSize), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect1, stringFormatRight);
+                    using System.Drawing.Font fontA = new System.Drawing.Font("微软雅黑", FontSize);
+                    backBufferGraphics.DrawString(strTemp, fontA, System.Drawing.Brushes.Black, rect1, stringFormatRight);
 
                     rect1.X = rectDisplayMsg.X + rectDisplayMsg.Width / 3 * 2;
                     strTemp = "Max₂:" + _FMaxA2.ToString("f2");
                     FontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTemp, rect1);
-                    backBufferGraphics.DrawString(strTemp, new System.Drawing.Font("微软雅黑", FontSize), new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect1, stringFormatRight);
+                    using System.Drawing.Font fontMax = new System.Drawing.Font("微软雅黑", FontSize);
+                    backBufferGraphics.DrawString(strTemp, fontMax, System.Drawing.Brushes.Black, rect1, stringFormatRight);
                 }
             }
         }
@@ -1256,7 +1278,7 @@ namespace OBDATEC
                             pointlist.Add(tempNow);
                         }
 
-                        System.Drawing.Pen pen20 = new System.Drawing.Pen(App.GIETSystemSet.WaveColorOne);
+                        using System.Drawing.Pen pen20 = new System.Drawing.Pen(App.GIETSystemSet.WaveColorOne);
                         if (App.GIETSystemSet.LineTypeOne == 0)
                             pen20.Width = 1;
                         else
@@ -1301,7 +1323,7 @@ namespace OBDATEC
                             pointlist.Add(tempNow);
                         }
 
-                        System.Drawing.Pen backBufferpen1 = new System.Drawing.Pen(App.GIETSystemSet.WaveColorTwo);
+                        using System.Drawing.Pen backBufferpen1 = new System.Drawing.Pen(App.GIETSystemSet.WaveColorTwo);
                         if (App.GIETSystemSet.LineTypeTwo == 0)
                             backBufferpen1.Width = 1;
                         else
@@ -1314,7 +1336,7 @@ namespace OBDATEC
                 if ((EDoubleWaveType == DoubleWaveType.Analyse) && _EfillMode != FillMode.Nofill)
                 {
                     int another = -1, out_another = -1;
-                    System.Drawing.SolidBrush SolidBrush11 = new System.Drawing.SolidBrush(System.Drawing.Color.DeepSkyBlue);
+                    using System.Drawing.SolidBrush SolidBrush11 = new System.Drawing.SolidBrush(System.Drawing.Color.DeepSkyBlue);
 
                     if (_EfillMode == FillMode.Forwardfill || _EfillMode == FillMode.TwoWayfill)
                     {
