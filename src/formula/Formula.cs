@@ -114,108 +114,7 @@ namespace OBDATEC
 
                     g.DrawString(strWave, font, brush, rectFormula);
 
-                    float fPenLen = 8.0f;
-
-                    if (fPenLen > 0.5 * fLetterCSize.Width)
-                    {
-                        fPenLen = 0.5f * fLetterCSize.Width;
-                    }
-
-                    g.DrawLine(
-                               blackPen2,
-                               new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width, fRectV),
-                               new PointF(rectFormula.Right + 0.6f * fLetterCSize.Width, fRectV + 3.0f * fLetterCSize.Height));
-
-                    g.DrawLine(
-                               blackPen2,
-                               new PointF(rectFormula.Right + 0.6f * fLetterCSize.Width, fRectV + 3.0f * fLetterCSize.Height),
-                               new PointF(rectFormula.Right + 0.1f * fLetterCSize.Width, fRectV + 2.0f * fLetterCSize.Height));
-
-                    g.DrawLine(
-                               blackPen2,
-                               new PointF(rectFormula.Right, fRectV + 2.1f * fLetterCSize.Height),
-                               new PointF(rectFormula.Right + 0.1f * fLetterCSize.Width, fRectV + 2.0f * fLetterCSize.Height));
-
-                    g.DrawLine(blackPen2, 
-                            new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width+2, fRectV + 0.2f * fLetterCSize.Height),
-                            new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2+fPenLen, fRectV + 0.2f * fLetterCSize.Height));
-
-                    g.DrawLine(blackPen2,
-                            new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2, fRectV + 0.2f * fLetterCSize.Height),
-                            new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2, fRectV + 2.6f * fLetterCSize.Height));
-
-                    g.DrawLine(blackPen2,
-                            new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2, fRectV + 2.6f * fLetterCSize.Height),
-                            new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2+fPenLen, fRectV + 2.6f * fLetterCSize.Height));
-
-                    
-                    strWave = "C(t₂-t₁)+L₁";
-                    SizeF szTem = new SizeF();
-                    szTem = g.MeasureString(strWave, font);
-
-                    System.Drawing.RectangleF rectFormula1 = new RectangleF(
-                                                        rectFormula.Right+ 1.1f * fLetterCSize.Width+fPenLen+2, 
-                                                        fRectV + 0.2f * fLetterCSize.Height,
-                                                        szTem.Width,
-                                                        fLetterCSize.Height);
-
-                    g.DrawString(strWave, font, brush, rectFormula1);
-
-                    g.DrawLine(
-                                blackPen2,
-                                new PointF(rectFormula1.Left, fRectV + 1.5f*fLetterCSize.Height),
-                                new PointF(rectFormula1.Right, fRectV + 1.5f*fLetterCSize.Height));
-
-                    strWave = "2";
-                    System.Drawing.RectangleF rectFormula1_22 = new RectangleF(
-                                                       (rectFormula1.Width)/2+ rectFormula1.Left - 0.5f * (fLetterCSize.Width),
-                                                       fRectV + 1.6f * fLetterCSize.Height,
-                                                       fLetterCSize.Width,
-                                                       fLetterCSize.Height);
-                    g.DrawString(strWave, font, brush, rectFormula1_22);
-
-                    g.DrawLine(blackPen2,
-                           new PointF(rectFormula1.Right + fPenLen + 2, rectFormula1.Top),
-                           new PointF(rectFormula1.Right + 2, rectFormula1.Top));
-
-                    g.DrawLine(blackPen2,
-                         new PointF(rectFormula1.Right + fPenLen + 2, rectFormula1.Top),
-                        new PointF(rectFormula1.Right + fPenLen + 2, rectFormula1_22.Bottom));
-
-                    g.DrawLine(blackPen2,
-                        new PointF(rectFormula1.Right + fPenLen + 2, rectFormula1_22.Bottom),
-                        new PointF(rectFormula1.Right + 2, rectFormula1_22.Bottom));
-
-                    strWave = "²";
-
-                    System.Drawing.RectangleF rectFormula1_2 = new RectangleF(
-                                                        rectFormula1.Right + fPenLen + 2,
-                                                        rectFormula1.Top,
-                                                        fLetterCSize.Width,
-                                                        fLetterCSize.Height);
-                    g.DrawString(strWave, font, brush, rectFormula1_2);
-                    strWave = "-L₃²";
-                    szTem = g.MeasureString(strWave, font);
-                    System.Drawing.RectangleF rectFormula1_3 = new RectangleF(rectFormula1_2.Right,
-                                                                          fRectV + fLetterCSize.Height,
-                                                                          szTem.Width,
-                                                                          fLetterCSize.Height);
-
-                    g.DrawString(strWave, font, brush, rectFormula1_3);
-
-                    g.DrawLine(blackPen2,
-                               new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width, fRectV),
-                               new PointF(rectFormula1_3.Right, fRectV));
-
-                    //Append 
-                    strWave = string.Format("={0:F3}(mm)", this.fResult);
-                    szTem = g.MeasureString(strWave, font);
-                    System.Drawing.RectangleF rectFormula_a = new RectangleF(rectFormula1_3.Right,
-                                                                          fRectV + fLetterCSize.Height,
-                                                                          szTem.Width,
-                                                                          fLetterCSize.Height);
-
-                    g.DrawString(strWave, font, brush, rectFormula_a);
+                    DrawFormula(g, font, brush, blackPen2, rectFormula, fRectV, fLetterCSize);
 
                     g.Flush();
                     g.Dispose();
@@ -394,108 +293,7 @@ namespace OBDATEC
 
                     g.DrawString(strWave, font, brush, rectFormula);
 
-                    float fPenLen = 8.0f;
-
-                    if (fPenLen > 0.5 * fLetterCSize.Width)
-                    {
-                        fPenLen = 0.5f * fLetterCSize.Width;
-                    }
-
-                    g.DrawLine(
-                               blackPen2,
-                               new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width, fRectV),
-                               new PointF(rectFormula.Right + 0.6f * fLetterCSize.Width, fRectV + 3.0f * fLetterCSize.Height));
-
-                    g.DrawLine(
-                               blackPen2,
-                               new PointF(rectFormula.Right + 0.6f * fLetterCSize.Width, fRectV + 3.0f * fLetterCSize.Height),
-                               new PointF(rectFormula.Right + 0.1f * fLetterCSize.Width, fRectV + 2.0f * fLetterCSize.Height));
-
-                    g.DrawLine(
-                               blackPen2,
-                               new PointF(rectFormula.Right, fRectV + 2.1f * fLetterCSize.Height),
-                               new PointF(rectFormula.Right + 0.1f * fLetterCSize.Width, fRectV + 2.0f * fLetterCSize.Height));
-
-                    g.DrawLine(blackPen2, 
-                            new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width+2, fRectV + 0.2f * fLetterCSize.Height),
-                            new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2+fPenLen, fRectV + 0.2f * fLetterCSize.Height));
-
-                    g.DrawLine(blackPen2,
-                            new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2, fRectV + 0.2f * fLetterCSize.Height),
-                            new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2, fRectV + 2.6f * fLetterCSize.Height));
-
-                    g.DrawLine(blackPen2,
-                            new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2, fRectV + 2.6f * fLetterCSize.Height),
-                            new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2+fPenLen, fRectV + 2.6f * fLetterCSize.Height));
-
-                    
-                    strWave = "C(t₂-t₁)+L₁";
-                    SizeF szTem = new SizeF();
-                    szTem = g.MeasureString(strWave, font);
-
-                    System.Drawing.RectangleF rectFormula1 = new RectangleF(
-                                                        rectFormula.Right+ 1.1f * fLetterCSize.Width+fPenLen+2, 
-                                                        fRectV + 0.2f * fLetterCSize.Height,
-                                                        szTem.Width,
-                                                        fLetterCSize.Height);
-
-                    g.DrawString(strWave, font, brush, rectFormula1);
-
-                    g.DrawLine(
-                                blackPen2,
-                                new PointF(rectFormula1.Left, fRectV + 1.5f*fLetterCSize.Height),
-                                new PointF(rectFormula1.Right, fRectV + 1.5f*fLetterCSize.Height));
-
-                    strWave = "2";
-                    System.Drawing.RectangleF rectFormula1_22 = new RectangleF(
-                                                       (rectFormula1.Width)/2+ rectFormula1.Left - 0.5f * (fLetterCSize.Width),
-                                                       fRectV + 1.6f * fLetterCSize.Height,
-                                                       fLetterCSize.Width,
-                                                       fLetterCSize.Height);
-                    g.DrawString(strWave, font, brush, rectFormula1_22);
-
-                    g.DrawLine(blackPen2,
-                           new PointF(rectFormula1.Right + fPenLen + 2, rectFormula1.Top),
-                           new PointF(rectFormula1.Right + 2, rectFormula1.Top));
-
-                    g.DrawLine(blackPen2,
-                         new PointF(rectFormula1.Right + fPenLen + 2, rectFormula1.Top),
-                        new PointF(rectFormula1.Right + fPenLen + 2, rectFormula1_22.Bottom));
-
-                    g.DrawLine(blackPen2,
-                        new PointF(rectFormula1.Right + fPenLen + 2, rectFormula1_22.Bottom),
-                        new PointF(rectFormula1.Right + 2, rectFormula1_22.Bottom));
-
-                    strWave = "²";
-
-                    System.Drawing.RectangleF rectFormula1_2 = new RectangleF(
-                                                        rectFormula1.Right + fPenLen + 2,
-                                                        rectFormula1.Top,
-                                                        fLetterCSize.Width,
-                                                        fLetterCSize.Height);
-                    g.DrawString(strWave, font, brush, rectFormula1_2);
-                    strWave = "-L₃²";
-                    szTem = g.MeasureString(strWave, font);
-                    System.Drawing.RectangleF rectFormula1_3 = new RectangleF(rectFormula1_2.Right,
-                                                                          fRectV + fLetterCSize.Height,
-                                                                          szTem.Width,
-                                                                          fLetterCSize.Height);
-
-                    g.DrawString(strWave, font, brush, rectFormula1_3);
-
-                    g.DrawLine(blackPen2,
-                               new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width, fRectV),
-                               new PointF(rectFormula1_3.Right, fRectV));
-
-                    //Append 
-                    strWave = string.Format("={0:F3}(mm)", this.fResult);
-                    szTem = g.MeasureString(strWave, font);
-                    System.Drawing.RectangleF rectFormula_a = new RectangleF(rectFormula1_3.Right,
-                                                                          fRectV + fLetterCSize.Height,
-                                                                          szTem.Width,
-                                                                          fLetterCSize.Height);
-
-                    g.DrawString(strWave, font, brush, rectFormula_a);
+                    DrawFormula(g, font, brush, blackPen2, rectFormula, fRectV, fLetterCSize);
                     font.Dispose();
                 }
             }
@@ -504,6 +302,116 @@ namespace OBDATEC
             this._waveBitmap.Unlock();
 
             #endregion
+        }
+
+        /// <summary>
+        /// 绘制“D=”之后的根式、公式与计算结果（屏幕绘制与导出图片共用）
+        /// </summary>
+        private void DrawFormula(Graphics g, System.Drawing.Font font, System.Drawing.Brush brush, System.Drawing.Pen blackPen2,
+                                 RectangleF rectFormula, float fRectV, SizeF fLetterCSize)
+        {
+            float fPenLen = 8.0f;
+
+            if (fPenLen > 0.5 * fLetterCSize.Width)
+            {
+                fPenLen = 0.5f * fLetterCSize.Width;
+            }
+
+            g.DrawLine(
+                       blackPen2,
+                       new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width, fRectV),
+                       new PointF(rectFormula.Right + 0.6f * fLetterCSize.Width, fRectV + 3.0f * fLetterCSize.Height));
+
+            g.DrawLine(
+                       blackPen2,
+                       new PointF(rectFormula.Right + 0.6f * fLetterCSize.Width, fRectV + 3.0f * fLetterCSize.Height),
+                       new PointF(rectFormula.Right + 0.1f * fLetterCSize.Width, fRectV + 2.0f * fLetterCSize.Height));
+
+            g.DrawLine(
+                       blackPen2,
+                       new PointF(rectFormula.Right, fRectV + 2.1f * fLetterCSize.Height),
+                       new PointF(rectFormula.Right + 0.1f * fLetterCSize.Width, fRectV + 2.0f * fLetterCSize.Height));
+
+            g.DrawLine(blackPen2, 
+                    new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width+2, fRectV + 0.2f * fLetterCSize.Height),
+                    new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2+fPenLen, fRectV + 0.2f * fLetterCSize.Height));
+
+            g.DrawLine(blackPen2,
+                    new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2, fRectV + 0.2f * fLetterCSize.Height),
+                    new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2, fRectV + 2.6f * fLetterCSize.Height));
+
+            g.DrawLine(blackPen2,
+                    new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2, fRectV + 2.6f * fLetterCSize.Height),
+                    new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2+fPenLen, fRectV + 2.6f * fLetterCSize.Height));
+
+
+            string strWave = "C(t₂-t₁)+L₁";
+            SizeF szTem = new SizeF();
+            szTem = g.MeasureString(strWave, font);
+
+            System.Drawing.RectangleF rectFormula1 = new RectangleF(
+                                                rectFormula.Right+ 1.1f * fLetterCSize.Width+fPenLen+2, 
+                                                fRectV + 0.2f * fLetterCSize.Height,
+                                                szTem.Width,
+                                                fLetterCSize.Height);
+
+            g.DrawString(strWave, font, brush, rectFormula1);
+
+            g.DrawLine(
+                        blackPen2,
+                        new PointF(rectFormula1.Left, fRectV + 1.5f*fLetterCSize.Height),
+                        new PointF(rectFormula1.Right, fRectV + 1.5f*fLetterCSize.Height));
+
+            strWave = "2";
+            System.Drawing.RectangleF rectFormula1_22 = new RectangleF(
+                                               (rectFormula1.Width)/2+ rectFormula1.Left - 0.5f * (fLetterCSize.Width),
+                                               fRectV + 1.6f * fLetterCSize.Height,
+                                               fLetterCSize.Width,
+                                               fLetterCSize.Height);
+            g.DrawString(strWave, font, brush, rectFormula1_22);
+
+            g.DrawLine(blackPen2,
+                   new PointF(rectFormula1.Right + fPenLen + 2, rectFormula1.Top),
+                   new PointF(rectFormula1.Right + 2, rectFormula1.Top));
+
+            g.DrawLine(blackPen2,
+                 new PointF(rectFormula1.Right + fPenLen + 2, rectFormula1.Top),
+                new PointF(rectFormula1.Right + fPenLen + 2, rectFormula1_22.Bottom));
+
+            g.DrawLine(blackPen2,
+                new PointF(rectFormula1.Right + fPenLen + 2, rectFormula1_22.Bottom),
+                new PointF(rectFormula1.Right + 2, rectFormula1_22.Bottom));
+
+            strWave = "²";
+
+            System.Drawing.RectangleF rectFormula1_2 = new RectangleF(
+                                                rectFormula1.Right + fPenLen + 2,
+                                                rectFormula1.Top,
+                                                fLetterCSize.Width,
+                                                fLetterCSize.Height);
+            g.DrawString(strWave, font, brush, rectFormula1_2);
+            strWave = "-L₃²";
+            szTem = g.MeasureString(strWave, font);
+            System.Drawing.RectangleF rectFormula1_3 = new RectangleF(rectFormula1_2.Right,
+                                                                  fRectV + fLetterCSize.Height,
+                                                                  szTem.Width,
+                                                                  fLetterCSize.Height);
+
+            g.DrawString(strWave, font, brush, rectFormula1_3);
+
+            g.DrawLine(blackPen2,
+                       new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width, fRectV),
+                       new PointF(rectFormula1_3.Right, fRectV));
+
+            //Append 
+            strWave = string.Format("={0:F3}(mm)", this.fResult);
+            szTem = g.MeasureString(strWave, font);
+            System.Drawing.RectangleF rectFormula_a = new RectangleF(rectFormula1_3.Right,
+                                                                  fRectV + fLetterCSize.Height,
+                                                                  szTem.Width,
+                                                                  fLetterCSize.Height);
+
+            g.DrawString(strWave, font, brush, rectFormula_a);
         }
 		#endregion
 	}
