@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.Windows;
-using System.Windows.Media;
 
 namespace OBDATEC.Setting
 {
@@ -35,8 +33,6 @@ namespace OBDATEC.Setting
         private void InitData()
         {
             _displaySet = new DisplaySet(App.GDisplaySet);
-            _displaySet.WaveClr = new List<Color>(App.GDisplaySet.WaveClr);
-            _displaySet.WaveThin = new List<int>(App.GDisplaySet.WaveThin);
 
             CP1.SelectedColor = _displaySet.WaveClr[0];
             CP2.SelectedColor = _displaySet.WaveClr[1];
