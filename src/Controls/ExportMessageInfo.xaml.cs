@@ -8,7 +8,7 @@ using System.Windows.Media.Animation;
 namespace OBDATEC
 {
     /// <summary>
-    /// exportmessageinfo.xaml 的交互逻辑
+    /// ExportMessageInfo.xaml 的交互逻辑
     /// </summary>
     public partial class ExportMessageInfo : UserControl
     {
