@@ -72,7 +72,7 @@ namespace OBDATEC
         /// <summary>
         /// 批量报告：报告输出目录
         /// </summary>
-        public static string ReportModeFilePath { get; set; } = "";
+        public static string ReportOutputPath { get; set; } = "";
 
         /// <summary>
         /// 本程序在 HKEY_CURRENT_USER 下的注册表项
@@ -97,7 +97,7 @@ namespace OBDATEC
             if (e.Args.Length >= 2)
             {
                 ReportProjectFileTxtPath = e.Args[0];
-                ReportModeFilePath = e.Args[1];
+                ReportOutputPath = e.Args[1];
                 ReportWindow reportWindow = new ReportWindow();
                 reportWindow.Show();
             }

@@ -18,7 +18,7 @@ namespace OBDATEC
             InitBinding();
         }
 
-        private TestDataConverter testDataConverter = new TestDataConverter();
+        private TestDateConverter testDateConverter = new TestDateConverter();
         private FloatToStringConverter floatToStringConverter = new FloatToStringConverter();
         private Int32ToStringConverter int32ToStringConverter = new Int32ToStringConverter();
         /// <summary>
@@ -56,7 +56,7 @@ namespace OBDATEC
             CheckCompanyBinging.Source = App.GExportIETWordManage.CProjectMessage;
             CheckCompanyBinging.Mode = BindingMode.TwoWay;
             CheckCompanyBinging.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
-            this.TextUnit.SetBinding(TextBox.TextProperty, CheckCompanyBinging);
+            this.TestUnit.SetBinding(TextBox.TextProperty, CheckCompanyBinging);
 
             Binding CheckBaseBinging = new Binding("CheckBase");
             CheckBaseBinging.Source = App.GExportIETWordManage.CProjectMessage;
@@ -68,20 +68,20 @@ namespace OBDATEC
             InstrumentTypeBinging.Source = App.GExportIETWordManage.CProjectMessage;
             InstrumentTypeBinging.Mode = BindingMode.TwoWay;
             InstrumentTypeBinging.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
-            this.equepment.SetBinding(ComboBox.SelectedIndexProperty, InstrumentTypeBinging);
+            this.equipment.SetBinding(ComboBox.SelectedIndexProperty, InstrumentTypeBinging);
 
             Binding BuildDayBinging = new Binding("BuildDay");
             BuildDayBinging.Source = App.GExportIETWordManage.CProjectMessage;
             BuildDayBinging.Mode = BindingMode.TwoWay;
             BuildDayBinging.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
-            BuildDayBinging.Converter = testDataConverter;
+            BuildDayBinging.Converter = testDateConverter;
             this.BuildTime.SetBinding(DatePicker.SelectedDateProperty, BuildDayBinging); 
 
             Binding CheckDayBinging = new Binding("CheckDay");
             CheckDayBinging.Source = App.GExportIETWordManage.CProjectMessage;
             CheckDayBinging.Mode = BindingMode.TwoWay;
             CheckDayBinging.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
-            CheckDayBinging.Converter = testDataConverter; 
+            CheckDayBinging.Converter = testDateConverter; 
             this.testDay.SetBinding(DatePicker.SelectedDateProperty, CheckDayBinging);
         }
 
@@ -111,7 +111,7 @@ namespace OBDATEC
             SingleThikneessBinging.Mode = BindingMode.TwoWay;
             SingleThikneessBinging.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             SingleThikneessBinging.Converter = int32ToStringConverter;
-            this.Thikneess.SetBinding(TextBox.TextProperty, SingleThikneessBinging);
+            this.TestAreaThick.SetBinding(TextBox.TextProperty, SingleThikneessBinging);
 
             Binding SingleSectionValueBinging = new Binding("FSectionFactor");
             SingleSectionValueBinging.Source = App.GExportIETWordManage.CSingleTestMessage;
@@ -131,14 +131,14 @@ namespace OBDATEC
             FPoissonRatioBinging.Mode = BindingMode.TwoWay;
             FPoissonRatioBinging.UpdateSourceTrigger = UpdateSourceTrigger.LostFocus;
             FPoissonRatioBinging.Converter = floatToStringConverter;
-            this.Radio.SetBinding(TextBox.TextProperty, FPoissonRatioBinging);
+            this.PoissonRatio.SetBinding(TextBox.TextProperty, FPoissonRatioBinging);
 
             Binding FAnalyseFrequencyBinging = new Binding("FAnalyseFrequency");
             FAnalyseFrequencyBinging.Source = App.GExportIETWordManage.CSingleTestMessage;
             FAnalyseFrequencyBinging.Mode = BindingMode.TwoWay;
             FAnalyseFrequencyBinging.UpdateSourceTrigger = UpdateSourceTrigger.LostFocus;
             FAnalyseFrequencyBinging.Converter = floatToStringConverter;
-            this.Frequence.SetBinding(TextBox.TextProperty, FAnalyseFrequencyBinging);
+            this.Frequency.SetBinding(TextBox.TextProperty, FAnalyseFrequencyBinging);
 
             Binding I32SurSpeedBinging = new Binding("I32SurSpeed");
             I32SurSpeedBinging.Source = App.GExportIETWordManage.CSingleTestMessage;
@@ -213,7 +213,7 @@ namespace OBDATEC
             FPoissonRatioBinging.Mode = BindingMode.TwoWay;
             FPoissonRatioBinging.UpdateSourceTrigger = UpdateSourceTrigger.LostFocus;
             FPoissonRatioBinging.Converter = floatToStringConverter;
-            this.DRadio.SetBinding(TextBox.TextProperty, FPoissonRatioBinging);
+            this.DPoissonRatio.SetBinding(TextBox.TextProperty, FPoissonRatioBinging);
 
             Binding I32SurSpeedBinging = new Binding("I32SurSpeed");
             I32SurSpeedBinging.Source = App.GExportIETWordManage.CDoubleTestMessage;

@@ -46,14 +46,14 @@ namespace OBDATEC
             if (string.Compare(e.Property.Name, "BIsReDraw") == 0)
             {
                 if (BIsReDraw == true)
-                    Dispatcher.BeginInvoke(new DRefrashMainView(Refrush));
+                    Dispatcher.BeginInvoke(new DRefreshMainView(Refresh));
             }
         }
 
         /// <summary>
         /// 更新波形窗口显示
         /// </summary>
-        private void Refrush()
+        private void Refresh()
         {
             //更新参数面板和波形窗口
             UpdateInfo();
@@ -231,7 +231,7 @@ namespace OBDATEC
             UpdateInfo();
         }
 
-        private delegate void DRefrashMainView();
+        private delegate void DRefreshMainView();
         private delegate void DUpdateInfoMessage();
 
         private void RankMode_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -286,7 +286,6 @@ namespace OBDATEC
 
         private void docpane1_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-                string propertyName = e.PropertyName;
 
         }
 

@@ -82,7 +82,7 @@ namespace OBDATEC
                 InitialTreeNode(App.FileProject.FileDocumentPath, App.FileProject.FilePath,
                     App.FileProject.IsFileAnalyse);
                 window.UpdateStatusInfo("工程文件打开成功");
-                window.RefrashView();
+                window.RefreshView();
             }
             else
             {

@@ -55,7 +55,7 @@ namespace OBDATEC
             }
             App.GExportIETWordManage.SaveProMessage();
             App.GExportIETWordManage.CurrentSelectIndex = node.DataIndex;
-            App.GExportIETWordManage.SwithcProMessage();
+            App.GExportIETWordManage.SwitchProMessage();
             this.exportMessageInfo.UpdateModel();
         }
     }

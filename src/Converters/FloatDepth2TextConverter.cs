@@ -13,10 +13,10 @@ namespace OBDATEC
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            float flag;
-            if (float.TryParse(value as String, out flag))
+            float depth;
+            if (float.TryParse(value as String, out depth))
             {
-                return flag;
+                return depth;
             }
             return 0f;
         }

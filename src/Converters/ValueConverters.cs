@@ -50,7 +50,7 @@ namespace OBDATEC
     /// <summary>
     /// 日期文本与日期选择互转
     /// </summary>
-    public class TestDataConverter : IValueConverter
+    public class TestDateConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {

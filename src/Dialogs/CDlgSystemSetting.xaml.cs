@@ -15,7 +15,7 @@ namespace OBDATEC
     {
         #region ++Property++
 
-        public bool BIsOkCLose { set; get; }
+        public bool BIsOkClose { set; get; }
 
         // 整数转文本
         private Int32ToStringConverter int32ToStringConverter = new Int32ToStringConverter();
@@ -113,16 +113,16 @@ namespace OBDATEC
         /// </summary>
         private void G1MouseLeftButtonDown(object sender, MouseButtonEventArgs Event)
         {
-            SolidColorBrush WhiteBrush = new SolidColorBrush(Colors.DarkBlue);
-            SolidColorBrush BlackBrush = new SolidColorBrush(Colors.White);
-            SolidColorBrush DarkBrush  = new SolidColorBrush(Colors.Black);
-            G1.Background     = WhiteBrush;
-            G2.Background     = BlackBrush;
+            SolidColorBrush DarkBlueBrush = new SolidColorBrush(Colors.DarkBlue);
+            SolidColorBrush WhiteBrush    = new SolidColorBrush(Colors.White);
+            SolidColorBrush BlackBrush    = new SolidColorBrush(Colors.Black);
+            G1.Background     = DarkBlueBrush;
+            G2.Background     = WhiteBrush;
             LabelTitle.Content= "系统设置";
             B1.Visibility     = Visibility.Visible;
             B2.Visibility     = Visibility.Collapsed;
-            LF1.Foreground    = BlackBrush;
-            LF2.Foreground    = DarkBrush;
+            LF1.Foreground    = WhiteBrush;
+            LF2.Foreground    = BlackBrush;
 
             Event.Handled = true;
         }
@@ -132,16 +132,16 @@ namespace OBDATEC
         /// </summary>
         private void G2MouseLeftButtonDown(object sender, MouseButtonEventArgs Event)
         {
-            SolidColorBrush WhiteBrush = new SolidColorBrush(Colors.DarkBlue);
-            SolidColorBrush BlackBrush = new SolidColorBrush(Colors.White);
-            SolidColorBrush DarkBrush  = new SolidColorBrush(Colors.Black);
-            G1.Background     = BlackBrush;
-            G2.Background     = WhiteBrush;
+            SolidColorBrush DarkBlueBrush = new SolidColorBrush(Colors.DarkBlue);
+            SolidColorBrush WhiteBrush    = new SolidColorBrush(Colors.White);
+            SolidColorBrush BlackBrush    = new SolidColorBrush(Colors.Black);
+            G1.Background     = WhiteBrush;
+            G2.Background     = DarkBlueBrush;
             LabelTitle.Content= "显示设置";
             B1.Visibility     = Visibility.Collapsed;
             B2.Visibility     = Visibility.Visible;
-            LF1.Foreground    = DarkBrush;
-            LF2.Foreground    = BlackBrush;
+            LF1.Foreground    = BlackBrush;
+            LF2.Foreground    = WhiteBrush;
 
             Event.Handled = true;
         }
@@ -174,21 +174,21 @@ namespace OBDATEC
             MainWindow oMainWindow = System.Windows.Application.Current.MainWindow as MainWindow;
 
             // 转换系统设置页面
-            int nArrayPoints = 0;
+            int nMovePoints = 0;
             int nProportion  = 0;
             int nExpend      = 0;
-            int nOld         = 0;
-            bool bIsArrayPoints = true;
+            int nAge         = 0;
+            bool bIsMovePoints = true;
             bool bIsProportion  = true;
             bool bIsExpend      = true;
-            bool bIsOld         = true;
+            bool bIsAge         = true;
             try
             {
-                nArrayPoints= Convert.ToInt32(T1.Text);
+                nMovePoints= Convert.ToInt32(T1.Text);
             }
             catch (Exception ex) when (ex is FormatException || ex is OverflowException)
             {
-                bIsArrayPoints = false;
+                bIsMovePoints = false;
             }
             try
             {
@@ -208,23 +208,23 @@ namespace OBDATEC
             }
             try
             {
-                nOld = Convert.ToInt32(T4.Text);
+                nAge = Convert.ToInt32(T4.Text);
             }
             catch (Exception ex) when (ex is FormatException || ex is OverflowException)
             {
-                bIsOld = false;
+                bIsAge = false;
             }
-            if (!bIsProportion || !bIsArrayPoints || !bIsExpend || !bIsOld)
+            if (!bIsProportion || !bIsMovePoints || !bIsExpend || !bIsAge)
             {
                 string sMsg = "输入格式错误！";
                 MessageBox.Show(oMainWindow, sMsg, null, MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
 
-            App.GIETSystemSet.MovePoints    = nArrayPoints;
+            App.GIETSystemSet.MovePoints    = nMovePoints;
             App.GIETSystemSet.MoveProportion= nProportion;
             App.GIETSystemSet.ValueExpend   = nExpend;
-            App.GIETSystemSet.Age           = nOld;
+            App.GIETSystemSet.Age           = nAge;
 
             // 第一层曲线设置
             byte nR = CP1.SelectedColor.Value.R;
@@ -265,7 +265,7 @@ namespace OBDATEC
             // 写入INI文件
             App.GIETJson.WriteSystemSetIni();
 
-            BIsOkCLose = true;
+            BIsOkClose = true;
             Close();
         }
 

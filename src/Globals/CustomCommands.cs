@@ -56,7 +56,7 @@ namespace OBDATEC
         private static RoutedUICommand _copywaveCommand
             = new RoutedUICommand("CopyWave",
                                                              "CopyWave", typeof(CustomCommands));
-        private static RoutedUICommand _parsewaveCommand
+        private static RoutedUICommand _pastewaveCommand
             = new RoutedUICommand("ParseWave",
                                                              "ParseWave", typeof(CustomCommands));
 
@@ -71,10 +71,10 @@ namespace OBDATEC
         private static RoutedUICommand _moveLeftCommand
             = new RoutedUICommand("MoveLeft",
                                                              "MoveLeft", typeof(CustomCommands));
-        private static RoutedUICommand _moveRigthCommand
+        private static RoutedUICommand _moveRightCommand
             = new RoutedUICommand("MoveRight",
                                                              "MoveRight", typeof(CustomCommands));
-        private static RoutedUICommand _reverceCommand
+        private static RoutedUICommand _reverseCommand
             = new RoutedUICommand("Reverce",
                                                              "Reverce", typeof(CustomCommands));
         private static RoutedUICommand _mainviewCommand
@@ -83,7 +83,7 @@ namespace OBDATEC
         private static RoutedUICommand _analyviewCommand
             = new RoutedUICommand("AnalyView",
                                                              "AnalyView", typeof(CustomCommands));
-        private static RoutedUICommand _spectumCommand
+        private static RoutedUICommand _spectrumCommand
             = new RoutedUICommand("Spectum",
                                                              "Spectum", typeof(CustomCommands));
 
@@ -115,7 +115,7 @@ namespace OBDATEC
             = new RoutedUICommand("Pass",
                                                              "Pass", typeof(CustomCommands));
 
-        private static RoutedUICommand _specturmrefinementCommand
+        private static RoutedUICommand _spectrumrefinementCommand
             = new RoutedUICommand("SpecturmRefinement",
                                                              "SpecturmRefinement", typeof(CustomCommands));
 
@@ -289,11 +289,11 @@ namespace OBDATEC
             get { return _copywaveCommand; }
         }
         /// <summary>
-        /// 波分解命令
+        /// 粘贴波形命令
         /// </summary>
-        public static RoutedUICommand ParseWaveCommand
+        public static RoutedUICommand PasteWaveCommand
         {
-            get { return _parsewaveCommand; }
+            get { return _pastewaveCommand; }
         }
         /// <summary>
         /// 上移命令
@@ -319,16 +319,16 @@ namespace OBDATEC
         /// <summary>
         /// 右移命令
         /// </summary>
-        public static RoutedUICommand MoveRigthCommand
+        public static RoutedUICommand MoveRightCommand
         {
-            get { return _moveRigthCommand; }
+            get { return _moveRightCommand; }
         }
         /// <summary>
         /// 翻转命令
         /// </summary>
-        public static RoutedUICommand ReverceCommand
+        public static RoutedUICommand ReverseCommand
         {
-            get { return _reverceCommand; }
+            get { return _reverseCommand; }
         }
         /// <summary>
         /// 切换到主页面
@@ -347,9 +347,9 @@ namespace OBDATEC
         /// <summary>
         /// 频谱窗口
         /// </summary>
-        public static RoutedUICommand SpectumCommand
+        public static RoutedUICommand SpectrumCommand
         {
-            get { return _spectumCommand; }
+            get { return _spectrumCommand; }
         }
 
         /// <summary>
@@ -412,9 +412,9 @@ namespace OBDATEC
         /// <summary>
         /// 频域细分
         /// </summary>
-        public static RoutedUICommand SpecturmRefinementCommand
+        public static RoutedUICommand SpectrumRefinementCommand
         {
-            get { return _specturmrefinementCommand; }
+            get { return _spectrumrefinementCommand; }
         }
 
         /// <summary>

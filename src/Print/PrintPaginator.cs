@@ -57,7 +57,7 @@ namespace OBDATEC
         {
             DocumentPage page = this.m_paginator.GetPage(pageNumber);
             ContainerVisual newVisual = new ContainerVisual();
-            double footheight = 0;
+            double headerHeight = 0;
             double pagenumheight = 0;
             DrawingVisual headerVisual = null;
             DrawingVisual footerVisual = null;
@@ -80,8 +80,8 @@ namespace OBDATEC
                     double xx = GetTextPosX(App.PrintPageInfo.HeadPosIndex, page);
                     if (App.PrintPageInfo.HeadPosIndex == 1)
                         xx = xx - formattedText.Width / 2;
-                    footheight = _fontsize * 2;
-                    drawingContext.DrawText(formattedText, new Point(xx, page.ContentBox.Top - footheight));
+                    headerHeight = _fontsize * 2;
+                    drawingContext.DrawText(formattedText, new Point(xx, page.ContentBox.Top - headerHeight));
                     //Draw line
                     drawingContext.DrawLine(new Pen(Brushes.Black, 0.5), new Point(page.ContentBox.Left, page.ContentBox.Top), new Point(page.ContentBox.Right, page.ContentBox.Top));
                 }

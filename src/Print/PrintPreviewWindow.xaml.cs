@@ -20,24 +20,24 @@ namespace OBDATEC
         {
             FlowDocument doc = (FlowDocument)Application.LoadComponent(
                 new Uri(strTmplName, UriKind.RelativeOrAbsolute));
-            double scaleLeft = App.PrintPageInfo.LeftMargin / 25.4 * 96;
-            double scaleRight = App.PrintPageInfo.RightMargin / 25.4 * 96;
-            double scaleTop = App.PrintPageInfo.TopMargin / 25.4 * 96;
-            double scaleBottom = App.PrintPageInfo.BottomMargin / 25.4 * 96;
+            double paddingLeft = App.PrintPageInfo.LeftMargin / 25.4 * 96;
+            double paddingRight = App.PrintPageInfo.RightMargin / 25.4 * 96;
+            double paddingTop = App.PrintPageInfo.TopMargin / 25.4 * 96;
+            double paddingBottom = App.PrintPageInfo.BottomMargin / 25.4 * 96;
 
             if (App.PrintPageInfo.IsCheckHead)
-                scaleTop += (App.PrintPageInfo.HeadHeight / 72 * 96);
+                paddingTop += (App.PrintPageInfo.HeadHeight / 72 * 96);
             if (App.PrintPageInfo.IsPrintNumber)
-                scaleBottom += (App.PrintPageInfo.PageNumHeight * 2);
+                paddingBottom += (App.PrintPageInfo.PageNumHeight * 2);
             if (App.PrintPageInfo.IsCheckFoot)
-                scaleBottom += (App.PrintPageInfo.FootHeight / 72 * 96);
+                paddingBottom += (App.PrintPageInfo.FootHeight / 72 * 96);
 
 
             doc.ColumnGap = 0;
             doc.PageWidth = (App.PrintPageInfo.PageWidth / 25.4 * 96);
             doc.PageHeight = (App.PrintPageInfo.PageHeight / 25.4 * 96);
-            doc.PagePadding = new Thickness(scaleLeft, scaleTop, 
-                scaleRight, scaleBottom);
+            doc.PagePadding = new Thickness(paddingLeft, paddingTop, 
+                paddingRight, paddingBottom);
 
             doc.LineHeight = (App.PrintPageInfo.LineHeight / 25.4 * 96);
             doc.LineStackingStrategy = LineStackingStrategy.BlockLineHeight;

@@ -99,7 +99,7 @@ namespace OBDATEC.WordOffice
             cell[cellLine, 1].PutValue(App.AppFile.projectInfo.BuildDay);
             cellLine++;
             cell[cellLine, 0].PutValue("泊松比");
-            cell[cellLine, 1].PutValue((double)App.AppFile.projectInfo.Radio);
+            cell[cellLine, 1].PutValue(App.AppFile.projectInfo.Radio);
             cellLine++;
             cell[cellLine, 0].PutValue("备注");
             cell[cellLine, 1].PutValue(App.AppFile.projectInfo.Note);
@@ -147,20 +147,20 @@ namespace OBDATEC.WordOffice
 
 
             cell[cellLine, 0].PutValue("采样间隔(μs)");
-            cell[cellLine, 1].PutValue((double)App.AppFile.samplePara.Inteval);
+            cell[cellLine, 1].PutValue(App.AppFile.samplePara.Inteval);
             cellLine++;
 
             cell[cellLine, 0].PutValue("是否积分");
-            string strIsIntrgSignal;
+            string strIsIntegralSignal;
 
             //一体化面板不带积分功能  目前简化  默认其格式都是没有积分的
-            strIsIntrgSignal = "未积分";
+            strIsIntegralSignal = "未积分";
             for (int hamId = 0; hamId < App.AppFile.sampleData.Hammers; hamId++)
             {
                 for (int chanId = 0; chanId < App.AppFile.sampleData.ChannelDatas.Count; chanId++)
                 {  //获取通道ID chanNo得到通道ID
                     if (App.AppFile.sampleData.ChannelDatas[chanId].HammerStr.Contains(chanNo))
-                        cell[cellLine, 2 + hamId].PutValue(strIsIntrgSignal);
+                        cell[cellLine, 2 + hamId].PutValue(strIsIntegralSignal);
                 }
             }
             cellLine++;
@@ -195,13 +195,13 @@ namespace OBDATEC.WordOffice
             for (int cnt = 0; cnt < App.AppFile.samplePara.SampleLen; cnt++)
             {
                 cell[cellLine + cnt, 0].PutValue(cnt);
-                cell[cellLine + cnt, 1].PutValue((double)(cnt * App.AppFile.samplePara.Inteval));
+                cell[cellLine + cnt, 1].PutValue(cnt * App.AppFile.samplePara.Inteval);
                 for (int hamId = 0; hamId < App.AppFile.sampleData.Hammers; hamId++)
                 {
                     for (int chanId = 0; chanId < App.AppFile.sampleData.ChannelDatas.Count; chanId++)
                     {  //获取通道ID chanNo得到通道ID
                         if (App.AppFile.sampleData.ChannelDatas[chanId].HammerStr == chanNo + "0000" + hamId)
-                            cell[cellLine + cnt, 2 + hamId].PutValue((double)App.AppFile.sampleData.ChannelDatas[chanId].Data[cnt]);
+                            cell[cellLine + cnt, 2 + hamId].PutValue(App.AppFile.sampleData.ChannelDatas[chanId].Data[cnt]);
                     }
                 }
             }

@@ -38,7 +38,7 @@ namespace OBDATEC.WordOffice
         /// </summary>
         public CMyWord()
         {
-            Initilized();
+            Initialize();
         }
 
         /// <summary>
@@ -110,10 +110,9 @@ namespace OBDATEC.WordOffice
                 string pathInit = App.FileProject.FileDocumentPath[App.FileProject.FileOpenDocumentIndex - 1];
 
                 var folder = new System.Windows.Forms.FolderBrowserDialog();
-                var openpath = pathInit;
-                if (openpath != "")
+                if (pathInit != "")
                 {
-                    folder.SelectedPath = openpath;
+                    folder.SelectedPath = pathInit;
                 }
                 folder.Description = "选择导出EMF格式图片文件夹";
                 folder.ShowNewFolderButton = false;
@@ -138,9 +137,9 @@ namespace OBDATEC.WordOffice
         /// <param name="infoType">信息类型</param>
         /// <param name="checkBase">检测依据</param>
         /// <param name="exportIETWordManage">报告导出对象管理</param>
-        /// <param name="orignalPath">报告源文件存储路径</param>
+        /// <param name="originalPath">报告源文件存储路径</param>
         /// <returns></returns>
-        public bool GenerateWord(InfoType infoType, int checkBase, ExportIETWordManage exportIETWordManage, string orignalPath = null)
+        public bool GenerateWord(InfoType infoType, int checkBase, ExportIETWordManage exportIETWordManage, string originalPath = null)
         {
             var bResult = true;
 
@@ -152,8 +151,8 @@ namespace OBDATEC.WordOffice
                     {
                         if (exportIETWordManage.LDataNode[i].IsCheckOrNot)
                         {
-                            var crackApplication = CrackWord(checkBase, exportIETWordManage.LData[i], exportIETWordManage.LAppFile[i]);
-                            doc.Sections.Add(crackApplication);
+                            var crackSection = CrackWord(checkBase, exportIETWordManage.LData[i], exportIETWordManage.LAppFile[i]);
+                            doc.Sections.Add(crackSection);
                         }
                     }
                     doc.Sections.RemoveAt(0);  //删除空白页
@@ -163,14 +162,14 @@ namespace OBDATEC.WordOffice
                     {
                         if (exportIETWordManage.LDataNode[i].IsCheckOrNot)
                         {
-                            var speedApplication = SpeedWord(infoType,checkBase, exportIETWordManage.LData[i], exportIETWordManage.LAppFile[i]);
-                            doc.Sections.Add(speedApplication);
+                            var speedSection = SpeedWord(infoType,checkBase, exportIETWordManage.LData[i], exportIETWordManage.LAppFile[i]);
+                            doc.Sections.Add(speedSection);
                         }
                     }
                     doc.Sections.RemoveAt(0);
                     break;
             }
-            if (!Save(orignalPath == null))
+            if (!Save(originalPath == null))
             {
                 return false;
             }
@@ -178,13 +177,13 @@ namespace OBDATEC.WordOffice
             string senderName = "IXREMEX-IET(C)";
             string projectName = exportIETWordManage.LData.First().CProjectMessage.StrProName;
             string itemName = exportIETWordManage.LData.First().CProjectMessage.ItemName;
-            if (orignalPath == null)
+            if (originalPath == null)
             {
                 AnalyseSaveRecord.SaveRecord(senderName, projectName, itemName, App.FileProject.OpenFile, m_strDocFilePath, 1);
             }
             else
             {
-                AnalyseSaveRecord.SaveRecord(senderName, projectName, itemName, orignalPath, m_strDocFilePath, 1);
+                AnalyseSaveRecord.SaveRecord(senderName, projectName, itemName, originalPath, m_strDocFilePath, 1);
             }
             return bResult;
         }
@@ -208,8 +207,8 @@ namespace OBDATEC.WordOffice
                     {
                         if (exportIETWordManage.LDataNode[i].IsCheckOrNot)
                         {
-                            var crackApplication = CrackWord(checkBase, exportIETWordManage.LData[i], exportIETWordManage.LAppFile[i]);
-                            doc.Sections.Add(crackApplication);
+                            var crackSection = CrackWord(checkBase, exportIETWordManage.LData[i], exportIETWordManage.LAppFile[i]);
+                            doc.Sections.Add(crackSection);
                         }
                     }
                     doc.Sections.RemoveAt(0);  //删除空白页
@@ -219,8 +218,8 @@ namespace OBDATEC.WordOffice
                     {
                         if (exportIETWordManage.LDataNode[i].IsCheckOrNot)
                         {
-                            var speedApplication = SpeedWord(infoType, checkBase, exportIETWordManage.LData[i], exportIETWordManage.LAppFile[i]);
-                            doc.Sections.Add(speedApplication);
+                            var speedSection = SpeedWord(infoType, checkBase, exportIETWordManage.LData[i], exportIETWordManage.LAppFile[i]);
+                            doc.Sections.Add(speedSection);
                         }
                     }
                     doc.Sections.RemoveAt(0);
@@ -248,7 +247,7 @@ namespace OBDATEC.WordOffice
             try
             {
                 SaveOptions opts = m_strDocFilePath.ToLower().EndsWith(".xps") ? (SaveOptions)new XpsSaveOptions(SaveFormat.Xps) : new DocSaveOptions(SaveFormat.Doc);
-                (doc as Document).Save(m_strDocFilePath, opts);
+                doc.Save(m_strDocFilePath, opts);
             }
             catch (Exception)
             {
@@ -558,16 +557,16 @@ namespace OBDATEC.WordOffice
                                     encoder.Save(pngMemoryStream);
                                     Paragraph para = new Paragraph(doc);
                                     SetParaFormat(para, ParagraphAlignment.Justify, StyleIdentifier.Normal, "Normal", LineSpacingRule.Multiple, 12, true, true, true);
-                                    Shape bordesigShape = new Shape(doc, ShapeType.Image);
-                                    bordesigShape.ImageData.SetImage(pngMemoryStream);
-                                    bordesigShape.Width = 240;//样板边框
-                                    bordesigShape.Height = 140;//
-                                    bordesigShape.HorizontalAlignment = HorizontalAlignment.Center;
-                                    bordesigShape.VerticalAlignment = VerticalAlignment.Center;
-                                    bordesigShape.IsLayoutInCell = true;
-                                    bordesigShape.WrapSide = WrapSide.Both;
-                                    bordesigShape.WrapType = WrapType.Inline;
-                                    para.Runs.Add(bordesigShape);
+                                    Shape imageShape = new Shape(doc, ShapeType.Image);
+                                    imageShape.ImageData.SetImage(pngMemoryStream);
+                                    imageShape.Width = 240;//样板边框
+                                    imageShape.Height = 140;//
+                                    imageShape.HorizontalAlignment = HorizontalAlignment.Center;
+                                    imageShape.VerticalAlignment = VerticalAlignment.Center;
+                                    imageShape.IsLayoutInCell = true;
+                                    imageShape.WrapSide = WrapSide.Both;
+                                    imageShape.WrapType = WrapType.Inline;
+                                    para.Runs.Add(imageShape);
                                     cell.ChildNodes.Add(para);
                                     break;
                                 case 3:      //
@@ -741,16 +740,16 @@ namespace OBDATEC.WordOffice
                                     encoder.Save(pngMemoryStream);
                                     Paragraph para = new Paragraph(doc);
                                     SetParaFormat(para, ParagraphAlignment.Justify, StyleIdentifier.Normal, "Normal", LineSpacingRule.Multiple, 12, true, true, true);
-                                    Shape bordesigShape = new Shape(doc, ShapeType.Image);
-                                    bordesigShape.ImageData.SetImage(pngMemoryStream);
-                                    bordesigShape.Width = 490;//样板边框
-                                    bordesigShape.Height = 260;//
-                                    bordesigShape.HorizontalAlignment = HorizontalAlignment.Center;
-                                    bordesigShape.VerticalAlignment = VerticalAlignment.Center;
-                                    bordesigShape.IsLayoutInCell = true;
-                                    bordesigShape.WrapSide = WrapSide.Both;
-                                    bordesigShape.WrapType = WrapType.Inline;
-                                    para.Runs.Add(bordesigShape);
+                                    Shape imageShape = new Shape(doc, ShapeType.Image);
+                                    imageShape.ImageData.SetImage(pngMemoryStream);
+                                    imageShape.Width = 490;//样板边框
+                                    imageShape.Height = 260;//
+                                    imageShape.HorizontalAlignment = HorizontalAlignment.Center;
+                                    imageShape.VerticalAlignment = VerticalAlignment.Center;
+                                    imageShape.IsLayoutInCell = true;
+                                    imageShape.WrapSide = WrapSide.Both;
+                                    imageShape.WrapType = WrapType.Inline;
+                                    para.Runs.Add(imageShape);
                                     cell.ChildNodes.Add(para);
                                     break;
                                 case 1:      //
@@ -1035,9 +1034,9 @@ namespace OBDATEC.WordOffice
                                         AddRunToParagraph(paragraph, "截面系数", "宋体", 12, false, false);
                                         break;
                                     case 1:      //
-                                        string strSFF = iETDataManage.CDoubleTestMessage.FSectionFactor.ToString("F2");
+                                        string strSectionFactor = iETDataManage.CDoubleTestMessage.FSectionFactor.ToString("F2");
                                         SetCellFormat(cell, 155, TextOrientation.Horizontal, CellVerticalAlignment.Center, CellMerge.None, CellMerge.None, false);
-                                        AddRunToParagraph(paragraph, strSFF, "宋体", 12, false, false);
+                                        AddRunToParagraph(paragraph, strSectionFactor, "宋体", 12, false, false);
                                         break;
                                     case 2:      //
                                         SetCellFormat(cell, 100, TextOrientation.Horizontal, CellVerticalAlignment.Center, CellMerge.First, CellMerge.First, false);
@@ -1050,16 +1049,16 @@ namespace OBDATEC.WordOffice
                                         encoder.Save(pngMemoryStream);
                                         Paragraph para = new Paragraph(doc);
                                         SetParaFormat(para, ParagraphAlignment.Justify, StyleIdentifier.Normal, "Normal", LineSpacingRule.Multiple, 12, true, true, true);
-                                        Shape bordesigShape = new Shape(doc, ShapeType.Image);
-                                        bordesigShape.ImageData.SetImage(pngMemoryStream);
-                                        bordesigShape.Width = 240;//样板边框
-                                        bordesigShape.Height = 140;//
-                                        bordesigShape.HorizontalAlignment = HorizontalAlignment.Center;
-                                        bordesigShape.VerticalAlignment = VerticalAlignment.Center;
-                                        bordesigShape.IsLayoutInCell = true;
-                                        bordesigShape.WrapSide = WrapSide.Both;
-                                        bordesigShape.WrapType = WrapType.Inline;
-                                        para.Runs.Add(bordesigShape);
+                                        Shape imageShape = new Shape(doc, ShapeType.Image);
+                                        imageShape.ImageData.SetImage(pngMemoryStream);
+                                        imageShape.Width = 240;//样板边框
+                                        imageShape.Height = 140;//
+                                        imageShape.HorizontalAlignment = HorizontalAlignment.Center;
+                                        imageShape.VerticalAlignment = VerticalAlignment.Center;
+                                        imageShape.IsLayoutInCell = true;
+                                        imageShape.WrapSide = WrapSide.Both;
+                                        imageShape.WrapType = WrapType.Inline;
+                                        para.Runs.Add(imageShape);
                                         cell.ChildNodes.Add(para);
                                         break;
                                     case 3:      //
@@ -1099,9 +1098,9 @@ namespace OBDATEC.WordOffice
                                         AddRunToParagraph(paragraph, "T1(us)", "宋体", 12, false, false);
                                         break;
                                     case 1:      //
-                                        string strLT0TR0 = iETDataManage.CDoubleTestMessage.FT1.ToString("F2");
+                                        string strT1 = iETDataManage.CDoubleTestMessage.FT1.ToString("F2");
                                         SetCellFormat(cell, 155, TextOrientation.Horizontal, CellVerticalAlignment.Center, CellMerge.None, CellMerge.None, false);
-                                        AddRunToParagraph(paragraph, strLT0TR0, "宋体", 12, false, false);
+                                        AddRunToParagraph(paragraph, strT1, "宋体", 12, false, false);
                                         break;
                                     case 2:      //
                                         SetCellFormat(cell, 100, TextOrientation.Horizontal, CellVerticalAlignment.Center, CellMerge.First, CellMerge.Previous, false);
@@ -1122,9 +1121,9 @@ namespace OBDATEC.WordOffice
                                         AddRunToParagraph(paragraph, "T2(us)", "宋体", 12, false, false);
                                         break;
                                     case 1:      //
-                                        string strLT2TR2 = iETDataManage.CDoubleTestMessage.FT2.ToString("F2");
+                                        string strT2 = iETDataManage.CDoubleTestMessage.FT2.ToString("F2");
                                         SetCellFormat(cell, 155, TextOrientation.Horizontal, CellVerticalAlignment.Center, CellMerge.None, CellMerge.None, false);
-                                        AddRunToParagraph(paragraph, strLT2TR2, "宋体", 12, false, false);
+                                        AddRunToParagraph(paragraph, strT2, "宋体", 12, false, false);
                                         break;
                                     case 2:      //
                                         SetCellFormat(cell, 100, TextOrientation.Horizontal, CellVerticalAlignment.Center, CellMerge.First, CellMerge.Previous, false);
@@ -1193,16 +1192,16 @@ namespace OBDATEC.WordOffice
                                         encoder.Save(pngMemoryStream);
                                         Paragraph para = new Paragraph(doc);
                                         SetParaFormat(para, ParagraphAlignment.Justify, StyleIdentifier.Normal, "Normal", LineSpacingRule.Multiple, 12, true, true, true);
-                                        Shape bordesigShape = new Shape(doc, ShapeType.Image);
-                                        bordesigShape.ImageData.SetImage(pngMemoryStream);
-                                        bordesigShape.Width = 490;//样板边框
-                                        bordesigShape.Height = 260;//
-                                        bordesigShape.HorizontalAlignment = HorizontalAlignment.Center;
-                                        bordesigShape.VerticalAlignment = VerticalAlignment.Center;
-                                        bordesigShape.IsLayoutInCell = true;
-                                        bordesigShape.WrapSide = WrapSide.Both;
-                                        bordesigShape.WrapType = WrapType.Inline;
-                                        para.Runs.Add(bordesigShape);
+                                        Shape imageShape = new Shape(doc, ShapeType.Image);
+                                        imageShape.ImageData.SetImage(pngMemoryStream);
+                                        imageShape.Width = 490;//样板边框
+                                        imageShape.Height = 260;//
+                                        imageShape.HorizontalAlignment = HorizontalAlignment.Center;
+                                        imageShape.VerticalAlignment = VerticalAlignment.Center;
+                                        imageShape.IsLayoutInCell = true;
+                                        imageShape.WrapSide = WrapSide.Both;
+                                        imageShape.WrapType = WrapType.Inline;
+                                        para.Runs.Add(imageShape);
                                         cell.ChildNodes.Add(para);
                                         break;
                                     case 1:      //
@@ -1471,16 +1470,16 @@ namespace OBDATEC.WordOffice
                                         encoder.Save(pngMemoryStream);
                                         Paragraph para = new Paragraph(doc);
                                         SetParaFormat(para, ParagraphAlignment.Justify, StyleIdentifier.Normal, "Normal", LineSpacingRule.Multiple, 12, true, true, true);
-                                        Shape bordesigShape = new Shape(doc, ShapeType.Image);
-                                        bordesigShape.ImageData.SetImage(pngMemoryStream);
-                                        bordesigShape.Width = 240;//样板边框
-                                        bordesigShape.Height = 140;//
-                                        bordesigShape.HorizontalAlignment = HorizontalAlignment.Center;
-                                        bordesigShape.VerticalAlignment = VerticalAlignment.Center;
-                                        bordesigShape.IsLayoutInCell = true;
-                                        bordesigShape.WrapSide = WrapSide.Both;
-                                        bordesigShape.WrapType = WrapType.Inline;
-                                        para.Runs.Add(bordesigShape);
+                                        Shape imageShape = new Shape(doc, ShapeType.Image);
+                                        imageShape.ImageData.SetImage(pngMemoryStream);
+                                        imageShape.Width = 240;//样板边框
+                                        imageShape.Height = 140;//
+                                        imageShape.HorizontalAlignment = HorizontalAlignment.Center;
+                                        imageShape.VerticalAlignment = VerticalAlignment.Center;
+                                        imageShape.IsLayoutInCell = true;
+                                        imageShape.WrapSide = WrapSide.Both;
+                                        imageShape.WrapType = WrapType.Inline;
+                                        para.Runs.Add(imageShape);
                                         cell.ChildNodes.Add(para);
                                         break;
                                     case 3:      //
@@ -1564,16 +1563,16 @@ namespace OBDATEC.WordOffice
                                         encoder.Save(pngMemoryStream);
                                         Paragraph para = new Paragraph(doc);
                                         SetParaFormat(para, ParagraphAlignment.Justify, StyleIdentifier.Normal, "Normal", LineSpacingRule.Multiple, 12, true, true, true);
-                                        Shape bordesigShape = new Shape(doc, ShapeType.Image);
-                                        bordesigShape.ImageData.SetImage(pngMemoryStream);
-                                        bordesigShape.Width = 490;
-                                        bordesigShape.Height = 260;
-                                        bordesigShape.HorizontalAlignment = HorizontalAlignment.Center;
-                                        bordesigShape.VerticalAlignment = VerticalAlignment.Center;
-                                        bordesigShape.IsLayoutInCell = true;
-                                        bordesigShape.WrapSide = WrapSide.Both;
-                                        bordesigShape.WrapType = WrapType.Inline;
-                                        para.Runs.Add(bordesigShape);
+                                        Shape imageShape = new Shape(doc, ShapeType.Image);
+                                        imageShape.ImageData.SetImage(pngMemoryStream);
+                                        imageShape.Width = 490;
+                                        imageShape.Height = 260;
+                                        imageShape.HorizontalAlignment = HorizontalAlignment.Center;
+                                        imageShape.VerticalAlignment = VerticalAlignment.Center;
+                                        imageShape.IsLayoutInCell = true;
+                                        imageShape.WrapSide = WrapSide.Both;
+                                        imageShape.WrapType = WrapType.Inline;
+                                        para.Runs.Add(imageShape);
                                         cell.ChildNodes.Add(para);
                                         break;
                                     case 1:      //
@@ -1634,7 +1633,7 @@ namespace OBDATEC.WordOffice
         /// <summary>
         ///初始化函数
         /// </summary>
-        private void Initilized()
+        private void Initialize()
         {
             doc = new Document();
             builder = new DocumentBuilder(doc);
@@ -1715,11 +1714,11 @@ namespace OBDATEC.WordOffice
             row.RowFormat.HeadingFormat         = false;
         }
 
-        private void SetRowFormat(Row row,HeightRule heightRule,double height,bool isAllowBrakAcrossPages = true,bool isHeadingFormat= false)
+        private void SetRowFormat(Row row,HeightRule heightRule,double height,bool isAllowBreakAcrossPages = true,bool isHeadingFormat= false)
         {
             row.RowFormat.HeightRule            = heightRule;
             row.RowFormat.Height                = height;
-            row.RowFormat.AllowBreakAcrossPages = isAllowBrakAcrossPages;
+            row.RowFormat.AllowBreakAcrossPages = isAllowBreakAcrossPages;
             row.RowFormat.HeadingFormat         = isHeadingFormat;
         }
 
@@ -1809,15 +1808,15 @@ namespace OBDATEC.WordOffice
             paragraph.ParagraphFormat.AddSpaceBetweenFarEastAndDigit = true;
         }
 
-        private void SetParaFormat(Paragraph paragraph, ParagraphAlignment paragraphAlignment,StyleIdentifier styleIdentifier,string styleName,LineSpacingRule lineSpacingRule ,double lineSp, bool isAddsBFEAL,bool isASBFEAD,bool isWordWrap)
+        private void SetParaFormat(Paragraph paragraph, ParagraphAlignment paragraphAlignment,StyleIdentifier styleIdentifier,string styleName,LineSpacingRule lineSpacingRule ,double lineSpacing, bool isAddSpaceFarEastAlpha,bool isAddSpaceFarEastDigit,bool isWordWrap)
         {
             paragraph.ParagraphFormat.Alignment                 = paragraphAlignment;//aligned
             paragraph.ParagraphFormat.StyleIdentifier           = styleIdentifier; //style
             paragraph.ParagraphFormat.StyleName                 = styleName; //style
             paragraph.ParagraphFormat.LineSpacingRule           = lineSpacingRule; //rule
-            paragraph.ParagraphFormat.LineSpacing               = lineSp; //space
-            paragraph.ParagraphFormat.AddSpaceBetweenFarEastAndAlpha = isAddsBFEAL;
-            paragraph.ParagraphFormat.AddSpaceBetweenFarEastAndDigit = isASBFEAD;
+            paragraph.ParagraphFormat.LineSpacing               = lineSpacing; //space
+            paragraph.ParagraphFormat.AddSpaceBetweenFarEastAndAlpha = isAddSpaceFarEastAlpha;
+            paragraph.ParagraphFormat.AddSpaceBetweenFarEastAndDigit = isAddSpaceFarEastDigit;
         }
 
         /// <summary>

@@ -90,7 +90,7 @@ namespace OBDATEC
         /// <summary>
         /// 根据当前的文件是否包含需要分析的文件来设置全局篇变量
         /// </summary>
-        public bool CurrentFileAnlayseAndSelectIndex()
+        public bool CurrentFileAnalyseAndSelectIndex()
         {
             bool IsContainCurrentFile = false;
             int index = 0;
@@ -221,11 +221,11 @@ namespace OBDATEC
             ClearValue();//首先清除所有值
             //1、FilePath、IsCurrentOpenFileAnalyse 
             GetAnalyseFilePath();
-            IsCurrentOpenFileAnalyse = CurrentFileAnlayseAndSelectIndex();
+            IsCurrentOpenFileAnalyse = CurrentFileAnalyseAndSelectIndex();
             //2、LData、CurrentSelectIndex、LAppFile
             GetAnalyseFiledata();
             //以上步骤应该先执行，后面的LDataNode应用到了CurrentSelectIndex
-            SwithcProMessage();            
+            SwitchProMessage();            
             //5、设置LDataNode
             SetLDataNode();            
         }
@@ -243,7 +243,7 @@ namespace OBDATEC
             //2、LData、LAppFile
             GetFilePathAnalyse(ListPath);          
             CurrentSelectIndex = 0;
-            SwithcProMessage();
+            SwitchProMessage();
             //3、设置LDataNode
             SetFilePathLDataNode(ListPath);
         }
@@ -251,7 +251,7 @@ namespace OBDATEC
         /// <summary>
         /// 根据CurrentSelectIndex切换全局信息
         /// </summary>
-        public void SwithcProMessage()
+        public void SwitchProMessage()
         {
             //3、根据CurrentSelectIndex切换全局的CProjectMessage
             CProjectMessage.CopyValue(LData[CurrentSelectIndex].CProjectMessage);
@@ -262,7 +262,7 @@ namespace OBDATEC
         }
 
         /// <summary>
-        /// 将报告界面编辑的信息写回CurrentSelectIndex对应的文件（SwithcProMessage的逆操作）
+        /// 将报告界面编辑的信息写回CurrentSelectIndex对应的文件（SwitchProMessage的逆操作）
         /// </summary>
         public void SaveProMessage()
         {

@@ -37,7 +37,7 @@ namespace OBDATEC.Tests
         }
 
         /// <summary>
-        /// 批量报告（ReportWindow.GetProjectMessage）：列表中的文件只留下在PC上分析过的（文件头第12字节为'5'）
+        /// 批量报告（ReportWindow.GetAnalysedFilePaths）：列表中的文件只留下在PC上分析过的（文件头第12字节为'5'）
         /// </summary>
         [Fact]
         public void BatchList_KeepsOnlyTheFilesAnalysedOnThePc()
@@ -108,7 +108,7 @@ namespace OBDATEC.Tests
 
         /// <summary>
         /// 页面设置到打印：可用宽度为纸宽减左右边距（毫米换成1/96英寸），可用高度再减去页眉、页码、页脚所占，
-        /// 与 LoadDocumentAndRender 留出的 PagePadding 一致；ReportDocument1Renderer 按它定表格宽度。
+        /// 与 LoadDocumentAndRender 留出的 PagePadding 一致；ReportDocumentRenderer 按它定表格宽度。
         /// 165mm = 623.6，252mm = 952.44，页眉12磅 = 16，页码10的两倍 = 20，页脚9磅 = 12
         /// </summary>
         [Fact]

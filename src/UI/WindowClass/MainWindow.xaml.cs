@@ -42,7 +42,7 @@ namespace OBDATEC
 
             //创建一个计时器，每1.5秒（1500ms）重置一次点击计数
             timer = new System.Timers.Timer(1500);
-            timer.Elapsed += new ElapsedEventHandler(theout);
+            timer.Elapsed += new ElapsedEventHandler(ResetClickNum);
             timer.AutoReset = true; //每到指定时间Elapsed事件自动触发
             timer.Enabled = true; //是否执行System.Timers.Timer.Elapsed事件
 
@@ -61,7 +61,7 @@ namespace OBDATEC
             }
         }
 
-        public void theout(object source, ElapsedEventArgs e)
+        public void ResetClickNum(object source, ElapsedEventArgs e)
         {
             App.AppFile.ClickNum = 0;
         }
@@ -76,7 +76,6 @@ namespace OBDATEC
             UpdateWindowInterface();
             myMainView.BIsReDraw = true;
 
-            string commandLine = Environment.CommandLine;
             string FileName = GetStartFile(App.AppFile.fileSuffixName);
             string strStartUpFileName = "";
             ReadConfig();
@@ -110,7 +109,7 @@ namespace OBDATEC
                 myMainView.paraBar.InitialTreeNode(App.FileProject.FileDocumentPath, App.FileProject.FilePath,
                     App.FileProject.IsFileAnalyse);
                 OpenFile(strStartUpFileName);
-                RefrashView();
+                RefreshView();
             }
         }
 
@@ -126,7 +125,7 @@ namespace OBDATEC
                     App.FileProject.GetPath();
                     myMainView.paraBar.InitialTreeNode(App.FileProject.FileDocumentPath, App.FileProject.FilePath,
                     App.FileProject.IsFileAnalyse);
-                    RefrashView();
+                    RefreshView();
                 }
             }
            
@@ -136,21 +135,21 @@ namespace OBDATEC
         {
             if (App.GIETDataManage.EInfoType == InfoType.Crack)
             {
-                Frequencyxihua.Visibility = Visibility.Hidden;
-                SpectumRefinement.Visibility = Visibility.Hidden;
-                Spectum.Visibility = Visibility.Hidden;
+                FrequencyRefinement.Visibility = Visibility.Hidden;
+                SpectrumRefinement.Visibility = Visibility.Hidden;
+                Spectrum.Visibility = Visibility.Hidden;
             }
             else if (App.GIETDataManage.EInfoType == InfoType.Double)
             {
-                Spectum.Visibility = Visibility.Hidden;
-                SpectumRefinement.Visibility = Visibility.Hidden;
-                Frequencyxihua.Visibility = Visibility.Hidden;
+                Spectrum.Visibility = Visibility.Hidden;
+                SpectrumRefinement.Visibility = Visibility.Hidden;
+                FrequencyRefinement.Visibility = Visibility.Hidden;
             }
             else if (App.GIETDataManage.EInfoType == InfoType.Single)
             {
-                Spectum.Visibility = Visibility.Visible;
-                SpectumRefinement.Visibility = Visibility.Visible;
-                Frequencyxihua.Visibility = Visibility.Visible;
+                Spectrum.Visibility = Visibility.Visible;
+                SpectrumRefinement.Visibility = Visibility.Visible;
+                FrequencyRefinement.Visibility = Visibility.Visible;
             }
         }
 
@@ -261,7 +260,6 @@ namespace OBDATEC
 
         private void Window_KeyUp(object sender, KeyEventArgs e)
         {
-            Key key = e.Key;
         }
 
         private void MainToolBar_Loaded(object sender, RoutedEventArgs e)
@@ -358,7 +356,7 @@ namespace OBDATEC
                 myMainView.paraBar.InitialTreeNode(App.FileProject.FileDocumentPath, App.FileProject.FilePath,
                     App.FileProject.IsFileAnalyse);
                 App.FileProject.strCurPath = filepath;
-                RefrashView();
+                RefreshView();
                 UpdateStatusInfo("打开历史工程文件成功");
                 return true;
             }            
@@ -366,7 +364,7 @@ namespace OBDATEC
 
         public void UpdateStatusInfo(string prompt, int value = 0)
         {
-            StatusBarInfo info = statusbar1.DataContext as StatusBarInfo;
+            StatusBarInfo info = statusBar.DataContext as StatusBarInfo;
             info.PromptLabel = prompt;
             if (value == 0 && info.VisibleProgress == Visibility.Visible)
             {
@@ -377,8 +375,8 @@ namespace OBDATEC
                 info.VisibleProgress = Visibility.Visible;
             }
             info.ValueProgress = value;
-            statusbar1.DataContext = null;
-            statusbar1.DataContext = info;
+            statusBar.DataContext = null;
+            statusBar.DataContext = info;
         }
 
         public void UpdateTitle(string filePath = "")
@@ -427,7 +425,7 @@ namespace OBDATEC
                     myMainView.paraBar.InitialTreeNode(App.FileProject.FileDocumentPath, App.FileProject.FilePath,
                         App.FileProject.IsFileAnalyse);
                     UpdateStatusInfo("工程文件打开成功");
-                    RefrashView();
+                    RefreshView();
                 }
                 else
                 {
@@ -436,7 +434,7 @@ namespace OBDATEC
             }
         }
 
-        public void RefrashView()
+        public void RefreshView()
         {
             App.GIETDataManage.SetValue(App.AppFile);
             UpdateWindowInterface();
@@ -481,9 +479,9 @@ namespace OBDATEC
             fileName = fileName + "_copy." + App.AppFile.fileSuffixName;
             dlg.FileName = fileName;
 
-            string strFiter = App.AppFile.fileSuffixName + "文件(*." + App.AppFile.fileSuffixName + ")|*." +
+            string strFilter = App.AppFile.fileSuffixName + "文件(*." + App.AppFile.fileSuffixName + ")|*." +
                               App.AppFile.fileSuffixName;
-            dlg.Filter = strFiter;
+            dlg.Filter = strFilter;
             dlg.DefaultExt = App.AppFile.fileSuffixName;
             dlg.AddExtension = true;
 
@@ -575,7 +573,7 @@ namespace OBDATEC
             CDlgSystemSetting dlg = new CDlgSystemSetting();
             dlg.Owner = this;
             dlg.ShowDialog();
-            if (dlg.BIsOkCLose)
+            if (dlg.BIsOkClose)
             {
                 myMainView.BIsReDraw = true;
                 if (myReportView.Visibility == Visibility.Visible)
@@ -671,7 +669,7 @@ namespace OBDATEC
                 CustomWait.Start();
                 CustomWait.Stop();
                 App.GExportIETWordManage.SaveProMessage();
-                FlowDocument doc = PrintPreviewWindow.LoadDocumentAndRender("ReportDocument.xaml", App.GExportIETWordManage.LData[App.GExportIETWordManage.CurrentSelectIndex], new ReportDocument1Renderer());
+                FlowDocument doc = PrintPreviewWindow.LoadDocumentAndRender("ReportDocument.xaml", App.GExportIETWordManage.LData[App.GExportIETWordManage.CurrentSelectIndex], new ReportDocumentRenderer());
                 // Print the document
                 Dispatcher.BeginInvoke(DispatcherPriority.ApplicationIdle,
                     new DoPrintMethod(DoPrint),
@@ -751,7 +749,7 @@ namespace OBDATEC
             myMainView.BIsReDraw = true;
         }
 
-        private void OnMoveReverce(object sender, ExecutedRoutedEventArgs e)
+        private void OnMoveReverse(object sender, ExecutedRoutedEventArgs e)
         {
             App.GIETDataManage.WaveMoveReverse();
             myMainView.BIsReDraw = true;
@@ -762,7 +760,7 @@ namespace OBDATEC
             App.GIETDataManage.WaveCopy();
         }
 
-        private void OnParse(object sender, ExecutedRoutedEventArgs e)
+        private void OnPaste(object sender, ExecutedRoutedEventArgs e)
         {
             if (App.GIETDataManage.WavePaste())
             {
@@ -843,7 +841,7 @@ namespace OBDATEC
             }
         }
 
-        private void OnSpectum(object sender, ExecutedRoutedEventArgs e)
+        private void OnSpectrum(object sender, ExecutedRoutedEventArgs e)
         {
             if (App.GIETDataManage.EViewType == ViewType.MainView)
             {
@@ -866,7 +864,7 @@ namespace OBDATEC
             myMainView.BIsReDraw = true;
         }
 
-        private void OnWaveNagetiveFill(object sender, ExecutedRoutedEventArgs e)
+        private void OnWaveNegativeFill(object sender, ExecutedRoutedEventArgs e)
         {
             App.GIETDataManage.Fill = FillMode.Backfill;
             Fill1.IsChecked = false;
@@ -876,7 +874,7 @@ namespace OBDATEC
             myMainView.BIsReDraw = true;
         }
 
-        private void OnWaveVidirectionFill(object sender, ExecutedRoutedEventArgs e)
+        private void OnWaveBidirectionFill(object sender, ExecutedRoutedEventArgs e)
         {
             App.GIETDataManage.Fill = FillMode.TwoWayfill;
             Fill1.IsChecked = false;
@@ -973,18 +971,18 @@ namespace OBDATEC
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void OnSpecturmRefinement(object sender, ExecutedRoutedEventArgs e)
+        private void OnSpectrumRefinement(object sender, ExecutedRoutedEventArgs e)
         {
-            SetSpecturm setSpecturm = new SetSpecturm(this);
+            SetSpectrum setSpectrum = new SetSpectrum(this);
             int index = App.GIETDataManage.CDataOperate.CurIndex;
             if (index <= App.GIETDataManage.CDataOperate.datas.Count)
             {
-                int timeExpend = App.GIETDataManage.CDataOperate.datas[index - 1].CSingleData.SpecturmExpend;
-                setSpecturm.InitSpectrum(timeExpend);
-                setSpecturm.ShowDialog();
-                if (setSpecturm.DialogResult == true)
+                int spectrumExpend = App.GIETDataManage.CDataOperate.datas[index - 1].CSingleData.SpecturmExpend;
+                setSpectrum.InitSpectrum(spectrumExpend);
+                setSpectrum.ShowDialog();
+                if (setSpectrum.DialogResult == true)
                 {
-                    App.GIETDataManage.CDataOperate.datas[index - 1].CSingleData.SpecturmExpend = setSpecturm.CurrentSpectrum;
+                    App.GIETDataManage.CDataOperate.datas[index - 1].CSingleData.SpecturmExpend = setSpectrum.CurrentSpectrum;
                     myMainView.BIsReDraw = true;
                 }
             }
@@ -1038,8 +1036,8 @@ namespace OBDATEC
 
         private void OnDisplaySetting(object sender, ExecutedRoutedEventArgs e)
         {
-            DisplaySettingWindow AddDlg = new DisplaySettingWindow(this, false);
-            bool? result = AddDlg.ShowDialog();
+            DisplaySettingWindow displaySettingDlg = new DisplaySettingWindow(this, false);
+            displaySettingDlg.ShowDialog();
         }
 
         private void CanExecute_DisplaySetting(object sender, CanExecuteRoutedEventArgs e)
@@ -1221,16 +1219,9 @@ namespace OBDATEC
         {
             CMyWord myword = new CMyWord();
             MemoryStream printStream = new MemoryStream();
-            System.DateTime time1 = System.DateTime.Now;
             App.GExportIETWordManage.SaveProMessage();
             myword.GenerateXps(ref printStream, App.GIETDataManage.EInfoType, App.GExportIETWordManage.CProjectMessage.CheckBase, App.GExportIETWordManage);
-            System.DateTime time2 = System.DateTime.Now;
-            TimeSpan ts2 = time2.Subtract(time1);
-            string mytime2 = ts2.ToString();
-            time1 = System.DateTime.Now;
             LoadXps(printStream);
-            time2 = System.DateTime.Now;
-            TimeSpan ts3 = time2.Subtract(time1);
         }
 
         private void LoadXps(MemoryStream ms)
@@ -1324,7 +1315,7 @@ namespace OBDATEC
 
         #endregion
         #endregion
-        private void CanExecute_SpecturmRefinement(object sender, CanExecuteRoutedEventArgs e)
+        private void CanExecute_SpectrumRefinement(object sender, CanExecuteRoutedEventArgs e)
         {
             if (App.AppFile.IsOpen && App.MGDCurrentEWindowDefine == EWindowDefine.Main && App.GIETDataManage.EInfoType == InfoType.Single)
             {
@@ -1353,7 +1344,7 @@ namespace OBDATEC
             }
         }
 
-        private void CanExecute_Parse(object sender, CanExecuteRoutedEventArgs e)
+        private void CanExecute_Paste(object sender, CanExecuteRoutedEventArgs e)
         {
             if (App.AppFile.IsOpen && App.MGDCurrentEWindowDefine == EWindowDefine.Main)
             {
@@ -1413,7 +1404,7 @@ namespace OBDATEC
             }
         }
 
-        private void CanExecute_MoveReverce(object sender, CanExecuteRoutedEventArgs e)
+        private void CanExecute_MoveReverse(object sender, CanExecuteRoutedEventArgs e)
         {
             if (App.AppFile.IsOpen && App.MGDCurrentEWindowDefine == EWindowDefine.Main)
             {
@@ -1468,7 +1459,7 @@ namespace OBDATEC
             }
         }
 
-        private void CanExecute_WaveNagetiveFill(object sender, CanExecuteRoutedEventArgs e)
+        private void CanExecute_WaveNegativeFill(object sender, CanExecuteRoutedEventArgs e)
         {
             if (App.AppFile.IsOpen && App.MGDCurrentEWindowDefine == EWindowDefine.Main)
             {
@@ -1487,7 +1478,7 @@ namespace OBDATEC
             }
         }
 
-        private void CanExecute_WaveVidirectionFill(object sender, CanExecuteRoutedEventArgs e)
+        private void CanExecute_WaveBidirectionFill(object sender, CanExecuteRoutedEventArgs e)
         {
             if (App.AppFile.IsOpen && App.MGDCurrentEWindowDefine == EWindowDefine.Main)
             {

@@ -23,7 +23,7 @@ namespace OBDATEC
         /// 得到工程路径
         /// </summary>
         /// <returns></returns>
-        private List<string> GetProjectMessage()
+        private List<string> GetAnalysedFilePaths()
         {
             List<string> projectPath = new List<string>(); 
 
@@ -66,7 +66,7 @@ namespace OBDATEC
         /// <param name="e"></param>
         private void OK_click(object sender, RoutedEventArgs e)
         {
-            List<string> projectPath = GetProjectMessage();
+            List<string> projectPath = GetAnalysedFilePaths();
             if(projectPath.Count == 0)
             {
                 Console.WriteLine("FAIL");
@@ -80,7 +80,7 @@ namespace OBDATEC
                 CMyWord myword = new CMyWord();
                 string path = projectPath[i].Remove(0, projectPath[i].LastIndexOf('\\') + 1);
                 path = path.Remove(path.LastIndexOf('.'));
-                myword.m_strDocFilePath = App.ReportModeFilePath + "\\" + path + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".doc";
+                myword.m_strDocFilePath = App.ReportOutputPath + "\\" + path + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".doc";
                 myword.GenerateWord(App.GIETDataManage.EInfoType, App.GExportIETWordManage.CProjectMessage.CheckBase, App.GExportIETWordManage, projectPath[i]);
             }
             

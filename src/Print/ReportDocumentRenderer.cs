@@ -8,11 +8,11 @@ using OBDATEC.WordOffice;
 
 namespace OBDATEC
 {
-    public class ReportDocument1Renderer: IDocumentRenderer
+    public class ReportDocumentRenderer: IDocumentRenderer
     {
         private Style _pageTableStyle;
         private Style _headerTableStyle;
-        private Style _boderCellStyle;
+        private Style _borderCellStyle;
         private Style _noBorderCellStyle;
         private Style _titleCellStyle;
 
@@ -30,7 +30,7 @@ namespace OBDATEC
 
             _pageTableStyle = doc.Resources["PageTableStyle"] as Style;
             _headerTableStyle = doc.Resources["HeaderTableStyle"] as Style;
-            _boderCellStyle = doc.Resources["BorderedCellStyle"] as Style;
+            _borderCellStyle = doc.Resources["BorderedCellStyle"] as Style;
             _noBorderCellStyle = doc.Resources["NoBorderCellStyle"] as Style;
             _titleCellStyle = doc.Resources["TitleCellStyle"] as Style;
 
@@ -194,7 +194,7 @@ namespace OBDATEC
                 Padding = new Thickness(0)
             });
             t.LineHeight = _docLineHeight;
-            t.Style = _boderCellStyle;
+            t.Style = _borderCellStyle;
             return t;
         }
 
@@ -215,7 +215,7 @@ namespace OBDATEC
                     newRow.Cells.Add(new TableCell()
                     {
                         LineHeight = _docLineHeight,
-                        Style = _boderCellStyle
+                        Style = _borderCellStyle
                     });
                 }
                 rowgroup.Rows.Add(newRow);

@@ -5,7 +5,7 @@ namespace OBDATEC.Analyse
     /// <summary>
     /// 频谱细化：设置频谱显示的跨度
     /// </summary>
-    public partial class SetSpecturm : Window
+    public partial class SetSpectrum : Window
     {
         #region ++Property++
 
@@ -20,7 +20,7 @@ namespace OBDATEC.Analyse
         /// 构造函数
         /// </summary>
         /// <param name="owner">所属窗口</param>
-        public SetSpecturm(Window owner)
+        public SetSpectrum(Window owner)
         {
             InitializeComponent();
             Owner = owner;
