@@ -92,7 +92,7 @@ namespace OBDATEC
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             //注册表项 HKCU\Software\公司名\程序集名
             CRegeditOpt.CreateAppRegistryKey("OBDATEC");
-            GIETJson.ReadSystemSetIni();
+            GIETJson.ReadSystemSet();
 
             if (e.Args.Length >= 2)
             {

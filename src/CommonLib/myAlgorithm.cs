@@ -78,14 +78,14 @@ namespace OBDATEC
                 while (j <= (k1 - 1))
                 {
                     mm = (int)Math.Pow(2, Lev - k) * j;
-                    w = (float)(2 * pi / N * mm);
+                    w = 2 * pi / N * mm;
                     temp.real = (float)Math.Cos(w);
                     temp.imag = -(float)Math.Sin(w);
                     ia = j;
                     while (ia < N - 1)
                     {
                         int q = ia + k1;
-                        TmpData = EE(xinRe[q], xinIm[q], temp);
+                        TmpData = ComplexMultiply(xinRe[q], xinIm[q], temp);
                         xinRe[q] = xinRe[ia] - TmpData.real;
                         xinIm[q] = xinIm[ia] - TmpData.imag;
                         xinRe[ia] = xinRe[ia] + TmpData.real;
@@ -97,7 +97,7 @@ namespace OBDATEC
             }
         }
 
-        public static compx EE(float b1Re, float b1Im, compx b2)
+        public static compx ComplexMultiply(float b1Re, float b1Im, compx b2)
         {
             compx b1;
             b1.real = 0;
@@ -121,7 +121,7 @@ namespace OBDATEC
             //from wave to fourier
             datades = null;
             if (data == null) return 0;
-            uint nFFTapplyNum = (uint)GetSampleRate(sample_rate);
+            uint nFFTapplyNum = (uint)GetNearestPowerOf2(sample_rate);
             float[] pxRl = new float[nFFTapplyNum]; ShareElement.memset(pxRl, 0, (int)nFFTapplyNum * 4);
             float[] pxIm = new float[nFFTapplyNum]; ShareElement.memset(pxIm, 0, (int)nFFTapplyNum * 4);
             fixed (float* datapRl = &pxRl[0])
@@ -138,7 +138,7 @@ namespace OBDATEC
                         ShareElement.memset(datares, 0, 4 * (int)nFFTapplyNum);
                         for (UInt32 i = 0; i < nFFTapplyNum; i++)
                         {
-                            datares[jindex] = (float)Math.Sqrt(Math.Pow((double)datapRl[i] * 1, 2) + Math.Pow((double)datapIm[i] * 1, 2));
+                            datares[jindex] = (float)Math.Sqrt(Math.Pow(datapRl[i] * 1, 2) + Math.Pow(datapIm[i] * 1, 2));
                             jindex++;
                         }
                     }
@@ -158,7 +158,7 @@ namespace OBDATEC
                                 pxIm[i] = (float)(data[i] * dImTmp);
                             }
                             FFT(pxRl, pxIm, (int)nFFTapplyNum);
-                            for (int i = 0; i < (UInt32)nFFTapplyNum / nRefineIndex; i++)
+                            for (int i = 0; i < nFFTapplyNum / nRefineIndex; i++)
                             {
                                 int jindex = i * nRefineIndex + j;
                                 if (jindex >= number_of_samples)
@@ -194,7 +194,7 @@ namespace OBDATEC
         //高通滤波 滤波算法
         //v0.2.36 数据全部后移50%
         //滤波完再按照最大值进行移位
-        public void FilterAmend(float[] _pdatas, int _dataLen, float _sampleInterval, bool bLowFiter, int _pass)
+        public void FilterAmend(float[] _pdatas, int _dataLen, float _sampleInterval, bool bLowFilter, int _pass)
         {
             int nPoint = _dataLen / 1024;
             if (nPoint < 1)
@@ -209,17 +209,17 @@ namespace OBDATEC
             float[] outdata = new float[_dataLen * 2];
             int maxPoint2 = 0;//反转曲线得最大位置
 
-            int iMaxFreq = 0;
+            int maxPoint1 = 0;
             float MaxAmp1 = Math.Abs(_pdatas[0]);
             for (int iTmp = fPoints; iTmp < fPoints + endpoints; iTmp++)
             {
                 if (Math.Abs(_pdatas[iTmp]) > MaxAmp1)
                 {
                     MaxAmp1 = Math.Abs(_pdatas[iTmp]);
-                    iMaxFreq = iTmp;
+                    maxPoint1 = iTmp;
                 }
             }
-            if (bLowFiter && _pass < 1) _pass = 1;
+            if (bLowFilter && _pass < 1) _pass = 1;
             //build data
             for (int i = 0; i < _dataLen / 2; i++)
             {
@@ -237,7 +237,7 @@ namespace OBDATEC
             {
                 outdata[i] = 0f;
             }
-            if (bLowFiter)
+            if (bLowFilter)
             {
                 LowpassFilter(buffer, outdata, _dataLen * 2, _sampleInterval, _pass);
             }//执行低频滤波
@@ -258,11 +258,11 @@ namespace OBDATEC
                 outdata = null;
             }
             int start, end;
-            start = iMaxFreq - 200 * nPoint;
-            end = iMaxFreq + 200 * nPoint;
+            start = maxPoint1 - 200 * nPoint;
+            end = maxPoint1 + 200 * nPoint;
             if (start < 0) start = 0;
             if (end >= _dataLen) end = _dataLen - 1;
-            if (_pdatas[iMaxFreq] >= 0)
+            if (_pdatas[maxPoint1] >= 0)
             {
                 MaxAmp1 = _pdatas[0];
                 for (int i = start; i < end; i++)
@@ -278,7 +278,7 @@ namespace OBDATEC
                     if (_pdatas[i] < MaxAmp1) { MaxAmp1 = _pdatas[i]; maxPoint2 = i; }
                 }
             }
-            FilterRevise(_pdatas, _dataLen, iMaxFreq, maxPoint2);
+            FilterRevise(_pdatas, _dataLen, maxPoint1, maxPoint2);
         }
         /*
          * 滤波时数据移位（不多于200）
@@ -380,8 +380,8 @@ namespace OBDATEC
             double x1, x2, x4, x5, x6, T1, xi, i, b1;
             int j;
             int w = datlen - 1;
-            double e = 3.141592653589793;
-            b1 = (float)(FiltH * 1);
+            double e = Math.PI;
+            b1 = FiltH;
             T1 = Math.Tan(e * b1 * Time / 1000000);
             x1 = T1 * T1 + 1.41421356 * T1 + 1;
             x4 = -1 * (2 * T1 * T1 - 2) / x1;
@@ -444,7 +444,7 @@ namespace OBDATEC
         }
 
         //取最接近的2的幂
-        private static int GetSampleRate(int rate)
+        private static int GetNearestPowerOf2(int rate)
         {
             int bit = (int)(Math.Log(rate * 1.0) / Math.Log(2) + 0.5);
             return (int)Math.Pow(2, bit * 1.0);
@@ -454,7 +454,7 @@ namespace OBDATEC
         {
             float[] wreal = new float[n / 2];
             float[] wimag = new float[n / 2];
-            bitrp(xreal, ximag, n);
+            BitReverse(xreal, ximag, n);
             double arg = -2 * Math.PI / n;
             double treal = Math.Cos(arg);
             double timag = Math.Sin(arg);
@@ -497,7 +497,7 @@ namespace OBDATEC
             }
             float[] wreal = new float[n / 2];
             float[] wimag = new float[n / 2];
-            bitrp(xreal, ximag, n);
+            BitReverse(xreal, ximag, n);
             float arg = (float)(2 * Math.PI / n);
             float treal = (float)Math.Cos(arg);
             float timag = (float)Math.Sin(arg);
@@ -538,7 +538,7 @@ namespace OBDATEC
         }
 
         //位反转置换
-        private static void bitrp(float[] xreal, float[] ximag, int n)
+        private static void BitReverse(float[] xreal, float[] ximag, int n)
         {
             int i, j, a, b;
             int bits = 0;
@@ -596,9 +596,9 @@ namespace OBDATEC
         /// <summary>
         /// 取数组绝对值最大值及其位置
         /// </summary>
-        public static float GetAbsMaxValue(float[] pdatas, int datalen, out int zeroIndex)
+        public static float GetAbsMaxValue(float[] pdatas, int datalen, out int maxIndex)
         {
-            zeroIndex = 0;
+            maxIndex = 0;
             if (pdatas == null)
             {
                 return float.MaxValue;
@@ -609,7 +609,7 @@ namespace OBDATEC
                 if (fmaxdata < Math.Abs(pdatas[i]))
                 {
                     fmaxdata = Math.Abs(pdatas[i]);
-                    zeroIndex = i;
+                    maxIndex = i;
                 }
             }
             return fmaxdata;
@@ -694,7 +694,7 @@ namespace OBDATEC
                     }
                     else
                     {
-                        float slope = (float)(s[i].X - s[i - 1].X) / (float)(s[i].Y - s[i - 1].Y);
+                        float slope = (s[i].X - s[i - 1].X) / (s[i].Y - s[i - 1].Y);
                         d[count].X = (int)(s[i].X - slope * (s[i].Y - baseptY));
                         d[count].Y = baseptY;
                         count++;

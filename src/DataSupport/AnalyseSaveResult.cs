@@ -12,7 +12,7 @@ namespace OBDATEC
     /// <summary>
     /// 双面法分析结果保存类
     /// </summary>
-    public class DoubleAnalyseSaveReuslt
+    public class DoubleAnalyseSaveResult
     {
         /// <summary>
         /// 试件编号
@@ -78,7 +78,7 @@ namespace OBDATEC
         /// <summary>
         /// 混凝土强度
         /// </summary>
-        public int I32ConcrectRank { get; set; }
+        public int I32ConcreteRank { get; set; }
         /// <summary>
         /// 选中波形
         /// </summary>
@@ -149,19 +149,13 @@ namespace OBDATEC
                 dd.CopyValue(iETDataManage.CDataOperate.datas[i].CDoubleData);
                 this.LDoubleDatas.Add(dd);
 
-                int i32LowPass_1 = iETDataManage.CDataOperate.datas[i].LowPass[0];
-                this.I32LLowPass.Add(i32LowPass_1);
-                int i32LowPass_2 = iETDataManage.CDataOperate.datas[i].LowPass[1];
-                this.I32LLowPass.Add(i32LowPass_2);
-                int i32HighPass_1 = iETDataManage.CDataOperate.datas[i].HighPass[0];
-                this.I32LHighPass.Add(i32HighPass_1);
-                int i32HighPass_2 = iETDataManage.CDataOperate.datas[i].HighPass[1];
-                this.I32LHighPass.Add(i32HighPass_2);
+                this.I32LLowPass.Add(iETDataManage.CDataOperate.datas[i].LowPass[0]);
+                this.I32LLowPass.Add(iETDataManage.CDataOperate.datas[i].LowPass[1]);
+                this.I32LHighPass.Add(iETDataManage.CDataOperate.datas[i].HighPass[0]);
+                this.I32LHighPass.Add(iETDataManage.CDataOperate.datas[i].HighPass[1]);
 
-                float pf = iETDataManage.CDataOperate.datas[i].TimeExpend;
-                this.FLTimeExpend.Add(pf);
-                int i32Speed = iETDataManage.CDataOperate.datas[i].Speed;
-                this.I32LSurSpeed.Add(i32Speed);
+                this.FLTimeExpend.Add(iETDataManage.CDataOperate.datas[i].TimeExpend);
+                this.I32LSurSpeed.Add(iETDataManage.CDataOperate.datas[i].Speed);
             }
             
 
@@ -169,7 +163,7 @@ namespace OBDATEC
 
             FSection = iETDataManage.CDataOperate.Section;
             FPoissonRatio = iETDataManage.CDataOperate.FPoissonRatio;
-            I32ConcrectRank = iETDataManage.CDataOperate.I32ConcectRank;
+            I32ConcreteRank = iETDataManage.CDataOperate.I32ConcreteRank;
         }
         /// <summary>
         /// 读取本类数据
@@ -293,7 +287,7 @@ namespace OBDATEC
             offset += 4;
             FPoissonRatio = System.BitConverter.ToSingle(buffer, offset);
             offset += 4;
-            I32ConcrectRank = System.BitConverter.ToInt32(buffer, offset);
+            I32ConcreteRank = System.BitConverter.ToInt32(buffer, offset);
             offset += 4;
         }
         /// <summary>
@@ -411,7 +405,7 @@ namespace OBDATEC
             offset += 4;
             MyBitConvert.SingleInBytes(FPoissonRatio, buffer, offset);
             offset += 4;
-            MyBitConvert.Int32InBytes(I32ConcrectRank, buffer, offset);
+            MyBitConvert.Int32InBytes(I32ConcreteRank, buffer, offset);
             offset += 4;
 
         }
@@ -422,13 +416,13 @@ namespace OBDATEC
     public class AnalyseSaveResult
     {
         public CrackAnalyseSaveResult CCrackAnalyseSaveResult { get; set; }
-        public SingleAnalyseSaveReuslt CSingleAnalyseSaveReuslt { get; set; }
-        public DoubleAnalyseSaveReuslt CDoubleAnalyseSaveReuslt { get; set; }
+        public SingleAnalyseSaveResult CSingleAnalyseSaveResult { get; set; }
+        public DoubleAnalyseSaveResult CDoubleAnalyseSaveResult { get; set; }
         public AnalyseSaveResult()
         {
             CCrackAnalyseSaveResult = new CrackAnalyseSaveResult();
-            CSingleAnalyseSaveReuslt = new SingleAnalyseSaveReuslt();
-            CDoubleAnalyseSaveReuslt = new DoubleAnalyseSaveReuslt();
+            CSingleAnalyseSaveResult = new SingleAnalyseSaveResult();
+            CDoubleAnalyseSaveResult = new DoubleAnalyseSaveResult();
         }
         /// <summary>
         /// 获取数据长度
@@ -437,18 +431,18 @@ namespace OBDATEC
         /// <returns></returns>
         public int GetLength(int type)
         {
-            int pi = 0;
+            int length = 0;
             if (type == 0)
             {
-                pi = this.CCrackAnalyseSaveResult.GetLength();
+                length = this.CCrackAnalyseSaveResult.GetLength();
             }else if(type==1)
             {
-                pi = this.CSingleAnalyseSaveReuslt.GetLength();
+                length = this.CSingleAnalyseSaveResult.GetLength();
             }else if(type == 2)
             {
-                pi = this.CDoubleAnalyseSaveReuslt.GetLength();
+                length = this.CDoubleAnalyseSaveResult.GetLength();
             }
-            return pi;
+            return length;
         }
         /// <summary>
         /// 获取数据
@@ -461,10 +455,10 @@ namespace OBDATEC
                 CCrackAnalyseSaveResult.GetValue(iETDataManage);
             }else if (iETDataManage.EInfoType == InfoType.Double)
             {
-                CDoubleAnalyseSaveReuslt.GetValue(iETDataManage);
+                CDoubleAnalyseSaveResult.GetValue(iETDataManage);
             }else if(iETDataManage.EInfoType == InfoType.Single)
             {
-                CSingleAnalyseSaveReuslt.GetValue(iETDataManage);
+                CSingleAnalyseSaveResult.GetValue(iETDataManage);
             }
         }
         /// <summary>
@@ -479,10 +473,10 @@ namespace OBDATEC
                 CCrackAnalyseSaveResult.Read(buffer, (int)offset); 
             }else if (type == 1)
             {
-                CSingleAnalyseSaveReuslt.Read(buffer, (int)offset);
+                CSingleAnalyseSaveResult.Read(buffer, (int)offset);
             }else if (type == 2)
             {
-                CDoubleAnalyseSaveReuslt.Read(buffer, (int)offset);
+                CDoubleAnalyseSaveResult.Read(buffer, (int)offset);
             }
         }
         /// <summary>
@@ -497,10 +491,10 @@ namespace OBDATEC
                 CCrackAnalyseSaveResult.Write(ref buffer, (int)offset); 
             }else if (type == 1)
             {
-                CSingleAnalyseSaveReuslt.Write(ref buffer, (int)offset);
+                CSingleAnalyseSaveResult.Write(ref buffer, (int)offset);
             }else if (type == 2)
             {
-                CDoubleAnalyseSaveReuslt.Write(ref buffer, (int)offset);
+                CDoubleAnalyseSaveResult.Write(ref buffer, (int)offset);
             }
         }
     }

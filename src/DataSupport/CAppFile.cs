@@ -79,15 +79,15 @@ namespace OBDATEC
         /// <summary>
         /// 单通道弹性波分析
         /// </summary>
-        public SingleChannelAnaly singleChannelAnaly { get; set; }
+        public SingleChannelAnalysis singleChannelAnaly { get; set; }
         /// <summary>
         /// 双通道弹性波分析
         /// </summary>
-        public DoubleChannelAnaly doubleChannelAnaly { get; set; }
+        public DoubleChannelAnalysis doubleChannelAnaly { get; set; }
         /// <summary>
         /// 测裂缝分析
         /// </summary>
-        public CrackAnaly crackAnaly { get; set; }
+        public CrackAnalysis crackAnaly { get; set; }
         /// <summary>
         /// 分析结果
         /// </summary>
@@ -128,9 +128,9 @@ namespace OBDATEC
             samplePara = new SamplePara();
             chanPara = new ChanPara();
             sampleData = new SampleData();
-            singleChannelAnaly = new SingleChannelAnaly();
-            doubleChannelAnaly = new DoubleChannelAnaly();
-            crackAnaly = new CrackAnaly();
+            singleChannelAnaly = new SingleChannelAnalysis();
+            doubleChannelAnaly = new DoubleChannelAnalysis();
+            crackAnaly = new CrackAnalysis();
             analyseSaveResult = new AnalyseSaveResult();
             fileSuffixName = GetFileSuffixName();
         }
@@ -187,7 +187,7 @@ namespace OBDATEC
         {
             int i = 0;
             ParaPos paraPos = new ParaPos(); paraPos.Read(buffer, 40);
-            i = paraPos.AnalyResultPos;
+            i = paraPos.AnalyseResultPos;
             samplePara.Read(buffer, paraPos.SampleParaPos);
             if (myAppVersionInfo.softType == SoftType.Crack)//金属扶裂
             {
@@ -258,10 +258,10 @@ namespace OBDATEC
         /// <returns></returns>
         public bool OpenFile(string filePath)
         {
-            if (App.GIETDataManage.BIsDeal && IsOpen && App.MGDCurrentEWindowDefine == EWindowDefine.Main)
+            if (App.GIETDataManage.BIsModified && IsOpen && App.MGDCurrentEWindowDefine == EWindowDefine.Main)
             {
                 App.GIETDataManage.SwitchOpenFile();
-                App.GIETDataManage.BIsDeal = false;
+                App.GIETDataManage.BIsModified = false;
             }
             IsOpen = false;
             try
@@ -301,13 +301,13 @@ namespace OBDATEC
                 sampleData.Read(filedata, ParaPos.SampleDataPos,chanPara.Channels,samplePara.SampleLen);
                 if (samplePara.TestType == 4)//金属扶裂
                 {
-                    crackAnaly.Read(filedata, ParaPos.AnalyResultPos);
+                    crackAnaly.Read(filedata, ParaPos.AnalyseResultPos);
                 }else if (samplePara.TestType == 5)//超声波速
                 {
                     if (samplePara.SampleModel == 0) {
-                        singleChannelAnaly.Read(filedata, ParaPos.AnalyResultPos); // 单通道
+                        singleChannelAnaly.Read(filedata, ParaPos.AnalyseResultPos); // 单通道
                     }else if (samplePara.SampleModel == 1) {
-                        doubleChannelAnaly.Read(filedata, ParaPos.AnalyResultPos); // 双通道
+                        doubleChannelAnaly.Read(filedata, ParaPos.AnalyseResultPos); // 双通道
                     }
                     else
                     {
@@ -317,20 +317,19 @@ namespace OBDATEC
                 //读取分析结果数据段
                 if (fileHeader.IsFileAnalyseByPc)
                 {
-                    long l = orgLen;
                     if (samplePara.TestType == 4)//金属扶裂
                     {
-                        analyseSaveResult.Read(filedata, l, 0);
+                        analyseSaveResult.Read(filedata, orgLen, 0);
                     }
                     else if (samplePara.TestType == 5)//超声波速
                     {
                         if (samplePara.SampleModel == 0)
                         {
-                            analyseSaveResult.Read(filedata, l, 1); // 单通道
+                            analyseSaveResult.Read(filedata, orgLen, 1); // 单通道
                         }
                         else if (samplePara.SampleModel == 1)
                         {
-                            analyseSaveResult.Read(filedata, l, 2); // 双通道
+                            analyseSaveResult.Read(filedata, orgLen, 2); // 双通道
                         }
                         else
                         {
@@ -377,26 +376,26 @@ namespace OBDATEC
         public bool SaveFile(string filePath, IETDataManage iETDataManage)
         {
             byte[] filedata = null;
-            //brink 用于判断分析结果的测试类型的数据 0.金属扶裂 1.单通道 2.双通道
+            //resultType 用于判断分析结果的测试类型的数据 0.金属扶裂 1.单通道 2.双通道
             //获取分析结果
             analyseSaveResult.GetValue(iETDataManage);
-            int brink = 0;
+            int resultType = 0;
             if (iETDataManage.EInfoType == InfoType.Crack)
             {
-                brink = 0;
+                resultType = 0;
             }else if (iETDataManage.EInfoType == InfoType.Single)
             {
-                brink = 1;
+                resultType = 1;
             }else if (iETDataManage.EInfoType == InfoType.Double)
             {
-                brink = 2;
+                resultType = 2;
             }
             //获取分析结果数据
             analyseSaveResult.GetValue(iETDataManage);
-            filedata = new byte[orgLen + analyseSaveResult.GetLength(brink)];
+            filedata = new byte[orgLen + analyseSaveResult.GetLength(resultType)];
             Buffer.BlockCopy(orgBuff, 0, filedata, 0, orgLen);
             filedata[12] = 53;
-            analyseSaveResult.Write(ref filedata, orgLen, brink);
+            analyseSaveResult.Write(ref filedata, orgLen, resultType);
 
             return saveFile(filePath, filedata);
         }

@@ -192,8 +192,8 @@ namespace OBDATEC
             {
 
                 string strOldPath = string.Empty;
-                List<string[]> fileTempath = new List<string[]> ();
-                List<string> fileDocTemPath = new List<string>();
+                List<string[]> fileTempPath = new List<string[]> ();
+                List<string> fileDocTempPath = new List<string>();
                 List<bool[]> fileIsAnalyse = new List<bool[]>();
 
                 if (FileOpenDocumentIndex > 0)
@@ -205,7 +205,7 @@ namespace OBDATEC
 
                 for (int i = 0; i < FileDocumentPath.Count; i++)
                 {
-                    fileDocTemPath.Add(FileDocumentPath[i]);
+                    fileDocTempPath.Add(FileDocumentPath[i]);
                 }
 
                 for (int i = 0; i < FilePath.Count; i++)
@@ -224,7 +224,7 @@ namespace OBDATEC
                         ta[j] = IsFileAnalyse[i][j];
                     }
                     fileIsAnalyse.Add(ta);
-                    fileTempath.Add(ts);
+                    fileTempPath.Add(ts);
                 }
 
                 FilePath.Clear();
@@ -236,10 +236,10 @@ namespace OBDATEC
                     int nIndex = 0;
                     for (int j = 0; j < FileDocumentPath.Count; j++)
                     {
-                        if (FileDocumentPath[i].CompareTo(fileDocTemPath[j]) == 0)
+                        if (FileDocumentPath[i].CompareTo(fileDocTempPath[j]) == 0)
                         {
                             nIndex = j;
-                            FilePath.Add(fileTempath[nIndex]);
+                            FilePath.Add(fileTempPath[nIndex]);
                             IsFileAnalyse.Add(fileIsAnalyse[nIndex]);
                         }
                     }

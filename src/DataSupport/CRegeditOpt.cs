@@ -10,7 +10,7 @@ namespace OBDATEC
         /// <summary>
         /// 是否已经在 HKCU\Software 创建子项
         /// </summary>
-        public static bool HasRegedited = false;
+        public static bool HasRegistered = false;
         /// <summary>
         /// 公司名
         /// </summary>
@@ -27,17 +27,15 @@ namespace OBDATEC
             // 保存公司名
             if (string.IsNullOrEmpty(strCompanyName))
                 return false;
-            RegistryKey hkcu;
-            hkcu = Registry.CurrentUser;
             // 打开 Software 根项，获得写权限
-            RegistryKey hklmSoftware = hkcu.OpenSubKey("Software", true); // 读写
-            if (hklmSoftware == null)
+            RegistryKey hkcuSoftware = Registry.CurrentUser.OpenSubKey("Software", true); // 读写
+            if (hkcuSoftware == null)
                 return false;
             // 创建公司项
-            RegistryKey RegSelf = hklmSoftware.CreateSubKey(strCompanyName);
+            RegistryKey RegSelf = hkcuSoftware.CreateSubKey(strCompanyName);
             if (RegSelf == null)
             {
-                hklmSoftware.Close();
+                hkcuSoftware.Close();
                 return false;
             }
             // 获取应用程序的名字
@@ -45,23 +43,23 @@ namespace OBDATEC
             if (string.IsNullOrEmpty(softName))
             {
                 RegSelf.Close();
-                hklmSoftware.Close();
+                hkcuSoftware.Close();
                 return false;
             }
             // 创建本应用程序的注册表项
             RegistryKey RegsoftName = RegSelf.CreateSubKey(softName);
             // 创建完成
-            HasRegedited = (RegsoftName != null);
+            HasRegistered = (RegsoftName != null);
             // 创建完成
             if (RegsoftName != null)
                 RegsoftName.Close(); // 此语句很重要
             RegSelf.Close();
-            hklmSoftware.Close();
+            hkcuSoftware.Close();
 
             // 保存
             CompanyName = strCompanyName;
 
-            return HasRegedited;
+            return HasRegistered;
         }
 
         /// <summary>
@@ -103,7 +101,7 @@ namespace OBDATEC
         /// <param name="strDate"></param>
         /// <param name="strId"></param>
         /// <returns></returns>
-        public static bool GetProductRegestryInfo(out string strMode, out string strDate, out string strId)
+        public static bool GetProductRegistryInfo(out string strMode, out string strDate, out string strId)
         {
             strMode = "a"; strDate = ShareElement.DateTimeToStr(DateTime.Now, 0); strId = "";
             return GetCurrentAppRegistryKey()!=null;

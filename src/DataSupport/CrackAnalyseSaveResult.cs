@@ -119,18 +119,12 @@ namespace OBDATEC
                 CrackData cData = new CrackData();
                 cData.CopyValue(iETDataManage.CDataOperate.datas[i].CCrackData);
                 LCrackDatas.Add(cData);
-                int d0 = iETDataManage.CDataOperate.datas[i].LowPass[0];
-                I32LLowPass.Add(d0);
-                int d1 = iETDataManage.CDataOperate.datas[i].LowPass[1];
-                I32LLowPass.Add(d1);
-                int d2 = iETDataManage.CDataOperate.datas[i].HighPass[0];
-                I32LHighPass.Add(d2);
-                int d3 = iETDataManage.CDataOperate.datas[i].HighPass[1];
-                I32LHighPass.Add(d3);
-                float d5 = iETDataManage.CDataOperate.datas[i].TimeExpend;
-                FLTimeExpend.Add(d5);
-                int d6 = iETDataManage.CDataOperate.datas[i].Speed;
-                I32LSurSpeed.Add(d6);
+                I32LLowPass.Add(iETDataManage.CDataOperate.datas[i].LowPass[0]);
+                I32LLowPass.Add(iETDataManage.CDataOperate.datas[i].LowPass[1]);
+                I32LHighPass.Add(iETDataManage.CDataOperate.datas[i].HighPass[0]);
+                I32LHighPass.Add(iETDataManage.CDataOperate.datas[i].HighPass[1]);
+                FLTimeExpend.Add(iETDataManage.CDataOperate.datas[i].TimeExpend);
+                I32LSurSpeed.Add(iETDataManage.CDataOperate.datas[i].Speed);
 
             }
             CProjectMessage.CopyValue(iETDataManage.CProjectMessage);
@@ -161,7 +155,7 @@ namespace OBDATEC
             for(int i = 0;i < data ;i++)
             {
                 CrackData cData = new CrackData();
-                cData.I32CrackDeep = BitConverter.ToInt32(buffer, offset); offset += 4;
+                cData.I32CrackDepth = BitConverter.ToInt32(buffer, offset); offset += 4;
                 cData.L1 = BitConverter.ToInt32(buffer, offset); offset += 4;
                 cData.L2 = BitConverter.ToInt32(buffer, offset); offset += 4;
                 cData.L3 = BitConverter.ToInt32(buffer, offset); offset += 4;
@@ -237,7 +231,7 @@ namespace OBDATEC
             MyBitConvert.Int32InBytes(LCrackDatas.Count, buffer, offset); offset += 4;
             for (int i = 0; i < LCrackDatas.Count; i++)
             {
-                MyBitConvert.Int32InBytes(LCrackDatas[i].I32CrackDeep, buffer, offset); offset += 4;
+                MyBitConvert.Int32InBytes(LCrackDatas[i].I32CrackDepth, buffer, offset); offset += 4;
                 MyBitConvert.Int32InBytes(LCrackDatas[i].L1, buffer, offset); offset += 4;
                 MyBitConvert.Int32InBytes(LCrackDatas[i].L2, buffer, offset); offset += 4;
                 MyBitConvert.Int32InBytes(LCrackDatas[i].L3, buffer, offset); offset += 4;

@@ -6,12 +6,12 @@ namespace OBDATEC
 {
     public class DataOperate
     {
-        public float Inteval { get; set; }
+        public float Interval { get; set; }
         public int SampleLen { get; set; }
         public int CurIndex { get; set; } = 1;
         public float Section { get; set; }
         public float FPoissonRatio { get; set; }
-        public int I32ConcectRank { get; set; }
+        public int I32ConcreteRank { get; set; }
 
         public List<Data> datas { get; set; } = new List<Data>();
 
@@ -34,14 +34,14 @@ namespace OBDATEC
         {
             Clear();
             CurIndex = 1;
-            Inteval = cAppFile.samplePara.Inteval;
+            Interval = cAppFile.samplePara.Interval;
             SampleLen = cAppFile.samplePara.SampleLen;
             Section = cAppFile.samplePara.Section;
-            FPoissonRatio = cAppFile.projectInfo.Radio;
+            FPoissonRatio = cAppFile.projectInfo.PoissonRatio;
             bool isSingle = false;
             for (int hammerIndex = 0; hammerIndex < cAppFile.sampleData.Hammers; hammerIndex++)
             {
-                bool hasBct = false;
+                bool notAnalysed = false;
                 //得到每个锤击对应的数据以及相关参数
                 Data tempData = new Data();
                 tempData.Speed = 0;
@@ -64,8 +64,7 @@ namespace OBDATEC
                                 wave2[i] = cAppFile.sampleData.ChannelDatas[ch].Data[i];
                             }
                             //得到当前波形的最大值
-                            float max = myAlgorithm.GetAbsMaxValue(wave, SampleLen);
-                            tempData.FMaxValue.Add(max);
+                            tempData.FMaxValue.Add(myAlgorithm.GetAbsMaxValue(wave, SampleLen));
                             tempData.DataRet.Add(wave);
                             tempData.WaveData.Add(wave2);
                         }
@@ -78,8 +77,7 @@ namespace OBDATEC
                                 wave2[i] = cAppFile.sampleData.ChannelDatas[ch].Data[i];
                             }
                             //得到当前波形的最大值
-                            float max = myAlgorithm.GetAbsMaxValue(wave, SampleLen);
-                            tempData.FMaxValue.Add(max);
+                            tempData.FMaxValue.Add(myAlgorithm.GetAbsMaxValue(wave, SampleLen));
                             tempData.DataRet.Add(wave);
                             tempData.WaveData.Add(wave2);
                         }
@@ -87,7 +85,7 @@ namespace OBDATEC
                     //是否分析过
                     if (cAppFile.crackAnaly.BIsAnalyse)
                     {
-                        tempData.CCrackData.I32CrackDeep = cAppFile.crackAnaly.I32CrackDepth;
+                        tempData.CCrackData.I32CrackDepth = cAppFile.crackAnaly.I32CrackDepth;
                         tempData.CCrackData.L1 = cAppFile.crackAnaly.I32L1;
                         tempData.CCrackData.L2 = cAppFile.crackAnaly.I32L2;
                         tempData.CCrackData.L3 = cAppFile.crackAnaly.I32L3;
@@ -109,7 +107,7 @@ namespace OBDATEC
                     }
                     else
                     {
-                        tempData.CCrackData.I32CrackDeep = 0;
+                        tempData.CCrackData.I32CrackDepth = 0;
                         tempData.CCrackData.L1 = cAppFile.samplePara.Sensor1Dis;
                         tempData.CCrackData.L2 = cAppFile.samplePara.Sensor2Dis;
                         tempData.CCrackData.L3 = cAppFile.samplePara.HammerDis;
@@ -125,7 +123,7 @@ namespace OBDATEC
                         tempData.MoveH.Add(0);
                         tempData.MoveV.Add(0);
                         tempData.MoveV.Add(0);
-                        tempData.TimeExpend = Inteval * SampleLen;
+                        tempData.TimeExpend = Interval * SampleLen;
                         tempData.Speed = cAppFile.samplePara.Speed;
                     }
                     //是否经过PC分析过
@@ -178,8 +176,7 @@ namespace OBDATEC
                                 wave2[i] = cAppFile.sampleData.ChannelDatas[ch].Data[i];
                             }
                             //得到当前波形的最大值
-                            float max = myAlgorithm.GetAbsMaxValue(wave, SampleLen);
-                            tempData.FMaxValue.Add(max);
+                            tempData.FMaxValue.Add(myAlgorithm.GetAbsMaxValue(wave, SampleLen));
                             tempData.DataRet.Add(wave);
                             tempData.WaveData.Add(wave2);
                         }
@@ -192,8 +189,7 @@ namespace OBDATEC
                                 wave2[i] = cAppFile.sampleData.ChannelDatas[ch].Data[i];
                             }
                             //得到当前波形的最大值
-                            float max = myAlgorithm.GetAbsMaxValue(wave, SampleLen);
-                            tempData.FMaxValue.Add(max);
+                            tempData.FMaxValue.Add(myAlgorithm.GetAbsMaxValue(wave, SampleLen));
                             tempData.DataRet.Add(wave);
                             tempData.WaveData.Add(wave2);
                         }
@@ -220,7 +216,7 @@ namespace OBDATEC
                     }
                     else
                     {
-                        tempData.CDoubleData.I32DeltaL = cAppFile.samplePara.DsFabs;
+                        tempData.CDoubleData.I32DeltaL = cAppFile.samplePara.DeltaDistance;
                         tempData.CDoubleData.Index1 = 0;
                         tempData.CDoubleData.Index2 = 0;
                         tempData.CDoubleData.A1 = tempData.GetAMax(0);
@@ -233,7 +229,7 @@ namespace OBDATEC
                         tempData.MoveH.Add(0);
                         tempData.MoveV.Add(0);
                         tempData.MoveV.Add(0);
-                        tempData.TimeExpend = Inteval * SampleLen;
+                        tempData.TimeExpend = Interval * SampleLen;
                         tempData.Speed = cAppFile.samplePara.Speed;
                     }
                     //是否经过PC分析过
@@ -254,20 +250,20 @@ namespace OBDATEC
                         }
                         for (int i = 0; i < SampleLen; i++)
                         {
-                            tempData.DataRet[0][i] = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.LFWaveData[analysePCIndex][i];
-                            tempData.DataRet[1][i] = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.LFWaveData[analysePCIndex + 1][i];
+                            tempData.DataRet[0][i] = cAppFile.analyseSaveResult.CDoubleAnalyseSaveResult.LFWaveData[analysePCIndex][i];
+                            tempData.DataRet[1][i] = cAppFile.analyseSaveResult.CDoubleAnalyseSaveResult.LFWaveData[analysePCIndex + 1][i];
                         }
-                        tempData.CDoubleData.CopyValue(cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.LDoubleDatas[hammerIndex]);
-                        tempData.HighPass[0] = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.I32LHighPass[analysePCIndex];
-                        tempData.HighPass[1] = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.I32LHighPass[analysePCIndex + 1];
-                        tempData.LowPass[0] = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.I32LLowPass[analysePCIndex];
-                        tempData.LowPass[1] = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.I32LLowPass[analysePCIndex + 1];
-                        tempData.TimeExpend = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.FLTimeExpend[hammerIndex];
-                        tempData.Speed = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.I32LSurSpeed[hammerIndex];
-                        CurIndex = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.I32SelectWave;
-                        Section = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.FSection;
-                        FPoissonRatio = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.FPoissonRatio;
-                        I32ConcectRank = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.I32ConcrectRank;
+                        tempData.CDoubleData.CopyValue(cAppFile.analyseSaveResult.CDoubleAnalyseSaveResult.LDoubleDatas[hammerIndex]);
+                        tempData.HighPass[0] = cAppFile.analyseSaveResult.CDoubleAnalyseSaveResult.I32LHighPass[analysePCIndex];
+                        tempData.HighPass[1] = cAppFile.analyseSaveResult.CDoubleAnalyseSaveResult.I32LHighPass[analysePCIndex + 1];
+                        tempData.LowPass[0] = cAppFile.analyseSaveResult.CDoubleAnalyseSaveResult.I32LLowPass[analysePCIndex];
+                        tempData.LowPass[1] = cAppFile.analyseSaveResult.CDoubleAnalyseSaveResult.I32LLowPass[analysePCIndex + 1];
+                        tempData.TimeExpend = cAppFile.analyseSaveResult.CDoubleAnalyseSaveResult.FLTimeExpend[hammerIndex];
+                        tempData.Speed = cAppFile.analyseSaveResult.CDoubleAnalyseSaveResult.I32LSurSpeed[hammerIndex];
+                        CurIndex = cAppFile.analyseSaveResult.CDoubleAnalyseSaveResult.I32SelectWave;
+                        Section = cAppFile.analyseSaveResult.CDoubleAnalyseSaveResult.FSection;
+                        FPoissonRatio = cAppFile.analyseSaveResult.CDoubleAnalyseSaveResult.FPoissonRatio;
+                        I32ConcreteRank = cAppFile.analyseSaveResult.CDoubleAnalyseSaveResult.I32ConcreteRank;
                     }
                 }
                 else if (infoType == InfoType.Single)//单通道
@@ -287,8 +283,7 @@ namespace OBDATEC
                                 wave[i] = cAppFile.sampleData.ChannelDatas[ch].Data[i];
                                 wave2[i] = cAppFile.sampleData.ChannelDatas[ch].Data[i];
                             }
-                            float max = myAlgorithm.GetAbsMaxValue(wave, SampleLen);
-                            tempData.FMaxValue.Add(max);
+                            tempData.FMaxValue.Add(myAlgorithm.GetAbsMaxValue(wave, SampleLen));
                             tempData.DataRet.Add(wave);
                             tempData.WaveData.Add(wave2);
                         }
@@ -299,41 +294,40 @@ namespace OBDATEC
                                 wave[i] = cAppFile.sampleData.ChannelDatas[ch].Data[i];
                                 wave2[i] = cAppFile.sampleData.ChannelDatas[ch].Data[i];
                             }
-                            float max = myAlgorithm.GetAbsMaxValue(wave, SampleLen);
-                            tempData.FMaxValue.Add(max);
+                            tempData.FMaxValue.Add(myAlgorithm.GetAbsMaxValue(wave, SampleLen));
                             tempData.DataRet.Add(wave);
                             tempData.WaveData.Add(wave2);
                         }
                     }
                     //是否分析过
-                    if (cAppFile.singleChannelAnaly.BIsAnaly)
+                    if (cAppFile.singleChannelAnaly.BIsAnalyse)
                     {
                         if (hammerIndex + 1 == cAppFile.singleChannelAnaly.I32HammerNo)
                             CurIndex = hammerIndex + 1;
-                        tempData.CSingleData.SpecturmLen = SampleLen;
-                        tempData.CSingleData.SpecturmExpend = 80000;
-                        tempData.CSingleData.IndexSpecturm = cAppFile.singleChannelAnaly.I32SpectumIndex;
+                        tempData.CSingleData.SpectrumLen = SampleLen;
+                        tempData.CSingleData.SpectrumExpend = 80000;
+                        tempData.CSingleData.IndexSpectrum = cAppFile.singleChannelAnaly.I32SpectrumIndex;
                         tempData.CSingleData.Thickness = cAppFile.singleChannelAnaly.I32Thickness;
                         tempData.HighPass.Add(cAppFile.singleChannelAnaly.I32HighPass);
                         tempData.LowPass.Add(cAppFile.singleChannelAnaly.I32LowPass);
                         tempData.MoveH.Add(0);
                         tempData.MoveV.Add(0);
-                        tempData.TimeExpend = Inteval * SampleLen;
+                        tempData.TimeExpend = Interval * SampleLen;
                         tempData.Speed = cAppFile.singleChannelAnaly.I32SurSpeed;
                         CurIndex = cAppFile.singleChannelAnaly.I32HammerNo;
 
                     }
                     else
                     {
-                        tempData.CSingleData.SpecturmLen = SampleLen;
-                        tempData.CSingleData.SpecturmExpend = 80000;
-                        tempData.CSingleData.IndexSpecturm = 0;
+                        tempData.CSingleData.SpectrumLen = SampleLen;
+                        tempData.CSingleData.SpectrumExpend = 80000;
+                        tempData.CSingleData.IndexSpectrum = 0;
                         tempData.CSingleData.Thickness = cAppFile.samplePara.Thickness;
                         tempData.HighPass.Add(cAppFile.samplePara.HighPass);
                         tempData.LowPass.Add(cAppFile.samplePara.LowPass);
                         tempData.MoveH.Add(0);
                         tempData.MoveV.Add(0);
-                        tempData.TimeExpend = Inteval * SampleLen;
+                        tempData.TimeExpend = Interval * SampleLen;
                         tempData.Speed = cAppFile.samplePara.Speed;
                         isSingle = true;
                     }
@@ -342,32 +336,32 @@ namespace OBDATEC
                     {
                         for (int i = 0; i < SampleLen; i++)
                         {
-                            tempData.DataRet[0][i] = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.LFWaveData[hammerIndex][i];
+                            tempData.DataRet[0][i] = cAppFile.analyseSaveResult.CSingleAnalyseSaveResult.LFWaveData[hammerIndex][i];
                         }
-                        tempData.CSingleData.CopyValue(cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.LSingleDatas[hammerIndex]);
-                        tempData.HighPass[0] = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.I32LHighPass[hammerIndex];
-                        tempData.LowPass[0] = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.I32LLowPass[hammerIndex];
-                        tempData.TimeExpend = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.FLTimeExpend[hammerIndex];
-                        tempData.Speed = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.I32LSurSpeed[hammerIndex];
+                        tempData.CSingleData.CopyValue(cAppFile.analyseSaveResult.CSingleAnalyseSaveResult.LSingleDatas[hammerIndex]);
+                        tempData.HighPass[0] = cAppFile.analyseSaveResult.CSingleAnalyseSaveResult.I32LHighPass[hammerIndex];
+                        tempData.LowPass[0] = cAppFile.analyseSaveResult.CSingleAnalyseSaveResult.I32LLowPass[hammerIndex];
+                        tempData.TimeExpend = cAppFile.analyseSaveResult.CSingleAnalyseSaveResult.FLTimeExpend[hammerIndex];
+                        tempData.Speed = cAppFile.analyseSaveResult.CSingleAnalyseSaveResult.I32LSurSpeed[hammerIndex];
                         //自动选择波形为之前保存波形
-                        CurIndex = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.I32SelectWave;
-                        Section = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.FSection;
-                        FPoissonRatio = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.FPoissonRatio;
-                        I32ConcectRank = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.I32ConcrectRank;
+                        CurIndex = cAppFile.analyseSaveResult.CSingleAnalyseSaveResult.I32SelectWave;
+                        Section = cAppFile.analyseSaveResult.CSingleAnalyseSaveResult.FSection;
+                        FPoissonRatio = cAppFile.analyseSaveResult.CSingleAnalyseSaveResult.FPoissonRatio;
+                        I32ConcreteRank = cAppFile.analyseSaveResult.CSingleAnalyseSaveResult.I32ConcreteRank;
                         isSingle = false;
                     }
                     else
                     {
-                        hasBct = true;
+                        notAnalysed = true;
                     }
                 }
                 datas.Add(tempData);
-                if (hasBct)
+                if (notAnalysed)
                 {
                     CalSpectrumData(hammerIndex);
                 }
             }
-            //如果为单通道且未分析过，需计算每个锤击频谱的最大峰值，重新赋值IndexSpecturm并计算波速
+            //如果为单通道且未分析过，需计算每个锤击频谱的最大峰值，重新赋值IndexSpectrum并计算波速
             if (isSingle)
             {
                 int lastIndex = CurIndex;
@@ -375,15 +369,15 @@ namespace OBDATEC
                 for (int hammerIndex = 0; hammerIndex < datas.Count; hammerIndex++)
                 {
                     CurIndex = hammerIndex + 1;
-                    for (int i = 0; i < datas[CurIndex - 1].CSingleData.SpecturmData.Length / 2; i++)
+                    for (int i = 0; i < datas[CurIndex - 1].CSingleData.SpectrumData.Length / 2; i++)
                     {
-                        if (datas[CurIndex - 1].CSingleData.SpecturmData[tempMaxIndex] < datas[CurIndex - 1].CSingleData.SpecturmData[i])
+                        if (datas[CurIndex - 1].CSingleData.SpectrumData[tempMaxIndex] < datas[CurIndex - 1].CSingleData.SpectrumData[i])
                         {
                             tempMaxIndex = i;
                         }
                     }
-                    datas[CurIndex - 1].CSingleData.IndexSpecturm = tempMaxIndex;
-                    CaculateSpeed();
+                    datas[CurIndex - 1].CSingleData.IndexSpectrum = tempMaxIndex;
+                    CalculateSpeed();
                 }
                 CurIndex = lastIndex;
             }
@@ -403,11 +397,11 @@ namespace OBDATEC
         /// 将所有频谱跨度改为参数
         /// </summary>
         /// <param name="specturm"></param>
-        public void SetSpecturmExpend(int specturm)
+        public void SetSpectrumExpend(int specturm)
         {
             for (int i = 0; i < datas.Count; i++)
             {
-                datas[i].CSingleData.SpecturmExpend = specturm;
+                datas[i].CSingleData.SpectrumExpend = specturm;
             }
         }
         /// <summary>
@@ -589,8 +583,8 @@ namespace OBDATEC
                     datas[CurIndex - 1].MoveV[j] = 0;
                     datas[CurIndex - 1].IsCopy[j] = false;
                     //时域跨度及频谱跨度恢复成默认值
-                    datas[CurIndex - 1].TimeExpend = Inteval * SampleLen;
-                    datas[CurIndex - 1].CSingleData.SpecturmExpend = 80000;
+                    datas[CurIndex - 1].TimeExpend = Interval * SampleLen;
+                    datas[CurIndex - 1].CSingleData.SpectrumExpend = 80000;
                 }
             }
         }
@@ -609,7 +603,7 @@ namespace OBDATEC
                     //是否分析过
                     if (cAppFile.crackAnaly.BIsAnalyse)
                     {
-                        datas[i].CCrackData.I32CrackDeep = cAppFile.crackAnaly.I32CrackDepth;
+                        datas[i].CCrackData.I32CrackDepth = cAppFile.crackAnaly.I32CrackDepth;
                         datas[i].CCrackData.L1 = cAppFile.crackAnaly.I32L1;
                         datas[i].CCrackData.L2 = cAppFile.crackAnaly.I32L2;
                         datas[i].CCrackData.L3 = cAppFile.crackAnaly.I32L3;
@@ -626,7 +620,7 @@ namespace OBDATEC
                     }
                     else
                     {
-                        datas[i].CCrackData.I32CrackDeep = 0;
+                        datas[i].CCrackData.I32CrackDepth = 0;
                         datas[i].CCrackData.L1 = cAppFile.samplePara.Sensor1Dis;
                         datas[i].CCrackData.L2 = cAppFile.samplePara.Sensor2Dis;
                         datas[i].CCrackData.L3 = cAppFile.samplePara.HammerDis;
@@ -638,7 +632,7 @@ namespace OBDATEC
                         datas[i].HighPass[1] = cAppFile.samplePara.HighPass;
                         datas[i].LowPass[0] = cAppFile.samplePara.LowPass;
                         datas[i].LowPass[1] = cAppFile.samplePara.LowPass;
-                        datas[i].TimeExpend = Inteval * SampleLen;
+                        datas[i].TimeExpend = Interval * SampleLen;
                         datas[i].Speed = cAppFile.samplePara.Speed;
                     }
                 }
@@ -651,50 +645,50 @@ namespace OBDATEC
                     RecoverCurWave();
                     //是否分析过
 
-                    bool hasBct = false;
-                    if (cAppFile.singleChannelAnaly.BIsAnaly)
+                    bool notAnalysed = false;
+                    if (cAppFile.singleChannelAnaly.BIsAnalyse)
                     {
                         if (i + 1 == cAppFile.singleChannelAnaly.I32HammerNo)
                             CurIndex = i + 1;
-                        datas[i].CSingleData.SpecturmLen = SampleLen;
-                        datas[i].CSingleData.SpecturmExpend = 80000;
-                        datas[i].CSingleData.IndexSpecturm = cAppFile.singleChannelAnaly.I32SpectumIndex;
+                        datas[i].CSingleData.SpectrumLen = SampleLen;
+                        datas[i].CSingleData.SpectrumExpend = 80000;
+                        datas[i].CSingleData.IndexSpectrum = cAppFile.singleChannelAnaly.I32SpectrumIndex;
                         datas[i].CSingleData.Thickness = cAppFile.singleChannelAnaly.I32Thickness;
                         datas[i].HighPass[0] = cAppFile.singleChannelAnaly.I32HighPass;
                         datas[i].LowPass[0] = cAppFile.singleChannelAnaly.I32LowPass;
                         datas[i].MoveH[0] = 0;
                         datas[i].MoveV[0] = 0;
-                        datas[i].TimeExpend = Inteval * SampleLen;
+                        datas[i].TimeExpend = Interval * SampleLen;
                         datas[i].Speed = cAppFile.singleChannelAnaly.I32SurSpeed;
                         CurIndex = cAppFile.singleChannelAnaly.I32HammerNo;
 
                     }
                     else
                     {
-                        datas[i].CSingleData.SpecturmLen = SampleLen;
-                        datas[i].CSingleData.SpecturmExpend = 80000;
-                        datas[i].CSingleData.IndexSpecturm = 0;
+                        datas[i].CSingleData.SpectrumLen = SampleLen;
+                        datas[i].CSingleData.SpectrumExpend = 80000;
+                        datas[i].CSingleData.IndexSpectrum = 0;
                         datas[i].CSingleData.Thickness = cAppFile.samplePara.Thickness;
                         datas[i].HighPass[0] = cAppFile.samplePara.HighPass;
                         datas[i].LowPass[0] = cAppFile.samplePara.LowPass;
                         datas[i].MoveH[0] = 0;
                         datas[i].MoveV[0] = 0;
-                        datas[i].TimeExpend = Inteval * SampleLen;
+                        datas[i].TimeExpend = Interval * SampleLen;
                         datas[i].Speed = cAppFile.samplePara.Speed;
-                        hasBct = true;
+                        notAnalysed = true;
                     }
 
                     CalSpectrumData(i);
-                    if (hasBct)
+                    if (notAnalysed)
                     {
                         int maxIndex = 0;
-                        for (int j = 1; j < datas[i].CSingleData.SpecturmData.Length / 2; j++)
+                        for (int j = 1; j < datas[i].CSingleData.SpectrumData.Length / 2; j++)
                         {
-                            if (datas[i].CSingleData.SpecturmData[maxIndex] < datas[i].CSingleData.SpecturmData[j])
+                            if (datas[i].CSingleData.SpectrumData[maxIndex] < datas[i].CSingleData.SpectrumData[j])
                                 maxIndex = j;
                         }
-                        datas[i].CSingleData.IndexSpecturm = maxIndex;
-                        CaculateSpeed();
+                        datas[i].CSingleData.IndexSpectrum = maxIndex;
+                        CalculateSpeed();
 
                     }
                 }
@@ -727,7 +721,7 @@ namespace OBDATEC
                     }
                     else
                     {
-                        datas[i].CDoubleData.I32DeltaL = cAppFile.samplePara.DsFabs;
+                        datas[i].CDoubleData.I32DeltaL = cAppFile.samplePara.DeltaDistance;
                         datas[i].CDoubleData.Index1 = 0;
                         datas[i].CDoubleData.Index2 = 0;
                         datas[i].CDoubleData.A1 = datas[i].GetAMax(0);
@@ -740,7 +734,7 @@ namespace OBDATEC
                         datas[i].MoveH[1] = 0;
                         datas[i].MoveV[0] = 0;
                         datas[i].MoveV[1] = 0;
-                        datas[i].TimeExpend = Inteval * SampleLen;
+                        datas[i].TimeExpend = Interval * SampleLen;
                         datas[i].Speed = cAppFile.samplePara.Speed;
                     }
                 }
@@ -771,7 +765,7 @@ namespace OBDATEC
 
         private void FilterAmend(bool bLowFilter, ref float[] tempSourceData, int chn)
         {
-            int Hole_Data = 0;
+            int startPoint = 0;
             int dataLen = SampleLen;
 
             int offSet = (255 * dataLen) / 1024;
@@ -789,7 +783,7 @@ namespace OBDATEC
             int MaxPoint2 = 0;
             float max = Math.Abs(tempSourceData[0]);
 
-            for (int i = Hole_Data; i < Hole_Data + offSet; i++)
+            for (int i = startPoint; i < startPoint + offSet; i++)
             {
                 if (Math.Abs(tempSourceData[i]) > max)
                 {
@@ -809,11 +803,11 @@ namespace OBDATEC
                 ReceiveData[i] = 0.0f;
             if (bLowFilter)
             {
-                myAlgorithm.LowpassFilter(Source1Data, ReceiveData, dataLen * 2, Inteval, nCutOffFrequency);
+                myAlgorithm.LowpassFilter(Source1Data, ReceiveData, dataLen * 2, Interval, nCutOffFrequency);
             }
             else
             {
-                myAlgorithm.HighpassFilter(Source1Data, ReceiveData, dataLen * 2, Inteval, nHighPass);
+                myAlgorithm.HighpassFilter(Source1Data, ReceiveData, dataLen * 2, Interval, nHighPass);
             }
             for (int i = dataLen / 2; i < dataLen * 3 / 2; i++)
             {
@@ -892,13 +886,13 @@ namespace OBDATEC
             //先考虑将波形数据从时域域转换频域： 
             float[] tPower = new float[SampleLen];
             float[] tIm = new float[SampleLen];
-            float temMax = (float)(datas[index].FMaxValue[0] * datas[index].MoveV[0] / 100.0); //计算偏移量 波形沿中轴 上下 平移 
+            float offsetV = (float)(datas[index].FMaxValue[0] * datas[index].MoveV[0] / 100.0); //计算偏移量 波形沿中轴 上下 平移 
 
 
             for (int i = 0; i < datas[index].DataRet[0].Length; i++)
             {
                 tIm[i] = 0;
-                tPower[i] = datas[index].DataRet[0][i] + temMax; //抬升一定的偏移量    波形沿中轴 上下 平移  
+                tPower[i] = datas[index].DataRet[0][i] + offsetV; //抬升一定的偏移量    波形沿中轴 上下 平移  
             }
             if (datas[index].MoveH[0] > 0) //波形向右平移
             {
@@ -930,11 +924,11 @@ namespace OBDATEC
                 tPower[i] = (float)Math.Sqrt(tPower[i] * tPower[i] + tIm[i] * tIm[i]) / 314;//归一化
             }
 
-            if (datas[index].CSingleData.SpecturmData == null)
-                datas[index].CSingleData.SpecturmData = new float[SampleLen];
+            if (datas[index].CSingleData.SpectrumData == null)
+                datas[index].CSingleData.SpectrumData = new float[SampleLen];
             for (int i = 0; i < SampleLen; i++)
             {
-                datas[index].CSingleData.SpecturmData[i] = tPower[i];
+                datas[index].CSingleData.SpectrumData[i] = tPower[i];
             }
         }
 
@@ -946,12 +940,12 @@ namespace OBDATEC
         /// <summary>
         /// 计算裂缝深度
         /// </summary>
-        public void CalCrackDeep()
+        public void CalCrackDepth()
         {
             if (datas.Count > 0 && CurIndex <= datas.Count)
             {
-                float Tmin = datas[CurIndex - 1].CCrackData.Index1 * Inteval;//最上面波的时间
-                float Tmax = datas[CurIndex - 1].CCrackData.Index2 * Inteval;//最下面波的时间
+                float Tmin = datas[CurIndex - 1].CCrackData.Index1 * Interval;//最上面波的时间
+                float Tmax = datas[CurIndex - 1].CCrackData.Index2 * Interval;//最下面波的时间
                 float Timedifference = Tmax - Tmin;
                 float middle = (float)(Math.Pow((datas[CurIndex - 1].Speed * Timedifference * 0.000001) + (datas[CurIndex - 1].CCrackData.L1 * 1) * 0.001, 2));
                 middle /= 4;
@@ -960,11 +954,11 @@ namespace OBDATEC
 
                 if (middle < middle2)
                 {
-                    datas[CurIndex - 1].CCrackData.I32CrackDeep = 0;
+                    datas[CurIndex - 1].CCrackData.I32CrackDepth = 0;
                 }
                 else
                 {
-                    datas[CurIndex - 1].CCrackData.I32CrackDeep = (int)Math.Round(Math.Sqrt(middle - middle2) * 1000);
+                    datas[CurIndex - 1].CCrackData.I32CrackDepth = (int)Math.Round(Math.Sqrt(middle - middle2) * 1000);
                 }
             }
         }
@@ -978,7 +972,7 @@ namespace OBDATEC
             if (App.GIETDataManage.EInfoType == InfoType.Double)
             {
                 Section = value;
-                CaculateSpeed();
+                CalculateSpeed();
             }
             else
             {
@@ -989,23 +983,23 @@ namespace OBDATEC
         /// <summary>
         /// 计算双通道或单通道的波速
         /// </summary>
-        public int CaculateSpeed()
+        public int CalculateSpeed()
         {
             if (App.GIETDataManage.EInfoType == InfoType.Double)
             {
                 int curIndex = CurIndex;
-                float fTimeExpend = Math.Abs(datas[curIndex - 1].CDoubleData.Index1 - datas[curIndex - 1].CDoubleData.Index2) * Inteval;
-                int fa = (int)(datas[curIndex - 1].CDoubleData.I32DeltaL / fTimeExpend * 1000 * Section); //换算单位
+                float fTimeExpend = Math.Abs(datas[curIndex - 1].CDoubleData.Index1 - datas[curIndex - 1].CDoubleData.Index2) * Interval;
+                int speed = (int)(datas[curIndex - 1].CDoubleData.I32DeltaL / fTimeExpend * 1000 * Section); //换算单位
                 if (datas[curIndex - 1].CDoubleData.Index1 == datas[curIndex - 1].CDoubleData.Index2)
-                    fa = 0;
-                datas[curIndex - 1].Speed = fa;
+                    speed = 0;
+                datas[curIndex - 1].Speed = speed;
             }
             else if (App.GIETDataManage.EInfoType == InfoType.Single)
             {
                 int curIndex = CurIndex;
                 int thickness = datas[curIndex - 1].CSingleData.Thickness;
-                int index = datas[curIndex - 1].CSingleData.IndexSpecturm;
-                float frequency = (float)(1000000.0 * index / (Inteval * SampleLen));
+                int index = datas[curIndex - 1].CSingleData.IndexSpectrum;
+                float frequency = (float)(1000000.0 * index / (Interval * SampleLen));
                 datas[curIndex - 1].Speed = (int)((thickness * 2 * frequency) / 1000);
             }
             return 0;

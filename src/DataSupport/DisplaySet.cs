@@ -141,17 +141,17 @@ namespace OBDATEC
         public void Read(XmlNodeList nodes)
         {
             XmlElement xmlnode = nodes[0] as XmlElement;
-            bool IsLine = false;
+            bool IsFind = false;
             for (int i = 0; i < nodes.Count; i++)
             {
                 if ((nodes[i] as XmlElement).LastChild.Name == "DisplaySetting")
                 {
                     xmlnode = nodes[i] as XmlElement;
-                    IsLine = true;
+                    IsFind = true;
                     break;
                 }
             }
-            if (IsLine)
+            if (IsFind)
             {
 
                 int count = 0;
@@ -164,11 +164,11 @@ namespace OBDATEC
                     System.Windows.Media.Color clr;
                     Tools.XmlHelper.GetElementValue(xmlnode, "WaveClr" + i, out clr);
 
-                    int thinKnes = 0;
-                    Tools.XmlHelper.GetElementValue(xmlnode, "WaveThin" + i, out thinKnes);
+                    int thickness = 0;
+                    Tools.XmlHelper.GetElementValue(xmlnode, "WaveThin" + i, out thickness);
 
                     _waveClr.Add(clr);
-                    _waveThin.Add(thinKnes);
+                    _waveThin.Add(thickness);
                 }
                 Tools.XmlHelper.GetElementValue(xmlnode, "MidLineClr", out _midLineClr);
                 Tools.XmlHelper.GetElementValue(xmlnode, "MidLineThin", out _midLineThin);

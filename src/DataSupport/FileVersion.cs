@@ -10,13 +10,13 @@ namespace OBDATEC
         private string szVersion = "5.0.0";
         private string szDate = "20160901";
         private byte _fileSourceNum = 5;
-        private byte _importantNum = 0;
+        private byte _majorNum = 0;
         private byte _minorNum = 0;
 
         public string VersionString { get { return szVersion; } }
         public string DateString { get { return szDate; } }
         public byte FileSourceNum { get { return _fileSourceNum; } }
-        public byte ImportantNum { get { return _importantNum; } }
+        public byte MajorNum { get { return _majorNum; } }
         public byte MinorNum { get { return _minorNum; } }
 
         public FileVersion() 
@@ -27,19 +27,19 @@ namespace OBDATEC
         public bool ParseFileVersion(byte[] bytes,int bytelen = 40)
         {
             string sVersion = Encoding.UTF8.GetString(bytes, 0, 40);
-            char[] sepation = { '-', '-', '-' };
-            string[] segmentations = sVersion.Split(sepation, 4);
+            char[] separators = { '-', '-', '-' };
+            string[] segmentations = sVersion.Split(separators, 4);
             if (segmentations == null || segmentations.Length < 4) return false;
             if(segmentations[0].CompareTo(szCompany)!=0) return false;
             if(segmentations[1].CompareTo(szMachine)!=0) return false;
-            sepation[0] = '.';
-            sepation[1] = '.';
-            sepation[2] = '.';
-            string[] verseg = segmentations[2].Split(sepation,3);
+            separators[0] = '.';
+            separators[1] = '.';
+            separators[2] = '.';
+            string[] verseg = segmentations[2].Split(separators,3);
             if (verseg == null || verseg.Length < 3) return false;
             szVersion = segmentations[2];
             _fileSourceNum = byte.Parse(verseg[0]);
-            _importantNum = byte.Parse(verseg[1]);
+            _majorNum = byte.Parse(verseg[1]);
             _minorNum = byte.Parse(verseg[2]);
             szDate = segmentations[3].TrimEnd((char)0);
             return true;
@@ -68,7 +68,7 @@ namespace OBDATEC
             szVersion = "5.0.0";
             szDate = "20160901";
             _fileSourceNum = 5;
-            _importantNum = 0;
+            _majorNum = 0;
             _minorNum = 0;
         }
     }

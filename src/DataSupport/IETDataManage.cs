@@ -40,7 +40,7 @@ namespace OBDATEC
 
         public FillMode Fill { get; set; } = FillMode.Nofill;
 
-        public bool BIsDeal { get; set; }
+        public bool BIsModified { get; set; }
 
         /// <summary>
         /// 选择通道
@@ -108,7 +108,7 @@ namespace OBDATEC
             CDataOperate.SetValue(cAppFile, EInfoType);
             SetTestMessage(cAppFile);
             CProjectMessage.SetValue(cAppFile, false);
-            BIsDeal = false;
+            BIsModified = false;
         }
 
         /// <summary>
@@ -151,8 +151,8 @@ namespace OBDATEC
         /// </summary>
         public void SetSpectrumIndex(int index)
         {
-            CDataOperate.datas[CDataOperate.CurIndex - 1].CSingleData.IndexSpecturm = index;
-            CDataOperate.CaculateSpeed();
+            CDataOperate.datas[CDataOperate.CurIndex - 1].CSingleData.IndexSpectrum = index;
+            CDataOperate.CalculateSpeed();
             SwitchSingleMessage(true);
         }
 
@@ -199,15 +199,15 @@ namespace OBDATEC
             int CurIndex = CDataOperate.CurIndex;
             if (CurIndex <= CDataOperate.datas.Count)
             {
-                float Inteval = CDataOperate.Inteval;
-                CCrackTestMessage.FT1 = CDataOperate.datas[CurIndex - 1].CCrackData.Index1 * Inteval;
-                CCrackTestMessage.FT2 = CDataOperate.datas[CurIndex - 1].CCrackData.Index2 * Inteval;
+                float Interval = CDataOperate.Interval;
+                CCrackTestMessage.FT1 = CDataOperate.datas[CurIndex - 1].CCrackData.Index1 * Interval;
+                CCrackTestMessage.FT2 = CDataOperate.datas[CurIndex - 1].CCrackData.Index2 * Interval;
 
                 CCrackTestMessage.I32L1 = CDataOperate.datas[CurIndex - 1].CCrackData.L1;
                 CCrackTestMessage.I32L2 = CDataOperate.datas[CurIndex - 1].CCrackData.L2;
                 CCrackTestMessage.I32L3 = CDataOperate.datas[CurIndex - 1].CCrackData.L3;
                 CCrackTestMessage.I32SurSpeed = CDataOperate.datas[CurIndex - 1].Speed;
-                CCrackTestMessage.I32D = CDataOperate.datas[CurIndex - 1].CCrackData.I32CrackDeep;
+                CCrackTestMessage.I32D = CDataOperate.datas[CurIndex - 1].CCrackData.I32CrackDepth;
             }
         }
         /// <summary>
@@ -221,11 +221,10 @@ namespace OBDATEC
                 CSingleTestMessage.I32SurSpeed = CDataOperate.datas[CurIndex - 1].Speed;
                 //计算FFT频率值
 
-                int IndexSpecturm = CDataOperate.datas[CurIndex - 1].CSingleData.IndexSpecturm;
-                float Inteval2 = CDataOperate.Inteval;
+                int IndexSpectrum = CDataOperate.datas[CurIndex - 1].CSingleData.IndexSpectrum;
+                float interval = CDataOperate.Interval;
                 int sampleLen = CDataOperate.SampleLen;
-                float FT = (float)((1e6 * IndexSpecturm) / (Inteval2 * sampleLen));
-                CSingleTestMessage.FAnalyseFrequency = FT;
+                CSingleTestMessage.FAnalyseFrequency = (float)((1e6 * IndexSpectrum) / (interval * sampleLen));
                 if (isUpdateThickness)
                 {
                     CSingleTestMessage.I32TestAreaThick = CDataOperate.datas[CurIndex - 1].CSingleData.Thickness;
@@ -241,9 +240,9 @@ namespace OBDATEC
             int CurIndex = CDataOperate.CurIndex;
             if (CurIndex <= CDataOperate.datas.Count)
             {
-                float Inteval = CDataOperate.Inteval;
-                CDoubleTestMessage.FT1 = CDataOperate.datas[CurIndex - 1].CDoubleData.Index1 * Inteval;
-                CDoubleTestMessage.FT2 = CDataOperate.datas[CurIndex - 1].CDoubleData.Index2 * Inteval;
+                float Interval = CDataOperate.Interval;
+                CDoubleTestMessage.FT1 = CDataOperate.datas[CurIndex - 1].CDoubleData.Index1 * Interval;
+                CDoubleTestMessage.FT2 = CDataOperate.datas[CurIndex - 1].CDoubleData.Index2 * Interval;
 
                 CDoubleTestMessage.I32DeltaL = CDataOperate.datas[CurIndex - 1].CDoubleData.I32DeltaL;
                 CDoubleTestMessage.I32SurSpeed = CDataOperate.datas[CurIndex - 1].Speed;
@@ -266,7 +265,7 @@ namespace OBDATEC
             {
                 CDataOperate.datas[curIndex - 1].CCrackData.Index2 = index;
             }
-            CalCrackDeep();
+            CalCrackDepth();
             MainWindow window = Application.Current.MainWindow as MainWindow;
             if (window != null)
             {
@@ -289,7 +288,7 @@ namespace OBDATEC
             {
                 CDataOperate.datas[curIndex - 1].CDoubleData.Index2 = index;
             }
-            CDataOperate.CaculateSpeed();
+            CDataOperate.CalculateSpeed();
             SwitchDoubleMessage();
             MainWindow window = Application.Current.MainWindow as MainWindow;
             if (window != null)
@@ -335,7 +334,7 @@ namespace OBDATEC
             if (App.AppFile.IsOpen && curIndex <= CDataOperate.datas.Count)
             {
                 CDataOperate.datas[curIndex - 1].CDoubleData.I32DeltaL = deltaL;
-                CDataOperate.CaculateSpeed();
+                CDataOperate.CalculateSpeed();
                 SwitchDoubleMessage();
             }
         }
@@ -349,7 +348,7 @@ namespace OBDATEC
             if (App.AppFile.IsOpen && curIndex <= CDataOperate.datas.Count)
             {
                 CDataOperate.datas[curIndex - 1].CSingleData.Thickness = thickness;
-                CDataOperate.CaculateSpeed();
+                CDataOperate.CalculateSpeed();
                 SwitchSingleMessage(false);
             }
         }
@@ -392,11 +391,11 @@ namespace OBDATEC
         /// <summary>
         /// 计算裂缝深度
         /// </summary>
-        public void CalCrackDeep()
+        public void CalCrackDepth()
         {
             if (App.AppFile.IsOpen)
             {
-                CDataOperate.CalCrackDeep();
+                CDataOperate.CalCrackDepth();
                 SwitchCrackMessage();
             }
         }
@@ -424,7 +423,7 @@ namespace OBDATEC
             CDataOperate.RecoverAllWave(cAppFile);
             SetTestMessage(cAppFile);
             CProjectMessage.SetValue(cAppFile, true);
-            BIsDeal = false;
+            BIsModified = false;
         }
 
         /// <summary>
@@ -502,7 +501,7 @@ namespace OBDATEC
         /// <summary>
         /// 波形倒相
         /// </summary>
-        public void WaveMoveReverse()
+        public void WaveReverse()
         {
             int curIndex = CDataOperate.CurIndex;
             if (App.AppFile.IsOpen && curIndex <= CDataOperate.datas.Count)
@@ -545,7 +544,7 @@ namespace OBDATEC
                 }
               
 
-                BIsDeal = true;
+                BIsModified = true;
             }
         }
 
@@ -565,7 +564,7 @@ namespace OBDATEC
         /// 频域细化
         /// </summary>
         /// <param name="value"></param>
-        public void SetSpecturmRefinementValue(float value)
+        public void SetSpectrumRefinementValue(float value)
         {}
 
         #endregion

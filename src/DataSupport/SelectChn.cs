@@ -47,10 +47,10 @@ namespace OBDATEC
         //属性变化时的通知操作
         private void OnPropertyChanged(string PropertyName)
         {
-            PropertyChangedEventHandler hanlder = PropertyChanged;
-            if (hanlder != null)
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
             {
-                hanlder(this, new PropertyChangedEventArgs(PropertyName));
+                handler(this, new PropertyChangedEventArgs(PropertyName));
             }
         }
 

@@ -263,7 +263,7 @@ namespace OBDATEC
             { App.GIETSystemSet.MidLineType = 1; }
 
             // 写入INI文件
-            App.GIETJson.WriteSystemSetIni();
+            App.GIETJson.WriteSystemSet();
 
             BIsOkClose = true;
             Close();

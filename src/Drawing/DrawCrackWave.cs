@@ -323,7 +323,7 @@ namespace OBDATEC
             }
 
             if (iETDataManage.EInfoType != InfoType.Crack) return;
-            _FSampleInterval = iETDataManage.CDataOperate.Inteval;
+            _FSampleInterval = iETDataManage.CDataOperate.Interval;
             _Int32SampleNumber = iETDataManage.CDataOperate.SampleLen;
             _TimeExpend = _FSampleInterval * _Int32SampleNumber;
             _Int32Start = 0;
@@ -404,7 +404,7 @@ namespace OBDATEC
             ClearValue();       //清除原有数据
             _EfillMode = App.GIETDataManage.Fill;
 
-            _FSampleInterval = iETDataManage.CDataOperate.Inteval;
+            _FSampleInterval = iETDataManage.CDataOperate.Interval;
             _Int32SampleNumber = iETDataManage.CDataOperate.SampleLen;
             _TimeExpend = _FSampleInterval * _Int32SampleNumber;
             _Int32Start = 0;

@@ -375,7 +375,7 @@ namespace OBDATEC
             if (iETDataManage.EInfoType != InfoType.Double)
                 return;
 
-            _FSampleInterval = iETDataManage.CDataOperate.Inteval;
+            _FSampleInterval = iETDataManage.CDataOperate.Interval;
             _Int32SampleNumber = iETDataManage.CDataOperate.SampleLen;
 
             _TimeExpend = _FSampleInterval * _Int32SampleNumber;
@@ -452,7 +452,7 @@ namespace OBDATEC
         {
             ClearValue();
             _EfillMode = App.GIETDataManage.Fill;
-            _FSampleInterval = iETDataManage.CDataOperate.Inteval;
+            _FSampleInterval = iETDataManage.CDataOperate.Interval;
             _Int32SampleNumber = iETDataManage.CDataOperate.SampleLen;
 
             _TimeExpend = _FSampleInterval * _Int32SampleNumber;

@@ -352,7 +352,7 @@ namespace OBDATEC
             {
                 return;
             }
-            _FSampleInterval = ietDataManage.CDataOperate.Inteval;
+            _FSampleInterval = ietDataManage.CDataOperate.Interval;
             _Int32SampleNumber = ietDataManage.CDataOperate.SampleLen;
             _TimeExpend = _FSampleInterval * _Int32SampleNumber;
             _Int32Start = 0;
@@ -403,7 +403,7 @@ namespace OBDATEC
         {
             ClearValue();
             _EfillMode = App.GIETDataManage.Fill;
-            _FSampleInterval = iETDataManage.CDataOperate.Inteval;
+            _FSampleInterval = iETDataManage.CDataOperate.Interval;
             _Int32SampleNumber = iETDataManage.CDataOperate.SampleLen;
             _TimeExpend = _FSampleInterval * _Int32SampleNumber;
             _Int32Start = 0;

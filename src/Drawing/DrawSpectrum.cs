@@ -1010,17 +1010,17 @@ namespace OBDATEC
             {
                 return;
             }
-            if (_Int32curveIndex > 0 && _Int32curveIndex <= thisdata.CDataOperate.datas.Count && thisdata.CDataOperate.datas[_Int32curveIndex - 1].CSingleData.SpecturmData != null)
+            if (_Int32curveIndex > 0 && _Int32curveIndex <= thisdata.CDataOperate.datas.Count && thisdata.CDataOperate.datas[_Int32curveIndex - 1].CSingleData.SpectrumData != null)
             {
                 _Int32SampleNumber = thisdata.CDataOperate.SampleLen;
-                _FSampleInterval = thisdata.CDataOperate.Inteval;
+                _FSampleInterval = thisdata.CDataOperate.Interval;
                 FAYData = new float[_Int32SampleNumber];
-                _SpectrumExpend = thisdata.CDataOperate.datas[_Int32curveIndex - 1].CSingleData.SpecturmExpend;
-                _SpectrumIndex = thisdata.CDataOperate.datas[_Int32curveIndex - 1].CSingleData.IndexSpecturm; //谱选点
+                _SpectrumExpend = thisdata.CDataOperate.datas[_Int32curveIndex - 1].CSingleData.SpectrumExpend;
+                _SpectrumIndex = thisdata.CDataOperate.datas[_Int32curveIndex - 1].CSingleData.IndexSpectrum; //谱选点
                 _I32SurfaceSpeed = thisdata.CDataOperate.datas[_Int32curveIndex - 1].Speed;
                 for (int i = 0; i < _Int32SampleNumber; i++)
                 {
-                    FAYData[i] = thisdata.CDataOperate.datas[_Int32curveIndex - 1].CSingleData.SpecturmData[i];
+                    FAYData[i] = thisdata.CDataOperate.datas[_Int32curveIndex - 1].CSingleData.SpectrumData[i];
                 }
                 CalSpecturmDrawLength();
                 _FMaxF = (float)(1f / _FSampleInterval * 1e6);
@@ -1033,17 +1033,17 @@ namespace OBDATEC
         {
             ClearValue();
             _EfillMode = App.GIETDataManage.Fill;
-            if (_Int32curveIndex > 0 && _Int32curveIndex <= iETDataManage.CDataOperate.datas.Count && iETDataManage.CDataOperate.datas[_Int32curveIndex - 1].CSingleData.SpecturmData != null)
+            if (_Int32curveIndex > 0 && _Int32curveIndex <= iETDataManage.CDataOperate.datas.Count && iETDataManage.CDataOperate.datas[_Int32curveIndex - 1].CSingleData.SpectrumData != null)
             {
                 _Int32SampleNumber = iETDataManage.CDataOperate.SampleLen;
-                _FSampleInterval = iETDataManage.CDataOperate.Inteval;
+                _FSampleInterval = iETDataManage.CDataOperate.Interval;
                 FAYData = new float[_Int32SampleNumber];
-                _SpectrumExpend = iETDataManage.CDataOperate.datas[_Int32curveIndex - 1].CSingleData.SpecturmExpend;
-                _SpectrumIndex = iETDataManage.CDataOperate.datas[_Int32curveIndex - 1].CSingleData.IndexSpecturm; //谱选点
+                _SpectrumExpend = iETDataManage.CDataOperate.datas[_Int32curveIndex - 1].CSingleData.SpectrumExpend;
+                _SpectrumIndex = iETDataManage.CDataOperate.datas[_Int32curveIndex - 1].CSingleData.IndexSpectrum; //谱选点
                 _I32SurfaceSpeed = iETDataManage.CDataOperate.datas[_Int32curveIndex - 1].Speed;
                 for (int i = 0; i < _Int32SampleNumber; i++)
                 {
-                    FAYData[i] = iETDataManage.CDataOperate.datas[_Int32curveIndex - 1].CSingleData.SpecturmData[i];
+                    FAYData[i] = iETDataManage.CDataOperate.datas[_Int32curveIndex - 1].CSingleData.SpectrumData[i];
                 }
                 CalSpecturmDrawLength();
                 _FMaxF = (float)(1.0f / _FSampleInterval *1e6);

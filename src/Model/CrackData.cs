@@ -8,7 +8,7 @@ namespace OBDATEC
         /// <summary>
         /// 裂缝深度(mm)
         /// </summary>
-        public int I32CrackDeep { get; set; }
+        public int I32CrackDepth { get; set; }
         /// <summary>
         /// L1(mm)
         /// </summary>
@@ -44,7 +44,7 @@ namespace OBDATEC
         /// <param name="crackData"></param>
         public void CopyValue(CrackData crackData)
         {
-            I32CrackDeep = crackData.I32CrackDeep;
+            I32CrackDepth = crackData.I32CrackDepth;
             L1 = crackData.L1;
             L2 = crackData.L2;
             L3 = crackData.L3;

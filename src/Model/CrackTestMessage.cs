@@ -20,7 +20,7 @@ namespace OBDATEC
                     _StrStructID = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("StrStructID");
                 }
@@ -37,7 +37,7 @@ namespace OBDATEC
                     _StrTestAreaID = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("StrTestAreaID");
                 }
@@ -54,7 +54,7 @@ namespace OBDATEC
                     _StrCrackID = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("StrCrackID");
                 }
@@ -76,10 +76,10 @@ namespace OBDATEC
                     _I32SurSpeed = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                         App.GIETDataManage.SetSpeed(_I32SurSpeed);
                         //计算裂缝深度
-                        App.GIETDataManage.CalCrackDeep();
+                        App.GIETDataManage.CalCrackDepth();
                     }
                     OnPropertyChanged("I32SurSpeed");
                 }
@@ -100,10 +100,10 @@ namespace OBDATEC
                     _I32L1 = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                         App.GIETDataManage.SetCrackL1(_I32L1);
                         //计算裂缝深度
-                        App.GIETDataManage.CalCrackDeep();
+                        App.GIETDataManage.CalCrackDepth();
                     }
                     OnPropertyChanged("I32L1");
                 }
@@ -124,7 +124,7 @@ namespace OBDATEC
                     _I32L2 = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                         App.GIETDataManage.SetCrackL2(_I32L2);
                     }
                     OnPropertyChanged("I32L2");
@@ -146,10 +146,10 @@ namespace OBDATEC
                     _I32L3 = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                         App.GIETDataManage.SetCrackL3(_I32L3);
                         //计算裂缝深度
-                        App.GIETDataManage.CalCrackDeep();
+                        App.GIETDataManage.CalCrackDepth();
                     }
                     OnPropertyChanged("I32L3");
                 }
@@ -170,7 +170,7 @@ namespace OBDATEC
                     _FT1 = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("FT1");
                 }
@@ -191,7 +191,7 @@ namespace OBDATEC
                     _FT2 = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("FT2");
                 }
@@ -212,7 +212,7 @@ namespace OBDATEC
                     _I32D = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("I32D");
                 }
@@ -233,7 +233,7 @@ namespace OBDATEC
                     _StrMeMo = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("StrMeMo");
                 }
@@ -260,9 +260,9 @@ namespace OBDATEC
                 I32L1 = dataOperate.datas[index - 1].CCrackData.L1;
                 I32L2 = dataOperate.datas[index - 1].CCrackData.L2;
                 I32L3 = dataOperate.datas[index - 1].CCrackData.L3;
-                FT1 = dataOperate.datas[index - 1].CCrackData.Index1 * dataOperate.Inteval;
-                FT2 = dataOperate.datas[index - 1].CCrackData.Index2 * dataOperate.Inteval;
-                I32D = dataOperate.datas[index - 1].CCrackData.I32CrackDeep;
+                FT1 = dataOperate.datas[index - 1].CCrackData.Index1 * dataOperate.Interval;
+                FT2 = dataOperate.datas[index - 1].CCrackData.Index2 * dataOperate.Interval;
+                I32D = dataOperate.datas[index - 1].CCrackData.I32CrackDepth;
             }
             else if (cAppFile.crackAnaly.BIsAnalyse)
             {
@@ -270,8 +270,8 @@ namespace OBDATEC
                 I32L1 = cAppFile.crackAnaly.I32L1;
                 I32L2 = cAppFile.crackAnaly.I32L2;
                 I32L3 = cAppFile.crackAnaly.I32L3;
-                FT1 = cAppFile.crackAnaly.I32IndexOne * cAppFile.samplePara.Inteval;
-                FT2 = cAppFile.crackAnaly.I32IndexTwo * cAppFile.samplePara.Inteval;
+                FT1 = cAppFile.crackAnaly.I32IndexOne * cAppFile.samplePara.Interval;
+                FT2 = cAppFile.crackAnaly.I32IndexTwo * cAppFile.samplePara.Interval;
                 I32D = cAppFile.crackAnaly.I32CrackDepth;
             }
             else
@@ -322,10 +322,10 @@ namespace OBDATEC
         //属性变化时的通知操作
         private void OnPropertyChanged(string PropertyName)
         {
-            PropertyChangedEventHandler hanlder = PropertyChanged;
-            if (hanlder != null)
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
             {
-                hanlder(this, new PropertyChangedEventArgs(PropertyName));
+                handler(this, new PropertyChangedEventArgs(PropertyName));
             }
         }
 

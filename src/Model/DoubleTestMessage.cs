@@ -21,7 +21,7 @@ namespace OBDATEC
                     _StrStructID = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("StrStructID");
                 }
@@ -38,7 +38,7 @@ namespace OBDATEC
                     _StrTestAreaID = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("StrTestAreaID");
                 }
@@ -55,7 +55,7 @@ namespace OBDATEC
                     _StrTestDotID = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("StrTestDotID");
                 }
@@ -78,7 +78,7 @@ namespace OBDATEC
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.SetdeltaL(_I32DeltaL);
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("I32DeltaL");
                 }
@@ -99,7 +99,7 @@ namespace OBDATEC
                     _FT1 = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("FT1");
                 }
@@ -120,7 +120,7 @@ namespace OBDATEC
                     _FT2 = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("FT2");
                 }
@@ -142,7 +142,7 @@ namespace OBDATEC
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.SetSection(_FSectionFactor);
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("FSectionFactor");
                 }
@@ -163,8 +163,8 @@ namespace OBDATEC
                     _I32ConcreteStrength = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.CDataOperate.I32ConcectRank = value;
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.CDataOperate.I32ConcreteRank = value;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("I32ConcreteStrength");
                 }
@@ -185,7 +185,7 @@ namespace OBDATEC
                     _FPoissonRatio = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                         App.GIETDataManage.CDataOperate.FPoissonRatio = value;
                     }
                     OnPropertyChanged("FPoissonRatio");
@@ -207,7 +207,7 @@ namespace OBDATEC
                     _I32SurSpeed = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("I32SurSpeed");
                 }
@@ -228,7 +228,7 @@ namespace OBDATEC
                     _StrMeMo = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("StrMeMo");
                 }
@@ -257,17 +257,17 @@ namespace OBDATEC
             int index = dataOperate.CurIndex;
             if (cAppFile.fileHeader.IsFileAnalyseByPc)
             {
-                StrStructID = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.StructID;
-                StrTestAreaID = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.StrTestID;
-                StrTestDotID = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.StrSpeedID;
-                I32ConcreteStrength = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.I32ConcrectRank;
-                FPoissonRatio = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.FPoissonRatio;
-                FSectionFactor = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.FSection;
-                StrMeMo = cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.StrMemo;
+                StrStructID = cAppFile.analyseSaveResult.CDoubleAnalyseSaveResult.StructID;
+                StrTestAreaID = cAppFile.analyseSaveResult.CDoubleAnalyseSaveResult.StrTestID;
+                StrTestDotID = cAppFile.analyseSaveResult.CDoubleAnalyseSaveResult.StrSpeedID;
+                I32ConcreteStrength = cAppFile.analyseSaveResult.CDoubleAnalyseSaveResult.I32ConcreteRank;
+                FPoissonRatio = cAppFile.analyseSaveResult.CDoubleAnalyseSaveResult.FPoissonRatio;
+                FSectionFactor = cAppFile.analyseSaveResult.CDoubleAnalyseSaveResult.FSection;
+                StrMeMo = cAppFile.analyseSaveResult.CDoubleAnalyseSaveResult.StrMemo;
 
                 I32DeltaL = dataOperate.datas[index - 1].CDoubleData.I32DeltaL;
-                FT1 = dataOperate.datas[index - 1].CDoubleData.Index1 * dataOperate.Inteval;
-                FT2 = dataOperate.datas[index - 1].CDoubleData.Index2 * dataOperate.Inteval;
+                FT1 = dataOperate.datas[index - 1].CDoubleData.Index1 * dataOperate.Interval;
+                FT2 = dataOperate.datas[index - 1].CDoubleData.Index2 * dataOperate.Interval;
                 I32SurSpeed = dataOperate.datas[index - 1].Speed;
             }
             else
@@ -275,20 +275,20 @@ namespace OBDATEC
                 StrStructID = cAppFile.projectInfo.StructureNo;
                 StrTestAreaID = cAppFile.projectInfo.CheckRangeNo;
                 StrTestDotID = cAppFile.projectInfo.SpeedNo;
-                I32ConcreteStrength = cAppFile.samplePara.TongGrade;
-                FPoissonRatio = cAppFile.projectInfo.Radio;
+                I32ConcreteStrength = cAppFile.samplePara.ConcreteGrade;
+                FPoissonRatio = cAppFile.projectInfo.PoissonRatio;
                 StrMeMo = cAppFile.projectInfo.Note;
                 if (cAppFile.doubleChannelAnaly.BIsAnalyse)
                 {
                     I32DeltaL = cAppFile.doubleChannelAnaly.I32DeltaDistance;
-                    FT1 = cAppFile.doubleChannelAnaly.I32IndexOne * cAppFile.samplePara.Inteval;
-                    FT2 = cAppFile.doubleChannelAnaly.I32IndexTwo * cAppFile.samplePara.Inteval;
+                    FT1 = cAppFile.doubleChannelAnaly.I32IndexOne * cAppFile.samplePara.Interval;
+                    FT2 = cAppFile.doubleChannelAnaly.I32IndexTwo * cAppFile.samplePara.Interval;
                     FSectionFactor = cAppFile.doubleChannelAnaly.FSectionFactor;
                     I32SurSpeed = cAppFile.doubleChannelAnaly.I32SurSpeed;
                 }
                 else
                 {
-                    I32DeltaL = cAppFile.samplePara.DsFabs;
+                    I32DeltaL = cAppFile.samplePara.DeltaDistance;
                     FSectionFactor = cAppFile.samplePara.Section;
                     FT1 = 0;
                     FT2 = 0;
@@ -304,10 +304,10 @@ namespace OBDATEC
         //属性变化时的通知操作
         private void OnPropertyChanged(string PropertyName)
         {
-            PropertyChangedEventHandler hanlder = PropertyChanged;
-            if (hanlder != null)
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
             {
-                hanlder(this, new PropertyChangedEventArgs(PropertyName));
+                handler(this, new PropertyChangedEventArgs(PropertyName));
             }
         }
 

@@ -24,7 +24,7 @@ namespace OBDATEC
                     _StrProName = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("StrProName");
                 }
@@ -45,7 +45,7 @@ namespace OBDATEC
                     _ItemName = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("ItemName");
                 }
@@ -66,7 +66,7 @@ namespace OBDATEC
                     _Builder = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("Builder");
                 }
@@ -87,7 +87,7 @@ namespace OBDATEC
                     _CheckCompany = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("CheckCompany");
                 }
@@ -108,7 +108,7 @@ namespace OBDATEC
                     _CheckBase = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("CheckBase");
                 }
@@ -129,7 +129,7 @@ namespace OBDATEC
                     _InstrumentType = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("InstrumentType");
                 }
@@ -150,7 +150,7 @@ namespace OBDATEC
                     _BuildDay = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("BuildDay");
                 }
@@ -171,7 +171,7 @@ namespace OBDATEC
                     _CheckDay = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("CheckDay");
                 }
@@ -211,11 +211,11 @@ namespace OBDATEC
                 }
                 else if (cAppFile.samplePara.SampleModel == 0)//单通道
                 {
-                    CopyValue(cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.CProjectMessage);
+                    CopyValue(cAppFile.analyseSaveResult.CSingleAnalyseSaveResult.CProjectMessage);
                 }
                 else//双通道
                 {
-                    CopyValue(cAppFile.analyseSaveResult.CDoubleAnalyseSaveReuslt.CProjectMessage);
+                    CopyValue(cAppFile.analyseSaveResult.CDoubleAnalyseSaveResult.CProjectMessage);
                 }
             }
             else
@@ -234,10 +234,10 @@ namespace OBDATEC
         //属性变化时的通知操作
         private void OnPropertyChanged(string PropertyName)
         {
-            PropertyChangedEventHandler hanlder = PropertyChanged;
-            if (hanlder != null)
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
             {
-                hanlder(this, new PropertyChangedEventArgs(PropertyName));
+                handler(this, new PropertyChangedEventArgs(PropertyName));
             }
         }
 

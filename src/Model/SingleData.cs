@@ -8,19 +8,19 @@ namespace OBDATEC
         /// <summary>
         /// 频谱数据
         /// </summary>
-        public float[] SpecturmData { get; set; }
+        public float[] SpectrumData { get; set; }
         /// <summary>
         /// 频谱长度
         /// </summary>
-        public int SpecturmLen { get; set; }
+        public int SpectrumLen { get; set; }
         /// <summary>
         /// 频谱跨度(Hz)
         /// </summary>
-        public int SpecturmExpend { get; set; }
+        public int SpectrumExpend { get; set; }
         /// <summary>
         /// 主频下标
         /// </summary>
-        public int IndexSpecturm { get; set; }
+        public int IndexSpectrum { get; set; }
         /// <summary>
         /// 厚度(mm)
         /// </summary>
@@ -32,10 +32,10 @@ namespace OBDATEC
         /// <param name="singleData"></param>
         public void CopyValue(SingleData singleData)
         {
-            SpecturmData = (float[])singleData.SpecturmData?.Clone();
-            SpecturmLen = singleData.SpecturmLen;
-            SpecturmExpend = singleData.SpecturmExpend;
-            IndexSpecturm = singleData.IndexSpecturm;
+            SpectrumData = (float[])singleData.SpectrumData?.Clone();
+            SpectrumLen = singleData.SpectrumLen;
+            SpectrumExpend = singleData.SpectrumExpend;
+            IndexSpectrum = singleData.IndexSpectrum;
             Thickness = singleData.Thickness;
         }
     }

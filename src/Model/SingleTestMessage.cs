@@ -24,7 +24,7 @@ namespace OBDATEC
                     _StrStructID = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("StrStructID");
                 }
@@ -45,7 +45,7 @@ namespace OBDATEC
                     _StrTestAreaID = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("StrTestAreaID");
                 }
@@ -66,7 +66,7 @@ namespace OBDATEC
                     _StrTestDotID = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("StrTestDotID");
                 }
@@ -88,7 +88,7 @@ namespace OBDATEC
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.SetThickness(_I32TestAreaThick);
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("I32TestAreaThick");
                 }
@@ -110,7 +110,7 @@ namespace OBDATEC
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.SetSection(_FSectionFactor);
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("FSectionFactor");
                 }
@@ -131,8 +131,8 @@ namespace OBDATEC
                     _I32ConcreteStrength = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.CDataOperate.I32ConcectRank = value;
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.CDataOperate.I32ConcreteRank = value;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("I32ConcreteStrength");
                 }
@@ -154,7 +154,7 @@ namespace OBDATEC
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
                         App.GIETDataManage.CDataOperate.FPoissonRatio = value;
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("FPoissonRatio");
                 }
@@ -175,7 +175,7 @@ namespace OBDATEC
                     _FAnalyseFrequency = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("FAnalyseFrequency");
                 }
@@ -196,7 +196,7 @@ namespace OBDATEC
                     _I32SurSpeed = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("I32SurSpeed");
                 }
@@ -217,7 +217,7 @@ namespace OBDATEC
                     _StrMeMo = value;
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
-                        App.GIETDataManage.BIsDeal = true;
+                        App.GIETDataManage.BIsModified = true;
                     }
                     OnPropertyChanged("StrMeMo");
                 }
@@ -254,13 +254,13 @@ namespace OBDATEC
             int index = dataOperate.CurIndex;
             if (cAppFile.fileHeader.IsFileAnalyseByPc)
             {
-                StrStructID = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.StructID;
-                StrTestAreaID = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.StrTestID;
-                StrTestDotID = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.StrSpeedID;
-                I32ConcreteStrength = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.I32ConcrectRank;
-                FPoissonRatio = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.FPoissonRatio;
-                FSectionFactor = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.FSection;
-                StrMeMo = cAppFile.analyseSaveResult.CSingleAnalyseSaveReuslt.StrMemo;
+                StrStructID = cAppFile.analyseSaveResult.CSingleAnalyseSaveResult.StructID;
+                StrTestAreaID = cAppFile.analyseSaveResult.CSingleAnalyseSaveResult.StrTestID;
+                StrTestDotID = cAppFile.analyseSaveResult.CSingleAnalyseSaveResult.StrSpeedID;
+                I32ConcreteStrength = cAppFile.analyseSaveResult.CSingleAnalyseSaveResult.I32ConcreteRank;
+                FPoissonRatio = cAppFile.analyseSaveResult.CSingleAnalyseSaveResult.FPoissonRatio;
+                FSectionFactor = cAppFile.analyseSaveResult.CSingleAnalyseSaveResult.FSection;
+                StrMeMo = cAppFile.analyseSaveResult.CSingleAnalyseSaveResult.StrMemo;
 
                 I32TestAreaThick = dataOperate.datas[index - 1].CSingleData.Thickness;
                 I32SurSpeed = dataOperate.datas[index - 1].Speed;
@@ -270,11 +270,11 @@ namespace OBDATEC
                 StrStructID = cAppFile.projectInfo.StructureNo;
                 StrTestAreaID = cAppFile.projectInfo.CheckRangeNo;
                 StrTestDotID = cAppFile.projectInfo.SpeedNo;
-                I32ConcreteStrength = cAppFile.samplePara.TongGrade;
-                FPoissonRatio = cAppFile.projectInfo.Radio;
+                I32ConcreteStrength = cAppFile.samplePara.ConcreteGrade;
+                FPoissonRatio = cAppFile.projectInfo.PoissonRatio;
                 FSectionFactor = cAppFile.samplePara.Section;
                 StrMeMo = cAppFile.projectInfo.Note;
-                if (cAppFile.singleChannelAnaly.BIsAnaly)
+                if (cAppFile.singleChannelAnaly.BIsAnalyse)
                 {
                     I32TestAreaThick = cAppFile.singleChannelAnaly.I32Thickness;
                     I32SurSpeed = cAppFile.singleChannelAnaly.I32SurSpeed;
@@ -293,10 +293,10 @@ namespace OBDATEC
         //属性变化时的通知操作
         private void OnPropertyChanged(string PropertyName)
         {
-            PropertyChangedEventHandler hanlder = PropertyChanged;
-            if (hanlder != null)
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
             {
-                hanlder(this, new PropertyChangedEventArgs(PropertyName));
+                handler(this, new PropertyChangedEventArgs(PropertyName));
             }
         }
 

@@ -25,7 +25,7 @@ namespace OBDATEC
         /// <summary>
         /// 写入系统设置文件
         /// </summary>
-        public void WriteSystemSetIni()
+        public void WriteSystemSet()
         {
             try
             {
@@ -40,7 +40,7 @@ namespace OBDATEC
         /// <summary>
         /// 读出系统设置文件（启动时调用；文件不存在时保持默认值）
         /// </summary>
-        public void ReadSystemSetIni()
+        public void ReadSystemSet()
         {
             try
             {

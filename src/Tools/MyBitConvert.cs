@@ -13,9 +13,8 @@ namespace OBDATEC
                 return 0;
             }
 
-            Int32 len = 4;
             BitConverter.GetBytes(value).CopyTo(bytes, startIndex);
-            return len;
+            return 4;
         }
 
         public static int SingleInBytes(float value, byte[] bytes, int startIndex)
@@ -25,9 +24,8 @@ namespace OBDATEC
                 return 0;
             }
 
-            Int32 len = 4;
             BitConverter.GetBytes(value).CopyTo(bytes, startIndex);
-            return len;
+            return 4;
         }
 
         public static int DoubleInBytes(double value, byte[] bytes, int startIndex)
@@ -37,9 +35,8 @@ namespace OBDATEC
                 return 0;
             }
 
-            Int32 len = 8;
             BitConverter.GetBytes(value).CopyTo(bytes, startIndex);
-            return len;
+            return 8;
         }
 
         public static int LongInBytes(long value, byte[] bytes, int startIndex)
@@ -49,9 +46,8 @@ namespace OBDATEC
                 return 0;
             }
 
-            Int32 len = 8;
             BitConverter.GetBytes(value).CopyTo(bytes, startIndex);
-            return len;
+            return 8;
         }
 
         public static int BooleanInBytes(bool value, byte[] bytes, int startIndex)
@@ -61,9 +57,8 @@ namespace OBDATEC
                 return 0;
             }
 
-            Int32 len = 1;
             BitConverter.GetBytes(value).CopyTo(bytes, startIndex);
-            return len;
+            return 1;
         }
 
         /// <summary>

@@ -93,13 +93,13 @@ namespace OBDATEC.WordOffice
             cell[cellLine, 1].PutValue(App.AppFile.projectInfo.CheckDay);
             cellLine++;
             cell[cellLine, 0].PutValue("检测时间");
-            cell[cellLine, 1].PutValue(App.AppFile.projectInfo.CheckDate);
+            cell[cellLine, 1].PutValue(App.AppFile.projectInfo.CheckTime);
             cellLine++;
             cell[cellLine, 0].PutValue("施工日期");
             cell[cellLine, 1].PutValue(App.AppFile.projectInfo.BuildDay);
             cellLine++;
             cell[cellLine, 0].PutValue("泊松比");
-            cell[cellLine, 1].PutValue(App.AppFile.projectInfo.Radio);
+            cell[cellLine, 1].PutValue(App.AppFile.projectInfo.PoissonRatio);
             cellLine++;
             cell[cellLine, 0].PutValue("备注");
             cell[cellLine, 1].PutValue(App.AppFile.projectInfo.Note);
@@ -147,7 +147,7 @@ namespace OBDATEC.WordOffice
 
 
             cell[cellLine, 0].PutValue("采样间隔(μs)");
-            cell[cellLine, 1].PutValue(App.AppFile.samplePara.Inteval);
+            cell[cellLine, 1].PutValue(App.AppFile.samplePara.Interval);
             cellLine++;
 
             cell[cellLine, 0].PutValue("是否积分");
@@ -195,7 +195,7 @@ namespace OBDATEC.WordOffice
             for (int cnt = 0; cnt < App.AppFile.samplePara.SampleLen; cnt++)
             {
                 cell[cellLine + cnt, 0].PutValue(cnt);
-                cell[cellLine + cnt, 1].PutValue(cnt * App.AppFile.samplePara.Inteval);
+                cell[cellLine + cnt, 1].PutValue(cnt * App.AppFile.samplePara.Interval);
                 for (int hamId = 0; hamId < App.AppFile.sampleData.Hammers; hamId++)
                 {
                     for (int chanId = 0; chanId < App.AppFile.sampleData.ChannelDatas.Count; chanId++)

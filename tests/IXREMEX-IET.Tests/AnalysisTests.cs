@@ -46,22 +46,22 @@ namespace OBDATEC.Tests
             c.I32LHighPass.AddRange(new[] { 800, 800 });
             c.FLTimeExpend.Add(32f);
             c.I32LSurSpeed.Add(3900);
-            SingleAnalyseSaveReuslt s = r.CSingleAnalyseSaveReuslt;
+            SingleAnalyseSaveResult s = r.CSingleAnalyseSaveResult;
             s.StructID = "SS-梁01";
             s.I32WaveNumber = 1;
             s.I32SampleLen = 4;
-            s.LSingleDatas.Add(new SingleData { SpecturmData = new float[4] });
+            s.LSingleDatas.Add(new SingleData { SpectrumData = new float[4] });
             s.LFWaveData.Add(new float[4]);
             s.I32LLowPass.Add(18000);
             s.I32LHighPass.Add(600);
             s.FLTimeExpend.Add(32f);
             s.I32LSurSpeed.Add(3600);
-            s.I32ConcrectRank = 5;
-            DoubleAnalyseSaveReuslt d = r.CDoubleAnalyseSaveReuslt;
+            s.I32ConcreteRank = 5;
+            DoubleAnalyseSaveResult d = r.CDoubleAnalyseSaveResult;
             d.StructID = "SD-梁01";
             d.I32SampleLen = 16;
             d.I32SelectWave = 3;
-            d.I32ConcrectRank = 6;
+            d.I32ConcreteRank = 6;
             d.FSection = 0.85f;
             d.FPoissonRatio = 0.25f;
             for (int h = 0; h < 3; h++)
@@ -92,12 +92,12 @@ namespace OBDATEC.Tests
                 Assert.Equal(d.DataRet, d.WaveData);
                 Assert.Equal(new[] { h * 1000 + 15f, h * 1000 + 115f }, d.FMaxValue);
                 CrackData c = d.CCrackData;
-                Assert.Equal(new[] { 87, 110, 210, 160, 12, 40 }, new[] { c.I32CrackDeep, c.L1, c.L2, c.L3, c.Index1, c.Index2 });
+                Assert.Equal(new[] { 87, 110, 210, 160, 12, 40 }, new[] { c.I32CrackDepth, c.L1, c.L2, c.L3, c.Index1, c.Index2 });
                 Assert.Equal(new[] { 1.5f, 2.5f, 2048f }, new[] { c.A1, c.A2, d.TimeExpend });
                 Assert.Equal(new[] { 800, 800, 15000, 15000, 3900 }, d.HighPass.Concat(d.LowPass).Append(d.Speed));
             }
             Assert.Equal(2, op.CurIndex);
-            Assert.Equal(new[] { 2f, 0.96f, 0.2f }, new[] { op.Inteval, op.Section, op.FPoissonRatio });
+            Assert.Equal(new[] { 2f, 0.96f, 0.2f }, new[] { op.Interval, op.Section, op.FPoissonRatio });
         }
 
         [Fact]
@@ -114,8 +114,8 @@ namespace OBDATEC.Tests
             {
                 Data d = op.datas[h];
                 CrackData c = d.CCrackData;
-                Assert.Equal(new[] { 0, W.Sensor1Dis, W.Sensor2Dis, W.HammerDis, 0, 0 }, new[] { c.I32CrackDeep, c.L1, c.L2, c.L3, c.Index1, c.Index2 });
-                Assert.Equal(new[] { h * 1000 + 15f, h * 1000 + 115f, 16 * W.Inteval }, new[] { c.A1, c.A2, d.TimeExpend });
+                Assert.Equal(new[] { 0, W.Sensor1Dis, W.Sensor2Dis, W.HammerDis, 0, 0 }, new[] { c.I32CrackDepth, c.L1, c.L2, c.L3, c.Index1, c.Index2 });
+                Assert.Equal(new[] { h * 1000 + 15f, h * 1000 + 115f, 16 * W.Interval }, new[] { c.A1, c.A2, d.TimeExpend });
                 Assert.Equal(new[] { W.HighPass, W.HighPass, W.LowPass, W.LowPass, W.Speed }, d.HighPass.Concat(d.LowPass).Append(d.Speed));
             }
         }
@@ -141,7 +141,7 @@ namespace OBDATEC.Tests
             for (int h = 0; h < 3; h++)
             {
                 Data d = op.datas[h];
-                Assert.Equal(f.analyseSaveResult.CDoubleAnalyseSaveReuslt.LFWaveData.Skip(2 * h).Take(2), d.DataRet);
+                Assert.Equal(f.analyseSaveResult.CDoubleAnalyseSaveResult.LFWaveData.Skip(2 * h).Take(2), d.DataRet);
                 Assert.Equal(new[] { DeviceWave(h, 0), DeviceWave(h, 1) }, d.WaveData);
                 Assert.Equal(new[] { h + 1, h + 5, 300 + h }, new[] { d.CDoubleData.Index1, d.CDoubleData.Index2, d.CDoubleData.I32DeltaL });
                 Assert.Equal(new[] { 100 + 2 * h, 101 + 2 * h, 10000 + 2 * h, 10001 + 2 * h, 4200 + h },
@@ -149,7 +149,7 @@ namespace OBDATEC.Tests
                 Assert.Equal(500f + h, d.TimeExpend);
             }
             Assert.Equal(3, op.CurIndex);
-            Assert.Equal(new[] { 0.85f, 0.25f, 6f }, new[] { op.Section, op.FPoissonRatio, op.I32ConcectRank });
+            Assert.Equal(new[] { 0.85f, 0.25f, 6f }, new[] { op.Section, op.FPoissonRatio, op.I32ConcreteRank });
         }
 
         /// <summary>
@@ -161,15 +161,15 @@ namespace OBDATEC.Tests
             byte[] file = W.Device(W.Header, 5, 0, 1, 1, 3, 16, w => w.Text("SYSS", 4).Bool(false).Zeros(152));
             file[12] = 53;
             CAppFile f = W.Open(file);
-            SingleAnalyseSaveReuslt s = f.analyseSaveResult.CSingleAnalyseSaveReuslt;
+            SingleAnalyseSaveResult s = f.analyseSaveResult.CSingleAnalyseSaveResult;
             s.I32SelectWave = 2;
             s.FSection = 0.85f;
             s.FPoissonRatio = 0.25f;
-            s.I32ConcrectRank = 4;
+            s.I32ConcreteRank = 4;
             for (int h = 0; h < 3; h++)
             {
                 s.LFWaveData.Add(Enumerable.Repeat(-(h + 1f), 16).ToArray());
-                s.LSingleDatas.Add(new SingleData { SpecturmData = Enumerable.Repeat(h + 0.5f, 16).ToArray(), IndexSpecturm = h + 3, Thickness = 200 + h });
+                s.LSingleDatas.Add(new SingleData { SpectrumData = Enumerable.Repeat(h + 0.5f, 16).ToArray(), IndexSpectrum = h + 3, Thickness = 200 + h });
                 s.I32LHighPass.Add(600 + h);
                 s.I32LLowPass.Add(18000 + h);
                 s.FLTimeExpend.Add(20f + h);
@@ -184,13 +184,13 @@ namespace OBDATEC.Tests
                 Data d = op.datas[h];
                 Assert.Equal(s.LFWaveData[h], d.DataRet[0]);
                 Assert.Equal(DeviceWave(h, 0), d.WaveData[0]);
-                Assert.Equal(s.LSingleDatas[h].SpecturmData, d.CSingleData.SpecturmData);
+                Assert.Equal(s.LSingleDatas[h].SpectrumData, d.CSingleData.SpectrumData);
                 Assert.Equal(new[] { h + 3, 200 + h, 600 + h, 18000 + h, 3500 + h },
-                    new[] { d.CSingleData.IndexSpecturm, d.CSingleData.Thickness, d.HighPass[0], d.LowPass[0], d.Speed });
+                    new[] { d.CSingleData.IndexSpectrum, d.CSingleData.Thickness, d.HighPass[0], d.LowPass[0], d.Speed });
                 Assert.Equal(20f + h, d.TimeExpend);
             }
             Assert.Equal(2, op.CurIndex);
-            Assert.Equal(new[] { 0.85f, 0.25f, 4f }, new[] { op.Section, op.FPoissonRatio, op.I32ConcectRank });
+            Assert.Equal(new[] { 0.85f, 0.25f, 4f }, new[] { op.Section, op.FPoissonRatio, op.I32ConcreteRank });
         }
 
         /// <summary>
@@ -199,10 +199,10 @@ namespace OBDATEC.Tests
         /// </summary>
         private static DataOperate CrackPick(int index1, int index2)
         {
-            DataOperate op = new DataOperate { Inteval = 2f, CurIndex = 2 };
+            DataOperate op = new DataOperate { Interval = 2f, CurIndex = 2 };
             for (int h = 0; h < 2; h++)
             {
-                CrackData c = new CrackData { L1 = 100, L2 = 150, L3 = 150, Index1 = index1, Index2 = index2, I32CrackDeep = 87 };
+                CrackData c = new CrackData { L1 = 100, L2 = 150, L3 = 150, Index1 = index1, Index2 = index2, I32CrackDepth = 87 };
                 op.datas.Add(new Data { Speed = 4000, CCrackData = c });
             }
             return op;
@@ -213,10 +213,10 @@ namespace OBDATEC.Tests
         {
             DataOperate op = CrackPick(10, 60);
 
-            op.CalCrackDeep();
+            op.CalCrackDepth();
 
-            Assert.Equal(200, op.datas[1].CCrackData.I32CrackDeep);
-            Assert.Equal(87, op.datas[0].CCrackData.I32CrackDeep);
+            Assert.Equal(200, op.datas[1].CCrackData.I32CrackDepth);
+            Assert.Equal(87, op.datas[0].CCrackData.I32CrackDepth);
         }
 
         [Fact]
@@ -225,16 +225,16 @@ namespace OBDATEC.Tests
             // 时差 20μs：绕射路径 80+100=180mm，短于 2×150mm
             DataOperate op = CrackPick(10, 20);
 
-            op.CalCrackDeep();
+            op.CalCrackDepth();
 
-            Assert.Equal(0, op.datas[1].CCrackData.I32CrackDeep);
+            Assert.Equal(0, op.datas[1].CCrackData.I32CrackDepth);
         }
 
         [Fact]
         public void CalSpectrumData_PeaksAtTheBinOfTheToneFrequency()
         {
             // 2μs、256 点：31250Hz 落在第 31250×256×2e-6 = 16 个频点，幅值 N/2 按 314 归一化
-            DataOperate op = new DataOperate { Inteval = 2f, SampleLen = 256 };
+            DataOperate op = new DataOperate { Interval = 2f, SampleLen = 256 };
             Data d = new Data();
             d.DataRet.Add(Enumerable.Range(0, 256).Select(i => (float)Math.Sin(2 * Math.PI * 31250 * i * 2e-6)).ToArray());
             d.FMaxValue.Add(1f);
@@ -244,7 +244,7 @@ namespace OBDATEC.Tests
 
             op.CalSpectrumData(0);
 
-            float[] s = d.CSingleData.SpecturmData;
+            float[] s = d.CSingleData.SpectrumData;
             Assert.Equal(16, Array.IndexOf(s, s.Take(128).Max()));
             Assert.Equal(128f / 314, s[16], 3);
         }
@@ -285,8 +285,8 @@ namespace OBDATEC.Tests
         {
             AnalyseSaveResult r = SavedResult();
             string id = "LF-" + new string('梁', 60);
-            r.CCrackAnalyseSaveResult.StructID = r.CSingleAnalyseSaveReuslt.StructID = r.CDoubleAnalyseSaveReuslt.StructID = id;
-            r.CCrackAnalyseSaveResult.StrTestID = r.CSingleAnalyseSaveReuslt.StrTestID = r.CDoubleAnalyseSaveReuslt.StrTestID = "T-01";
+            r.CCrackAnalyseSaveResult.StructID = r.CSingleAnalyseSaveResult.StructID = r.CDoubleAnalyseSaveResult.StructID = id;
+            r.CCrackAnalyseSaveResult.StrTestID = r.CSingleAnalyseSaveResult.StrTestID = r.CDoubleAnalyseSaveResult.StrTestID = "T-01";
             byte[] file = new byte[r.GetLength(type)];
 
             r.Write(ref file, 0, type);

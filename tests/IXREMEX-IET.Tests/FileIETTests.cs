@@ -40,18 +40,18 @@ namespace OBDATEC.Tests
             {
                 f.projectInfo.StrProName, f.projectInfo.StructureNo, f.projectInfo.CheckRangeNo, f.projectInfo.CrackNo,
                 f.projectInfo.SpeedNo, f.projectInfo.Builder, f.projectInfo.CheckCompany, f.projectInfo.Checker,
-                f.projectInfo.CheckDay, f.projectInfo.CheckDate, f.projectInfo.BuildDay, f.projectInfo.Note
+                f.projectInfo.CheckDay, f.projectInfo.CheckTime, f.projectInfo.BuildDay, f.projectInfo.Note
             });
-            Assert.Equal(IETFileWriter.Radio, f.projectInfo.Radio);
+            Assert.Equal(IETFileWriter.PoissonRatio, f.projectInfo.PoissonRatio);
 
             SamplePara p = f.samplePara;
             Assert.Equal(new[] { testType, sampleModel, sensorNo, 16 }, new[] { p.TestType, p.SampleModel, p.SensorNo, p.SampleLen });
-            Assert.Equal(new[] { IETFileWriter.Inteval, IETFileWriter.Section }, new[] { p.Inteval, p.Section });
+            Assert.Equal(new[] { IETFileWriter.Interval, IETFileWriter.Section }, new[] { p.Interval, p.Section });
             Assert.Equal(new[]
             {
-                IETFileWriter.Speed, IETFileWriter.Sensor1Dis, IETFileWriter.Sensor2Dis, IETFileWriter.HammerDis, IETFileWriter.DsFabs,
-                IETFileWriter.Thickness, IETFileWriter.TongGrade, IETFileWriter.HighPass, IETFileWriter.LowPass
-            }, new[] { p.Speed, p.Sensor1Dis, p.Sensor2Dis, p.HammerDis, p.DsFabs, p.Thickness, p.TongGrade, p.HighPass, p.LowPass });
+                IETFileWriter.Speed, IETFileWriter.Sensor1Dis, IETFileWriter.Sensor2Dis, IETFileWriter.HammerDis, IETFileWriter.DeltaDistance,
+                IETFileWriter.Thickness, IETFileWriter.ConcreteGrade, IETFileWriter.HighPass, IETFileWriter.LowPass
+            }, new[] { p.Speed, p.Sensor1Dis, p.Sensor2Dis, p.HammerDis, p.DeltaDistance, p.Thickness, p.ConcreteGrade, p.HighPass, p.LowPass });
 
             Assert.Equal(channels, f.chanPara.Channels);
             Assert.Equal(hammers, f.sampleData.Hammers);
@@ -77,12 +77,12 @@ namespace OBDATEC.Tests
 
             Assert.False(f.fileHeader.IsFileAnalyseByPc);
             AssertDeviceParts(f, 4, 1, 1, 2, 3);
-            CrackAnaly a = f.crackAnaly;
+            CrackAnalysis a = f.crackAnaly;
             Assert.True(a.BIsAnalyse);
             Assert.Equal(new[] { 2, 110, 210, 160, 12, 40, 800, 15000, 3900, 87 },
                 new[] { a.I32HammerNo, a.I32L1, a.I32L2, a.I32L3, a.I32IndexOne, a.I32IndexTwo, a.I32HighPass, a.I32LowPass, a.I32SurSpeed, a.I32CrackDepth });
             Assert.Equal(new[] { 1.5f, 2.5f, 2048f }, new[] { a.FA1Extend, a.FA2Extend, a.FTimeExpendP });
-            Assert.Equal(f.ParaPos.AnalyResultPos + 173, file.Length);
+            Assert.Equal(f.ParaPos.AnalyseResultPos + 173, file.Length);
         }
 
         [Fact]
@@ -94,11 +94,11 @@ namespace OBDATEC.Tests
 
             Assert.False(f.fileHeader.IsFileAnalyseByPc);
             AssertDeviceParts(f, 5, 0, 2, 1, 3);
-            SingleChannelAnaly a = f.singleChannelAnaly;
-            Assert.True(a.BIsAnaly);
+            SingleChannelAnalysis a = f.singleChannelAnaly;
+            Assert.True(a.BIsAnalyse);
             Assert.Equal(new[] { 3, 600, 18000, 5, 240, 3600 },
-                new[] { a.I32HammerNo, a.I32HighPass, a.I32LowPass, a.I32SpectumIndex, a.I32Thickness, a.I32SurSpeed });
-            Assert.Equal(f.ParaPos.AnalyResultPos + 157, file.Length);
+                new[] { a.I32HammerNo, a.I32HighPass, a.I32LowPass, a.I32SpectrumIndex, a.I32Thickness, a.I32SurSpeed });
+            Assert.Equal(f.ParaPos.AnalyseResultPos + 157, file.Length);
         }
 
         [Fact]
@@ -118,12 +118,12 @@ namespace OBDATEC.Tests
 
             Assert.True(f.fileHeader.IsFileAnalyseByPc);
             AssertDeviceParts(f, 5, 1, 1, 2, 2);
-            DoubleChannelAnaly a = f.doubleChannelAnaly;
+            DoubleChannelAnalysis a = f.doubleChannelAnaly;
             Assert.True(a.BIsAnalyse);
             Assert.Equal(new[] { 1, 320, 9, 30, 700, 16000, 4100 },
                 new[] { a.I32HammerNo, a.I32DeltaDistance, a.I32IndexOne, a.I32IndexTwo, a.I32HighPass, a.I32LowPass, a.I32SurSpeed });
             Assert.Equal(new[] { 0.5f, 0.75f, 1024f, 0.9f }, new[] { a.FA1Extend, a.FA2Extend, a.FTimeExpendP, a.FSectionFactor });
-            Assert.Equal(f.ParaPos.AnalyResultPos + 177, device.Length);
+            Assert.Equal(f.ParaPos.AnalyseResultPos + 177, device.Length);
         }
 
         [Fact]

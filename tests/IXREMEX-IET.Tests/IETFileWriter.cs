@@ -15,11 +15,11 @@ namespace OBDATEC.Tests
             "滨江大桥检测工程", "梁-01", "测区3", "LF-07", "BS-02", "中铁施工单位", "省建筑检测中心",
             "张工", "2019-03-01", "10:20:30", "2018-12-01", "备注：无"
         };
-        public const float Radio = 0.2f;
-        public const float Inteval = 2.0f;
+        public const float PoissonRatio = 0.2f;
+        public const float Interval = 2.0f;
         public const float Section = 0.96f;
-        public const int Speed = 4000, Sensor1Dis = 100, Sensor2Dis = 200, HammerDis = 150, DsFabs = 300,
-            Thickness = 250, TongGrade = 3, HighPass = 500, LowPass = 20000;
+        public const int Speed = 4000, Sensor1Dis = 100, Sensor2Dis = 200, HammerDis = 150, DeltaDistance = 300,
+            Thickness = 250, ConcreteGrade = 3, HighPass = 500, LowPass = 20000;
 
         private readonly MemoryStream stream = new MemoryStream();
 
@@ -93,10 +93,10 @@ namespace OBDATEC.Tests
             {
                 w.Text(ProjectTexts[i], i >= 8 && i <= 10 ? 20 : 100);
             }
-            w.Float(Radio);
+            w.Float(PoissonRatio);
 
-            w.Text("SYCS", 4).Int(testType).Int(sampleModel).Int(sensorNo).Int(sampleLen).Float(Inteval).Float(Section)
-                .Int(Speed).Int(Sensor1Dis).Int(Sensor2Dis).Int(HammerDis).Int(DsFabs).Int(Thickness).Int(TongGrade)
+            w.Text("SYCS", 4).Int(testType).Int(sampleModel).Int(sensorNo).Int(sampleLen).Float(Interval).Float(Section)
+                .Int(Speed).Int(Sensor1Dis).Int(Sensor2Dis).Int(HammerDis).Int(DeltaDistance).Int(Thickness).Int(ConcreteGrade)
                 .Int(HighPass).Int(LowPass);
 
             w.Text("TDCS", 4).Int(channels);
@@ -137,17 +137,17 @@ namespace OBDATEC.Tests
             f.sampleData.Read(filedata, f.ParaPos.SampleDataPos, f.chanPara.Channels, f.samplePara.SampleLen);
             if (f.samplePara.TestType == 4)
             {
-                f.crackAnaly.Read(filedata, f.ParaPos.AnalyResultPos);
+                f.crackAnaly.Read(filedata, f.ParaPos.AnalyseResultPos);
             }
             else if (f.samplePara.TestType == 5)
             {
                 if (f.samplePara.SampleModel == 0)
                 {
-                    f.singleChannelAnaly.Read(filedata, f.ParaPos.AnalyResultPos);
+                    f.singleChannelAnaly.Read(filedata, f.ParaPos.AnalyseResultPos);
                 }
                 else if (f.samplePara.SampleModel == 1)
                 {
-                    f.doubleChannelAnaly.Read(filedata, f.ParaPos.AnalyResultPos);
+                    f.doubleChannelAnaly.Read(filedata, f.ParaPos.AnalyseResultPos);
                 }
             }
             return f;

@@ -47,7 +47,7 @@ namespace OBDATEC.Info.FileIET
         /// <summary>
         /// 检测时间
         /// </summary>
-        public string CheckDate { get; set; } = string.Empty;
+        public string CheckTime { get; set; } = string.Empty;
         /// <summary>
         /// 施工日期
         /// </summary>
@@ -59,7 +59,7 @@ namespace OBDATEC.Info.FileIET
         /// <summary>
         /// 泊松比
         /// </summary>
-        public float Radio { get; set; }
+        public float PoissonRatio { get; set; }
 
         /// <summary>
         /// 读取工程信息
@@ -78,10 +78,10 @@ namespace OBDATEC.Info.FileIET
             CheckCompany = ReadText(buffer, offset, 100); offset += 100;
             Checker = ReadText(buffer, offset, 100); offset += 100;
             CheckDay = ReadText(buffer, offset, 20); offset += 20;
-            CheckDate = ReadText(buffer, offset, 20); offset += 20;
+            CheckTime = ReadText(buffer, offset, 20); offset += 20;
             BuildDay = ReadText(buffer, offset, 20); offset += 20;
             Note = ReadText(buffer, offset, 100); offset += 100;
-            Radio = BitConverter.ToSingle(buffer, offset);
+            PoissonRatio = BitConverter.ToSingle(buffer, offset);
         }
 
         /// <summary>

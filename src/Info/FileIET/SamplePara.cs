@@ -26,7 +26,7 @@ namespace OBDATEC.Info.FileIET
         /// <summary>
         /// 采样间隔(μs)
         /// </summary>
-        public float Inteval { get; set; }
+        public float Interval { get; set; }
         /// <summary>
         /// 截面系数
         /// </summary>
@@ -50,7 +50,7 @@ namespace OBDATEC.Info.FileIET
         /// <summary>
         /// 双通道距离差(mm)
         /// </summary>
-        public int DsFabs { get; set; }
+        public int DeltaDistance { get; set; }
         /// <summary>
         /// 测试厚度(mm)
         /// </summary>
@@ -58,7 +58,7 @@ namespace OBDATEC.Info.FileIET
         /// <summary>
         /// 混凝土强度等级
         /// </summary>
-        public int TongGrade { get; set; }
+        public int ConcreteGrade { get; set; }
         /// <summary>
         /// 高通截止频率(Hz)
         /// </summary>
@@ -80,15 +80,15 @@ namespace OBDATEC.Info.FileIET
             SampleModel = BitConverter.ToInt32(buffer, offset); offset += 4;
             SensorNo = BitConverter.ToInt32(buffer, offset); offset += 4;
             SampleLen = BitConverter.ToInt32(buffer, offset); offset += 4;
-            Inteval = BitConverter.ToSingle(buffer, offset); offset += 4;
+            Interval = BitConverter.ToSingle(buffer, offset); offset += 4;
             Section = BitConverter.ToSingle(buffer, offset); offset += 4;
             Speed = BitConverter.ToInt32(buffer, offset); offset += 4;
             Sensor1Dis = BitConverter.ToInt32(buffer, offset); offset += 4;
             Sensor2Dis = BitConverter.ToInt32(buffer, offset); offset += 4;
             HammerDis = BitConverter.ToInt32(buffer, offset); offset += 4;
-            DsFabs = BitConverter.ToInt32(buffer, offset); offset += 4;
+            DeltaDistance = BitConverter.ToInt32(buffer, offset); offset += 4;
             Thickness = BitConverter.ToInt32(buffer, offset); offset += 4;
-            TongGrade = BitConverter.ToInt32(buffer, offset); offset += 4;
+            ConcreteGrade = BitConverter.ToInt32(buffer, offset); offset += 4;
             HighPass = BitConverter.ToInt32(buffer, offset); offset += 4;
             LowPass = BitConverter.ToInt32(buffer, offset);
         }

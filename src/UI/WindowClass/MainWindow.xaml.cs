@@ -189,7 +189,7 @@ namespace OBDATEC
             }
             else
             {
-                if (App.GIETDataManage.BIsDeal)
+                if (App.GIETDataManage.BIsModified)
                 {
                     if (App.MGDCurrentEWindowDefine == EWindowDefine.Main)
                     {
@@ -202,7 +202,7 @@ namespace OBDATEC
                                 App.AppFile.SaveFile(App.FileProject.OpenFile, App.GIETDataManage);
                             }
 
-                            App.GIETDataManage.BIsDeal = false;
+                            App.GIETDataManage.BIsModified = false;
                         }
                     }
                 }
@@ -452,7 +452,7 @@ namespace OBDATEC
             App.FileProject.SetCurrentOpenFileAnalyse();
             myMainView.paraBar.InitialTreeNode(App.FileProject.FileDocumentPath, App.FileProject.FilePath,
                 App.FileProject.IsFileAnalyse);
-            App.GIETDataManage.BIsDeal = false;
+            App.GIETDataManage.BIsModified = false;
             //保存界面中的记录
             string appName = "IXREMEX-IET(C)";
             string proname = App.GIETDataManage.CProjectMessage.StrProName;
@@ -714,7 +714,7 @@ namespace OBDATEC
                 return;
             }
             App.AppFile.SaveAsFile(App.FileProject.OpenFile);
-            App.GIETDataManage.BIsDeal = false;
+            App.GIETDataManage.BIsModified = false;
             if (App.FileProject.SetCurrentOpenFileNotAnalyse())
             {
                 myMainView.paraBar.InitialTreeNode(App.FileProject.FileDocumentPath, App.FileProject.FilePath,
@@ -751,7 +751,7 @@ namespace OBDATEC
 
         private void OnMoveReverse(object sender, ExecutedRoutedEventArgs e)
         {
-            App.GIETDataManage.WaveMoveReverse();
+            App.GIETDataManage.WaveReverse();
             myMainView.BIsReDraw = true;
         }
 
@@ -907,7 +907,7 @@ namespace OBDATEC
             if (index <= App.GIETDataManage.CDataOperate.datas.Count)
             {
                 float timeExpend = App.GIETDataManage.CDataOperate.datas[index - 1].TimeExpend;
-                float validtime = ((App.GIETDataManage.CDataOperate.SampleLen*App.GIETDataManage.CDataOperate.Inteval));
+                float validtime = ((App.GIETDataManage.CDataOperate.SampleLen*App.GIETDataManage.CDataOperate.Interval));
                 setTime.InitData(timeExpend, validtime);
                 setTime.ShowDialog();
                 if (setTime.DialogResult == true)
@@ -977,12 +977,12 @@ namespace OBDATEC
             int index = App.GIETDataManage.CDataOperate.CurIndex;
             if (index <= App.GIETDataManage.CDataOperate.datas.Count)
             {
-                int spectrumExpend = App.GIETDataManage.CDataOperate.datas[index - 1].CSingleData.SpecturmExpend;
+                int spectrumExpend = App.GIETDataManage.CDataOperate.datas[index - 1].CSingleData.SpectrumExpend;
                 setSpectrum.InitSpectrum(spectrumExpend);
                 setSpectrum.ShowDialog();
                 if (setSpectrum.DialogResult == true)
                 {
-                    App.GIETDataManage.CDataOperate.datas[index - 1].CSingleData.SpecturmExpend = setSpectrum.CurrentSpectrum;
+                    App.GIETDataManage.CDataOperate.datas[index - 1].CSingleData.SpectrumExpend = setSpectrum.CurrentSpectrum;
                     myMainView.BIsReDraw = true;
                 }
             }

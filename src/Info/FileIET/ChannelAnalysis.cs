@@ -5,7 +5,7 @@ namespace OBDATEC.Info.FileIET
     /// <summary>
     /// 仪器上的裂缝深度分析结果，173字节（布局见 FileIET.cs）
     /// </summary>
-    public class CrackAnaly
+    public class CrackAnalysis
     {
         /// <summary>
         /// 是否分析过
@@ -92,12 +92,12 @@ namespace OBDATEC.Info.FileIET
     /// <summary>
     /// 仪器上的单通道分析结果，157字节（布局见 FileIET.cs）
     /// </summary>
-    public class SingleChannelAnaly
+    public class SingleChannelAnalysis
     {
         /// <summary>
         /// 是否分析过
         /// </summary>
-        public bool BIsAnaly { get; set; }
+        public bool BIsAnalyse { get; set; }
         /// <summary>
         /// 选中锤击（从1起）
         /// </summary>
@@ -113,7 +113,7 @@ namespace OBDATEC.Info.FileIET
         /// <summary>
         /// 频谱峰值下标
         /// </summary>
-        public int I32SpectumIndex { get; set; }
+        public int I32SpectrumIndex { get; set; }
         /// <summary>
         /// 厚度(mm)
         /// </summary>
@@ -131,11 +131,11 @@ namespace OBDATEC.Info.FileIET
         public void Read(byte[] buffer, int offset)
         {
             offset += 4;
-            BIsAnaly = buffer[offset] != 0; offset += 1;
+            BIsAnalyse = buffer[offset] != 0; offset += 1;
             I32HammerNo = BitConverter.ToInt32(buffer, offset); offset += 4;
             I32HighPass = BitConverter.ToInt32(buffer, offset); offset += 4;
             I32LowPass = BitConverter.ToInt32(buffer, offset); offset += 4;
-            I32SpectumIndex = BitConverter.ToInt32(buffer, offset); offset += 4;
+            I32SpectrumIndex = BitConverter.ToInt32(buffer, offset); offset += 4;
             I32Thickness = BitConverter.ToInt32(buffer, offset); offset += 4;
             I32SurSpeed = BitConverter.ToInt32(buffer, offset);
         }
@@ -144,7 +144,7 @@ namespace OBDATEC.Info.FileIET
     /// <summary>
     /// 仪器上的双通道分析结果，177字节（布局见 FileIET.cs）
     /// </summary>
-    public class DoubleChannelAnaly
+    public class DoubleChannelAnalysis
     {
         /// <summary>
         /// 是否分析过

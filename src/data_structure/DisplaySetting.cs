@@ -1,16 +1,16 @@
 namespace OBDATEC
 {
-    public class DislaySetting
+    public class DisplaySetting
     {
         private CurveStyleItem[] _curveStyleItems;
         private int _curveStyleItemCount = 1;
         
-        public DislaySetting()
+        public DisplaySetting()
         {
-            InitilizedCurveStyle();            
+            InitializeCurveStyle();            
         }
 
-        private void InitilizedCurveStyle()
+        private void InitializeCurveStyle()
         {
             _curveStyleItems = new CurveStyleItem[]{new CurveStyleItem(){sLabelContent="X-Y曲线"}};
             _curveStyleItemCount = 1;

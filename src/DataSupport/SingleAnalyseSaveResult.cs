@@ -7,7 +7,7 @@ namespace OBDATEC
     /// <summary>
     /// 单面记录对象
     /// </summary>
-    public class SingleAnalyseSaveReuslt
+    public class SingleAnalyseSaveResult
     {
 
         /// <summary>
@@ -22,7 +22,7 @@ namespace OBDATEC
         /// <summary>
         /// 混凝土等级
         /// </summary>
-        public int I32ConcrectRank { get; set; }
+        public int I32ConcreteRank { get; set; }
         /// <summary>
         /// 构件编号
         /// </summary>
@@ -127,19 +127,15 @@ namespace OBDATEC
                 SingleData cData = new SingleData();
                 cData.CopyValue(iETDataManage.CDataOperate.datas[i].CSingleData);
                 LSingleDatas.Add(cData);
-                int d0 = iETDataManage.CDataOperate.datas[i].LowPass[0];
-                I32LLowPass.Add(d0);
-                int d2 = iETDataManage.CDataOperate.datas[i].HighPass[0];
-                I32LHighPass.Add(d2);
-                float d5 = iETDataManage.CDataOperate.datas[i].TimeExpend;
-                FLTimeExpend.Add(d5);
-                int d6 = iETDataManage.CDataOperate.datas[i].Speed;
-                I32LSurSpeed.Add(d6);
+                I32LLowPass.Add(iETDataManage.CDataOperate.datas[i].LowPass[0]);
+                I32LHighPass.Add(iETDataManage.CDataOperate.datas[i].HighPass[0]);
+                FLTimeExpend.Add(iETDataManage.CDataOperate.datas[i].TimeExpend);
+                I32LSurSpeed.Add(iETDataManage.CDataOperate.datas[i].Speed);
             }
             CProjectMessage.CopyValue(iETDataManage.CProjectMessage);
 			this.FSection = iETDataManage.CDataOperate.Section ;
 			this.FPoissonRatio = iETDataManage.CDataOperate.FPoissonRatio;
-			this.I32ConcrectRank = iETDataManage.CDataOperate.I32ConcectRank;
+			this.I32ConcreteRank = iETDataManage.CDataOperate.I32ConcreteRank;
         }
         private static void CheckCount(byte[] buffer, int offset, int count, long itemSize)
         {
@@ -166,14 +162,14 @@ namespace OBDATEC
             for (int i = 0; i < data; i++)
             {
                 SingleData cData = new SingleData();
-                cData.SpecturmData = new float[I32SampleLen];
+                cData.SpectrumData = new float[I32SampleLen];
                 for (int j = 0; j < I32SampleLen; j++)
                 {
-                    cData.SpecturmData[j] = BitConverter.ToSingle(buffer, offset); offset += 4;
+                    cData.SpectrumData[j] = BitConverter.ToSingle(buffer, offset); offset += 4;
                 }
-                cData.SpecturmLen = BitConverter.ToInt32(buffer, offset); offset += 4;
-                cData.SpecturmExpend = BitConverter.ToInt32(buffer, offset); offset += 4;
-                cData.IndexSpecturm = BitConverter.ToInt32(buffer, offset); offset += 4;
+                cData.SpectrumLen = BitConverter.ToInt32(buffer, offset); offset += 4;
+                cData.SpectrumExpend = BitConverter.ToInt32(buffer, offset); offset += 4;
+                cData.IndexSpectrum = BitConverter.ToInt32(buffer, offset); offset += 4;
                 cData.Thickness = BitConverter.ToInt32(buffer, offset); offset += 4;
                 LSingleDatas.Add(cData);
             }
@@ -231,7 +227,7 @@ namespace OBDATEC
             CProjectMessage.CheckDay = Encoding.GetEncoding("GB2312").GetString(buffer, offset, 20).TrimEnd(ch).TrimEnd('\0'); offset += 20;
 			this.FSection=BitConverter.ToSingle(buffer, offset); offset+=4; 
 			this.FPoissonRatio =BitConverter.ToSingle(buffer, offset); offset+=4; 
-			this.I32ConcrectRank =BitConverter.ToInt32(buffer, offset); offset+=4; 
+			this.I32ConcreteRank =BitConverter.ToInt32(buffer, offset); offset+=4; 
         }
         public void Write(ref byte[] buffer, int offset)
         {
@@ -248,11 +244,11 @@ namespace OBDATEC
             {
                 for(int j = 0;j < I32SampleLen;j++)
                 {
-                    MyBitConvert.SingleInBytes(LSingleDatas[i].SpecturmData[j], buffer, offset);offset += 4;
+                    MyBitConvert.SingleInBytes(LSingleDatas[i].SpectrumData[j], buffer, offset);offset += 4;
                 }
-                MyBitConvert.Int32InBytes(LSingleDatas[i].SpecturmLen,buffer,offset);offset += 4;
-                MyBitConvert.Int32InBytes(LSingleDatas[i].SpecturmExpend, buffer, offset); offset += 4;
-                MyBitConvert.Int32InBytes(LSingleDatas[i].IndexSpecturm, buffer, offset); offset += 4;
+                MyBitConvert.Int32InBytes(LSingleDatas[i].SpectrumLen,buffer,offset);offset += 4;
+                MyBitConvert.Int32InBytes(LSingleDatas[i].SpectrumExpend, buffer, offset); offset += 4;
+                MyBitConvert.Int32InBytes(LSingleDatas[i].IndexSpectrum, buffer, offset); offset += 4;
                 MyBitConvert.Int32InBytes(LSingleDatas[i].Thickness, buffer, offset); offset += 4;
             }
             //波形数据
@@ -299,7 +295,7 @@ namespace OBDATEC
             MyBitConvert.StringInBytes(CProjectMessage.CheckDay, buffer, offset, 20); offset += 20;
 			MyBitConvert.SingleInBytes(this.FSection,buffer, offset);offset+=4;
 			MyBitConvert.SingleInBytes(this.FPoissonRatio,buffer, offset);offset+=4;
-			MyBitConvert.Int32InBytes(this.I32ConcrectRank,buffer, offset);offset+=4;
+			MyBitConvert.Int32InBytes(this.I32ConcreteRank,buffer, offset);offset+=4;
         }
 
     }
