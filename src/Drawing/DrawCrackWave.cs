@@ -361,12 +361,12 @@ namespace OBDATEC
                 {
                     for (int i = 0; i < iETDataManage.CDataOperate.datas[CurIndex - 1].DataRet.Count; i++)
                     {
-                        float[] TV1in = new float[_Int32SampleNumber];
+                        float[] FYData = new float[_Int32SampleNumber];
                         for (int i32Len = 0; i32Len < _Int32SampleNumber; i32Len++)
                         {
-                            TV1in[i32Len] = iETDataManage.CDataOperate.datas[CurIndex - 1].DataRet[i][i32Len];
+                            FYData[i32Len] = iETDataManage.CDataOperate.datas[CurIndex - 1].DataRet[i][i32Len];
                         }
-                        FAYData.Add(TV1in);
+                        FAYData.Add(FYData);
                     }
                     _I32IndexOne = iETDataManage.CDataOperate.datas[CurIndex - 1].CCrackData.Index1;
                     _I32IndexTwo = iETDataManage.CDataOperate.datas[CurIndex - 1].CCrackData.Index2;
@@ -442,12 +442,12 @@ namespace OBDATEC
                 {
                     for (int i = 0; i < iETDataManage.CDataOperate.datas[CurIndex - 1].DataRet.Count; i++)
                     {
-                        float[] TV1in = new float[_Int32SampleNumber];
+                        float[] FYData = new float[_Int32SampleNumber];
                         for (int i32Len = 0; i32Len < _Int32SampleNumber; i32Len++)
                         {
-                            TV1in[i32Len] = iETDataManage.CDataOperate.datas[CurIndex - 1].DataRet[i][i32Len];
+                            FYData[i32Len] = iETDataManage.CDataOperate.datas[CurIndex - 1].DataRet[i][i32Len];
                         }
-                        FAYData.Add(TV1in);
+                        FAYData.Add(FYData);
                     }
                     _I32IndexOne = iETDataManage.CDataOperate.datas[CurIndex - 1].CCrackData.Index1;
                     _I32IndexTwo = iETDataManage.CDataOperate.datas[CurIndex - 1].CCrackData.Index2;
@@ -674,7 +674,7 @@ namespace OBDATEC
         private int _Int32DisplayMsgLength = 190;
         private double _FactualHeight;
         private double _FactualWidth;
-        private int _Int32AxisArowLength = 0;
+        private int _Int32AxisArrowLength = 0;
 
         private WriteableBitmap _waveBitmap;
 
@@ -767,7 +767,7 @@ namespace OBDATEC
                     RectDisplay.Y = RectAxis.Y;
                     RectDisplay.Width = RectAxis.Width;
                     RectDisplay.Height = _Int32UpMessageHeight;
-                    this.DrawBiaoShi(backBufferGraphics, pen2);       //通道标识
+                    this.DrawWaveTag(backBufferGraphics, pen2);       //通道标识
                     this.CalculateRadio(m_Rectangle);                       //先计算正确的范围
                     this.DrawCoordinateAxis(backBufferGraphics, pen2, m_Rectangle);//绘制信息栏及坐标轴
                     this.DrawWave(backBufferGraphics, pen2, m_Rectangle);                   //绘制波形 
@@ -778,13 +778,13 @@ namespace OBDATEC
                         _I32Index = _I32IndexTwo;
                     }
                     this._I32Index = _I32Index;
-                    float _FDHeight1 = (float)(_I32Index * _LFpixelRadioX);
+                    float indexLineX = (float)(_I32Index * _LFpixelRadioX);
 
                     using System.Drawing.Pen penIndex = new System.Drawing.Pen(System.Drawing.Color.Black);
                     penIndex.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                     penIndex.Width = 1.4F;
 
-                    backBufferGraphics.DrawLine(penIndex, new System.Drawing.PointF(m_Rectangle.Left + _FDHeight1, m_Rectangle.Y), new System.Drawing.PointF(m_Rectangle.Left + _FDHeight1, m_Rectangle.Y + m_Rectangle.Height));
+                    backBufferGraphics.DrawLine(penIndex, new System.Drawing.PointF(m_Rectangle.Left + indexLineX, m_Rectangle.Y), new System.Drawing.PointF(m_Rectangle.Left + indexLineX, m_Rectangle.Y + m_Rectangle.Height));
                     this.DrawDisplayMsg(backBufferGraphics, pen2, RectDisplay);       //绘制波形组区需要显示的消息
 
                     backBufferGraphics.Flush();
@@ -827,12 +827,12 @@ namespace OBDATEC
                     backBufferGraphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
                     using System.Drawing.Pen penLine = new System.Drawing.Pen(System.Drawing.Color.Black);
                     penLine.Width = 0.5f;
-                    System.Drawing.Rectangle ToltalRec = new System.Drawing.Rectangle(1, 1, bitmapWidth - 3, bitmapHeight - 3);
+                    System.Drawing.Rectangle ClientRect = new System.Drawing.Rectangle(1, 1, bitmapWidth - 3, bitmapHeight - 3);
 
                     //外边框：上、左、下
-                    backBufferGraphics.DrawLine(penLine, new System.Drawing.PointF(ToltalRec.X, ToltalRec.Y), new System.Drawing.PointF(ToltalRec.X + ToltalRec.Width, ToltalRec.Y));
-                    backBufferGraphics.DrawLine(penLine, new System.Drawing.PointF(ToltalRec.X, ToltalRec.Y), new System.Drawing.PointF(ToltalRec.X, ToltalRec.Y + ToltalRec.Height));
-                    backBufferGraphics.DrawLine(penLine, new System.Drawing.PointF(ToltalRec.X, ToltalRec.Y + ToltalRec.Height), new System.Drawing.PointF(ToltalRec.X + ToltalRec.Width, ToltalRec.Y + ToltalRec.Height));
+                    backBufferGraphics.DrawLine(penLine, new System.Drawing.PointF(ClientRect.X, ClientRect.Y), new System.Drawing.PointF(ClientRect.X + ClientRect.Width, ClientRect.Y));
+                    backBufferGraphics.DrawLine(penLine, new System.Drawing.PointF(ClientRect.X, ClientRect.Y), new System.Drawing.PointF(ClientRect.X, ClientRect.Y + ClientRect.Height));
+                    backBufferGraphics.DrawLine(penLine, new System.Drawing.PointF(ClientRect.X, ClientRect.Y + ClientRect.Height), new System.Drawing.PointF(ClientRect.X + ClientRect.Width, ClientRect.Y + ClientRect.Height));
 
                     System.Drawing.Rectangle RectAxis = new System.Drawing.Rectangle(_Int32LeftMargin, _Int32UpMargin, bitmapWidth - 3 - _Int32RightMargin - _Int32LeftMargin, bitmapHeight - 3 - _Int32UpMargin - _Int32BottomMargin);
                     this.m_Rectangle = RectAxis;
@@ -851,10 +851,10 @@ namespace OBDATEC
                     if (CurIndex % 2 == 0)
                     {
                         using System.Drawing.SolidBrush blackbrush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(222, 222, 222));
-                        backBufferGraphics.FillRectangle(blackbrush, ToltalRec);
+                        backBufferGraphics.FillRectangle(blackbrush, ClientRect);
                     }
 
-                    this.DrawBiaoShi(backBufferGraphics, penLine);       //通道标识
+                    this.DrawWaveTag(backBufferGraphics, penLine);       //通道标识
                     this.CalculateRadio(RectAxisTmp);                       //先计算正确的范围
                     this.DrawCoordinateAxis(backBufferGraphics, penLine, RectAxisTmp);//绘制信息栏及坐标轴
                     this.DrawWave(backBufferGraphics, penLine, RectAxisTmp);                   //绘制波形            
@@ -872,11 +872,11 @@ namespace OBDATEC
                         {
                             i32IndexLine = _I32IndexTwo;
                         }
-                        float _FDHeight1 = (float)(i32IndexLine * _LFpixelRadioX);
+                        float indexLineX = (float)(i32IndexLine * _LFpixelRadioX);
                         using System.Drawing.Pen penIndex = new System.Drawing.Pen(System.Drawing.Color.Black);
                         penIndex.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                         penIndex.Width = 1.4F;
-                        backBufferGraphics.DrawLine(penIndex, new System.Drawing.PointF(RectAxisTmp.Left + _FDHeight1, RectAxisTmp.Y), new System.Drawing.PointF(RectAxisTmp.Left + _FDHeight1, RectAxisTmp.Y + RectAxisTmp.Height));
+                        backBufferGraphics.DrawLine(penIndex, new System.Drawing.PointF(RectAxisTmp.Left + indexLineX, RectAxisTmp.Y), new System.Drawing.PointF(RectAxisTmp.Left + indexLineX, RectAxisTmp.Y + RectAxisTmp.Height));
                     }
                     backBufferGraphics.Flush();
                     backBufferGraphics.Dispose();
@@ -898,29 +898,29 @@ namespace OBDATEC
             //000：绘制波形显示区域
             backBufferGraphics.DrawRectangle(pen, RectAxis);
             //绘制分界线--横线
-            using System.Drawing.Pen penMidLin = new System.Drawing.Pen(App.GIETSystemSet.MidLineColor); //画中线
+            using System.Drawing.Pen penMidLine = new System.Drawing.Pen(App.GIETSystemSet.MidLineColor); //画中线
             if (App.GIETSystemSet.MidLineType == 0)
             {
-                penMidLin.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
+                penMidLine.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
             }
             else
             {
-                penMidLin.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
-                penMidLin.DashOffset = 8;
+                penMidLine.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
+                penMidLine.DashOffset = 8;
             }
-            backBufferGraphics.DrawLine(penMidLin, new System.Drawing.PointF(RectAxis.X, RectAxis.Y + RectAxis.Height / 2),
+            backBufferGraphics.DrawLine(penMidLine, new System.Drawing.PointF(RectAxis.X, RectAxis.Y + RectAxis.Height / 2),
                 new System.Drawing.PointF(RectAxis.X + RectAxis.Width, RectAxis.Y + RectAxis.Height / 2));
 
 
             //绘制坐标刻度和标注
-            float fDpace = (float)((RectAxis.Height - _Int32AxisArowLength) / 6.0);
+            float fDpace = (float)((RectAxis.Height - _Int32AxisArrowLength) / 6.0);
 
             using System.Drawing.StringFormat FormatRight = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
             FormatRight.LineAlignment = System.Drawing.StringAlignment.Center;//SamplesNumber
             FormatRight.Alignment = System.Drawing.StringAlignment.Far;
 
             //绘制Y轴刻度,共七个分割点，包含坐标起始原点和终点
-            float i32AxysValue = this._FmaxY;
+            float axisValue = this._FmaxY;
             string strType = string.Empty;
             for (int i = 0; i < 7; i++)
             {
@@ -931,12 +931,12 @@ namespace OBDATEC
                     case 6:         //该刻度线同第一个刻度线
                         break;
                     default:
-                        backBufferGraphics.DrawLine(pen, new System.Drawing.PointF(RectAxis.X, fDpace * i + RectAxis.Y + _Int32AxisArowLength),
-                            new System.Drawing.PointF(RectAxis.X - _Int32AxisScaleLength, fDpace * i + RectAxis.Y + _Int32AxisArowLength));
+                        backBufferGraphics.DrawLine(pen, new System.Drawing.PointF(RectAxis.X, fDpace * i + RectAxis.Y + _Int32AxisArrowLength),
+                            new System.Drawing.PointF(RectAxis.X - _Int32AxisScaleLength, fDpace * i + RectAxis.Y + _Int32AxisArrowLength));
                         break;
                 }
 
-                if (Math.Abs(i32AxysValue) > 1000 || Math.Abs(i32AxysValue) < 0.1)
+                if (Math.Abs(axisValue) > 1000 || Math.Abs(axisValue) < 0.1)
                 {
                     strType = "E2";
                 }
@@ -944,32 +944,32 @@ namespace OBDATEC
                 {
                     strType = "F2";
                 }
-                if (i32AxysValue > 1e-9)
+                if (axisValue > 1e-9)
                 {
-                    string strTmp = i32AxysValue.ToString(strType);
+                    string strTmp = axisValue.ToString(strType);
                     //坐标轴绘制区重新调整绘制方法
                     System.Drawing.RectangleF rect;
-                    rect = new System.Drawing.RectangleF(RectAxis.X - _Int32AxisScaleLength - 81, fDpace * i + RectAxis.Y + _Int32AxisArowLength - 10, 81, 20);
+                    rect = new System.Drawing.RectangleF(RectAxis.X - _Int32AxisScaleLength - 81, fDpace * i + RectAxis.Y + _Int32AxisArrowLength - 10, 81, 20);
 
                     switch (i)
                     { 
                         case 0:
                             rect = new System.Drawing.RectangleF(RectAxis.X - _Int32AxisScaleLength - 81, RectAxis.Y, 81, 20);
-                            strTmp = i32AxysValue.ToString(strType); 
+                            strTmp = axisValue.ToString(strType); 
                             break;
                         case 1:
-                            strTmp = (i32AxysValue * 2 / 3).ToString(strType);
+                            strTmp = (axisValue * 2 / 3).ToString(strType);
                             break;
                         case 2:
-                            strTmp = (i32AxysValue / 3).ToString(strType); break;
+                            strTmp = (axisValue / 3).ToString(strType); break;
                         case 3://此时位于坐标轴中间
                             strTmp = 0.ToString(); break;
                         case 4:
-                            strTmp = (i32AxysValue / -3).ToString(strType); break;
+                            strTmp = (axisValue / -3).ToString(strType); break;
                         case 5:
-                            strTmp = (i32AxysValue * 2 / -3).ToString(strType); break;
+                            strTmp = (axisValue * 2 / -3).ToString(strType); break;
                         case 6:
-                            strTmp = (i32AxysValue / -1).ToString(strType); break;
+                            strTmp = (axisValue / -1).ToString(strType); break;
                         default:
                             break;
                     }
@@ -1012,8 +1012,8 @@ namespace OBDATEC
             using StringFormat formatTime = new StringFormat(StringFormatFlags.NoWrap);
             formatTime.LineAlignment = StringAlignment.Center;//SamplesNumber
             formatTime.Alignment = StringAlignment.Near;
-            float XAxysStep2;
-            XAxysStep2 = 9;
+            float fontSizeAxisX;
+            fontSizeAxisX = 9;
 
             ComputeUnit();
             _FmaxX = _FmaxX / m_ndividedby;   //分割显示刻度，如果直接去整数，数据会有误差
@@ -1031,9 +1031,9 @@ namespace OBDATEC
                 new System.Drawing.PointF(RectAxis.X + XBegin, RectAxis.Y + RectAxis.Height + _Int32AxisScaleLength));
 
             rectTime = new RectangleF(RectAxis.X + XBegin - 32, RectAxis.Y + RectAxis.Height + _Int32AxisScaleLength - 2, 40, 18); //分割点时间显示格式
-            XAxysStep2 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", "0",
+            fontSizeAxisX = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", "0",
                 new System.Drawing.Rectangle((int)rectTime.X, (int)rectTime.Y, (int)rectTime.Width, (int)rectTime.Height));
-            using System.Drawing.Font zeroFont = new System.Drawing.Font("微软雅黑", XAxysStep2);
+            using System.Drawing.Font zeroFont = new System.Drawing.Font("微软雅黑", fontSizeAxisX);
             backBufferGraphics.DrawString("0", zeroFont, System.Drawing.Brushes.Black, rectTime, FormatRight);
 
             //绘制起始点左边
@@ -1046,13 +1046,13 @@ namespace OBDATEC
                         new System.Drawing.PointF(RectAxis.X + XBegin1, RectAxis.Y + RectAxis.Height + _Int32AxisScaleLength));
                 //X轴时间显示区域
                 rectTime = new RectangleF(RectAxis.X + XBegin1 - 20, RectAxis.Y + RectAxis.Height + _Int32AxisScaleLength - 2, 40, 18);
-                i32AxysValue = -1 * XYStep2 * nIndexLeft;
-                string strFxdivff = i32AxysValue.ToString("f2");
+                axisValue = -1 * XYStep2 * nIndexLeft;
+                string strFxdivff = axisValue.ToString("f2");
 
-                XAxysStep2 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strFxdivff,
+                fontSizeAxisX = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strFxdivff,
                     new System.Drawing.Rectangle((int)rectTime.X, (int)rectTime.Y, (int)rectTime.Width, (int)rectTime.Height));
 
-                using System.Drawing.Font font = new System.Drawing.Font("微软雅黑", XAxysStep2);
+                using System.Drawing.Font font = new System.Drawing.Font("微软雅黑", fontSizeAxisX);
                 backBufferGraphics.DrawString(strFxdivff, font, System.Drawing.Brushes.Black, rectTime, FormatRight);
 
                 #region //绘制每个刻度的细分
@@ -1095,13 +1095,13 @@ namespace OBDATEC
                 {
                     rectTime.X = rectTime.X - 10;
                 }
-                i32AxysValue = XYStep2 * nIndexLeft;
-                string strFxdivff = i32AxysValue.ToString("f2");
+                axisValue = XYStep2 * nIndexLeft;
+                string strFxdivff = axisValue.ToString("f2");
 
-                XAxysStep2 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strFxdivff,
+                fontSizeAxisX = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strFxdivff,
                     new System.Drawing.Rectangle((int)rectTime.X, (int)rectTime.Y, (int)rectTime.Width, (int)rectTime.Height));
 
-                using System.Drawing.Font font = new System.Drawing.Font("微软雅黑", XAxysStep2);
+                using System.Drawing.Font font = new System.Drawing.Font("微软雅黑", fontSizeAxisX);
                 backBufferGraphics.DrawString(strFxdivff, font, System.Drawing.Brushes.Black, rectTime, FormatRight);
 
                 #region //绘制每个刻度的细分
@@ -1129,9 +1129,9 @@ namespace OBDATEC
                 }
             }
             RectangleF rectTimeUnit = new RectangleF(RectAxis.X + RectAxis.Width, RectAxis.Y + RectAxis.Height - 5, 30, 20);
-            XAxysStep2 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", Unit,
+            fontSizeAxisX = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", Unit,
                 new System.Drawing.Rectangle((int)rectTimeUnit.X, (int)rectTimeUnit.Y, (int)rectTimeUnit.Width, (int)rectTimeUnit.Height));
-            using System.Drawing.Font timeUnitFont = new System.Drawing.Font("微软雅黑", XAxysStep2);
+            using System.Drawing.Font timeUnitFont = new System.Drawing.Font("微软雅黑", fontSizeAxisX);
             backBufferGraphics.DrawString(Unit, timeUnitFont, System.Drawing.Brushes.Black, rectTimeUnit, formatTime);
             #endregion
         }
@@ -1161,7 +1161,7 @@ namespace OBDATEC
             }
         }
         //通道标识
-        private void DrawBiaoShi(System.Drawing.Graphics backBufferGraphics, System.Drawing.Pen pen)
+        private void DrawWaveTag(System.Drawing.Graphics backBufferGraphics, System.Drawing.Pen pen)
         {
             System.Drawing.Rectangle rect = new System.Drawing.Rectangle(3, 3, 27, 20);
 
@@ -1227,12 +1227,12 @@ namespace OBDATEC
                 rtTmp.Width = rectDisplayMsg.Width / 5;     //五分割
                 rtTmp.Height = rectDisplayMsg.Height;
 
-                float _FDHeight1 = 0;
+                float fontSize = 0;
                 //显示时间
                 string strTmp = "t:" + (_I32Index * _FSampleInterval).ToString("f2") + "us";
 
-                _FDHeight1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
-                using System.Drawing.Font fontT = new System.Drawing.Font("微软雅黑", _FDHeight1);
+                fontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
+                using System.Drawing.Font fontT = new System.Drawing.Font("微软雅黑", fontSize);
                 backBufferGraphics.DrawString(strTmp, fontT, System.Drawing.Brushes.Black, rtTmp, format);
 
                 rtTmp.X = rectDisplayMsg.X + rectDisplayMsg.Width / 5;
@@ -1245,8 +1245,8 @@ namespace OBDATEC
                 {
                     strTmp = "A₁:" + 0.ToString("f2");
                 }
-                _FDHeight1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
-                using System.Drawing.Font fontA1 = new System.Drawing.Font("微软雅黑", _FDHeight1);
+                fontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
+                using System.Drawing.Font fontA1 = new System.Drawing.Font("微软雅黑", fontSize);
                 backBufferGraphics.DrawString(strTmp, fontA1, System.Drawing.Brushes.Black, rtTmp, format);
 
                 rtTmp.X = rectDisplayMsg.X + rectDisplayMsg.Width / 5 * 2;
@@ -1258,20 +1258,20 @@ namespace OBDATEC
                 {
                     strTmp = "A₂:" + 0.ToString("f2");
                 }
-                _FDHeight1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
-                using System.Drawing.Font fontA2 = new System.Drawing.Font("微软雅黑", _FDHeight1);
+                fontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
+                using System.Drawing.Font fontA2 = new System.Drawing.Font("微软雅黑", fontSize);
                 backBufferGraphics.DrawString(strTmp, fontA2, System.Drawing.Brushes.Black, rtTmp, format);
 
                 rtTmp.X = rectDisplayMsg.X + rectDisplayMsg.Width / 5 * 3;
                 strTmp = "Max₁:" + _FMaxA1.ToString("f2");
-                _FDHeight1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
-                using System.Drawing.Font fontMax1 = new System.Drawing.Font("微软雅黑", _FDHeight1);
+                fontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
+                using System.Drawing.Font fontMax1 = new System.Drawing.Font("微软雅黑", fontSize);
                 backBufferGraphics.DrawString(strTmp, fontMax1, System.Drawing.Brushes.Black, rtTmp, format);
 
                 rtTmp.X = rectDisplayMsg.X + rectDisplayMsg.Width / 5 * 4;
                 strTmp = "Max₂:" + _FMaxA2.ToString("f2");
-                _FDHeight1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
-                using System.Drawing.Font fontMax2 = new System.Drawing.Font("微软雅黑", _FDHeight1);
+                fontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
+                using System.Drawing.Font fontMax2 = new System.Drawing.Font("微软雅黑", fontSize);
                 backBufferGraphics.DrawString(strTmp, fontMax2, System.Drawing.Brushes.Black, rtTmp, format);
             }
             else
@@ -1282,12 +1282,12 @@ namespace OBDATEC
                 rtTmp.Width = rectDisplayMsg.Width / 3;     //三分割
                 rtTmp.Height = rectDisplayMsg.Height;
 
-                float _FDHeight1 = 0;
+                float fontSize = 0;
 
                 string strTmp = "t:" + (_I32Index * _FSampleInterval).ToString("f2") + "us";
 
-                _FDHeight1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
-                using System.Drawing.Font fontT = new System.Drawing.Font("微软雅黑", _FDHeight1);
+                fontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
+                using System.Drawing.Font fontT = new System.Drawing.Font("微软雅黑", fontSize);
                 backBufferGraphics.DrawString(strTmp, fontT, System.Drawing.Brushes.Black, rtTmp, format);
                
                 if (I32CurrentChn == 1)
@@ -1302,14 +1302,14 @@ namespace OBDATEC
                         strTmp = "A₁:" + 0.ToString("f2"); ;
                     }
 
-                    _FDHeight1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
-                    using System.Drawing.Font fontA = new System.Drawing.Font("微软雅黑", _FDHeight1);
+                    fontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
+                    using System.Drawing.Font fontA = new System.Drawing.Font("微软雅黑", fontSize);
                     backBufferGraphics.DrawString(strTmp, fontA, System.Drawing.Brushes.Black, rtTmp, format);
                     
                     rtTmp.X = rectDisplayMsg.X + rectDisplayMsg.Width / 3 * 2;
                     strTmp = "Max₁:" + _FMaxA1.ToString("f2");
-                    _FDHeight1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
-                    using System.Drawing.Font fontMax = new System.Drawing.Font("微软雅黑", _FDHeight1);
+                    fontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
+                    using System.Drawing.Font fontMax = new System.Drawing.Font("微软雅黑", fontSize);
                     backBufferGraphics.DrawString(strTmp, fontMax, System.Drawing.Brushes.Black, rtTmp, format);
                 }
                 if (I32CurrentChn == 2)
@@ -1323,15 +1323,15 @@ namespace OBDATEC
                     {
                         strTmp = "A₂:" + 0.ToString("f2");
                     }
-                    _FDHeight1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
-                    using System.Drawing.Font fontA = new System.Drawing.Font("微软雅黑", _FDHeight1);
+                    fontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
+                    using System.Drawing.Font fontA = new System.Drawing.Font("微软雅黑", fontSize);
                     backBufferGraphics.DrawString(strTmp, fontA, System.Drawing.Brushes.Black, rtTmp, format);
 
                    
                     rtTmp.X = rectDisplayMsg.X + rectDisplayMsg.Width / 3 * 2;
                     strTmp = "Max₂:" + _FMaxA2.ToString("f2");
-                    _FDHeight1 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
-                    using System.Drawing.Font fontMax = new System.Drawing.Font("微软雅黑", _FDHeight1);
+                    fontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTmp, rtTmp);
+                    using System.Drawing.Font fontMax = new System.Drawing.Font("微软雅黑", fontSize);
                     backBufferGraphics.DrawString(strTmp, fontMax, System.Drawing.Brushes.Black, rtTmp, format);
                 }
             }           
@@ -1350,7 +1350,7 @@ namespace OBDATEC
             {
                 var frmWindow = Application.Current.MainWindow;
                 //绘制两通道数据
-                int jingjue = 1; //精度设置
+                int step = 1; //精度设置
                 List<System.Drawing.PointF> lsPtVoltageY = new List<System.Drawing.PointF>();
                 List<int> lsOne = new List<int>();
                 List<int> lsTwo = new List<int>();
@@ -1360,11 +1360,11 @@ namespace OBDATEC
                 if (ECrackWaveType == CrackWaveType.General || (ECrackWaveType == CrackWaveType.Analyse && I32CurrentChn == 1))
                 {
                     //绘制上面数据
-                    for (int j = jingjue; j <= _Int32nEnd; j = j + jingjue)
+                    for (int j = step; j <= _Int32nEnd; j = j + step)
                     {
-                        int j0 = j - jingjue;
+                        int j0 = j - step;
                         int j1 = j;
-                        System.Drawing.PointF pt1 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRadioX * (j - jingjue)),
+                        System.Drawing.PointF pt1 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRadioX * (j - step)),
                             (float)(RectAxis.Y + (_FmaxY - (FAYData[0][j0])) * _LFpixelRadioY));
                         System.Drawing.PointF pt2 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRadioX * (j)),
                             (float)(RectAxis.Y + (_FmaxY - (FAYData[0][j1])) * _LFpixelRadioY));
@@ -1388,7 +1388,7 @@ namespace OBDATEC
                             pt2.Y = RectAxis.Bottom;
                         }
                         lsPtVoltageY.Add(pt1);
-                        if (j + jingjue >= _Int32SampleNumber)
+                        if (j + step >= _Int32SampleNumber)
                         {
                             lsPtVoltageY.Add(pt2);
                         }
@@ -1407,11 +1407,11 @@ namespace OBDATEC
                 if (ECrackWaveType == CrackWaveType.General || (ECrackWaveType == CrackWaveType.Analyse && I32CurrentChn == 2))
                 {
                     //绘制下面数据
-                    for (int j = jingjue; j <= _Int32nEnd; j = j + jingjue)
+                    for (int j = step; j <= _Int32nEnd; j = j + step)
                     {
-                        int j0 = j - jingjue;
+                        int j0 = j - step;
                         int j1 = j;
-                        System.Drawing.PointF pt1 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRadioX * (j - jingjue)),
+                        System.Drawing.PointF pt1 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRadioX * (j - step)),
                             (float)(RectAxis.Y + (_FmaxY - (FAYData[1][j0])) * _LFpixelRadioY));
                         System.Drawing.PointF pt2 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRadioX * (j)),
                             (float)(RectAxis.Y + (_FmaxY - (FAYData[1][j1])) * _LFpixelRadioY));
@@ -1436,7 +1436,7 @@ namespace OBDATEC
                         {
                             pt2.Y = RectAxis.Bottom;
                         }
-                        if (j + jingjue >= _Int32SampleNumber)
+                        if (j + step >= _Int32SampleNumber)
                         {
                             lsPtVoltageY.Add(pt2);
                         }

@@ -59,7 +59,7 @@ namespace OBDATEC
         /// </summary>
         private int _Int32AxisScaleLength = 4;
 
-        private int _Int32AxisArowLength;
+        private int _Int32AxisArrowLength;
 
         int _Int32DisplayMsgLength = 190;
 
@@ -687,7 +687,7 @@ namespace OBDATEC
                     System.Drawing.Rectangle rect = new System.Drawing.Rectangle(1, 1, Width - 3, Height - 3);
                     System.Drawing.Rectangle RectAxis = new System.Drawing.Rectangle(_Int32LeftMargin, _Int32UpMargin, Width - 3 - _Int32RightMargin - _Int32LeftMargin, Height - 3 - _Int32UpMargin - _Int32BottomMargin);
                     System.Drawing.Rectangle RectAxisTwo = new System.Drawing.Rectangle();
-                    System.Drawing.Rectangle RectAxisThree = new System.Drawing.Rectangle();
+                    System.Drawing.Rectangle RectDisplayMsg = new System.Drawing.Rectangle();
 
                     RectAxisTwo.X = RectAxis.X;
                     RectAxisTwo.Y = RectAxis.Y + _Int32UpMessageHeight;
@@ -696,30 +696,30 @@ namespace OBDATEC
 
                     m_Rectangle = RectAxis;
 
-                    RectAxisThree.X = RectAxis.X;
-                    RectAxisThree.Y = RectAxis.Y;
-                    RectAxisThree.Width = RectAxis.Width;
-                    RectAxisThree.Height = _Int32UpMessageHeight;
+                    RectDisplayMsg.X = RectAxis.X;
+                    RectDisplayMsg.Y = RectAxis.Y;
+                    RectDisplayMsg.Width = RectAxis.Width;
+                    RectDisplayMsg.Height = _Int32UpMessageHeight;
 
-                    DrawBiaoShi(g, backBufferPen);
+                    DrawWaveTag(g, backBufferPen);
 
                     CalculateRadio(RectAxisTwo);
                     DrawCoordinateAxis(g, backBufferPen, RectAxisTwo);
                     DrawWave(g, backBufferPen, RectAxisTwo);
 
-                    int I32Temp = _I32IndexOne;
+                    int i32IndexLine = _I32IndexOne;
                     if (I32CurrentChn == 2)
-                        I32Temp = _I32IndexTwo;
-                    _I32Index = I32Temp;
+                        i32IndexLine = _I32IndexTwo;
+                    _I32Index = i32IndexLine;
 
-                    float ddw = (float)(I32Temp * _LFpixelRadioX);
+                    float indexLineX = (float)(i32IndexLine * _LFpixelRadioX);
                     using System.Drawing.Pen pen1 = new System.Drawing.Pen(System.Drawing.Color.Black);
                     pen1.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                     pen1.Width = 1.4f;
-                    g.DrawLine(pen1, new System.Drawing.PointF(RectAxisTwo.Left + ddw, RectAxisTwo.Y), new System.Drawing.PointF(RectAxisTwo.Left + ddw, RectAxisTwo.Y + RectAxisTwo.Height));
+                    g.DrawLine(pen1, new System.Drawing.PointF(RectAxisTwo.Left + indexLineX, RectAxisTwo.Y), new System.Drawing.PointF(RectAxisTwo.Left + indexLineX, RectAxisTwo.Y + RectAxisTwo.Height));
 
 
-                    DrawDisplayMsg(g, backBufferPen, RectAxisThree);
+                    DrawDisplayMsg(g, backBufferPen, RectDisplayMsg);
                     g.Flush();
                     g.Dispose();
                 }
@@ -765,17 +765,17 @@ namespace OBDATEC
                     System.Drawing.Rectangle RectAxis = new System.Drawing.Rectangle(_Int32LeftMargin, _Int32UpMargin, Width - 3 - _Int32RightMargin - _Int32LeftMargin, Height - 3 - _Int32UpMargin - _Int32BottomMargin);
                     m_Rectangle = RectAxis;
                     System.Drawing.Rectangle RectAxisTwo = new System.Drawing.Rectangle();
-                    System.Drawing.Rectangle RectAxisThree = new System.Drawing.Rectangle();
+                    System.Drawing.Rectangle RectDisplayMsg = new System.Drawing.Rectangle();
 
                     RectAxisTwo.X = RectAxis.X;
                     RectAxisTwo.Y = RectAxis.Y + _Int32UpMessageHeight;
                     RectAxisTwo.Width = RectAxis.Width;
                     RectAxisTwo.Height = RectAxis.Height - _Int32UpMessageHeight;
 
-                    RectAxisThree.X = RectAxis.X;
-                    RectAxisThree.Y = RectAxis.Y;
-                    RectAxisThree.Width = RectAxis.Width;
-                    RectAxisThree.Height = _Int32UpMessageHeight;
+                    RectDisplayMsg.X = RectAxis.X;
+                    RectDisplayMsg.Y = RectAxis.Y;
+                    RectDisplayMsg.Width = RectAxis.Width;
+                    RectDisplayMsg.Height = _Int32UpMessageHeight;
 
                     if ((CurIndex % 2) == 0) //奇偶行区分背景颜色
                     {
@@ -783,13 +783,13 @@ namespace OBDATEC
                         g.FillRectangle(SolidBrushTemp, rect);
                     }
 
-                    DrawBiaoShi(g, backBufferPen);
+                    DrawWaveTag(g, backBufferPen);
 
                     CalculateRadio(RectAxisTwo);
                     DrawCoordinateAxis(g, backBufferPen, RectAxisTwo);
                     DrawWave(g, backBufferPen, RectAxisTwo);
 
-                    DrawDisplayMsg(g, backBufferPen, RectAxisThree);
+                    DrawDisplayMsg(g, backBufferPen, RectDisplayMsg);
 
                     if (CheckParaOK() && RectAxisTwo.Contains((int)DFMouseMoveX, RectAxisTwo.Y + 1))
                     {
@@ -799,14 +799,14 @@ namespace OBDATEC
 
                     if (CheckParaOK() && EDoubleWaveType == DoubleWaveType.Analyse)
                     {
-                        int I32Temp = _I32IndexOne;
+                        int i32IndexLine = _I32IndexOne;
                         if (I32CurrentChn == 2)
-                            I32Temp = _I32IndexTwo;
-                        float ddw= (float)(I32Temp * _LFpixelRadioX);
+                            i32IndexLine = _I32IndexTwo;
+                        float indexLineX= (float)(i32IndexLine * _LFpixelRadioX);
                         using System.Drawing.Pen pen1 = new System.Drawing.Pen(System.Drawing.Color.Black);
                         pen1.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                         pen1.Width = 1.4f;
-                        g.DrawLine(pen1, new System.Drawing.PointF(RectAxisTwo.Left+ ddw, RectAxisTwo.Y), new System.Drawing.PointF(RectAxisTwo.Left + ddw, RectAxisTwo.Y + RectAxisTwo.Height));
+                        g.DrawLine(pen1, new System.Drawing.PointF(RectAxisTwo.Left+ indexLineX, RectAxisTwo.Y), new System.Drawing.PointF(RectAxisTwo.Left + indexLineX, RectAxisTwo.Y + RectAxisTwo.Height));
                     }
 
                     g.Flush();
@@ -838,7 +838,7 @@ namespace OBDATEC
             }
             backBufferGraphics.DrawLine(pen1, new System.Drawing.PointF(RectAxis.X, RectAxis.Y + RectAxis.Height / 2), new System.Drawing.PointF(RectAxis.X + RectAxis.Width, RectAxis.Y + RectAxis.Height / 2));
             //画坐标轴
-            float YStep = (float)((RectAxis.Height - _Int32AxisArowLength) / 6.0);
+            float YStep = (float)((RectAxis.Height - _Int32AxisArrowLength) / 6.0);
 
             using System.Drawing.StringFormat stringFormatRight = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap)
             {
@@ -846,7 +846,7 @@ namespace OBDATEC
                 Alignment = System.Drawing.StringAlignment.Far//水平对齐
             };
 
-            float ystep = _FmaxY;
+            float yMax = _FmaxY;
             string format = string.Empty;
             for (int j = 0; j < 7; j++)
             {
@@ -857,11 +857,11 @@ namespace OBDATEC
                     case 6:
                         break;
                     default:
-                        backBufferGraphics.DrawLine(pen, new System.Drawing.PointF(RectAxis.X, YStep * j + RectAxis.Y + _Int32AxisArowLength), new System.Drawing.PointF(RectAxis.X - _Int32AxisScaleLength, YStep * j + RectAxis.Y + _Int32AxisArowLength));
+                        backBufferGraphics.DrawLine(pen, new System.Drawing.PointF(RectAxis.X, YStep * j + RectAxis.Y + _Int32AxisArrowLength), new System.Drawing.PointF(RectAxis.X - _Int32AxisScaleLength, YStep * j + RectAxis.Y + _Int32AxisArrowLength));
                         break;
                 }
 
-                if (System.Math.Abs(ystep) > 1000 || System.Math.Abs(ystep) < 0.1)
+                if (System.Math.Abs(yMax) > 1000 || System.Math.Abs(yMax) < 0.1)
                 {
                     format = "E2";
                 }
@@ -869,33 +869,33 @@ namespace OBDATEC
                 {
                     format = "F2";
                 }
-                if (ystep > 0.000000001)
+                if (yMax > 0.000000001)
                 {
                     string strTemp;
-                    System.Drawing.RectangleF RectAxisStringTemp = new System.Drawing.RectangleF(RectAxis.X - _Int32AxisScaleLength - 81, YStep * j + RectAxis.Y + _Int32AxisArowLength - 10, 81, 20);
+                    System.Drawing.RectangleF RectAxisStringTemp = new System.Drawing.RectangleF(RectAxis.X - _Int32AxisScaleLength - 81, YStep * j + RectAxis.Y + _Int32AxisArrowLength - 10, 81, 20);
                     switch (j)
                     {
                         case 0:
                             RectAxisStringTemp = new System.Drawing.RectangleF(RectAxis.X - _Int32AxisScaleLength - 81, RectAxis.Y, 81, 20);
-                            strTemp = ystep.ToString(format);
+                            strTemp = yMax.ToString(format);
                             break;
                         case 1:
-                            strTemp = ((float)(ystep * 2 / 3.0)).ToString(format);
+                            strTemp = ((float)(yMax * 2 / 3.0)).ToString(format);
                             break;
                         case 2:
-                            strTemp = ((float)(ystep / 3.0)).ToString(format);
+                            strTemp = ((float)(yMax / 3.0)).ToString(format);
                             break;
                         case 3:
                             strTemp = 0.ToString();
                             break;
                         case 4:
-                            strTemp = ((float)(ystep / -3.0)).ToString(format);
+                            strTemp = ((float)(yMax / -3.0)).ToString(format);
                             break;
                         case 5:
-                            strTemp = ((float)(ystep * 2 / -3.0)).ToString(format);
+                            strTemp = ((float)(yMax * 2 / -3.0)).ToString(format);
                             break;
                         case 6:
-                            strTemp = ((float)(ystep / -1.0)).ToString(format);
+                            strTemp = ((float)(yMax / -1.0)).ToString(format);
                             break;
                         default:
                             strTemp = string.Empty;
@@ -1076,7 +1076,7 @@ namespace OBDATEC
         }
 
 
-        private void DrawBiaoShi(System.Drawing.Graphics backBufferGraphics, System.Drawing.Pen pen)
+        private void DrawWaveTag(System.Drawing.Graphics backBufferGraphics, System.Drawing.Pen pen)
         {
             System.Drawing.Rectangle rect = new System.Drawing.Rectangle(3, 3, 27, 20);
 

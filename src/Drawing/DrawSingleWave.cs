@@ -38,7 +38,7 @@ namespace OBDATEC
         private int _Int32AxisScaleLength = 4;
 
         //坐标轴箭头长度
-        private int _Int32AxisArowLength;
+        private int _Int32AxisArrowLength;
 
         //显示信息框的长度
         private int _Int32DisplayMsgLength = 190;
@@ -236,13 +236,13 @@ namespace OBDATEC
         protected override void OnPreviewMouseLeftButtonUp(System.Windows.Input.MouseButtonEventArgs e)
         {
             base.OnPreviewMouseLeftButtonUp(e);
-            System.Windows.Rect RectBiaoShi = new System.Windows.Rect(3, 3, 27, 20);
+            System.Windows.Rect RectWaveTag = new System.Windows.Rect(3, 3, 27, 20);
             System.Windows.Point pos = e.GetPosition(this);
             MainWindow mMainWindow = System.Windows.Application.Current.MainWindow as MainWindow;
 
             if (mMainWindow != null)
             {
-                if (CheckParaOK() && RectBiaoShi.Contains(pos))
+                if (CheckParaOK() && RectWaveTag.Contains(pos))
                 {
                     if (e.Timestamp - m_ClickTime < 300)
                     {
@@ -607,7 +607,7 @@ namespace OBDATEC
                     backBufferGraphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
                     using Pen _Pen = new Pen(Color.Black);
                     _Pen.Width = 0.5f;
-                    System.Drawing.Rectangle MainWindowRect = new System.Drawing.Rectangle(1, 1, nWidth - 3, nHeight - 3);
+                    System.Drawing.Rectangle ClientRect = new System.Drawing.Rectangle(1, 1, nWidth - 3, nHeight - 3);
                     System.Drawing.Rectangle RectAxisAndRectMsg = new System.Drawing.Rectangle(
                                                _Int32LeftMargin,
                                                _Int32UpMargin,
@@ -625,7 +625,7 @@ namespace OBDATEC
                                                                                             RectAxisAndRectMsg.Width,
                                                                                             _Int32UpMessageHeight);
 
-                    DrawBiaoShi(backBufferGraphics, _Pen);
+                    DrawWaveTag(backBufferGraphics, _Pen);
 
                     CalculateRadio(RectAxis);
                     DrawCoordinateAxis(backBufferGraphics, _Pen, RectAxis);
@@ -674,10 +674,10 @@ namespace OBDATEC
                     _Pen.Width = 0.5f;
 
                     //绘制矩形边框
-                    System.Drawing.Rectangle MainWindowRect = new System.Drawing.Rectangle(1, 1, nWidth - 3, nHeight - 3);
-                    backBufferGraphics.DrawLine(_Pen, new PointF(MainWindowRect.X, MainWindowRect.Y), new PointF(MainWindowRect.X + MainWindowRect.Width, MainWindowRect.Y));
-                    backBufferGraphics.DrawLine(_Pen, new PointF(MainWindowRect.X, MainWindowRect.Y), new PointF(MainWindowRect.X, MainWindowRect.Y + MainWindowRect.Height));
-                    backBufferGraphics.DrawLine(_Pen, new PointF(MainWindowRect.X, MainWindowRect.Y + MainWindowRect.Height), new PointF(MainWindowRect.X + MainWindowRect.Width, MainWindowRect.Y + MainWindowRect.Height));
+                    System.Drawing.Rectangle ClientRect = new System.Drawing.Rectangle(1, 1, nWidth - 3, nHeight - 3);
+                    backBufferGraphics.DrawLine(_Pen, new PointF(ClientRect.X, ClientRect.Y), new PointF(ClientRect.X + ClientRect.Width, ClientRect.Y));
+                    backBufferGraphics.DrawLine(_Pen, new PointF(ClientRect.X, ClientRect.Y), new PointF(ClientRect.X, ClientRect.Y + ClientRect.Height));
+                    backBufferGraphics.DrawLine(_Pen, new PointF(ClientRect.X, ClientRect.Y + ClientRect.Height), new PointF(ClientRect.X + ClientRect.Width, ClientRect.Y + ClientRect.Height));
                     System.Drawing.Rectangle RectAxisAndRectMsg = new System.Drawing.Rectangle(
                                                 _Int32LeftMargin,
                                                 _Int32UpMargin,
@@ -697,10 +697,10 @@ namespace OBDATEC
                     if (CurIndex % 2 == 0)
                     {
                         using SolidBrush mBrush = new SolidBrush(System.Drawing.Color.FromArgb(222, 222, 222));
-                        backBufferGraphics.FillRectangle(mBrush, MainWindowRect);
+                        backBufferGraphics.FillRectangle(mBrush, ClientRect);
                     }
 
-                    DrawBiaoShi(backBufferGraphics, _Pen);
+                    DrawWaveTag(backBufferGraphics, _Pen);
                     CalculateRadio(RectAxis);
                     DrawCoordinateAxis(backBufferGraphics, _Pen, RectAxis);
                     DrawWave(backBufferGraphics, _Pen, RectAxis);
@@ -759,7 +759,7 @@ namespace OBDATEC
 
 
             //绘制纵坐标
-            float vFpixelHeight = (float)((RectAxis.Height - _Int32AxisArowLength) / 6.0);
+            float vFpixelHeight = (float)((RectAxis.Height - _Int32AxisArrowLength) / 6.0);
 
             using StringFormat stringFormat = new StringFormat(StringFormatFlags.NoWrap);
             stringFormat.LineAlignment = StringAlignment.Center;
@@ -778,8 +778,8 @@ namespace OBDATEC
                         break;
                     default:
                         backBufferGraphics.DrawLine(pen,
-                                                        new PointF(RectAxis.X, vFpixelHeight * i + RectAxis.Y + _Int32AxisArowLength),
-                                        new PointF(RectAxis.X - _Int32AxisScaleLength, vFpixelHeight * i + RectAxis.Y + _Int32AxisArowLength));
+                                                        new PointF(RectAxis.X, vFpixelHeight * i + RectAxis.Y + _Int32AxisArrowLength),
+                                        new PointF(RectAxis.X - _Int32AxisScaleLength, vFpixelHeight * i + RectAxis.Y + _Int32AxisArrowLength));
                         break;
                 }
 
@@ -799,7 +799,7 @@ namespace OBDATEC
                     string sVpixelMV = vMaxMV.ToString(sFormat);
 
                     RectangleF RectTemp = new RectangleF(RectAxis.X - _Int32AxisScaleLength - 81,
-                                                                                    vFpixelHeight * (i) + RectAxis.Y + _Int32AxisArowLength - 10,
+                                                                                    vFpixelHeight * (i) + RectAxis.Y + _Int32AxisArrowLength - 10,
                                                                                     81,
                                                                                     20);
                     switch (i)
@@ -1060,14 +1060,14 @@ namespace OBDATEC
         /// </summary>
         /// <param name="backBufferGraphics"></param>
         /// <param name="pen"></param>
-        private void DrawBiaoShi(System.Drawing.Graphics backBufferGraphics, System.Drawing.Pen pen)
+        private void DrawWaveTag(System.Drawing.Graphics backBufferGraphics, System.Drawing.Pen pen)
         {
-            System.Drawing.Rectangle RectBiaoShi = new System.Drawing.Rectangle(3, 3, 27, 20);
+            System.Drawing.Rectangle RectWaveTag = new System.Drawing.Rectangle(3, 3, 27, 20);
             if (BisSelect)
             {
-                backBufferGraphics.FillRectangle(Brushes.Red, RectBiaoShi);
+                backBufferGraphics.FillRectangle(Brushes.Red, RectWaveTag);
             }
-            backBufferGraphics.DrawRectangle(pen, RectBiaoShi);
+            backBufferGraphics.DrawRectangle(pen, RectWaveTag);
 
             string s = string.Empty;
             if (I32WaveTotalNumber == 0)
@@ -1081,12 +1081,12 @@ namespace OBDATEC
             using StringFormat mStringFormat = new StringFormat(StringFormatFlags.DirectionRightToLeft);
             mStringFormat.LineAlignment = StringAlignment.Center;
             mStringFormat.Alignment = StringAlignment.Center;
-            float iFontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "黑体", s, RectBiaoShi);
+            float iFontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "黑体", s, RectWaveTag);
 
             using System.Drawing.Font font = new System.Drawing.Font("黑体", iFontSize);
             backBufferGraphics.DrawString(s, font,
                                               Brushes.Black,
-                                              RectBiaoShi, mStringFormat);
+                                              RectWaveTag, mStringFormat);
         }
 
         private void DrawDisplayMsg(System.Drawing.Graphics backBufferGraphics, System.Drawing.Pen pen, System.Drawing.Rectangle rectDisplayMsg)

@@ -77,7 +77,7 @@ namespace OBDATEC
         /// <summary>
         /// 坐标轴箭头长度
         /// </summary>
-        private int _Int32AxisArowLength;
+        private int _Int32AxisArrowLength;
         private WriteableBitmap _waveBitmap;
 
         //频谱数据
@@ -106,7 +106,7 @@ namespace OBDATEC
         //y轴刻度数
         private int iCellNum = 4;
         private string _SpectrumUnit = "Hz";
-        private float fenmu;//系数
+        private float unitDivisor;//系数
         private int _SpectrumIndex;//频谱的选点
         private float _FMaxF = 0;   //频谱最大频率
 
@@ -188,12 +188,12 @@ namespace OBDATEC
             }
             var MainWindow = System.Windows.Application.Current.MainWindow;
             System.Drawing.Size windowSize = new System.Drawing.Size((int)_FactualWidth, (int)_FactualHeight);
-            int stride = windowSize.Width;
+            int iWidth = windowSize.Width;
             int iHeight = windowSize.Height;
             using Pen blackPen = new Pen(Color.Black, 2);
-            using SolidBrush blackbBrush = new SolidBrush(Color.Black);
+            using SolidBrush blackBrush = new SolidBrush(Color.Black);
             _ExportBitmap.Lock();
-            using (Bitmap bitmap = new Bitmap(stride, iHeight, _ExportBitmap.BackBufferStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, _ExportBitmap.BackBuffer))
+            using (Bitmap bitmap = new Bitmap(iWidth, iHeight, _ExportBitmap.BackBufferStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, _ExportBitmap.BackBuffer))
             {
                 using (Graphics backBufferGraphics = Graphics.FromImage(bitmap))
                 {
@@ -242,7 +242,7 @@ namespace OBDATEC
                     backBufferGraphics.Dispose();
                 }
             }
-            _ExportBitmap.AddDirtyRect(new Int32Rect(0, 0, stride, iHeight));
+            _ExportBitmap.AddDirtyRect(new Int32Rect(0, 0, iWidth, iHeight));
             _ExportBitmap.Unlock();
             return true;
         }
@@ -361,12 +361,12 @@ namespace OBDATEC
             }
             var MainWindow = System.Windows.Application.Current.MainWindow;
             System.Drawing.Size windowSize = new System.Drawing.Size((int) _FactualWidth, (int) _FactualHeight);
-            int stride = windowSize.Width;
+            int iWidth = windowSize.Width;
             int iHeight = windowSize.Height;
             using Pen blackPen = new Pen(Color.Black, 2);
-            using SolidBrush blackbBrush = new SolidBrush(Color.Black);
+            using SolidBrush blackBrush = new SolidBrush(Color.Black);
             _waveBitmap.Lock();
-            using (Bitmap bitmap = new Bitmap(stride, iHeight, _waveBitmap.BackBufferStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, _waveBitmap.BackBuffer))
+            using (Bitmap bitmap = new Bitmap(iWidth, iHeight, _waveBitmap.BackBufferStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, _waveBitmap.BackBuffer))
             {
                 using (Graphics backBufferGraphics = Graphics.FromImage(bitmap))
                 {
@@ -464,7 +464,7 @@ namespace OBDATEC
                     backBufferGraphics.Dispose();
                 }
             }
-            _waveBitmap.AddDirtyRect(new Int32Rect(0, 0, stride, iHeight));
+            _waveBitmap.AddDirtyRect(new Int32Rect(0, 0, iWidth, iHeight));
             _waveBitmap.Unlock();
 
         }
@@ -550,17 +550,17 @@ namespace OBDATEC
             string strUnit = "";
             if (_SpectrumMaxX >= 1000 * 1000)
             {
-                strUnit = "MHz"; fenmu = 1000 * 1000;
+                strUnit = "MHz"; unitDivisor = 1000 * 1000;
             }
             else if (_SpectrumMaxX >= 1000)
             {
                 strUnit = "kHz";
-                fenmu = 1000;
+                unitDivisor = 1000;
             }
             else
             {
                 strUnit = "Hz";
-                fenmu = (float)1.0;
+                unitDivisor = (float)1.0;
             }
             return strUnit;
         }
@@ -644,7 +644,7 @@ namespace OBDATEC
                     }
                 }
                 string temp = string.Empty;
-                temp = (x_num * i / fenmu).ToString("f2");
+                temp = (x_num * i / unitDivisor).ToString("f2");
                 Rectangle rect = new Rectangle((int)(RectAxis.X + fx * i - 20), RectAxis.Bottom + 5, 40, 20);
                 if(i!=10)
                 {
@@ -733,15 +733,15 @@ namespace OBDATEC
         private int GetMaxSpectrumPoint() 
         {
             float value = 0;
-            int ycoord = 0;
+            int maxIndex = 0;
             for (int i = 0; i < _I32DrawNumber;i++ )
             {
                 if (FAYData[i] > value) 
                 {
-                    ycoord = i; value = FAYData[i];
+                    maxIndex = i; value = FAYData[i];
                 }
             }
-            return ycoord;
+            return maxIndex;
         }
 
         /// <summary>
@@ -759,7 +759,7 @@ namespace OBDATEC
             {
                 int StartNum = -1;
                 int EndNum = -1;
-                using SolidBrush nbush = new SolidBrush(Color.DeepSkyBlue);
+                using SolidBrush fillBrush = new SolidBrush(Color.DeepSkyBlue);
                 if (_EfillMode == FillMode.Forwardfill || _EfillMode == FillMode.TwoWayfill)
                 {
                     for (int ncount = 0; ncount < pointFs.Count; ncount++)
@@ -861,7 +861,7 @@ namespace OBDATEC
                                 planePointFs.Add(pointf);
                             }
                         }
-                        backBufferGraphics.FillPolygon(nbush, planePointFs.ToArray());
+                        backBufferGraphics.FillPolygon(fillBrush, planePointFs.ToArray());
                         planePointFs.Clear();
                     }
                 }
@@ -986,7 +986,7 @@ namespace OBDATEC
                                 inverseplanePointFs.Add(pointf);
                             }
                         }
-                        backBufferGraphics.FillPolygon(nbush, inverseplanePointFs.ToArray());
+                        backBufferGraphics.FillPolygon(fillBrush, inverseplanePointFs.ToArray());
                         inverseplanePointFs.Clear();
                     }
                 }
@@ -1022,7 +1022,7 @@ namespace OBDATEC
                 {
                     FAYData[i] = thisdata.CDataOperate.datas[_Int32curveIndex - 1].CSingleData.SpectrumData[i];
                 }
-                CalSpecturmDrawLength();
+                CalSpectrumDrawLength();
                 _FMaxF = (float)(1f / _FSampleInterval * 1e6);
                 _FMaxF = (float)(1e6 * GetMaxSpectrumPoint() / (_FSampleInterval * _Int32SampleNumber));
                 DFMouseMoveX = 0;
@@ -1045,14 +1045,14 @@ namespace OBDATEC
                 {
                     FAYData[i] = iETDataManage.CDataOperate.datas[_Int32curveIndex - 1].CSingleData.SpectrumData[i];
                 }
-                CalSpecturmDrawLength();
+                CalSpectrumDrawLength();
                 _FMaxF = (float)(1.0f / _FSampleInterval *1e6);
                 _FMaxF = (float)(1e6 * GetMaxSpectrumPoint() / (_FSampleInterval * _Int32SampleNumber));
                 DFMouseMoveX = 0;
             }
         }
         //计算实际绘制频谱长度
-        private void CalSpecturmDrawLength()
+        private void CalSpectrumDrawLength()
         {
             if (_Int32SampleNumber < 1 || _FSampleInterval <= 0.0000001)
             {

@@ -78,7 +78,7 @@ namespace OBDATEC
 
         protected double _LFpixelRadioY = 1;
 
-        protected int _Int32AxisArowLength;
+        protected int _Int32AxisArrowLength;
 
         protected float _FmaxY = 20.0f;
 
@@ -365,8 +365,8 @@ namespace OBDATEC
 
                     using System.Drawing.Pen Pen = new System.Drawing.Pen(System.Drawing.Color.Black);
                     Pen.Width = 0.5f;
-                    System.Drawing.Rectangle RectRect = new System.Drawing.Rectangle(3 - 2, 3 - 2, widthx - 3, heightx - 3);
-                    graphics.DrawRectangle(Pen, RectRect);
+                    System.Drawing.Rectangle ClientRect = new System.Drawing.Rectangle(3 - 2, 3 - 2, widthx - 3, heightx - 3);
+                    graphics.DrawRectangle(Pen, ClientRect);
 
                     System.Drawing.Rectangle RectAxis = new System.Drawing.Rectangle(_Int32LeftMargin, _Int32UpMargin, widthx - 3 - _Int32RightMargin - _Int32LeftMargin, heightx - 3 - _Int32UpMargin - _Int32BottomMargin);
                     m_Rectangle = RectAxis;
@@ -417,10 +417,10 @@ namespace OBDATEC
 
                     using System.Drawing.Pen Pen = new System.Drawing.Pen(System.Drawing.Color.Black);
                     Pen.Width = 0.5f;
-                    System.Drawing.Rectangle RectRect = new System.Drawing.Rectangle(3 - 2, 3 - 2, widthx - 3, heightx - 3);
-                    graphics.DrawLine(Pen, new System.Drawing.PointF(RectRect.X, RectRect.Y), new System.Drawing.PointF(RectRect.X + RectRect.Width, RectRect.Y));
-                    graphics.DrawLine(Pen, new System.Drawing.PointF(RectRect.X, RectRect.Y), new System.Drawing.PointF(RectRect.X, RectRect.Y + RectRect.Height));
-                    graphics.DrawLine(Pen, new System.Drawing.PointF(RectRect.X, RectRect.Y + RectRect.Height), new System.Drawing.PointF(RectRect.X + RectRect.Width, RectRect.Y + RectRect.Height));
+                    System.Drawing.Rectangle ClientRect = new System.Drawing.Rectangle(3 - 2, 3 - 2, widthx - 3, heightx - 3);
+                    graphics.DrawLine(Pen, new System.Drawing.PointF(ClientRect.X, ClientRect.Y), new System.Drawing.PointF(ClientRect.X + ClientRect.Width, ClientRect.Y));
+                    graphics.DrawLine(Pen, new System.Drawing.PointF(ClientRect.X, ClientRect.Y), new System.Drawing.PointF(ClientRect.X, ClientRect.Y + ClientRect.Height));
+                    graphics.DrawLine(Pen, new System.Drawing.PointF(ClientRect.X, ClientRect.Y + ClientRect.Height), new System.Drawing.PointF(ClientRect.X + ClientRect.Width, ClientRect.Y + ClientRect.Height));
 
                     System.Drawing.Rectangle RectAxis = new System.Drawing.Rectangle(_Int32LeftMargin, _Int32UpMargin, widthx - 3 - _Int32RightMargin - _Int32LeftMargin, heightx - 3 - _Int32UpMargin - _Int32BottomMargin);
                     m_Rectangle = RectAxis;
@@ -428,10 +428,10 @@ namespace OBDATEC
                     if (CurIndex % 2 == 0)
                     {
                         using System.Drawing.SolidBrush solidBrush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(222, 222, 222));
-                        graphics.FillRectangle(solidBrush, RectRect);
+                        graphics.FillRectangle(solidBrush, ClientRect);
                     }
 
-                    DrawBiaoShi(graphics, Pen);
+                    DrawWaveTag(graphics, Pen);
 
                     CalculateRadio(RectAxis);
                     DrawCoordinateAxis(graphics, Pen, RectAxis);
@@ -468,7 +468,7 @@ namespace OBDATEC
             backBufferGraphics.DrawLine(pen, new System.Drawing.PointF(RectAxis.X + RectAxis.Width, RectAxis.Y + RectAxis.Height), new System.Drawing.PointF(RectAxis.X + RectAxis.Width - 3, RectAxis.Y + RectAxis.Height - 2));
             backBufferGraphics.DrawLine(pen, new System.Drawing.PointF(RectAxis.X + RectAxis.Width, RectAxis.Y + RectAxis.Height), new System.Drawing.PointF(RectAxis.X + RectAxis.Width - 3, RectAxis.Y + RectAxis.Height + 2));
 
-            float Radioy = (float)((RectAxis.Height - _Int32AxisArowLength) / 6.0);
+            float Radioy = (float)((RectAxis.Height - _Int32AxisArrowLength) / 6.0);
 
             using System.Drawing.StringFormat strFormatY = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
             strFormatY.LineAlignment = System.Drawing.StringAlignment.Center;
@@ -486,7 +486,7 @@ namespace OBDATEC
 
                         break;
                     default:
-                        backBufferGraphics.DrawLine(pen, new System.Drawing.PointF(RectAxis.X, Radioy * i + RectAxis.Y + _Int32AxisArowLength), new System.Drawing.PointF(RectAxis.X - _Int32AxisScaleLength, Radioy * i + RectAxis.Y + _Int32AxisArowLength));
+                        backBufferGraphics.DrawLine(pen, new System.Drawing.PointF(RectAxis.X, Radioy * i + RectAxis.Y + _Int32AxisArrowLength), new System.Drawing.PointF(RectAxis.X - _Int32AxisScaleLength, Radioy * i + RectAxis.Y + _Int32AxisArrowLength));
                         break;
                 }
 
@@ -502,7 +502,7 @@ namespace OBDATEC
                 if (show_value > 0.000000001f)
                 {
                     string sz1;
-                    System.Drawing.RectangleF rect = new System.Drawing.RectangleF(RectAxis.X - _Int32AxisScaleLength - 81, Radioy * i + RectAxis.Y + _Int32AxisArowLength - 10, 81, 20);
+                    System.Drawing.RectangleF rect = new System.Drawing.RectangleF(RectAxis.X - _Int32AxisScaleLength - 81, Radioy * i + RectAxis.Y + _Int32AxisArrowLength - 10, 81, 20);
                     switch (i)
                     {
                         case 0:
@@ -528,7 +528,7 @@ namespace OBDATEC
                             sz1 = String.Format("{0}", (show_value / -1.0f).ToString(sz_format));
                             break;
                         default:
-                            rect = new System.Drawing.RectangleF(RectAxis.X - _Int32AxisScaleLength - 81, Radioy * i + RectAxis.Y + _Int32AxisArowLength - 10, 81, 20);
+                            rect = new System.Drawing.RectangleF(RectAxis.X - _Int32AxisScaleLength - 81, Radioy * i + RectAxis.Y + _Int32AxisArrowLength - 10, 81, 20);
                             sz1 = String.Format("{0}", show_value.ToString(sz_format));
                             break;
                     }
@@ -671,7 +671,7 @@ namespace OBDATEC
             }
         }
 
-        private void DrawBiaoShi(System.Drawing.Graphics backBufferGraphics, System.Drawing.Pen pen)
+        private void DrawWaveTag(System.Drawing.Graphics backBufferGraphics, System.Drawing.Pen pen)
         {
             System.Drawing.Rectangle RectDisplayMsg = new System.Drawing.Rectangle(3, 3, 27, 20);
             if (BisSelect)

@@ -240,12 +240,12 @@ namespace OBDATEC
                     RectangleF r4L1Text = new RectangleF(x4L1L2Incur + (x4L2Incur - x4L1L2Incur - sizeF.Width) / 2,
                         yWordDisplay, sizeF.Width, down - yWordDisplay);
                     graphic.DrawString("L1", gdiFont, solidBrush, r4L1Text);
-                    RectangleF r4L2Text = new RectangleF(x4L2Incur + (x4L1_2L3 - x4L2Incur - sizeF.Width) / 2,
+                    RectangleF r4L3Text = new RectangleF(x4L2Incur + (x4L1_2L3 - x4L2Incur - sizeF.Width) / 2,
                         yWordDisplay, sizeF.Width, down - yWordDisplay);
-                    graphic.DrawString("L3", gdiFont, solidBrush, r4L2Text);
-                    RectangleF r4L3Text = new RectangleF(x4L1_2L3 + (x4L2 - x4L1_2L3 - sizeF.Width) / 2, yWordDisplay,
+                    graphic.DrawString("L3", gdiFont, solidBrush, r4L3Text);
+                    RectangleF r4L2Text = new RectangleF(x4L1_2L3 + (x4L2 - x4L1_2L3 - sizeF.Width) / 2, yWordDisplay,
                         sizeF.Width, down - yWordDisplay);
-                    graphic.DrawString("L2", gdiFont, solidBrush, r4L3Text);
+                    graphic.DrawString("L2", gdiFont, solidBrush, r4L2Text);
                     RectangleF r4DText = new RectangleF(x4D, rect.Top + (rect.Height * 3 / 4 - sizeF.Height) / 2,
                         paintRect.Right - x4D, sizeF.Height);
                     graphic.DrawString("D", gdiFont, solidBrush, r4DText);
@@ -443,12 +443,12 @@ namespace OBDATEC
                     RectangleF r4L1Text = new RectangleF(x4L1L2Incur + (x4L2Incur - x4L1L2Incur - sizeF.Width) / 2,
                         yWordDisplay, sizeF.Width, down - yWordDisplay);
                     graphic.DrawString("L1", gdiFont, solidBrush, r4L1Text);
-                    RectangleF r4L2Text = new RectangleF(x4L2Incur + (x4L1_2L3 - x4L2Incur - sizeF.Width) / 2,
+                    RectangleF r4L3Text = new RectangleF(x4L2Incur + (x4L1_2L3 - x4L2Incur - sizeF.Width) / 2,
                         yWordDisplay, sizeF.Width, down - yWordDisplay);
-                    graphic.DrawString("L3", gdiFont, solidBrush, r4L2Text);
-                    RectangleF r4L3Text = new RectangleF(x4L1_2L3 + (x4L2 - x4L1_2L3 - sizeF.Width) / 2, yWordDisplay,
+                    graphic.DrawString("L3", gdiFont, solidBrush, r4L3Text);
+                    RectangleF r4L2Text = new RectangleF(x4L1_2L3 + (x4L2 - x4L1_2L3 - sizeF.Width) / 2, yWordDisplay,
                         sizeF.Width, down - yWordDisplay);
-                    graphic.DrawString("L2", gdiFont, solidBrush, r4L3Text);
+                    graphic.DrawString("L2", gdiFont, solidBrush, r4L2Text);
                     RectangleF r4DText = new RectangleF(x4D, rect.Top + (rect.Height * 3 / 4 - sizeF.Height) / 2,
                         paintRect.Right - x4D, sizeF.Height);
                     graphic.DrawString("D", gdiFont, solidBrush, r4DText);

@@ -53,7 +53,7 @@ namespace OBDATEC
         }
 
         //给各个视图报表调用,图片
-        public void ExportAnalyseWave(ref WriteableBitmap waveBitmap, AnalyseWaveType analyseWaveType,
+        public void ExportFormula(ref WriteableBitmap waveBitmap, AnalyseWaveType analyseWaveType,
                                     double width, double height, int Int32LeftMargin, int Int32RightMargin, int Int32BottomMargin, int Int32UpMargin)
         {
             //导出尺寸只用局部变量，不改动屏幕绘制所用的_FactualWidth/_FactualHeight
@@ -310,11 +310,11 @@ namespace OBDATEC
         private void DrawFormula(Graphics g, System.Drawing.Font font, System.Drawing.Brush brush, System.Drawing.Pen blackPen2,
                                  RectangleF rectFormula, float fRectV, SizeF fLetterCSize)
         {
-            float fPenLen = 8.0f;
+            float fBracketLen = 8.0f;
 
-            if (fPenLen > 0.5 * fLetterCSize.Width)
+            if (fBracketLen > 0.5 * fLetterCSize.Width)
             {
-                fPenLen = 0.5f * fLetterCSize.Width;
+                fBracketLen = 0.5f * fLetterCSize.Width;
             }
 
             g.DrawLine(
@@ -334,7 +334,7 @@ namespace OBDATEC
 
             g.DrawLine(blackPen2, 
                     new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width+2, fRectV + 0.2f * fLetterCSize.Height),
-                    new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2+fPenLen, fRectV + 0.2f * fLetterCSize.Height));
+                    new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2+fBracketLen, fRectV + 0.2f * fLetterCSize.Height));
 
             g.DrawLine(blackPen2,
                     new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2, fRectV + 0.2f * fLetterCSize.Height),
@@ -342,76 +342,76 @@ namespace OBDATEC
 
             g.DrawLine(blackPen2,
                     new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2, fRectV + 2.6f * fLetterCSize.Height),
-                    new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2+fPenLen, fRectV + 2.6f * fLetterCSize.Height));
+                    new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width + 2+fBracketLen, fRectV + 2.6f * fLetterCSize.Height));
 
 
             string strWave = "C(t₂-t₁)+L₁";
-            SizeF szTem = new SizeF();
-            szTem = g.MeasureString(strWave, font);
+            SizeF szText = new SizeF();
+            szText = g.MeasureString(strWave, font);
 
-            System.Drawing.RectangleF rectFormula1 = new RectangleF(
-                                                rectFormula.Right+ 1.1f * fLetterCSize.Width+fPenLen+2, 
+            System.Drawing.RectangleF rectNumerator = new RectangleF(
+                                                rectFormula.Right+ 1.1f * fLetterCSize.Width+fBracketLen+2, 
                                                 fRectV + 0.2f * fLetterCSize.Height,
-                                                szTem.Width,
+                                                szText.Width,
                                                 fLetterCSize.Height);
 
-            g.DrawString(strWave, font, brush, rectFormula1);
+            g.DrawString(strWave, font, brush, rectNumerator);
 
             g.DrawLine(
                         blackPen2,
-                        new PointF(rectFormula1.Left, fRectV + 1.5f*fLetterCSize.Height),
-                        new PointF(rectFormula1.Right, fRectV + 1.5f*fLetterCSize.Height));
+                        new PointF(rectNumerator.Left, fRectV + 1.5f*fLetterCSize.Height),
+                        new PointF(rectNumerator.Right, fRectV + 1.5f*fLetterCSize.Height));
 
             strWave = "2";
-            System.Drawing.RectangleF rectFormula1_22 = new RectangleF(
-                                               (rectFormula1.Width)/2+ rectFormula1.Left - 0.5f * (fLetterCSize.Width),
+            System.Drawing.RectangleF rectDenominator = new RectangleF(
+                                               (rectNumerator.Width)/2+ rectNumerator.Left - 0.5f * (fLetterCSize.Width),
                                                fRectV + 1.6f * fLetterCSize.Height,
                                                fLetterCSize.Width,
                                                fLetterCSize.Height);
-            g.DrawString(strWave, font, brush, rectFormula1_22);
+            g.DrawString(strWave, font, brush, rectDenominator);
 
             g.DrawLine(blackPen2,
-                   new PointF(rectFormula1.Right + fPenLen + 2, rectFormula1.Top),
-                   new PointF(rectFormula1.Right + 2, rectFormula1.Top));
+                   new PointF(rectNumerator.Right + fBracketLen + 2, rectNumerator.Top),
+                   new PointF(rectNumerator.Right + 2, rectNumerator.Top));
 
             g.DrawLine(blackPen2,
-                 new PointF(rectFormula1.Right + fPenLen + 2, rectFormula1.Top),
-                new PointF(rectFormula1.Right + fPenLen + 2, rectFormula1_22.Bottom));
+                 new PointF(rectNumerator.Right + fBracketLen + 2, rectNumerator.Top),
+                new PointF(rectNumerator.Right + fBracketLen + 2, rectDenominator.Bottom));
 
             g.DrawLine(blackPen2,
-                new PointF(rectFormula1.Right + fPenLen + 2, rectFormula1_22.Bottom),
-                new PointF(rectFormula1.Right + 2, rectFormula1_22.Bottom));
+                new PointF(rectNumerator.Right + fBracketLen + 2, rectDenominator.Bottom),
+                new PointF(rectNumerator.Right + 2, rectDenominator.Bottom));
 
             strWave = "²";
 
-            System.Drawing.RectangleF rectFormula1_2 = new RectangleF(
-                                                rectFormula1.Right + fPenLen + 2,
-                                                rectFormula1.Top,
+            System.Drawing.RectangleF rectSquare = new RectangleF(
+                                                rectNumerator.Right + fBracketLen + 2,
+                                                rectNumerator.Top,
                                                 fLetterCSize.Width,
                                                 fLetterCSize.Height);
-            g.DrawString(strWave, font, brush, rectFormula1_2);
+            g.DrawString(strWave, font, brush, rectSquare);
             strWave = "-L₃²";
-            szTem = g.MeasureString(strWave, font);
-            System.Drawing.RectangleF rectFormula1_3 = new RectangleF(rectFormula1_2.Right,
+            szText = g.MeasureString(strWave, font);
+            System.Drawing.RectangleF rectMinusL3 = new RectangleF(rectSquare.Right,
                                                                   fRectV + fLetterCSize.Height,
-                                                                  szTem.Width,
+                                                                  szText.Width,
                                                                   fLetterCSize.Height);
 
-            g.DrawString(strWave, font, brush, rectFormula1_3);
+            g.DrawString(strWave, font, brush, rectMinusL3);
 
             g.DrawLine(blackPen2,
                        new PointF(rectFormula.Right + 1.1f * fLetterCSize.Width, fRectV),
-                       new PointF(rectFormula1_3.Right, fRectV));
+                       new PointF(rectMinusL3.Right, fRectV));
 
             //Append 
             strWave = string.Format("={0:F3}(mm)", this.fResult);
-            szTem = g.MeasureString(strWave, font);
-            System.Drawing.RectangleF rectFormula_a = new RectangleF(rectFormula1_3.Right,
+            szText = g.MeasureString(strWave, font);
+            System.Drawing.RectangleF rectResult = new RectangleF(rectMinusL3.Right,
                                                                   fRectV + fLetterCSize.Height,
-                                                                  szTem.Width,
+                                                                  szText.Width,
                                                                   fLetterCSize.Height);
 
-            g.DrawString(strWave, font, brush, rectFormula_a);
+            g.DrawString(strWave, font, brush, rectResult);
         }
 		#endregion
 	}

@@ -12,7 +12,7 @@ namespace OBDATEC
         Holizontal = 0, Vertocal = 1
     }
 
-    public enum StaffLoaction
+    public enum StaffLocation
     {
         left = 0, right = 1, top = 2, bottom = 3
     }
@@ -29,71 +29,71 @@ namespace OBDATEC
         PSTLabel = 0x2000
     }
 
-    public class AlexStaff : FrameworkElement
+    public class AxisStaff : FrameworkElement
     {
         public static readonly DependencyProperty GraduationBegProperty =
-           DependencyProperty.Register("GraduationBeg", typeof(float), typeof(AlexStaff),
+           DependencyProperty.Register("GraduationBeg", typeof(float), typeof(AxisStaff),
            new SampleMetadata((float)0, SampleMetadataOptions.SampleOption));
 
         public static readonly DependencyProperty GraduationEndProperty =
-            DependencyProperty.Register("GraduationEnd", typeof(float), typeof(AlexStaff),
+            DependencyProperty.Register("GraduationEnd", typeof(float), typeof(AxisStaff),
             new SampleMetadata((float)10f, SampleMetadataOptions.SampleOption));
         public static readonly DependencyProperty GraduationStepProperty =
-        DependencyProperty.Register("GraduationStep", typeof(float), typeof(AlexStaff),
+        DependencyProperty.Register("GraduationStep", typeof(float), typeof(AxisStaff),
         new SampleMetadata((float)0.02f, SampleMetadataOptions.SampleOption));
         public static readonly DependencyProperty GraduationUnitProperty =
-        DependencyProperty.Register("GraduationUnit", typeof(string), typeof(AlexStaff),
+        DependencyProperty.Register("GraduationUnit", typeof(string), typeof(AxisStaff),
         new SampleMetadata(null, SampleMetadataOptions.SampleOption));
 
         public static readonly DependencyProperty SmallCellFmtProperty =
-        DependencyProperty.Register("SmallCellFmt", typeof(SmallCellFormat), typeof(AlexStaff),
+        DependencyProperty.Register("SmallCellFmt", typeof(SmallCellFormat), typeof(AxisStaff),
         new SampleMetadata(SmallCellFormat.format1, SampleMetadataOptions.SampleOption));
 
         public static readonly DependencyProperty IsReDrawProperty =
-        DependencyProperty.Register("IsReDraw", typeof(bool), typeof(AlexStaff),
+        DependencyProperty.Register("IsReDraw", typeof(bool), typeof(AxisStaff),
         new SampleMetadata(false, SampleMetadataOptions.SampleOption));
 
-        public static readonly DependencyProperty StaffLoactionProperty =
-        DependencyProperty.Register("StaffLoaction", typeof(StaffLoaction), typeof(AlexStaff),
-        new SampleMetadata(StaffLoaction.left, SampleMetadataOptions.SampleOption));
+        public static readonly DependencyProperty StaffLocationProperty =
+        DependencyProperty.Register("StaffLocation", typeof(StaffLocation), typeof(AxisStaff),
+        new SampleMetadata(StaffLocation.left, SampleMetadataOptions.SampleOption));
 
         public static readonly DependencyProperty StaffOrientationProperty =
-       DependencyProperty.Register("StaffOrientation", typeof(StaffOrientation), typeof(AlexStaff),
+       DependencyProperty.Register("StaffOrientation", typeof(StaffOrientation), typeof(AxisStaff),
        new SampleMetadata(StaffOrientation.Vertocal, SampleMetadataOptions.SampleOption));
 
         public static readonly DependencyProperty RulerValueOrientationProperty = DependencyProperty.Register(
                 "RulerValueOrientation",
                 typeof(RulerValueOrientation),
-                typeof(AlexStaff), new SampleMetadata(RulerValueOrientation.Asc, SampleMetadataOptions.SampleOption));
+                typeof(AxisStaff), new SampleMetadata(RulerValueOrientation.Asc, SampleMetadataOptions.SampleOption));
 
         public static readonly DependencyProperty StaffNameProperty =
-               DependencyProperty.Register("StaffName", typeof(string), typeof(AlexStaff),
+               DependencyProperty.Register("StaffName", typeof(string), typeof(AxisStaff),
                new SampleMetadata(null, SampleMetadataOptions.SampleOption));
 
         public static readonly DependencyProperty StaffUnitProperty =
-        DependencyProperty.Register("StaffUnit", typeof(string), typeof(AlexStaff),
+        DependencyProperty.Register("StaffUnit", typeof(string), typeof(AxisStaff),
         new SampleMetadata(null, SampleMetadataOptions.SampleOption));
 
         public static readonly DependencyProperty BiDirectionalProperty =
-        DependencyProperty.Register("BiDirectional", typeof(bool), typeof(AlexStaff),
+        DependencyProperty.Register("BiDirectional", typeof(bool), typeof(AxisStaff),
         new SampleMetadata(false, SampleMetadataOptions.SampleOption));
 
         public static readonly DependencyProperty RulerLabelModeProperty =
-        DependencyProperty.Register("RulerLabelMode", typeof(RulerLabelMode), typeof(AlexStaff),
+        DependencyProperty.Register("RulerLabelMode", typeof(RulerLabelMode), typeof(AxisStaff),
         new SampleMetadata(RulerLabelMode.NormalLabel, SampleMetadataOptions.SampleOption));
 
-        public static readonly DependencyProperty GradutaionValuesProperty =
-        DependencyProperty.Register("GradutaionValues", typeof(float[]), typeof(AlexStaff),
+        public static readonly DependencyProperty GraduationValuesProperty =
+        DependencyProperty.Register("GraduationValues", typeof(float[]), typeof(AxisStaff),
         new SampleMetadata(null, SampleMetadataOptions.SampleOption));
 
         public static readonly DependencyProperty GraduationCountProperty =
-        DependencyProperty.Register("GraduationCount", typeof(int), typeof(AlexStaff),
+        DependencyProperty.Register("GraduationCount", typeof(int), typeof(AxisStaff),
         new SampleMetadata((int)0, SampleMetadataOptions.SampleOption));
 
-        static AlexStaff()
+        static AxisStaff()
         {
-            FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata(typeof(AlexStaff),
-                new FrameworkPropertyMetadata(typeof(AlexStaff)));
+            FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata(typeof(AxisStaff),
+                new FrameworkPropertyMetadata(typeof(AxisStaff)));
         }
 
         protected override void OnInitialized(EventArgs e)
@@ -132,10 +132,10 @@ namespace OBDATEC
             set { SetValue(IsReDrawProperty, value); }
         }
 
-        public StaffLoaction StaffLoaction
+        public StaffLocation StaffLocation
         {
-            get { return (StaffLoaction)GetValue(StaffLoactionProperty); }
-            set { SetValue(StaffLoactionProperty, value); }
+            get { return (StaffLocation)GetValue(StaffLocationProperty); }
+            set { SetValue(StaffLocationProperty, value); }
         }
         public StaffOrientation StaffOrientation
         {
@@ -175,10 +175,10 @@ namespace OBDATEC
             set { SetValue(RulerLabelModeProperty, value); }
         }
 
-        public float[] GradutaionValues
+        public float[] GraduationValues
         {
-            get { return (float[])GetValue(GradutaionValuesProperty); }
-            set { SetValue(GradutaionValuesProperty, value); }
+            get { return (float[])GetValue(GraduationValuesProperty); }
+            set { SetValue(GraduationValuesProperty, value); }
         }
 
         public int GraduationCount
@@ -195,7 +195,7 @@ namespace OBDATEC
                 pen.Freeze();
 
                 base.OnRender(drawingContext);
-                Initalzed();
+                Initialize();
 
                 if (ActualWidth < 3 || ActualHeight < 1) return;
 
@@ -205,7 +205,7 @@ namespace OBDATEC
                 {
                     startPoint.Y = 0;
                     endPoint.Y = _actualheight;
-                    if (StaffLoaction == StaffLoaction.left)
+                    if (StaffLocation == StaffLocation.left)
                     {
                         startPoint.X = endPoint.X = _actualwidth;
                     }
@@ -218,7 +218,7 @@ namespace OBDATEC
                 {
                     startPoint.X = 0;
                     endPoint.X = _actualwidth;
-                    if (StaffLoaction == StaffLoaction.top)
+                    if (StaffLocation == StaffLocation.top)
                     {
                         startPoint.Y = endPoint.Y = _actualheight;
                     }
@@ -243,7 +243,7 @@ namespace OBDATEC
                 }
                 else
                 {
-                    if (GradutaionValues == null)
+                    if (GraduationValues == null)
                     {
                         DrawRulerV(drawingContext, pen);
                     }
@@ -265,12 +265,12 @@ namespace OBDATEC
             if (e.NewValue == e.OldValue) return;
             if (e.Property.Name == "ActualWidth" || e.Property.Name == "ActualHeight")
             {
-                Dispatcher.BeginInvoke(new SampleOptionChangedDelegate(this.RefreshAlex));
+                Dispatcher.BeginInvoke(new SampleOptionChangedDelegate(this.RefreshStaff));
                 return;
             }
 
             if (e.Property.Name == "IsReDraw" && IsReDraw == false) return;
-            SampleMetadata psm = e.Property.GetMetadata(typeof(AlexStaff)) as SampleMetadata;
+            SampleMetadata psm = e.Property.GetMetadata(typeof(AxisStaff)) as SampleMetadata;
 
             if (psm != null)
             if (psm.Options.HasFlag(SampleMetadataOptions.SampleOption))
@@ -279,14 +279,14 @@ namespace OBDATEC
                 if (_sampleStatusDirty == false)
                 {
                     _sampleStatusDirty = true;
-                    Dispatcher.BeginInvoke(new SampleOptionChangedDelegate(this.RefreshAlex));
+                    Dispatcher.BeginInvoke(new SampleOptionChangedDelegate(this.RefreshStaff));
                 }
             }
         }
 
         private bool _sampleStatusDirty = false;
 
-        private void RefreshAlex()
+        private void RefreshStaff()
         {
             _sampleStatusDirty = false;
             InvalidateVisual();
@@ -296,7 +296,7 @@ namespace OBDATEC
 
         public const double _inchCm = 2.54;
 
-        private void Initalzed()
+        private void Initialize()
         {
             _actualwidth = ActualWidth;
             _actualheight = ActualHeight;
@@ -370,9 +370,9 @@ namespace OBDATEC
             if (showfreq == 0)
                 showfreq = 1;
 
-            y = StaffLoaction == StaffLoaction.top ? _actualheight - _pixelbigcell : 0;
+            y = StaffLocation == StaffLocation.top ? _actualheight - _pixelbigcell : 0;
 
-            if (StaffLoaction == StaffLoaction.top)
+            if (StaffLocation == StaffLocation.top)
             {
                 textY = _actualheight - ft.Height - _pixelbigcell;
             }
@@ -397,7 +397,7 @@ namespace OBDATEC
                     lx = (RulerValueOrientation == RulerValueOrientation.Des) ? (int)(lx - ft3.Width * 2) : 5;
 
                     double ly = textY;
-                    if (StaffLoaction == StaffLoaction.top)
+                    if (StaffLocation == StaffLocation.top)
                     {
                         ly -= (ft3.Height * 0.3);
                     }
@@ -443,7 +443,7 @@ namespace OBDATEC
             {
                 FormattedText ft2 = GetFormattedText(StaffUnit);
 
-                if (StaffLoaction == StaffLoaction.bottom)
+                if (StaffLocation == StaffLocation.bottom)
                     textY += (ft2.Height/2);
                 else
                     textY -= (ft2.Height*2/3);
@@ -483,9 +483,9 @@ namespace OBDATEC
 
             _Ysmall = _actualheight / _bigcellcount;
 
-            y = StaffLoaction == StaffLoaction.left ? _actualwidth - _pixelbigcell : _pixelbigcell;
+            y = StaffLocation == StaffLocation.left ? _actualwidth - _pixelbigcell : _pixelbigcell;
 
-            if (StaffLoaction == StaffLoaction.right)
+            if (StaffLocation == StaffLocation.right)
             {
                 textX = _actualwidth - _pixelbigcell - ft2.Width;
             }
@@ -556,9 +556,9 @@ namespace OBDATEC
 
             _Ysmall = (int)_actualheight * 1f / _bigcellcount;
             float _Ypsm = _Ysmall;
-            y = StaffLoaction == StaffLoaction.left ? _actualwidth - _pixelbigcell : _pixelbigcell;
+            y = StaffLocation == StaffLocation.left ? _actualwidth - _pixelbigcell : _pixelbigcell;
 
-            if (StaffLoaction == StaffLoaction.right)
+            if (StaffLocation == StaffLocation.right)
             {
                 textX = _pixelbigcell + 5;
             }
@@ -634,7 +634,7 @@ namespace OBDATEC
 
         private void DrawRulerV2(DrawingContext drawingcontext, Pen pen)
         {
-            if (GradutaionValues == null)
+            if (GraduationValues == null)
             {
                 DrawRulerPSTV(drawingcontext, pen);
                 return;
@@ -655,9 +655,9 @@ namespace OBDATEC
             string istr = ShareElement.ToString(hh, _decimal);
             FormattedText ft2 = GetFormattedText(istr);
 
-            y = StaffLoaction == StaffLoaction.left ? _actualwidth - _pixelbigcell : _pixelbigcell;
+            y = StaffLocation == StaffLocation.left ? _actualwidth - _pixelbigcell : _pixelbigcell;
 
-            if (StaffLoaction == StaffLoaction.right)
+            if (StaffLocation == StaffLocation.right)
             {
                 textX = _pixelbigcell + 5;
             }
@@ -691,7 +691,7 @@ namespace OBDATEC
 
                 if (k % msp == 0 && k != _bigcellcount - 1)
                 {
-                    double cellvalue = GradutaionValues[k];
+                    double cellvalue = GraduationValues[k];
                     FlowDirection oritent = FlowDirection.LeftToRight;
                     _decimal = ShareElement.GetDecimalNum(cellvalue);
                     istr = ShareElement.ToString(cellvalue, _decimal);
@@ -728,11 +728,11 @@ namespace OBDATEC
             double Y1 = 0;
             if (StaffOrientation == StaffOrientation.Vertocal)
             {
-                X1 = StaffLoaction == StaffLoaction.left ? _actualwidth - _pixelsmallcell : 0;
+                X1 = StaffLocation == StaffLocation.left ? _actualwidth - _pixelsmallcell : 0;
             }
             else
             {
-                Y1 = (StaffLoaction == StaffLoaction.top) ? _actualheight - _pixelsmallcell : 0;
+                Y1 = (StaffLocation == StaffLocation.top) ? _actualheight - _pixelsmallcell : 0;
             }
 
             for (int i = 1; i < _smallcellcount; i++)
@@ -773,9 +773,9 @@ namespace OBDATEC
             FormattedText ft = GetFormattedText(istr);
             _Ysmall = _actualwidth / _bigcellcount;
 
-            y = StaffLoaction == StaffLoaction.top ? _actualheight - _pixelbigcell : 0;
+            y = StaffLocation == StaffLocation.top ? _actualheight - _pixelbigcell : 0;
 
-            if (StaffLoaction == StaffLoaction.top)
+            if (StaffLocation == StaffLocation.top)
             {
                 textY = _actualheight - ft.Height - _pixelbigcell;
             }
@@ -826,7 +826,7 @@ namespace OBDATEC
             {
                 textX = 2;
                 FormattedText ft2 = GetFormattedText(StaffUnit);
-                if (StaffLoaction == StaffLoaction.bottom)
+                if (StaffLocation == StaffLocation.bottom)
                     textY += (ft2.Height / 2);
                 else
                     textY -= (ft2.Height * 2 / 3);
