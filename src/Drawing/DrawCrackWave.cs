@@ -124,7 +124,7 @@ namespace OBDATEC
         /// <returns></returns>
         private int GetCurIndex(double _DFMouseMoveX, Rect RectAxis)
         {
-            int _I32Index = (int)((_DFMouseMoveX - RectAxis.X) / _LFpixelRadioX);
+            int _I32Index = (int)((_DFMouseMoveX - RectAxis.X) / _LFpixelRatioX);
             if (_I32Index < 0)
             {
                 _I32Index = 0;
@@ -543,7 +543,7 @@ namespace OBDATEC
         /// 计算对应比率
         /// </summary>
         /// <param name="RectAxis"></param>
-        private void CalculateRadio(System.Drawing.Rectangle RectAxis)
+        private void CalculateRatio(System.Drawing.Rectangle RectAxis)
         {            
             //如果坐标转换需要的参数异常
             if (CheckParaOK())
@@ -593,11 +593,11 @@ namespace OBDATEC
             if (_FmaxY <= 1e-09)
             {
                 _FmaxY = 20f;
-                _LFpixelRadioY = (double)0f;
+                _LFpixelRatioY = (double)0f;
             }
             else
             {
-                _LFpixelRadioY = (double)RectAxis.Height / (double)_FmaxY / 2;
+                _LFpixelRatioY = (double)RectAxis.Height / (double)_FmaxY / 2;
                 _FDHeight = (int)(RectAxis.Height / 2 - RectAxis.Height / 2);
             }
             //x轴
@@ -611,11 +611,11 @@ namespace OBDATEC
             }
             if (_Int32SampleNumber != 0)
             {
-                _LFpixelRadioX = (double)RectAxis.Width * 1.0f / (_Int32nEnd - _Int32Start + 1);
+                _LFpixelRatioX = (double)RectAxis.Width * 1.0f / (_Int32nEnd - _Int32Start + 1);
             }
             else
             {
-                _LFpixelRadioX = (double)1f;
+                _LFpixelRatioX = (double)1f;
             }
             ComputeUnit();
         }
@@ -661,8 +661,8 @@ namespace OBDATEC
 
         private bool _bsampleStatusDirty;
 
-        private double _LFpixelRadioX = 1.0f;
-        private double _LFpixelRadioY = 1.0f;
+        private double _LFpixelRatioX = 1.0f;
+        private double _LFpixelRatioY = 1.0f;
         private float _FmaxY = 20f;
         private float _FmaxX = 40f;
         private int _Int32LeftMargin = 130;
@@ -768,7 +768,7 @@ namespace OBDATEC
                     RectDisplay.Width = RectAxis.Width;
                     RectDisplay.Height = _Int32UpMessageHeight;
                     this.DrawWaveTag(backBufferGraphics, pen2);       //通道标识
-                    this.CalculateRadio(m_Rectangle);                       //先计算正确的范围
+                    this.CalculateRatio(m_Rectangle);                       //先计算正确的范围
                     this.DrawCoordinateAxis(backBufferGraphics, pen2, m_Rectangle);//绘制信息栏及坐标轴
                     this.DrawWave(backBufferGraphics, pen2, m_Rectangle);                   //绘制波形 
 
@@ -778,7 +778,7 @@ namespace OBDATEC
                         _I32Index = _I32IndexTwo;
                     }
                     this._I32Index = _I32Index;
-                    float indexLineX = (float)(_I32Index * _LFpixelRadioX);
+                    float indexLineX = (float)(_I32Index * _LFpixelRatioX);
 
                     using System.Drawing.Pen penIndex = new System.Drawing.Pen(System.Drawing.Color.Black);
                     penIndex.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
@@ -855,7 +855,7 @@ namespace OBDATEC
                     }
 
                     this.DrawWaveTag(backBufferGraphics, penLine);       //通道标识
-                    this.CalculateRadio(RectAxisTmp);                       //先计算正确的范围
+                    this.CalculateRatio(RectAxisTmp);                       //先计算正确的范围
                     this.DrawCoordinateAxis(backBufferGraphics, penLine, RectAxisTmp);//绘制信息栏及坐标轴
                     this.DrawWave(backBufferGraphics, penLine, RectAxisTmp);                   //绘制波形            
                     this.DrawDisplayMsg(backBufferGraphics, penLine, RectMsg);       //绘制波形组区需要显示的消息
@@ -872,7 +872,7 @@ namespace OBDATEC
                         {
                             i32IndexLine = _I32IndexTwo;
                         }
-                        float indexLineX = (float)(i32IndexLine * _LFpixelRadioX);
+                        float indexLineX = (float)(i32IndexLine * _LFpixelRatioX);
                         using System.Drawing.Pen penIndex = new System.Drawing.Pen(System.Drawing.Color.Black);
                         penIndex.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                         penIndex.Width = 1.4F;
@@ -1018,7 +1018,7 @@ namespace OBDATEC
             ComputeUnit();
             _FmaxX = _FmaxX / m_ndividedby;   //分割显示刻度，如果直接去整数，数据会有误差
 
-            float XBegin = (float)((0) * _LFpixelRadioX);
+            float XBegin = (float)((0) * _LFpixelRatioX);
             float XYStep1 = (float)((RectAxis.Width - 5) / 10.0);
             float XYStep2 = (float)(_FmaxX / 10f);
             if (XYStep1 <= 0)       //坐标区过窄，刻度间距不为正，不再绘制X轴刻度
@@ -1081,7 +1081,7 @@ namespace OBDATEC
             }
 
             //绘制起始点右边
-            float XBegin2 = (float)((0) * _LFpixelRadioX) + XYStep1;
+            float XBegin2 = (float)((0) * _LFpixelRatioX) + XYStep1;
             nIndexLeft = 1;
             while (XBegin2 < RectAxis.Width || Math.Abs(XBegin2 - RectAxis.Width) < 0.000001)
             {
@@ -1346,7 +1346,7 @@ namespace OBDATEC
         private void DrawWave(System.Drawing.Graphics backBufferGraphics,
             System.Drawing.Pen pen, System.Drawing.Rectangle RectAxis)
         {
-            if (CheckParaOK() && _LFpixelRadioY > 0.000000001f)
+            if (CheckParaOK() && _LFpixelRatioY > 0.000000001f)
             {
                 var frmWindow = Application.Current.MainWindow;
                 //绘制两通道数据
@@ -1364,10 +1364,10 @@ namespace OBDATEC
                     {
                         int j0 = j - step;
                         int j1 = j;
-                        System.Drawing.PointF pt1 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRadioX * (j - step)),
-                            (float)(RectAxis.Y + (_FmaxY - (FAYData[0][j0])) * _LFpixelRadioY));
-                        System.Drawing.PointF pt2 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRadioX * (j)),
-                            (float)(RectAxis.Y + (_FmaxY - (FAYData[0][j1])) * _LFpixelRadioY));
+                        System.Drawing.PointF pt1 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * (j - step)),
+                            (float)(RectAxis.Y + (_FmaxY - (FAYData[0][j0])) * _LFpixelRatioY));
+                        System.Drawing.PointF pt2 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * (j)),
+                            (float)(RectAxis.Y + (_FmaxY - (FAYData[0][j1])) * _LFpixelRatioY));
                         //考虑基值及计算移动
                         pt1.Y = pt1.Y + _FDHeight;
                         pt2.Y = pt2.Y + _FDHeight;
@@ -1411,10 +1411,10 @@ namespace OBDATEC
                     {
                         int j0 = j - step;
                         int j1 = j;
-                        System.Drawing.PointF pt1 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRadioX * (j - step)),
-                            (float)(RectAxis.Y + (_FmaxY - (FAYData[1][j0])) * _LFpixelRadioY));
-                        System.Drawing.PointF pt2 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRadioX * (j)),
-                            (float)(RectAxis.Y + (_FmaxY - (FAYData[1][j1])) * _LFpixelRadioY));
+                        System.Drawing.PointF pt1 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * (j - step)),
+                            (float)(RectAxis.Y + (_FmaxY - (FAYData[1][j0])) * _LFpixelRatioY));
+                        System.Drawing.PointF pt2 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * (j)),
+                            (float)(RectAxis.Y + (_FmaxY - (FAYData[1][j1])) * _LFpixelRatioY));
                         pt1.Y = pt1.Y + _FDHeight;
                         pt2.Y = pt2.Y + _FDHeight;
                         //考虑基值及计算移动,此时为上通道

@@ -30,8 +30,8 @@ namespace OBDATEC
         /// </summary>
         double _FactualWidth = 0;
 
-        private double _LFpixelRadioX = 1;
-        private double _LFpixelRadioY = 1;
+        private double _LFpixelRatioX = 1;
+        private double _LFpixelRatioY = 1;
         private float _FmaxY = 20;
         private float _FmaxX = 40;
         /// <summary>
@@ -187,7 +187,7 @@ namespace OBDATEC
 
         int GetCurIndex(double _DFMouseMoveX, System.Windows.Rect RectAxis)
         {
-            int i32Index = (int)((_DFMouseMoveX - (double)RectAxis.X) / _LFpixelRadioX);
+            int i32Index = (int)((_DFMouseMoveX - (double)RectAxis.X) / _LFpixelRatioX);
             if (i32Index < 0)
                 i32Index = 0;
             if (i32Index >= _Int32SampleNumber)
@@ -578,7 +578,7 @@ namespace OBDATEC
         /// <summary>
         /// 计算比例系数
         /// </summary>
-        private void CalculateRadio(System.Drawing.Rectangle RectAxis)
+        private void CalculateRatio(System.Drawing.Rectangle RectAxis)
         {
             if (CheckParaOK())
             {
@@ -617,11 +617,11 @@ namespace OBDATEC
             if (_FmaxY <= 0.000000001)
             {
                 _FmaxY = 20.0f;
-                _LFpixelRadioY = 0;
+                _LFpixelRatioY = 0;
             }
             else
             {
-                _LFpixelRadioY = (double)RectAxis.Height / (double)_FmaxY / 2;
+                _LFpixelRatioY = (double)RectAxis.Height / (double)_FmaxY / 2;
                 _FDHeight = (RectAxis.Height / 2 - RectAxis.Height / 2);
             }
 
@@ -632,9 +632,9 @@ namespace OBDATEC
                 _FmaxX = 40.0f;
 
             if (_Int32SampleNumber != 0)
-                _LFpixelRadioX = (double)RectAxis.Width * 1.0 / (_Int32nEnd - _Int32Start + 1);
+                _LFpixelRatioX = (double)RectAxis.Width * 1.0 / (_Int32nEnd - _Int32Start + 1);
             else
-                _LFpixelRadioX = 1;
+                _LFpixelRatioX = 1;
 
             ComputeUnit();
         }
@@ -703,7 +703,7 @@ namespace OBDATEC
 
                     DrawWaveTag(g, backBufferPen);
 
-                    CalculateRadio(RectAxisTwo);
+                    CalculateRatio(RectAxisTwo);
                     DrawCoordinateAxis(g, backBufferPen, RectAxisTwo);
                     DrawWave(g, backBufferPen, RectAxisTwo);
 
@@ -712,7 +712,7 @@ namespace OBDATEC
                         i32IndexLine = _I32IndexTwo;
                     _I32Index = i32IndexLine;
 
-                    float indexLineX = (float)(i32IndexLine * _LFpixelRadioX);
+                    float indexLineX = (float)(i32IndexLine * _LFpixelRatioX);
                     using System.Drawing.Pen pen1 = new System.Drawing.Pen(System.Drawing.Color.Black);
                     pen1.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                     pen1.Width = 1.4f;
@@ -785,7 +785,7 @@ namespace OBDATEC
 
                     DrawWaveTag(g, backBufferPen);
 
-                    CalculateRadio(RectAxisTwo);
+                    CalculateRatio(RectAxisTwo);
                     DrawCoordinateAxis(g, backBufferPen, RectAxisTwo);
                     DrawWave(g, backBufferPen, RectAxisTwo);
 
@@ -802,7 +802,7 @@ namespace OBDATEC
                         int i32IndexLine = _I32IndexOne;
                         if (I32CurrentChn == 2)
                             i32IndexLine = _I32IndexTwo;
-                        float indexLineX= (float)(i32IndexLine * _LFpixelRadioX);
+                        float indexLineX= (float)(i32IndexLine * _LFpixelRatioX);
                         using System.Drawing.Pen pen1 = new System.Drawing.Pen(System.Drawing.Color.Black);
                         pen1.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                         pen1.Width = 1.4f;
@@ -942,7 +942,7 @@ namespace OBDATEC
             _FmaxX = _FmaxX / m_ndividedby;//进行单位修正
 
             //X轴
-            float xStart = (float)(_Int32Start * _LFpixelRadioX);
+            float xStart = (float)(_Int32Start * _LFpixelRatioX);
             float xStep = 1;
             int XNum = 1;
             if (_FmaxX > 0)     //时长为0时步长无法收敛，不再搜索
@@ -1229,7 +1229,7 @@ namespace OBDATEC
         private void DrawWave(System.Drawing.Graphics backBufferGraphics, System.Drawing.Pen pen, System.Drawing.Rectangle RectAxis)
         {
             #region 内存位图显示
-            if (CheckParaOK() && _LFpixelRadioY > 0.000000001)
+            if (CheckParaOK() && _LFpixelRatioY > 0.000000001)
             {
                 System.Windows.Window mainwindow = System.Windows.Application.Current.MainWindow;
                 int step = 1;//步长
@@ -1247,10 +1247,10 @@ namespace OBDATEC
                     {
                         int pre = i - step;
                         int now = i;
-                        PointF tempPreview = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRadioX * (int)(i - step)),
-                            (float)(RectAxis.Y + (_FmaxY - FAYData[0][pre]) * _LFpixelRadioY));
-                        PointF tempNow = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRadioX * (int)(i)),
-                            (float)(RectAxis.Y + (_FmaxY - FAYData[0][now]) * _LFpixelRadioY));
+                        PointF tempPreview = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * (int)(i - step)),
+                            (float)(RectAxis.Y + (_FmaxY - FAYData[0][pre]) * _LFpixelRatioY));
+                        PointF tempNow = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * (int)(i)),
+                            (float)(RectAxis.Y + (_FmaxY - FAYData[0][now]) * _LFpixelRatioY));
 
                         tempPreview.Y = tempPreview.Y + _FDHeight;
                         tempNow.Y = tempNow.Y + _FDHeight;
@@ -1292,10 +1292,10 @@ namespace OBDATEC
                     {
                         int pre = i - step;
                         int now = i;
-                        PointF tempPreview = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRadioX * (int)(i - step)),
-                            (float)(RectAxis.Y + (_FmaxY - FAYData[1][pre]) * _LFpixelRadioY));
-                        PointF tempNow = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRadioX * (int)(i)),
-                            (float)(RectAxis.Y + (_FmaxY - FAYData[1][now]) * _LFpixelRadioY));
+                        PointF tempPreview = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * (int)(i - step)),
+                            (float)(RectAxis.Y + (_FmaxY - FAYData[1][pre]) * _LFpixelRatioY));
+                        PointF tempNow = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * (int)(i)),
+                            (float)(RectAxis.Y + (_FmaxY - FAYData[1][now]) * _LFpixelRatioY));
 
                         tempPreview.Y = tempPreview.Y + _FDHeight;
                         tempNow.Y = tempNow.Y + _FDHeight;

@@ -16,8 +16,8 @@ namespace OBDATEC
     public class DrawSingleWave : FrameworkElement
     {
         #region 变量定义
-        private double _LFpixelRadioX = 1;
-        private double _LFpixelRadioY = 1;
+        private double _LFpixelRatioX = 1;
+        private double _LFpixelRatioY = 1;
         public double DFMouseMoveX { get; set; }
 
 
@@ -170,7 +170,7 @@ namespace OBDATEC
         /// <returns></returns>
         private int GetCurIndex(double _DFMouseMoveX, System.Windows.Rect RectAxis)
         {
-            int temp = (int)((_DFMouseMoveX - RectAxis.X) / _LFpixelRadioX);
+            int temp = (int)((_DFMouseMoveX - RectAxis.X) / _LFpixelRatioX);
             if (temp < 0)
             {
                 temp = 0;
@@ -508,7 +508,7 @@ namespace OBDATEC
         /// 计算比例系数
         /// </summary>
         /// <param name="RectAxis"></param>
-        private void CalculateRadio(System.Drawing.Rectangle RectAxis)
+        private void CalculateRatio(System.Drawing.Rectangle RectAxis)
         {
             if (CheckParaOK())
             {
@@ -529,11 +529,11 @@ namespace OBDATEC
             if (_FmaxY <= 0.000000001)
             {
                 _FmaxY = 20;
-                _LFpixelRadioY = 0;
+                _LFpixelRatioY = 0;
             }
             else
             {
-                _LFpixelRadioY = (double)RectAxis.Height / _FmaxY  / 2;
+                _LFpixelRatioY = (double)RectAxis.Height / _FmaxY  / 2;
                 _FDHeight = RectAxis.Height / 2 - RectAxis.Height / 2;
             }
 
@@ -549,11 +549,11 @@ namespace OBDATEC
             if (_Int32SampleNumber != 0)
             {
                 //startpoint~endpoint control 
-                _LFpixelRadioX = RectAxis.Width  * 1.0 / (_Int32nEnd - _Int32Start + 1);            
+                _LFpixelRatioX = RectAxis.Width  * 1.0 / (_Int32nEnd - _Int32Start + 1);            
             }
             else
             {
-                _LFpixelRadioX = 1;
+                _LFpixelRatioX = 1;
             }
             ComputeUnit();
         }
@@ -627,7 +627,7 @@ namespace OBDATEC
 
                     DrawWaveTag(backBufferGraphics, _Pen);
 
-                    CalculateRadio(RectAxis);
+                    CalculateRatio(RectAxis);
                     DrawCoordinateAxis(backBufferGraphics, _Pen, RectAxis);
                     DrawWave(backBufferGraphics, _Pen, RectAxis);
                     DrawDisplayMsg(backBufferGraphics, _Pen, RectDisplayMsg);
@@ -701,7 +701,7 @@ namespace OBDATEC
                     }
 
                     DrawWaveTag(backBufferGraphics, _Pen);
-                    CalculateRadio(RectAxis);
+                    CalculateRatio(RectAxis);
                     DrawCoordinateAxis(backBufferGraphics, _Pen, RectAxis);
                     DrawWave(backBufferGraphics, _Pen, RectAxis);
                     DrawDisplayMsg(backBufferGraphics, _Pen, RectDisplayMsg);
@@ -716,7 +716,7 @@ namespace OBDATEC
 
                     if (CheckParaOK() && ESingleWaveType == SingleWaveType.Analyse)
                     {                
-                        float X = (float)(_I32IndexLeftDown * _LFpixelRadioX);
+                        float X = (float)(_I32IndexLeftDown * _LFpixelRatioX);
                         using Pen mPen1 = new Pen(Color.Black);
                         mPen1.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
                         mPen1.Width = 1.4f;
@@ -876,7 +876,7 @@ namespace OBDATEC
             ComputeUnit();
             _FmaxX = _FmaxX / m_ndividedby;
 
-            float _FStart = (float)(_Int32Start * _LFpixelRadioX);
+            float _FStart = (float)(_Int32Start * _LFpixelRatioX);
             float _FStep = 0.1f;
             int _nStep = 1;
 
@@ -1144,7 +1144,7 @@ namespace OBDATEC
 
         private void DrawWave(System.Drawing.Graphics backBufferGraphics, System.Drawing.Pen pen, System.Drawing.Rectangle RectAxis)
         {
-            if (CheckParaOK() && _LFpixelRadioY > 0.000000001)
+            if (CheckParaOK() && _LFpixelRatioY > 0.000000001)
             {
                 MainWindow MainWindow = Application.Current.MainWindow as MainWindow;
 
@@ -1165,10 +1165,10 @@ namespace OBDATEC
                     int preIndex = i - nStep;
                     int curIndex = i;
 
-                    PointF pt1 = new PointF((float)(RectAxis.X + _LFpixelRadioX * (i - nStep)),
-                        (float)(RectAxis.Y + (_FmaxY - FAYData[0][preIndex]) * _LFpixelRadioY));
-                    PointF pt2 = new PointF((float)(RectAxis.X + _LFpixelRadioX * i),
-                        (float)(RectAxis.Y + (_FmaxY - FAYData[0][curIndex]) * _LFpixelRadioY));
+                    PointF pt1 = new PointF((float)(RectAxis.X + _LFpixelRatioX * (i - nStep)),
+                        (float)(RectAxis.Y + (_FmaxY - FAYData[0][preIndex]) * _LFpixelRatioY));
+                    PointF pt2 = new PointF((float)(RectAxis.X + _LFpixelRatioX * i),
+                        (float)(RectAxis.Y + (_FmaxY - FAYData[0][curIndex]) * _LFpixelRatioY));
                     pt1.Y = pt1.Y + _FDHeight;
                     pt2.Y = pt2.Y + _FDHeight;
                     pointF.Add(pt1);

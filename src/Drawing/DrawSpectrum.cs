@@ -33,8 +33,8 @@ namespace OBDATEC
     public class DrawSpectrum : FrameworkElement
     {
         private bool _bsampleStatusDirty;
-        private double _LFpixelRadioX = 1;        //放大倍数
-        private double _LFpixelRadioY = 1;        //放大倍数
+        private double _LFpixelRatioX = 1;        //放大倍数
+        private double _LFpixelRatioY = 1;        //放大倍数
         private double _FactualHeight;            //图像真实高度
         private double _FactualWidth;             //图像真实宽度
         private int _Int32curveIndex;
@@ -224,7 +224,7 @@ namespace OBDATEC
                     RectDisplayMsg.Width = RectAxis.Width;
                     RectDisplayMsg.Height = _Int32UpMessageHeight;
 
-                    CalculateRadio(RectspectrumAxis);
+                    CalculateRatio(RectspectrumAxis);
                     DrawSpectrumCoordinate(backBufferGraphics, framePen, RectspectrumAxis);
                     DrawSpectrumWave(backBufferGraphics, framePen, RectspectrumAxis);
                     DrawDisplayMsg(backBufferGraphics, framePen, RectDisplayMsg);
@@ -233,7 +233,7 @@ namespace OBDATEC
                     {
                         using Pen blackdashPen = new Pen(Color.Black);
                         blackdashPen.Width = 1.5f;
-                        float index = (float)(RectspectrumAxis.X + _SpectrumIndex * _LFpixelRadioX);
+                        float index = (float)(RectspectrumAxis.X + _SpectrumIndex * _LFpixelRatioX);
                         PointF pt0 = new PointF((float)index, RectspectrumAxis.Y);
                         PointF pt1 = new PointF((float)index, RectspectrumAxis.Y + RectspectrumAxis.Height);
                         backBufferGraphics.DrawLine(blackdashPen, pt0, pt1);
@@ -310,7 +310,7 @@ namespace OBDATEC
             {
                 {
                     _DFMouseMoveX = point.X;
-                    int index = (int)((_DFMouseMoveX - m_CurveRect.X) / _LFpixelRadioX);
+                    int index = (int)((_DFMouseMoveX - m_CurveRect.X) / _LFpixelRatioX);
                     App.GIETDataManage.SetSpectrumIndex(index);
                     IsReDraw = true;
                 }
@@ -402,7 +402,7 @@ namespace OBDATEC
                     RectDisplayMsg.Height = _Int32UpMessageHeight;
 
 
-                    CalculateRadio(RectspectrumAxis);
+                    CalculateRatio(RectspectrumAxis);
                     DrawSpectrumCoordinate(backBufferGraphics, framePen, RectspectrumAxis);
                     DrawSpectrumWave(backBufferGraphics, framePen, RectspectrumAxis);
                     DrawDisplayMsg(backBufferGraphics, framePen, RectDisplayMsg);
@@ -417,10 +417,10 @@ namespace OBDATEC
                         pt0 = new PointF((float)_DFMouseMoveX, RectspectrumAxis.Y);
                         pt1 = new PointF((float)_DFMouseMoveX, RectspectrumAxis.Y + RectspectrumAxis.Height);
                         backBufferGraphics.DrawLine(pinkPen, pt0, pt1);
-                        int dataIndex = (int)((_DFMouseMoveX - RectspectrumAxis.X) / _LFpixelRadioX);
+                        int dataIndex = (int)((_DFMouseMoveX - RectspectrumAxis.X) / _LFpixelRatioX);
                         if (dataIndex >= 0 && dataIndex < _Int32SampleNumber && FAYData != null)
                         {
-                            int yValue = (int)(RectspectrumAxis.Y + (_SpectrumMaxY - FAYData[dataIndex]) * _LFpixelRadioY);
+                            int yValue = (int)(RectspectrumAxis.Y + (_SpectrumMaxY - FAYData[dataIndex]) * _LFpixelRatioY);
                             int rectWidth = 100;
                             RectangleF rect = new RectangleF((float)_DFMouseMoveX, yValue - 12, rectWidth, 24);
                             if (rect.Y < RectspectrumAxis.Y)
@@ -455,7 +455,7 @@ namespace OBDATEC
                     {
                         using Pen blackdashPen = new Pen(Color.Black);
                         blackdashPen.Width = 1.5f;
-                        float index = (float)(RectspectrumAxis.X + _SpectrumIndex * _LFpixelRadioX);
+                        float index = (float)(RectspectrumAxis.X + _SpectrumIndex * _LFpixelRatioX);
                         PointF pt0 = new PointF((float)index,RectspectrumAxis.Y);
                         PointF pt1 = new PointF((float)index, RectspectrumAxis.Y + RectspectrumAxis.Height);
                         backBufferGraphics.DrawLine(blackdashPen, pt0, pt1);
@@ -501,21 +501,21 @@ namespace OBDATEC
         /// </summary>
         private void DrawSpectrumWave(System.Drawing.Graphics backBufferGraphics, System.Drawing.Pen pen, Rectangle RectAxis)
         {
-            if (!CheckParaOK() || _LFpixelRadioY <= 0.000000001)
+            if (!CheckParaOK() || _LFpixelRatioY <= 0.000000001)
             {
                 return;
             }
-            int iRadio = 1;
+            int step = 1;
             List<PointF> pointFs = new List<PointF>();
             pointFs.Clear();
-            for (int it = iRadio; it < _I32DrawNumber; it += iRadio)
+            for (int it = step; it < _I32DrawNumber; it += step)
             {
-                int itLast = it - iRadio;
+                int itLast = it - step;
                 int itNow = it;
-                System.Drawing.PointF point = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRadioX * (it - iRadio)), (float)(RectAxis.Y + (_SpectrumMaxY - FAYData[itLast]) * _LFpixelRadioY));
-                System.Drawing.PointF point1 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRadioX * it), (float)(RectAxis.Y + (_SpectrumMaxY - FAYData[itNow]) * _LFpixelRadioY));
+                System.Drawing.PointF point = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * (it - step)), (float)(RectAxis.Y + (_SpectrumMaxY - FAYData[itLast]) * _LFpixelRatioY));
+                System.Drawing.PointF point1 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * it), (float)(RectAxis.Y + (_SpectrumMaxY - FAYData[itNow]) * _LFpixelRatioY));
                 pointFs.Add(point);
-                if (it + iRadio >= _I32DrawNumber)
+                if (it + step >= _I32DrawNumber)
                 {
                     pointFs.Add(point1);
                 }
@@ -566,7 +566,7 @@ namespace OBDATEC
         }
 
         //计算比例尺
-        private void CalculateRadio(Rectangle RectAxis)
+        private void CalculateRatio(Rectangle RectAxis)
         {
             if (CheckParaOK())
             {
@@ -575,11 +575,11 @@ namespace OBDATEC
                 if (_SpectrumMaxY <= 0.000000001)
                 {
                     _SpectrumMaxY = 20;
-                    _LFpixelRadioY = 0;
+                    _LFpixelRatioY = 0;
                 }
                 else
                 {
-                    _LFpixelRadioY = RectAxis.Height * 1.0 / _SpectrumMaxY;
+                    _LFpixelRatioY = RectAxis.Height * 1.0 / _SpectrumMaxY;
                     _FDHeight = RectAxis.Height / 2 - RectAxis.Height / 2;
                 }
                 _SpectrumMaxX = 1e6f / _FSampleInterval;
@@ -591,11 +591,11 @@ namespace OBDATEC
                 //_I32PointWidth为绘图区宽度
                 if (_Int32SampleNumber != 0)
                 {
-                    _LFpixelRadioX = (double)(RectAxis.Width * 1.0 / _I32DrawNumber);  //像素间隔
+                    _LFpixelRatioX = (double)(RectAxis.Width * 1.0 / _I32DrawNumber);  //像素间隔
                 }
                 else
                 {
-                    _LFpixelRadioX = 1;
+                    _LFpixelRatioX = 1;
                 }
             }
         }

@@ -74,9 +74,9 @@ namespace OBDATEC
 
         protected double _FactualWidth;
 
-        protected double _LFpixelRadioX = 1;
+        protected double _LFpixelRatioX = 1;
 
-        protected double _LFpixelRadioY = 1;
+        protected double _LFpixelRatioY = 1;
 
         protected int _Int32AxisArrowLength;
 
@@ -161,7 +161,7 @@ namespace OBDATEC
 
         private int GetCurIndex(double _DFMouseMoveX, Rect RectAxis)
         {
-            int curIndex = (int)((_DFMouseMoveX - RectAxis.X) / _LFpixelRadioX);
+            int curIndex = (int)((_DFMouseMoveX - RectAxis.X) / _LFpixelRatioX);
             if (curIndex < 0) curIndex = 0;
             if (curIndex >= _Int32SampleNumber) curIndex = _Int32SampleNumber - 1;
 
@@ -286,7 +286,7 @@ namespace OBDATEC
 
         }
 
-        private void CalculateRadio(System.Drawing.Rectangle RectAxis)
+        private void CalculateRatio(System.Drawing.Rectangle RectAxis)
         {
             if (CheckParaOK())
             {
@@ -303,11 +303,11 @@ namespace OBDATEC
             if (_FmaxY <= 0.000000001f)
             {
                 _FmaxY = 20.0f;
-                _LFpixelRadioY = 0.0f;
+                _LFpixelRatioY = 0.0f;
             }
             else
             {
-                _LFpixelRadioY = (double)(RectAxis.Height) / _FmaxY / 2;
+                _LFpixelRatioY = (double)(RectAxis.Height) / _FmaxY / 2;
                 _FDHeight = RectAxis.Height / 2 - RectAxis.Height / 2;
             }
 
@@ -317,9 +317,9 @@ namespace OBDATEC
                 _FmaxX = 40;
 
             if (_Int32SampleNumber != 0)
-                _LFpixelRadioX = RectAxis.Width * 1.0 / _Int32SampleNumber;
+                _LFpixelRatioX = RectAxis.Width * 1.0 / _Int32SampleNumber;
             else
-                _LFpixelRadioX = 1;
+                _LFpixelRatioX = 1;
 
             ComputeUnit();
         }
@@ -372,7 +372,7 @@ namespace OBDATEC
                     m_Rectangle = RectAxis;
                     System.Drawing.Rectangle RectDisplayMsg = new System.Drawing.Rectangle(RectAxis.X + RectAxis.Width, RectAxis.Y, _Int32RightMargin, _Int32DisplayMsgLength);
 
-                    CalculateRadio(RectAxis);
+                    CalculateRatio(RectAxis);
                     DrawCoordinateAxis(graphics, Pen, RectAxis);
                     DrawWave(graphics, Pen, RectAxis);
                     graphics.Flush();
@@ -433,7 +433,7 @@ namespace OBDATEC
 
                     DrawWaveTag(graphics, Pen);
 
-                    CalculateRadio(RectAxis);
+                    CalculateRatio(RectAxis);
                     DrawCoordinateAxis(graphics, Pen, RectAxis);
                     DrawWave(graphics, Pen, RectAxis);
                     DrawDisplayMsg(graphics, Pen, RectDisplayMsg);
@@ -468,7 +468,7 @@ namespace OBDATEC
             backBufferGraphics.DrawLine(pen, new System.Drawing.PointF(RectAxis.X + RectAxis.Width, RectAxis.Y + RectAxis.Height), new System.Drawing.PointF(RectAxis.X + RectAxis.Width - 3, RectAxis.Y + RectAxis.Height - 2));
             backBufferGraphics.DrawLine(pen, new System.Drawing.PointF(RectAxis.X + RectAxis.Width, RectAxis.Y + RectAxis.Height), new System.Drawing.PointF(RectAxis.X + RectAxis.Width - 3, RectAxis.Y + RectAxis.Height + 2));
 
-            float Radioy = (float)((RectAxis.Height - _Int32AxisArrowLength) / 6.0);
+            float yTickStep = (float)((RectAxis.Height - _Int32AxisArrowLength) / 6.0);
 
             using System.Drawing.StringFormat strFormatY = new System.Drawing.StringFormat(System.Drawing.StringFormatFlags.NoWrap);
             strFormatY.LineAlignment = System.Drawing.StringAlignment.Center;
@@ -486,7 +486,7 @@ namespace OBDATEC
 
                         break;
                     default:
-                        backBufferGraphics.DrawLine(pen, new System.Drawing.PointF(RectAxis.X, Radioy * i + RectAxis.Y + _Int32AxisArrowLength), new System.Drawing.PointF(RectAxis.X - _Int32AxisScaleLength, Radioy * i + RectAxis.Y + _Int32AxisArrowLength));
+                        backBufferGraphics.DrawLine(pen, new System.Drawing.PointF(RectAxis.X, yTickStep * i + RectAxis.Y + _Int32AxisArrowLength), new System.Drawing.PointF(RectAxis.X - _Int32AxisScaleLength, yTickStep * i + RectAxis.Y + _Int32AxisArrowLength));
                         break;
                 }
 
@@ -502,7 +502,7 @@ namespace OBDATEC
                 if (show_value > 0.000000001f)
                 {
                     string sz1;
-                    System.Drawing.RectangleF rect = new System.Drawing.RectangleF(RectAxis.X - _Int32AxisScaleLength - 81, Radioy * i + RectAxis.Y + _Int32AxisArrowLength - 10, 81, 20);
+                    System.Drawing.RectangleF rect = new System.Drawing.RectangleF(RectAxis.X - _Int32AxisScaleLength - 81, yTickStep * i + RectAxis.Y + _Int32AxisArrowLength - 10, 81, 20);
                     switch (i)
                     {
                         case 0:
@@ -528,7 +528,7 @@ namespace OBDATEC
                             sz1 = String.Format("{0}", (show_value / -1.0f).ToString(sz_format));
                             break;
                         default:
-                            rect = new System.Drawing.RectangleF(RectAxis.X - _Int32AxisScaleLength - 81, Radioy * i + RectAxis.Y + _Int32AxisArrowLength - 10, 81, 20);
+                            rect = new System.Drawing.RectangleF(RectAxis.X - _Int32AxisScaleLength - 81, yTickStep * i + RectAxis.Y + _Int32AxisArrowLength - 10, 81, 20);
                             sz1 = String.Format("{0}", show_value.ToString(sz_format));
                             break;
                     }
@@ -565,7 +565,7 @@ namespace OBDATEC
             float fontSizeaxisX = 9;
             ComputeUnit();
             _FmaxX = _FmaxX / m_ndividedby;
-            float px = (float)(0 * _LFpixelRadioX);
+            float px = (float)(0 * _LFpixelRatioX);
             float peixelRange = (float)((RectAxis.Width - 5) / 10.0f);
             float devalue = (float)(_FmaxX / 10.0f);
             if (peixelRange <= 0)   //坐标区过窄，刻度间距不为正，不再绘制X轴刻度
