@@ -37,10 +37,10 @@ namespace OBDATEC
 
         public static readonly DependencyProperty GraduationEndProperty =
             DependencyProperty.Register("GraduationEnd", typeof(float), typeof(AxisStaff),
-            new SampleMetadata((float)10f, SampleMetadataOptions.SampleOption));
+            new SampleMetadata(10f, SampleMetadataOptions.SampleOption));
         public static readonly DependencyProperty GraduationStepProperty =
         DependencyProperty.Register("GraduationStep", typeof(float), typeof(AxisStaff),
-        new SampleMetadata((float)0.02f, SampleMetadataOptions.SampleOption));
+        new SampleMetadata(0.02f, SampleMetadataOptions.SampleOption));
         public static readonly DependencyProperty GraduationUnitProperty =
         DependencyProperty.Register("GraduationUnit", typeof(string), typeof(AxisStaff),
         new SampleMetadata(null, SampleMetadataOptions.SampleOption));
@@ -88,7 +88,7 @@ namespace OBDATEC
 
         public static readonly DependencyProperty GraduationCountProperty =
         DependencyProperty.Register("GraduationCount", typeof(int), typeof(AxisStaff),
-        new SampleMetadata((int)0, SampleMetadataOptions.SampleOption));
+        new SampleMetadata(0, SampleMetadataOptions.SampleOption));
 
         static AxisStaff()
         {
@@ -412,12 +412,12 @@ namespace OBDATEC
                 if (k != 0 && k % showfreq == 0)
                 {
                     double cellvalue = 0;
-                    int oritent = RulerValueOrientation == RulerValueOrientation.Des ? 1 : 0;
+                    int orient = RulerValueOrientation == RulerValueOrientation.Des ? 1 : 0;
                     if (RulerValueOrientation == RulerValueOrientation.Des)
                     {
                         cellvalue = GraduationBeg + (_bigcellcount - k) * cellsize;
                         textX += (ft.Width / 2.0);
-                        oritent = 1;
+                        orient = 1;
                     }
                     else
                         if (RulerValueOrientation == RulerValueOrientation.Asc)
@@ -425,7 +425,7 @@ namespace OBDATEC
                             cellvalue = GraduationBeg + k * cellsize;
                             textX -= (ft.Width / 2.0);
 
-                            oritent = 0;
+                            orient = 0;
                         }
 
                     if (StaffOrientation == StaffOrientation.Holizontal)
@@ -435,7 +435,7 @@ namespace OBDATEC
                     else
                         istr = cellvalue.ToString("0.0");
 
-                    FormattedText ft2 = GetFormattedText(istr, (FlowDirection)oritent);
+                    FormattedText ft2 = GetFormattedText(istr, (FlowDirection)orient);
                     drawingcontext.DrawText(ft2, new System.Windows.Point(textX, textY));
                 }
             }
@@ -512,11 +512,10 @@ namespace OBDATEC
                 drawingcontext.DrawLine(pen, new Point(y, x), new Point(y + _pixelbigcell, x));
                 DrawSmallRuler(drawingcontext, pen,StaffOrientation ==StaffOrientation.Vertocal? x:y, _Ysmall);
 
-                int oritent = (int)FlowDirection.LeftToRight;
                 double  cellvalue = GraduationBeg + k * cellsize;
 
                 istr = ShareElement.ToString(cellvalue,_decimal);
-                ft2 = GetFormattedText(istr, (FlowDirection)oritent);
+                ft2 = GetFormattedText(istr, FlowDirection.LeftToRight);
                 drawingcontext.DrawText(ft2, new Point(textX, textY - ft2.Height / 2.0));
 
                 if (k == (_bigcellcount / 2) && !string.IsNullOrEmpty(StaffName))
@@ -593,7 +592,6 @@ namespace OBDATEC
 
                 drawingcontext.DrawLine(pen, new Point(y, x), new Point(y + _pixelbigcell, x));
                 double cellvalue = 0;
-                FlowDirection oritent = FlowDirection.LeftToRight;
                 cellvalue = GraduationBeg + k * cellsize;
 
                 if (StaffOrientation == StaffOrientation.Holizontal)
@@ -603,7 +601,7 @@ namespace OBDATEC
                 else
                     istr = ShareElement.ToString(cellvalue, _decimal);
 
-                ft2 = GetFormattedText(istr, oritent);
+                ft2 = GetFormattedText(istr, FlowDirection.LeftToRight);
                 textY -= ft2.Height / 2.0;
                 if (textY > 0)
                 {
@@ -692,10 +690,9 @@ namespace OBDATEC
                 if (k % msp == 0 && k != _bigcellcount - 1)
                 {
                     double cellvalue = GraduationValues[k];
-                    FlowDirection oritent = FlowDirection.LeftToRight;
                     _decimal = ShareElement.GetDecimalNum(cellvalue);
                     istr = ShareElement.ToString(cellvalue, _decimal);
-                    ft2 = GetFormattedText(istr, oritent);
+                    ft2 = GetFormattedText(istr, FlowDirection.LeftToRight);
                     textY -= ft2.Height / 2.0;
                     if (textY > 0)
                     {
@@ -795,7 +792,7 @@ namespace OBDATEC
                 if (k != 0)
                 {
                     double cellvalue = 0;
-                    int oritent = RulerValueOrientation == RulerValueOrientation.Des ? 1 : 0;
+                    int orient = RulerValueOrientation == RulerValueOrientation.Des ? 1 : 0;
                     if (k == 1)
                     {
                         cellvalue = GraduationEnd - k * cellsize;
@@ -816,7 +813,7 @@ namespace OBDATEC
                     else
                         istr = cellvalue.ToString("0.0");
 
-                    FormattedText ft2 = GetFormattedText(istr, (FlowDirection)oritent);
+                    FormattedText ft2 = GetFormattedText(istr, (FlowDirection)orient);
                     textX -= (ft2.Width / 2.0);
                     drawingcontext.DrawText(ft2, new System.Windows.Point(textX, textY));
                 }

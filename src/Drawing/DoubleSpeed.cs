@@ -104,7 +104,6 @@ namespace OBDATEC
 
                     using System.Drawing.Pen blackpen = new System.Drawing.Pen(System.Drawing.Color.Black);
 
-                    System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, width1, height1);
                     //边框矩形
                     System.Drawing.Rectangle rect_3 = new System.Drawing.Rectangle(2, 0, width1 - 4, height1 - 5);
 
@@ -119,11 +118,11 @@ namespace OBDATEC
                     g.FillRectangle(graySolidBrush, rect1);
 
                     int y3 = rect1.Top + rect1.Height * 5 / 6;
-                    float fontsize22 = (float)(rect1.Bottom - y3) / PrimaryScreen.ScaleX;
+                    float fontsize22 = (rect1.Bottom - y3) / PrimaryScreen.ScaleX;
                     System.Drawing.Font font2 = new System.Drawing.Font("宋体", fontsize22);
                     System.Drawing.SizeF fsize2 = g.MeasureString("L1", font2);
                     //字号最小停在正数，否则字体构造异常
-                    while (fsize2.Height > (float)(rect1.Bottom - y3) && fontsize22 > 0.5f)
+                    while (fsize2.Height > rect1.Bottom - y3 && fontsize22 > 0.5f)
                     {
                         fontsize22 = fontsize22 - 0.5f;
                         font2.Dispose();
@@ -212,7 +211,7 @@ namespace OBDATEC
             }
 
             SampleMetadata metadata = e.Property.GetMetadata(typeof(DoubleSpeed)) as SampleMetadata;
-            if (metadata != null && ((Enum)metadata.Options).HasFlag(SampleMetadataOptions.SampleOption))
+            if (metadata != null && metadata.Options.HasFlag(SampleMetadataOptions.SampleOption))
             {
                 {
                     if (!_bsampleStatusDirty)
@@ -264,7 +263,6 @@ namespace OBDATEC
 
             _waveBitmap = DrawImageTool.CreateWriteableBitmap((int)this._FactualWidth, (int)this._FactualHeight, 96, 96);
             if (_waveBitmap == null) return;
-            MainWindow win = Application.Current.MainWindow as MainWindow;
             int width1 = (int)_FactualWidth;
             int height1 = (int)_FactualHeight;
 
@@ -281,7 +279,6 @@ namespace OBDATEC
 
                     using System.Drawing.Pen blackpen = new System.Drawing.Pen(System.Drawing.Color.Black);
 
-                    System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, width1, height1);
                     //边框矩形
                     System.Drawing.Rectangle rect_3 = new System.Drawing.Rectangle(2, 0, width1 - 4, height1 - 5);
                     g.DrawRectangle(blackpen, rect_3);
@@ -297,11 +294,11 @@ namespace OBDATEC
                     g.FillRectangle(graySolidBrush, rect1);
 
                     int y3 = rect1.Top + rect1.Height * 5 / 6;
-                    float fontsize22 = (float)(rect1.Bottom - y3) / PrimaryScreen.ScaleX;
+                    float fontsize22 = (rect1.Bottom - y3) / PrimaryScreen.ScaleX;
                     System.Drawing.Font font2 = new System.Drawing.Font("宋体", fontsize22);
                     System.Drawing.SizeF fsize2 = g.MeasureString("L1", font2);
                     //字号最小停在正数，否则字体构造异常
-                    while (fsize2.Height > (float)(rect1.Bottom - y3) && fontsize22 > 0.5f)
+                    while (fsize2.Height > rect1.Bottom - y3 && fontsize22 > 0.5f)
                     {
                         fontsize22 = fontsize22 - 0.5f;
                         font2.Dispose();

@@ -144,7 +144,6 @@ namespace OBDATEC
                 (int)_FactualWidth - 3 - _Int32RightMargin - _Int32LeftMargin,
                 (int)_FactualHeight - 3 - _Int32UpMargin - _Int32BottomMargin - _Int32UpMessageHeight);
             System.Windows.Point point = e.GetPosition(this);
-            var frmWindow = Application.Current.MainWindow;
             if (RectAxis.Contains(point) && CheckParaOK())       //鼠标动作时限定在坐标区
             {
                 DFMouseMoveX = point.X;
@@ -247,7 +246,6 @@ namespace OBDATEC
         protected override void OnPreviewMouseRightButtonUp(MouseButtonEventArgs e)
         {
             base.OnPreviewMouseRightButtonUp(e);
-            var frmWindow = Application.Current.MainWindow;
             Rect RectAxis = new Rect(_Int32LeftMargin, _Int32UpMargin,
                 (int)_FactualWidth - 3 - _Int32RightMargin - _Int32LeftMargin,
                 (int)_FactualHeight - 3 - _Int32UpMargin - _Int32BottomMargin);
@@ -593,12 +591,12 @@ namespace OBDATEC
             if (_FmaxY <= 1e-09)
             {
                 _FmaxY = 20f;
-                _LFpixelRatioY = (double)0f;
+                _LFpixelRatioY = 0;
             }
             else
             {
-                _LFpixelRatioY = (double)RectAxis.Height / (double)_FmaxY / 2;
-                _FDHeight = (int)(RectAxis.Height / 2 - RectAxis.Height / 2);
+                _LFpixelRatioY = (double)RectAxis.Height / _FmaxY / 2;
+                _FDHeight = RectAxis.Height / 2 - RectAxis.Height / 2;
             }
             //x轴
             if (_Int32SampleNumber != 0 && _FSampleInterval > 0.000000001f)
@@ -615,7 +613,7 @@ namespace OBDATEC
             }
             else
             {
-                _LFpixelRatioX = (double)1f;
+                _LFpixelRatioX = 1;
             }
             ComputeUnit();
         }
@@ -736,7 +734,6 @@ namespace OBDATEC
             {
                 return false;
             }
-            var frmWindow = Application.Current.MainWindow;
             int bitmapWidth = (int)_FactualWidth;
             int bitmapHeight = (int)_FactualHeight;
             using System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
@@ -752,7 +749,6 @@ namespace OBDATEC
                     backBufferGraphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
                     using System.Drawing.Pen pen2 = new System.Drawing.Pen(System.Drawing.Color.Black);
                     pen2.Width = 0.5f;
-                    System.Drawing.Rectangle RectTolRegion = new System.Drawing.Rectangle(1, 1, bitmapWidth - 3, bitmapHeight - 3);
                     System.Drawing.Rectangle RectAxis = new System.Drawing.Rectangle(_Int32LeftMargin, _Int32UpMargin, bitmapWidth - 3 - _Int32RightMargin - _Int32LeftMargin, bitmapHeight - 3 - _Int32UpMargin - _Int32BottomMargin);
 
                     System.Drawing.Rectangle m_Rectangle = new System.Drawing.Rectangle();
@@ -812,7 +808,6 @@ namespace OBDATEC
             {
                 return;
             }    
-            var frmWindow = Application.Current.MainWindow;
             int bitmapWidth = (int)_FactualWidth; ;
             int bitmapHeight = (int)_FactualHeight;
             using System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
@@ -1348,7 +1343,6 @@ namespace OBDATEC
         {
             if (CheckParaOK() && _LFpixelRatioY > 0.000000001f)
             {
-                var frmWindow = Application.Current.MainWindow;
                 //绘制两通道数据
                 int step = 1; //精度设置
                 List<System.Drawing.PointF> lsPtVoltageY = new List<System.Drawing.PointF>();
@@ -1363,11 +1357,10 @@ namespace OBDATEC
                     for (int j = step; j <= _Int32nEnd; j = j + step)
                     {
                         int j0 = j - step;
-                        int j1 = j;
                         System.Drawing.PointF pt1 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * (j - step)),
                             (float)(RectAxis.Y + (_FmaxY - (FAYData[0][j0])) * _LFpixelRatioY));
                         System.Drawing.PointF pt2 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * (j)),
-                            (float)(RectAxis.Y + (_FmaxY - (FAYData[0][j1])) * _LFpixelRatioY));
+                            (float)(RectAxis.Y + (_FmaxY - (FAYData[0][j])) * _LFpixelRatioY));
                         //考虑基值及计算移动
                         pt1.Y = pt1.Y + _FDHeight;
                         pt2.Y = pt2.Y + _FDHeight;
@@ -1410,11 +1403,10 @@ namespace OBDATEC
                     for (int j = step; j <= _Int32nEnd; j = j + step)
                     {
                         int j0 = j - step;
-                        int j1 = j;
                         System.Drawing.PointF pt1 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * (j - step)),
                             (float)(RectAxis.Y + (_FmaxY - (FAYData[1][j0])) * _LFpixelRatioY));
                         System.Drawing.PointF pt2 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * (j)),
-                            (float)(RectAxis.Y + (_FmaxY - (FAYData[1][j1])) * _LFpixelRatioY));
+                            (float)(RectAxis.Y + (_FmaxY - (FAYData[1][j])) * _LFpixelRatioY));
                         pt1.Y = pt1.Y + _FDHeight;
                         pt2.Y = pt2.Y + _FDHeight;
                         //考虑基值及计算移动,此时为上通道

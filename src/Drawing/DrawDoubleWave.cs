@@ -202,7 +202,6 @@ namespace OBDATEC
             bool bisRedraw = false;
             System.Windows.Rect RectAxis = new System.Windows.Rect(_Int32LeftMargin, _Int32UpMargin + _Int32UpMessageHeight, (int)_FactualWidth - 3 - _Int32RightMargin - _Int32LeftMargin, (int)_FactualHeight - 3 - _Int32UpMargin - _Int32BottomMargin - _Int32UpMessageHeight);
             System.Windows.Point p = e.GetPosition(this);
-            System.Windows.Window mainwindow = System.Windows.Application.Current.MainWindow;
 
             if (RectAxis.Contains(p) && CheckParaOK())
             {
@@ -236,7 +235,6 @@ namespace OBDATEC
             System.Windows.Rect RectAxis = new System.Windows.Rect(_Int32LeftMargin, _Int32UpMargin, (int)_FactualWidth - 3 - _Int32RightMargin - _Int32LeftMargin, (int)_FactualHeight - 3 - _Int32UpMargin - _Int32BottomMargin);
             System.Windows.Point p = e.GetPosition(this);
 
-            bool bInRect = RectAxis.Contains(p);
         }
 
         protected override void OnPreviewMouseLeftButtonUp(MouseButtonEventArgs e)
@@ -287,7 +285,6 @@ namespace OBDATEC
         protected override void OnPreviewMouseRightButtonUp(MouseButtonEventArgs e)
         {
             base.OnPreviewMouseRightButtonUp(e);
-            System.Windows.Window mainwindow = System.Windows.Application.Current.MainWindow;
             System.Windows.Rect RectAxis = new System.Windows.Rect(_Int32LeftMargin, _Int32UpMargin, (int)_FactualWidth - 3 - _Int32RightMargin - _Int32LeftMargin, (int)_FactualHeight - 3 - _Int32UpMargin - _Int32BottomMargin);
             System.Windows.Point p = e.GetPosition(this);
 
@@ -621,7 +618,7 @@ namespace OBDATEC
             }
             else
             {
-                _LFpixelRatioY = (double)RectAxis.Height / (double)_FmaxY / 2;
+                _LFpixelRatioY = (double)RectAxis.Height / _FmaxY / 2;
                 _FDHeight = (RectAxis.Height / 2 - RectAxis.Height / 2);
             }
 
@@ -668,7 +665,6 @@ namespace OBDATEC
             {
                 return false;
             }
-            System.Windows.Window mainwindow = System.Windows.Application.Current.MainWindow;
 
             int Width = (int)_FactualWidth;
             int Height = (int)_FactualHeight;
@@ -742,7 +738,6 @@ namespace OBDATEC
             {
                 return;
             }
-            System.Windows.Window mainwindow = System.Windows.Application.Current.MainWindow;
 
             int Width = (int)_FactualWidth;
             int Height = (int)_FactualHeight;
@@ -983,7 +978,7 @@ namespace OBDATEC
             {
                 backBufferGraphics.DrawLine(pen, new System.Drawing.PointF((float)(RectAxis.X + IFront), (float)(RectAxis.Y + RectAxis.Height)), new System.Drawing.PointF((float)(RectAxis.X + IFront), (float)(RectAxis.Y + RectAxis.Height + _Int32AxisScaleLength)));
                 System.Drawing.RectangleF xaxisStringTemp1 = new System.Drawing.RectangleF((float)(RectAxis.X + IFront - 20), (float)(RectAxis.Y + RectAxis.Height + _Int32AxisScaleLength - 2), 40, 18);
-                string i_1Str = (0.0f - (xStep * (float)i_1)).ToString("f2");
+                string i_1Str = (0.0f - (xStep * i_1)).ToString("f2");
                 FontSize2 = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", i_1Str,
                new System.Drawing.Rectangle((int)xaxisStringTemp1.X, (int)xaxisStringTemp1.Y, (int)xaxisStringTemp1.Width, (int)xaxisStringTemp1.Height));
 
@@ -1137,7 +1132,7 @@ namespace OBDATEC
                 rect1.Height = rectDisplayMsg.Height;
 
                 float FontSize = 0;
-                string strTemp = "t:" + ((float)(_I32Index * _FSampleInterval)).ToString("f2") + "us";
+                string strTemp = "t:" + (_I32Index * _FSampleInterval).ToString("f2") + "us";
                 FontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTemp, rect1);
                 using System.Drawing.Font fontT = new System.Drawing.Font("微软雅黑", FontSize);
                 backBufferGraphics.DrawString(strTemp, fontT, System.Drawing.Brushes.Black, rect1, stringFormatRight);
@@ -1181,7 +1176,7 @@ namespace OBDATEC
                 rect1.Height = rectDisplayMsg.Height;
 
                 float FontSize = 0;
-                string strTemp = "t:" + ((float)(_I32Index * _FSampleInterval)).ToString("f2") + "us";
+                string strTemp = "t:" + (_I32Index * _FSampleInterval).ToString("f2") + "us";
                 FontSize = ShareElement.GetSuitableFontSize(backBufferGraphics, "微软雅黑", strTemp, rect1);
                 using System.Drawing.Font fontT = new System.Drawing.Font("微软雅黑", FontSize);
                 backBufferGraphics.DrawString(strTemp, fontT, System.Drawing.Brushes.Black, rect1, stringFormatRight);
@@ -1231,7 +1226,6 @@ namespace OBDATEC
             #region 内存位图显示
             if (CheckParaOK() && _LFpixelRatioY > 0.000000001)
             {
-                System.Windows.Window mainwindow = System.Windows.Application.Current.MainWindow;
                 int step = 1;//步长
 
                 List<PointF> pointlist = new List<PointF>();
@@ -1246,30 +1240,29 @@ namespace OBDATEC
                     for (int i = step; i <= _Int32nEnd; i += step)
                     {
                         int pre = i - step;
-                        int now = i;
-                        PointF tempPreview = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * (int)(i - step)),
+                        PointF tempPreview = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * (i - step)),
                             (float)(RectAxis.Y + (_FmaxY - FAYData[0][pre]) * _LFpixelRatioY));
-                        PointF tempNow = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * (int)(i)),
-                            (float)(RectAxis.Y + (_FmaxY - FAYData[0][now]) * _LFpixelRatioY));
+                        PointF tempNow = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * i),
+                            (float)(RectAxis.Y + (_FmaxY - FAYData[0][i]) * _LFpixelRatioY));
 
                         tempPreview.Y = tempPreview.Y + _FDHeight;
                         tempNow.Y = tempNow.Y + _FDHeight;
 
                         if (tempPreview.Y < RectAxis.Top)
                         {
-                            tempPreview.Y = (float)RectAxis.Top;
+                            tempPreview.Y = RectAxis.Top;
                         }
                         if (tempPreview.Y > RectAxis.Bottom)
                         {
-                            tempPreview.Y = (float)RectAxis.Bottom;
+                            tempPreview.Y = RectAxis.Bottom;
                         }
                         if (tempNow.Y < RectAxis.Top)
                         {
-                            tempNow.Y = (float)RectAxis.Top;
+                            tempNow.Y = RectAxis.Top;
                         }
                         if (tempNow.Y > RectAxis.Bottom)
                         {
-                            tempNow.Y = (float)RectAxis.Bottom;
+                            tempNow.Y = RectAxis.Bottom;
                         }
 
                         pointlist.Add(tempPreview);
@@ -1291,30 +1284,29 @@ namespace OBDATEC
                     for (int i = step; i <= _Int32nEnd; i += step)
                     {
                         int pre = i - step;
-                        int now = i;
-                        PointF tempPreview = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * (int)(i - step)),
+                        PointF tempPreview = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * (i - step)),
                             (float)(RectAxis.Y + (_FmaxY - FAYData[1][pre]) * _LFpixelRatioY));
-                        PointF tempNow = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * (int)(i)),
-                            (float)(RectAxis.Y + (_FmaxY - FAYData[1][now]) * _LFpixelRatioY));
+                        PointF tempNow = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * i),
+                            (float)(RectAxis.Y + (_FmaxY - FAYData[1][i]) * _LFpixelRatioY));
 
                         tempPreview.Y = tempPreview.Y + _FDHeight;
                         tempNow.Y = tempNow.Y + _FDHeight;
 
                         if (tempPreview.Y < RectAxis.Top)
                         {
-                            tempPreview.Y = (float)RectAxis.Top;
+                            tempPreview.Y = RectAxis.Top;
                         }
                         if (tempPreview.Y > RectAxis.Bottom)
                         {
-                            tempPreview.Y = (float)RectAxis.Bottom;
+                            tempPreview.Y = RectAxis.Bottom;
                         }
                         if (tempNow.Y < RectAxis.Top)
                         {
-                            tempNow.Y = (float)RectAxis.Top;
+                            tempNow.Y = RectAxis.Top;
                         }
                         if (tempNow.Y > RectAxis.Bottom)
                         {
-                            tempNow.Y = (float)RectAxis.Bottom;
+                            tempNow.Y = RectAxis.Bottom;
                         }
 
                         pointlist.Add(tempPreview);

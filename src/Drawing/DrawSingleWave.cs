@@ -192,7 +192,6 @@ namespace OBDATEC
             bool BflagMove = false;
             System.Windows.Rect RectAxis = new System.Windows.Rect(_Int32LeftMargin, _Int32UpMargin + _Int32UpMessageHeight, (int)_FactualWidth - 3 - _Int32RightMargin - _Int32LeftMargin, (int)_FactualHeight - 3 - _Int32UpMargin - _Int32BottomMargin - _Int32UpMessageHeight);
             System.Windows.Point pos = e.GetPosition(this);
-            MainWindow MainWindow = System.Windows.Application.Current.MainWindow as MainWindow;
             if ( RectAxis.Contains(pos) && CheckParaOK() )
             {
                 DFMouseMoveX = pos.X;
@@ -273,7 +272,6 @@ namespace OBDATEC
         protected override void OnPreviewMouseRightButtonUp(MouseButtonEventArgs e)
         {
             base.OnPreviewMouseRightButtonUp(e);
-            MainWindow mMainWindow = System.Windows.Application.Current.MainWindow as MainWindow;
 
             System.Windows.Rect RectAxis = new System.Windows.Rect(_Int32LeftMargin, _Int32UpMargin, (int)_FactualWidth - 3 - _Int32RightMargin - _Int32LeftMargin, (int)_FactualHeight - 3 - _Int32UpMargin - _Int32BottomMargin);
             System.Windows.Point pos = e.GetPosition(this);
@@ -592,7 +590,6 @@ namespace OBDATEC
             {
                 return false;
             }
-            MainWindow MainWindow = System.Windows.Application.Current.MainWindow as MainWindow;
             int nWidth = (int)_FactualWidth;
             int nHeight = (int)_FactualHeight;
             using Pen pen = new Pen(Color.Black, 2f);
@@ -657,7 +654,6 @@ namespace OBDATEC
             {
                 return;
             }
-            MainWindow MainWindow = System.Windows.Application.Current.MainWindow as MainWindow;
             int nWidth = (int)_FactualWidth;
             int nHeight = (int)_FactualHeight;
             using Pen pen = new Pen(Color.Black, 2f);
@@ -898,7 +894,7 @@ namespace OBDATEC
                 }
             }
 
-            float FunitX = (float)(_FStep / _FmaxX * RectAxis.Width);
+            float FunitX = _FStep / _FmaxX * RectAxis.Width;
             if (FunitX <= 0)    //坐标区过窄，刻度间距不为正，不再绘制X轴刻度
             {
                 return;
@@ -1032,7 +1028,7 @@ namespace OBDATEC
         /// </summary>
         private void ComputeUnit()
         {
-            float temp = (float)(_Int32SampleNumber * _FSampleInterval);
+            float temp = _Int32SampleNumber * _FSampleInterval;
             Unit = "us";
             m_ndividedby = 1;
             while (temp >= 1000)
@@ -1146,7 +1142,6 @@ namespace OBDATEC
         {
             if (CheckParaOK() && _LFpixelRatioY > 0.000000001)
             {
-                MainWindow MainWindow = Application.Current.MainWindow as MainWindow;
 
                 int nStep = 1;
                 if (_Int32SampleNumber > 2048)
@@ -1163,12 +1158,11 @@ namespace OBDATEC
                 for (int i = nStep; i <= _Int32nEnd; i += nStep)
                 {
                     int preIndex = i - nStep;
-                    int curIndex = i;
 
                     PointF pt1 = new PointF((float)(RectAxis.X + _LFpixelRatioX * (i - nStep)),
                         (float)(RectAxis.Y + (_FmaxY - FAYData[0][preIndex]) * _LFpixelRatioY));
                     PointF pt2 = new PointF((float)(RectAxis.X + _LFpixelRatioX * i),
-                        (float)(RectAxis.Y + (_FmaxY - FAYData[0][curIndex]) * _LFpixelRatioY));
+                        (float)(RectAxis.Y + (_FmaxY - FAYData[0][i]) * _LFpixelRatioY));
                     pt1.Y = pt1.Y + _FDHeight;
                     pt2.Y = pt2.Y + _FDHeight;
                     pointF.Add(pt1);

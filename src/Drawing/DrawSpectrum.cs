@@ -88,7 +88,7 @@ namespace OBDATEC
 
         private int _I32DrawNumber = 2048;        //绘制点数
         //采样间隔
-        private float _FSampleInterval = (float)(1.0f);
+        private float _FSampleInterval = 1.0f;
 
         //鼠标移动X轴位置
         private double _DFMouseMoveX = 0;
@@ -186,7 +186,6 @@ namespace OBDATEC
             {
                 return false;
             }
-            var MainWindow = System.Windows.Application.Current.MainWindow;
             System.Drawing.Size windowSize = new System.Drawing.Size((int)_FactualWidth, (int)_FactualHeight);
             int iWidth = windowSize.Width;
             int iHeight = windowSize.Height;
@@ -202,7 +201,6 @@ namespace OBDATEC
                     using Pen framePen = new Pen(Color.Black);
                     framePen.Width = 0.5f;
 
-                    Rectangle ImageFrameRect = new Rectangle(1, 1, windowSize.Width - 3, windowSize.Height - 3);
 
                     //绘制坐标系
                     Rectangle RectAxis = new Rectangle(_Int32LeftMargin, _Int32UpMargin, windowSize.Width - 3 - _Int32RightMargin - _Int32LeftMargin, windowSize.Height - 3 - _Int32UpMargin - _Int32BottomMargin);
@@ -234,8 +232,8 @@ namespace OBDATEC
                         using Pen blackdashPen = new Pen(Color.Black);
                         blackdashPen.Width = 1.5f;
                         float index = (float)(RectspectrumAxis.X + _SpectrumIndex * _LFpixelRatioX);
-                        PointF pt0 = new PointF((float)index, RectspectrumAxis.Y);
-                        PointF pt1 = new PointF((float)index, RectspectrumAxis.Y + RectspectrumAxis.Height);
+                        PointF pt0 = new PointF(index, RectspectrumAxis.Y);
+                        PointF pt1 = new PointF(index, RectspectrumAxis.Y + RectspectrumAxis.Height);
                         backBufferGraphics.DrawLine(blackdashPen, pt0, pt1);
                     }
                     backBufferGraphics.Flush();
@@ -289,10 +287,8 @@ namespace OBDATEC
         {
             base.OnPreviewMouseMove(e);
 
-            var RectDisplay = new Rect(_Int32LeftMargin, _Int32UpMargin, (int)_FactualWidth - 3 - _Int32RightMargin - _Int32LeftMargin, (int)_FactualHeight - 3 - _Int32UpMargin - _Int32BottomMargin);
 
             Point point = e.GetPosition(this);    //获取相对坐标
-            var MainWindow = System.Windows.Application.Current.MainWindow;
             if (m_CurveRect.Contains(point))
             {
                 _DFMouseMoveX = point.X;
@@ -302,7 +298,6 @@ namespace OBDATEC
         protected override void OnPreviewMouseLeftButtonDown(MouseButtonEventArgs e)
         {
             base.OnPreviewMouseLeftButtonDown(e);
-            var RectDisplay = new Rect(_Int32LeftMargin, _Int32UpMargin, (int)_FactualWidth - 3 - _Int32RightMargin - _Int32LeftMargin, (int)_FactualHeight - 3 - _Int32UpMargin - _Int32BottomMargin);
 
             Point point = e.GetPosition(this);    //获取相对坐标
 
@@ -359,7 +354,6 @@ namespace OBDATEC
             {
                 return;
             }
-            var MainWindow = System.Windows.Application.Current.MainWindow;
             System.Drawing.Size windowSize = new System.Drawing.Size((int) _FactualWidth, (int) _FactualHeight);
             int iWidth = windowSize.Width;
             int iHeight = windowSize.Height;
@@ -456,8 +450,8 @@ namespace OBDATEC
                         using Pen blackdashPen = new Pen(Color.Black);
                         blackdashPen.Width = 1.5f;
                         float index = (float)(RectspectrumAxis.X + _SpectrumIndex * _LFpixelRatioX);
-                        PointF pt0 = new PointF((float)index,RectspectrumAxis.Y);
-                        PointF pt1 = new PointF((float)index, RectspectrumAxis.Y + RectspectrumAxis.Height);
+                        PointF pt0 = new PointF(index,RectspectrumAxis.Y);
+                        PointF pt1 = new PointF(index, RectspectrumAxis.Y + RectspectrumAxis.Height);
                         backBufferGraphics.DrawLine(blackdashPen, pt0, pt1);
                     }
                     backBufferGraphics.Flush();
@@ -472,13 +466,13 @@ namespace OBDATEC
         //计算单位
         private void ComputeUnit()
         {
-            float flength = (float)(_Int32SampleNumber * _FSampleInterval);
+            float flength = _Int32SampleNumber * _FSampleInterval;
 
             Unit = "us";
             m_ndividedby = 1;
             while (flength >= 1000)
             {
-                flength = (float)(flength / 1000);
+                flength = flength / 1000;
                 if (Unit == "us")
                 {
                     Unit = "ms";
@@ -511,9 +505,8 @@ namespace OBDATEC
             for (int it = step; it < _I32DrawNumber; it += step)
             {
                 int itLast = it - step;
-                int itNow = it;
                 System.Drawing.PointF point = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * (it - step)), (float)(RectAxis.Y + (_SpectrumMaxY - FAYData[itLast]) * _LFpixelRatioY));
-                System.Drawing.PointF point1 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * it), (float)(RectAxis.Y + (_SpectrumMaxY - FAYData[itNow]) * _LFpixelRatioY));
+                System.Drawing.PointF point1 = new System.Drawing.PointF((float)(RectAxis.X + _LFpixelRatioX * it), (float)(RectAxis.Y + (_SpectrumMaxY - FAYData[it]) * _LFpixelRatioY));
                 pointFs.Add(point);
                 if (it + step >= _I32DrawNumber)
                 {
@@ -570,7 +563,7 @@ namespace OBDATEC
         {
             if (CheckParaOK())
             {
-                _SpectrumMaxY = (float)myAlgorithm.GetAbsMaxValue(FAYData, _I32DrawNumber);
+                _SpectrumMaxY = myAlgorithm.GetAbsMaxValue(FAYData, _I32DrawNumber);
                 //最大值是0时
                 if (_SpectrumMaxY <= 0.000000001)
                 {
@@ -585,13 +578,13 @@ namespace OBDATEC
                 _SpectrumMaxX = 1e6f / _FSampleInterval;
                 if (_SpectrumMaxX > _SpectrumExpend)
                 {
-                    _SpectrumMaxX = (float)_SpectrumExpend;
+                    _SpectrumMaxX = _SpectrumExpend;
                 }
                 _SpectrumUnit = GetSpectrumUnit();
                 //_I32PointWidth为绘图区宽度
                 if (_Int32SampleNumber != 0)
                 {
-                    _LFpixelRatioX = (double)(RectAxis.Width * 1.0 / _I32DrawNumber);  //像素间隔
+                    _LFpixelRatioX = RectAxis.Width * 1.0 / _I32DrawNumber;  //像素间隔
                 }
                 else
                 {
@@ -1023,7 +1016,6 @@ namespace OBDATEC
                     FAYData[i] = thisdata.CDataOperate.datas[_Int32curveIndex - 1].CSingleData.SpectrumData[i];
                 }
                 CalSpectrumDrawLength();
-                _FMaxF = (float)(1f / _FSampleInterval * 1e6);
                 _FMaxF = (float)(1e6 * GetMaxSpectrumPoint() / (_FSampleInterval * _Int32SampleNumber));
                 DFMouseMoveX = 0;
             }
@@ -1046,7 +1038,6 @@ namespace OBDATEC
                     FAYData[i] = iETDataManage.CDataOperate.datas[_Int32curveIndex - 1].CSingleData.SpectrumData[i];
                 }
                 CalSpectrumDrawLength();
-                _FMaxF = (float)(1.0f / _FSampleInterval *1e6);
                 _FMaxF = (float)(1e6 * GetMaxSpectrumPoint() / (_FSampleInterval * _Int32SampleNumber));
                 DFMouseMoveX = 0;
             }

@@ -177,7 +177,6 @@ namespace OBDATEC
             Rect RectAxis = new Rect(_Int32LeftMargin, _Int32UpMargin, (int)_FactualWidth - 3 - _Int32RightMargin - _Int32LeftMargin, (int)_FactualHeight - 3 - _Int32UpMargin - _Int32BottomMargin);
             System.Windows.Point p = e.GetPosition(this);
 
-            Window window = Application.Current.MainWindow;
             if (RectAxis.Contains(p))
             {
                 DFMouseMoveX = p.X;
@@ -192,9 +191,7 @@ namespace OBDATEC
             Rect RectAxis = new Rect(_Int32LeftMargin, _Int32UpMargin, (int)_FactualWidth - 3 - _Int32RightMargin - _Int32LeftMargin, (int)_FactualHeight - 3 - _Int32UpMargin - _Int32BottomMargin);
             System.Windows.Point p = e.GetPosition(this);
 
-            Window window = Application.Current.MainWindow;
 
-            bool bIsSelect = BisSelect;
         }
 
         protected override void OnPreviewMouseLeftButtonDown(MouseButtonEventArgs e)
@@ -231,7 +228,6 @@ namespace OBDATEC
         protected override void OnPreviewMouseRightButtonUp(MouseButtonEventArgs e)
         {
             base.OnPreviewMouseRightButtonUp(e);
-            Window window = Application.Current.MainWindow;
 
             Rect RectAxis = new Rect(_Int32LeftMargin, _Int32UpMargin, (int)_FactualWidth - 3 - _Int32RightMargin - _Int32LeftMargin, (int)_FactualHeight - 3 - _Int32UpMargin - _Int32BottomMargin);
             System.Windows.Point p = e.GetPosition(this);
@@ -343,7 +339,6 @@ namespace OBDATEC
             if (_ExportBitmap == null)
                 return false;
 
-            Window window = Application.Current.MainWindow;
 
 
 
@@ -359,7 +354,7 @@ namespace OBDATEC
                 System.Drawing.Imaging.PixelFormat.Format24bppRgb,
                 _ExportBitmap.BackBuffer))
             {
-                using (var graphics = System.Drawing.Graphics.FromImage(image) as System.Drawing.Graphics)
+                using (var graphics = System.Drawing.Graphics.FromImage(image))
                 {
                     graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
 
@@ -395,7 +390,6 @@ namespace OBDATEC
                 return;
 
 
-            Window window = Application.Current.MainWindow;
 
 
 
@@ -411,7 +405,7 @@ namespace OBDATEC
                 System.Drawing.Imaging.PixelFormat.Format24bppRgb,
                 _waveBitmap.BackBuffer))
             {
-                using (var graphics = System.Drawing.Graphics.FromImage(image) as System.Drawing.Graphics)
+                using (var graphics = System.Drawing.Graphics.FromImage(image))
                 {
                     graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
 
@@ -578,7 +572,7 @@ namespace OBDATEC
             using System.Drawing.Font zeroFont = new System.Drawing.Font("微软雅黑", fontSizeaxisX);
             backBufferGraphics.DrawString("0", zeroFont, System.Drawing.Brushes.Black, rectLeft, strFormatY);
 
-            float valuex = (float)px - peixelRange;
+            float valuex = px - peixelRange;
             int index = 1;
             while (valuex > 0)
             {
@@ -651,7 +645,7 @@ namespace OBDATEC
             m_ndividedby = 1;
             while (szvalue >= 1000)
             {
-                szvalue = (float)(szvalue / 1000.0f);
+                szvalue = szvalue / 1000.0f;
                 if (Unit == "us")
                 {
                     Unit = "ms";

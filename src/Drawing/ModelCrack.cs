@@ -147,7 +147,6 @@ namespace OBDATEC
                     graphic.SmoothingMode = SmoothingMode.AntiAlias;
                     using Pen pen = new Pen(System.Drawing.Color.Black);
 
-                    System.Drawing.Rectangle fullRect = new System.Drawing.Rectangle(0, 0, width1, height1);
                     System.Drawing.Rectangle frameRect = new System.Drawing.Rectangle(2, 0, width1 - 4, height1 - 5);
                     System.Drawing.Rectangle paintRect = new System.Drawing.Rectangle(0, 0, width1, height1);
                     //绘图主区域
@@ -197,7 +196,6 @@ namespace OBDATEC
                     graphic.DrawLine(pen, x4L1_2L3 + 1, up, x4L1_2L3, rect.Top + rect.Height * 3 / 4);
                     graphic.DrawLine(pen, x4L1_2L3, rect.Top + rect.Height * 3 / 4, x4D, rect.Top + rect.Height * 3 / 4);
                     //绘制实际应力波
-                    double x4DReal = Math.Sqrt(((CurSpeed * (T2 - T1) + L1) / 2) * ((CurSpeed * (T2 - T1) + L1) / 2) - L3 * L3);
                     //绘制传感器
 
                     using SolidBrush sensorBrush = new SolidBrush(System.Drawing.Color.SpringGreen);
@@ -337,7 +335,6 @@ namespace OBDATEC
             if (L1 <= 0 || L2 <= 0 || L3 <= 0)
                 return;
 
-            Window mainWindow = App.Current.MainWindow;
             int width = (int)_FactualWidth;
             int height = (int)_FactualHeight;
             using Pen _waveRightPen = new Pen(System.Drawing.Color.Black, 2.0F);
@@ -351,7 +348,6 @@ namespace OBDATEC
 
                     using Pen pen = new Pen(System.Drawing.Color.Black);
 
-                    System.Drawing.Rectangle fullRect = new System.Drawing.Rectangle(0, 0, width, height);
                     System.Drawing.Rectangle frameRect = new System.Drawing.Rectangle(2, 0, width - 4, height - 5);
                     graphic.DrawRectangle(pen, frameRect);
                     System.Drawing.Rectangle paintRect = new System.Drawing.Rectangle(0, 0, width, height);
@@ -402,7 +398,6 @@ namespace OBDATEC
                     graphic.DrawLine(pen, x4L1_2L3 + 1, up, x4L1_2L3, rect.Top + rect.Height * 3 / 4);
                     graphic.DrawLine(pen, x4L1_2L3, rect.Top + rect.Height * 3 / 4, x4D, rect.Top + rect.Height * 3 / 4);
                     //绘制实际应力波
-                    double x4DReal = Math.Sqrt(((CurSpeed * (T2 - T1) + L1) / 2) * ((CurSpeed * (T2 - T1) + L1) / 2) - L3 * L3);
 
                     //绘制传感器
                     using SolidBrush sensorBrush = new SolidBrush(System.Drawing.Color.SpringGreen);

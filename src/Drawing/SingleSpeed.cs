@@ -96,7 +96,6 @@ namespace OBDATEC
                    g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
                    using System.Drawing.Pen blkPenTmp = new System.Drawing.Pen(System.Drawing.Color.Black);
 
-                   System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, nwidth, nheight);
                    System.Drawing.Rectangle borderRect = new System.Drawing.Rectangle(2, 0, nwidth - 4, nheight - 5);
 
 
@@ -286,7 +285,6 @@ namespace OBDATEC
                    g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
                    using System.Drawing.Pen blkPenTmp = new System.Drawing.Pen(System.Drawing.Color.Black);
                    
-                   System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, nwidth, nheight);
                    System.Drawing.Rectangle borderRect = new System.Drawing.Rectangle(2, 0, nwidth - 4, nheight - 5);
                    g.DrawRectangle(blkPenTmp, borderRect);
 

@@ -94,7 +94,6 @@ namespace OBDATEC
                     using System.Drawing.Pen blackPen2 = new Pen(Color.Black);
                     blackPen2.Width = 0.5f;
 
-                    Rectangle rectBitmap = new Rectangle(0, 0, nWidthSpan, nHeightSpan);
 
                     //未在屏幕上绘制过时fFontSize为0，取屏幕绘制的起始字号
                     using System.Drawing.Font font = new Font("宋体", fFontSize > 0 ? fFontSize : 14.0f);
@@ -219,7 +218,6 @@ namespace OBDATEC
                 return;
             }
 
-            MainWindow mainWindow = Application.Current.MainWindow as MainWindow;
 
             int nWidthSpan = (int)this._FactualWidth;
             int nHeightSpan = (int)this._FactualHeight;
@@ -240,7 +238,6 @@ namespace OBDATEC
 
                     using System.Drawing.Pen blackPen2 = new Pen(Color.Black);
 
-                    Rectangle rectBitmap = new Rectangle(0, 0, nWidthSpan, nHeightSpan);
 
                     fFontSize = 14.0f;
                     float fRectH, fRectV;
