@@ -209,7 +209,7 @@ namespace OBDATEC.Tests
         }
 
         [Fact]
-        public void CalCrackDeep_FromTheTimeDifference_GivesTheDepthOfTheCurrentHammer()
+        public void CalCrackDepth_FromTheTimeDifference_GivesTheDepthOfTheCurrentHammer()
         {
             DataOperate op = CrackPick(10, 60);
 
@@ -220,7 +220,7 @@ namespace OBDATEC.Tests
         }
 
         [Fact]
-        public void CalCrackDeep_PathShorterThanTwiceL3_GivesZero()
+        public void CalCrackDepth_PathShorterThanTwiceL3_GivesZero()
         {
             // 时差 20μs：绕射路径 80+100=180mm，短于 2×150mm
             DataOperate op = CrackPick(10, 20);
