@@ -201,7 +201,6 @@ namespace OBDATEC
                     using Pen framePen = new Pen(Color.Black);
                     framePen.Width = 0.5f;
 
-
                     //绘制坐标系
                     Rectangle RectAxis = new Rectangle(_Int32LeftMargin, _Int32UpMargin, windowSize.Width - 3 - _Int32RightMargin - _Int32LeftMargin, windowSize.Height - 3 - _Int32UpMargin - _Int32BottomMargin);
 
@@ -286,7 +285,6 @@ namespace OBDATEC
         protected override void OnPreviewMouseMove(MouseEventArgs e)
         {
             base.OnPreviewMouseMove(e);
-
 
             Point point = e.GetPosition(this);    //获取相对坐标
             if (m_CurveRect.Contains(point))

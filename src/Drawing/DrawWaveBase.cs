@@ -191,7 +191,6 @@ namespace OBDATEC
             Rect RectAxis = new Rect(_Int32LeftMargin, _Int32UpMargin, (int)_FactualWidth - 3 - _Int32RightMargin - _Int32LeftMargin, (int)_FactualHeight - 3 - _Int32UpMargin - _Int32BottomMargin);
             System.Windows.Point p = e.GetPosition(this);
 
-
         }
 
         protected override void OnPreviewMouseLeftButtonDown(MouseButtonEventArgs e)
@@ -339,9 +338,6 @@ namespace OBDATEC
             if (_ExportBitmap == null)
                 return false;
 
-
-
-
             int widthx = (int)_FactualWidth;
             int heightx = (int)_FactualHeight;
             using System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black, 2);
@@ -388,10 +384,6 @@ namespace OBDATEC
             _waveBitmap = DrawImageTool.CreateWriteableBitmap((int)(_FactualWidth), (int)(_FactualHeight), 96, 96);
             if (_waveBitmap == null)
                 return;
-
-
-
-
 
             int widthx = (int)_FactualWidth;
             int heightx = (int)_FactualHeight;

@@ -94,7 +94,6 @@ namespace OBDATEC
                     using System.Drawing.Pen blackPen2 = new Pen(Color.Black);
                     blackPen2.Width = 0.5f;
 
-
                     //未在屏幕上绘制过时fFontSize为0，取屏幕绘制的起始字号
                     using System.Drawing.Font font = new Font("宋体", fFontSize > 0 ? fFontSize : 14.0f);
 
@@ -218,7 +217,6 @@ namespace OBDATEC
                 return;
             }
 
-
             int nWidthSpan = (int)this._FactualWidth;
             int nHeightSpan = (int)this._FactualHeight;
 
@@ -237,7 +235,6 @@ namespace OBDATEC
                     g.SmoothingMode = SmoothingMode.AntiAlias;
 
                     using System.Drawing.Pen blackPen2 = new Pen(Color.Black);
-
 
                     fFontSize = 14.0f;
                     float fRectH, fRectV;

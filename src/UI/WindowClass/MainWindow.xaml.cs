@@ -1232,8 +1232,6 @@ namespace OBDATEC
             Uri uri = new Uri("E://bin");
             //容错操作->如果当前Uri路径下有包存在则先进行清除
             PackageStore.RemovePackage(uri);
-            //获取系统缓存路径
-            string path = Path.GetTempPath();
             //添加Package-参数1：定位xps的uri;参数2：从流中加载的package
             PackageStore.AddPackage(uri, package);
             //创建一个xps documnet：参数1->包的信息，压缩方案，包的路径
