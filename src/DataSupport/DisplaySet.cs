@@ -99,11 +99,7 @@ namespace OBDATEC
 
         public DisplaySet(DisplaySet other)
         {
-            _waveClr = new List<System.Windows.Media.Color>(other.WaveClr);
-            _waveThin = new List<int>(other.WaveThin);
-            _midLineClr = other.MidLineClr;
-            _midLineThin = other.MidLineThin;
-            _decimal = other.Decimal;
+            Copy(other);
         }
 
         public void Copy(DisplaySet other)
