@@ -1015,7 +1015,7 @@ namespace OBDATEC
 
             float XBegin = (float)((0) * _LFpixelRatioX);
             float XYStep1 = (float)((RectAxis.Width - 5) / 10.0);
-            float XYStep2 = (float)(_FmaxX / 10f);
+            float XYStep2 = _FmaxX / 10f;
             if (XYStep1 <= 0)       //坐标区过窄，刻度间距不为正，不再绘制X轴刻度
             {
                 return;
